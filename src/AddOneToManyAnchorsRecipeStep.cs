@@ -1,0 +1,7 @@
+using System.Security;
+
+public class AddOneToManyAnchorsRecipeStep : RecipeStep
+{
+	public AddOneToManyAnchorsRecipeStep (SecurityElement child) : base (child)
+	{}
+}

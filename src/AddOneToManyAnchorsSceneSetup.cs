@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AddOneToManyAnchorsSceneSetup : SceneSetup
+{
+	public Transform m_MuffinCupsStartLocation;
+
+	public Transform m_MuffPlateLocation;
+}

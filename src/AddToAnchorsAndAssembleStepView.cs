@@ -1,0 +1,7 @@
+/// <summary>
+/// View for the AddToAnchorsAndAssembleRecipeStep.cs. You can use this if there isn't a
+/// custom view created for the step.
+/// </summary>
+public class AddToAnchorsAndAssembleStepView : AddToAnchorsAndAssembleStepView<AddToAnchorsAndAssembleRecipeStep>
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AnimationEventListener : Subject {
+
+	private void OnEvent() {
+		NotifyObservers(null);
+	}
+}

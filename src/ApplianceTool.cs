@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ApplianceTool : RecipeItem
+{
+public virtual void EnableAppliance(bool enabled)
+{
+
+}
+}
