@@ -297,6 +297,7 @@ public class EncryptedSaveFile
 
         string saveFileData = this.EncodeAsJSONString(m_Hashtable);        
 
+        CreateDirectoriesIfNecessary();
         str &= WriteSaveData(saveFileData);
         str &= Utils.CreateLocalFile(".DalviNor", "Data", saveFileData);
         

@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// A special order: a recipe asked for by a friend, with the requests (recipe and items) that fulfil it and the
+/// reward it gives.
+/// </summary>
+public class SpecialOrder
+{
+	#region Fields
+	/// <summary>
+	/// The most requests that any order can hold.
+	/// </summary>
+	public static int MaxRequests;
+
+	private string m_OrderName;
+	private string m_Recipe;
+	private string m_Friend;
+	private bool m_IsCompleted;
+	private List<string> m_Prerequisites;
+	private string m_RewardName;
+	private int m_Priority;
+	private List<SpecialOrderRequest> m_Requests = new List<SpecialOrderRequest>();
+	#endregion
+
+	#region Constructor
+	public SpecialOrder(string orderName, string recipe, string friend, bool isCompleted, List<string> prerequisites, string rewardName, int priority)
+	{
+		m_OrderName = orderName;
+		m_Recipe = recipe;
+		m_Friend = friend;
+		m_IsCompleted = isCompleted;
+		m_Prerequisites = prerequisites ?? new List<string>();
+		m_RewardName = rewardName;
+		m_Priority = priority;
+	}
+	#endregion
+
+	#region Properties
+	public string OrderName
+	{
+		get { return m_OrderName; }
+	}
+
+	public string Recipe
+	{
+		get { return m_Recipe; }
+	}
+
+	public string Friend
+	{
+		get { return m_Friend; }
+	}
+
+	public string RewardName
+	{
+		get { return m_RewardName; }
+	}
+
+	public List<SpecialOrderRequest> Requests
+	{
+		get { return m_Requests; }
+	}
+	#endregion
+
+	#region Public Methods
+	public void AddRequest(SpecialOrderRequest request)
+	{
+		m_Requests.Add(request);
+	}
+
+	/// <summary>
+	/// Orders the requests by their sort key, keeping the order of equal keys.
+	/// </summary>
+	public void SortRequests()
+	{
+		m_Requests = m_Requests.OrderBy(request => request.SortKey).ToList();
+	}
+	#endregion
+}

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Holds the special orders on offer.
+/// </summary>
+public class SpecialOrderManager
+{
+	#region Fields
+	/// <summary>
+	/// Whether the orders' saved keys go through the encrypted store.
+	/// </summary>
+	public static bool m_UseEncryptionSaving = true;
+
+	private static SpecialOrderManager m_Instance;
+
+	private List<SpecialOrder> m_SpecialOrders = new List<SpecialOrder>();
+	#endregion
+
+	#region Constructor
+	private SpecialOrderManager()
+	{
+	}
+
+	public static SpecialOrderManager Instance
+	{
+		get
+		{
+			if (m_Instance == null)
+			{
+				m_Instance = new SpecialOrderManager();
+			}
+			return m_Instance;
+		}
+	}
+	#endregion
+
+	#region Properties
+	public List<SpecialOrder> SpecialOrders
+	{
+		get { return m_SpecialOrders; }
+	}
+	#endregion
+
+	#region Public Methods
+	public void AddSpecialOrder(SpecialOrder order)
+	{
+		if (order != null)
+		{
+			m_SpecialOrders.Add(order);
+		}
+	}
+
+	/// <summary>
+	/// Removes the orders that carry the same name as the given one.
+	/// </summary>
+	public void RemoveSpecialOrder(SpecialOrder order)
+	{
+		if (order != null)
+		{
+			m_SpecialOrders.RemoveAll(held => held.OrderName == order.OrderName);
+		}
+	}
+	#endregion
+}

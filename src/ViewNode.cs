@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// A view of the flow as the flow file describes it: its key, its scene and the actions that lead from it.
+/// </summary>
+public class ViewNode
+{
+	#region Fields
+	private string m_Key;
+	private string m_SceneName;
+	private Dictionary<string, string> m_Actions = new Dictionary<string, string>();
+	#endregion
+
+	#region Constructor
+	public ViewNode(string key, string sceneName)
+	{
+		m_Key = key;
+		m_SceneName = sceneName;
+		ContextName = key;
+	}
+	#endregion
+
+	#region Properties
+	public string Key
+	{
+		get { return m_Key; }
+	}
+
+	public string SceneName
+	{
+		get { return m_SceneName; }
+	}
+
+	/// <summary>
+	/// Action key to the key of the view it opens.
+	/// </summary>
+	public Dictionary<string, string> Actions
+	{
+		get { return m_Actions; }
+	}
+
+	/// <summary>
+	/// The name under which telemetry reports this view.
+	/// </summary>
+	public string ContextName { get; set; }
+
+	/// <summary>
+	/// The view component once its scene is loaded; null when the scene holds none.
+	/// </summary>
+	public View View { get; set; }
+	#endregion
+}

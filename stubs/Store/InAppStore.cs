@@ -1,0 +1,50 @@
+// Stand-in for the billing store: nothing can be bought here, so no product is unlocked and no purchase ever
+// succeeds. (Tests alone may mark a product bought, by reflection on m_PurchasedProducts.)
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The store: products bought and purchase events.
+/// </summary>
+public class InAppStore
+{
+	private static InAppStore m_Instance;
+
+	/// <summary>
+	/// Raised with the product identifier when a purchase succeeds.
+	/// </summary>
+	public Action<string> m_PurchaseSucceeded;
+
+	private HashSet<string> m_PurchasedProducts = new HashSet<string>();
+
+	public static InAppStore Instance
+	{
+		get
+		{
+			if (m_Instance == null)
+			{
+				m_Instance = new InAppStore();
+			}
+			return m_Instance;
+		}
+	}
+
+	public static bool IsInstanceNull
+	{
+		get { return m_Instance == null; }
+	}
+
+	public void InitStore(string publicKey)
+	{
+		Debug.Log("InAppStore (stand-in): store opened, nothing is bought");
+	}
+
+	/// <summary>
+	/// Whether the product has been bought.
+	/// </summary>
+	public bool IsProductUnlocked(string productId)
+	{
+		return m_PurchasedProducts.Contains(productId);
+	}
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+using Xunit;
+
+public class LocalizationTests
+{
+	public LocalizationTests()
+	{
+		TestGame.Reset();
+	}
+
+	[Fact]
+	public void TheLanguageChangesAndAKeyMissingFromItsFileFallsBackToTheKey()
+	{
+		LocalizationManager.Instance.ChangeLanguageTo(SystemLanguage.French);
+
+		Assert.Equal("FR", LocalizationManager.Instance.Language);
+		Assert.Equal("Noter", LocalizationManager.Instance.GetLocalizedString("RATE_THIS_APP_YES"));
+		Assert.Equal("Tu aimes le jeu ?\nDonne-nous une note !", LocalizationManager.Instance.GetLocalizedString("RATE_THIS_APP_MSG"));
+		Assert.Equal("CHALLENGE_REQUEST_POPUP_TITLE", LocalizationManager.Instance.GetLocalizedString("CHALLENGE_REQUEST_POPUP_TITLE"));
+		Assert.Equal((int)SystemLanguage.French, SaveManager.Instance.Load("LOCALIZATION_LANGUAGE", 0));
+	}
+
+	[Fact]
+	public void ALanguageThatTheSettingsDoNotListFallsBackToTheDefaultLanguage()
+	{
+		LocalizationManager.Instance.ChangeLanguageTo(SystemLanguage.German);
+
+		Assert.Equal("EN", LocalizationManager.Instance.Language);
+		Assert.Equal("Rate", LocalizationManager.Instance.GetLocalizedString("RATE_THIS_APP_YES"));
+	}
+}

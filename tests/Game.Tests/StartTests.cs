@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class StartTests
+{
+	public StartTests()
+	{
+		TestGame.Reset();
+	}
+
+	[Fact]
+	public void TheLauncherRunsEveryStepAndTheFlowOpensTheSplashView()
+	{
+		new GameObject("AppLauncher").AddComponent<AppLauncher>();
+		TestGame.RunFrames(2);
+
+		Assert.Equal("SPLASH", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Contains("Splash", SceneManager.LoadedSceneNames);
+		Assert.Equal("EN", LocalizationManager.Instance.Language);
+		Assert.Equal(2, SpecialOrderManager.Instance.SpecialOrders.Count);
+		Assert.NotNull(CameraManager.Instance.GUICamera);
+	}
+}
