@@ -5,6 +5,26 @@ using UnityEngine;
 /// </summary>
 public class LockableItem : MonoBehaviour
 {
+	#region Fields
+	[SerializeField]
+	protected string m_ItemName = string.Empty;
+	#endregion
+
+	#region Properties
+	public string ItemName
+	{
+		get { return m_ItemName; }
+	}
+
+	/// <summary>
+	/// Whether the pack of this item leaves it usable.
+	/// </summary>
+	public bool IsItemPackUnlocked
+	{
+		get { return IsItemUnlocked(m_ItemName); }
+	}
+	#endregion
+
 	#region Public Methods
 	/// <summary>
 	/// Whether the player may use the item: it belongs to no pack, or to a free pack, or to a pack that is bought.

@@ -11,6 +11,13 @@ public class Subject : MonoBehaviour, ISubject
 	private List<IObserver> m_Observers = new List<IObserver>();
 	#endregion
 
+	#region MonoBehaviour Messages
+	protected virtual void OnDestroy()
+	{
+		m_Observers.Clear();
+	}
+	#endregion
+
 	#region ISubject
 	public virtual void RegisterObserver(IObserver observer)
 	{

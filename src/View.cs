@@ -20,10 +20,6 @@ public class View : Observer
 	protected virtual void Awake()
 	{
 	}
-
-	protected virtual void OnDestroy()
-	{
-	}
 	#endregion
 
 	#region Flow Methods

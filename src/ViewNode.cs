@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// A view of the flow as the flow file describes it: its key, its scene and the actions that lead from it.
+/// A view of the flow as the flow file describes it: its key, its scene and the actions that lead from it. It is
+/// the telemetry context of what happens in the view, named after its key unless a view names it otherwise.
 /// </summary>
-public class ViewNode
+public class ViewNode : TelemetryContext
 {
 	#region Fields
 	private string m_Key;
@@ -38,11 +39,6 @@ public class ViewNode
 	{
 		get { return m_Actions; }
 	}
-
-	/// <summary>
-	/// The name under which telemetry reports this view.
-	/// </summary>
-	public string ContextName { get; set; }
 
 	/// <summary>
 	/// The view component once its scene is loaded; null when the scene holds none.

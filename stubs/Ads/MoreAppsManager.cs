@@ -32,4 +32,22 @@ public class MoreAppsManager
 	{
 		Debug.Log("MoreAppsManager (stand-in): no more-apps catalogue; button " + buttonPrefabPath);
 	}
+
+	/// <summary>
+	/// Shows the button of the given prefab on a screen; there is no catalogue, so none shows.
+	/// </summary>
+	public void ShowMoreAppsButton(string screenName, string buttonPrefabPath)
+	{
+		Debug.Log("MoreAppsManager (stand-in): no more-apps button to show on " + screenName);
+	}
+
+	public void HideMoreAppsButton()
+	{
+		Debug.Log("MoreAppsManager (stand-in): no more-apps button to hide");
+	}
+
+	public void HideMoreAppsButtonImmediately(bool destroy)
+	{
+		Debug.Log("MoreAppsManager (stand-in): no more-apps button to hide");
+	}
 }

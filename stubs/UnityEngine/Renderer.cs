@@ -82,11 +82,16 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// World box of the drawn shape.
+        /// World box of the drawn shape (of the text, when the object shows a TextMesh).
         /// </summary>
         public Bounds bounds
         {
-            get { return Bounds.FromLocal(transform, m_LocalBounds.center, m_LocalBounds.size); }
+            get
+            {
+                TextMesh textMesh = GetComponent<TextMesh>();
+                Bounds local = textMesh != null ? textMesh.LocalBounds : m_LocalBounds;
+                return Bounds.FromLocal(transform, local.center, local.size);
+            }
         }
         #endregion
     }

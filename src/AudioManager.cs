@@ -1,0 +1,126 @@
+using System.Collections.Generic;
+using TelraTia.Audio;
+using UnityEngine;
+
+/// <summary>
+/// Plays the game's sounds through audio sources on its own object: sound effects and interface sounds as
+/// one-shots, music on its own source (looping or not), and looping sound effects each on a source kept under a
+/// key. A sound given by name is loaded from Resources.
+/// </summary>
+public class AudioManager : SingletonComponent<AudioManager>
+{
+	#region Fields
+	private Dictionary<AudioChannel, AudioSource> m_Channels = new Dictionary<AudioChannel, AudioSource>();
+	private Dictionary<string, AudioSource> m_LoopingSFX = new Dictionary<string, AudioSource>();
+	private bool m_IsMusicLooping = true;
+	#endregion
+
+	#region Properties
+	public bool IsPlayingMusic
+	{
+		get { return GetSource(AudioChannel.Music).isPlaying; }
+	}
+	#endregion
+
+	#region Public Methods
+	public void PlaySFX(AudioClip clip)
+	{
+		if (clip != null)
+		{
+			GetSource(AudioChannel.SFX).PlayOneShot(clip);
+		}
+	}
+
+	public void PlaySFX(string path)
+	{
+		PlaySFX(Resources.Load<AudioClip>(path));
+	}
+
+	/// <summary>
+	/// Plays an interface sound: as a one-shot beside the others, or in place of the interface sound that plays.
+	/// </summary>
+	public void PlayUISFX(AudioClip clip, bool isOneShot = true)
+	{
+		if (clip == null)
+		{
+			return;
+		}
+		AudioSource source = GetSource(AudioChannel.UISFX);
+		if (isOneShot)
+		{
+			source.PlayOneShot(clip);
+		}
+		else
+		{
+			source.clip = clip;
+			source.Play();
+		}
+	}
+
+	/// <summary>
+	/// Plays a clip in a loop under the key, in place of what the key played.
+	/// </summary>
+	public void PlayLoopingSFX(string key, AudioClip clip, float volume)
+	{
+		AudioSource source;
+		if (!m_LoopingSFX.TryGetValue(key, out source))
+		{
+			source = gameObject.AddComponent<AudioSource>();
+			m_LoopingSFX[key] = source;
+		}
+		source.clip = clip;
+		source.loop = true;
+		source.volume = volume;
+		source.Play();
+	}
+
+	public void PlayLoopingSFX(string key, string path, float volume)
+	{
+		PlayLoopingSFX(key, Resources.Load<AudioClip>(path), volume);
+	}
+
+	public void StopLoopingSFX(string key)
+	{
+		AudioSource source;
+		if (m_LoopingSFX.TryGetValue(key, out source))
+		{
+			source.Stop();
+		}
+	}
+
+	public bool IsLoopingSFXPlaying(string key)
+	{
+		AudioSource source;
+		return m_LoopingSFX.TryGetValue(key, out source) && source.isPlaying;
+	}
+
+	/// <summary>
+	/// Whether the music played next loops.
+	/// </summary>
+	public void SetMusicAsLooping(bool isLooping)
+	{
+		m_IsMusicLooping = isLooping;
+	}
+
+	public void PlayMusic(string path)
+	{
+		AudioSource source = GetSource(AudioChannel.Music);
+		source.clip = Resources.Load<AudioClip>(path);
+		source.loop = m_IsMusicLooping;
+		source.Play();
+	}
+	#endregion
+
+	#region Private Methods
+	private AudioSource GetSource(AudioChannel channel)
+	{
+		AudioSource source;
+		if (!m_Channels.TryGetValue(channel, out source))
+		{
+			source = gameObject.AddComponent<AudioSource>();
+			m_Channels[channel] = source;
+		}
+		return source;
+	}
+	#endregion
+}
