@@ -35,6 +35,19 @@ public class InAppStore
 		get { return m_Instance == null; }
 	}
 
+	/// <summary>
+	/// The country of the store account: here, the country of this machine's culture; empty when it names none.
+	/// </summary>
+	public string StoreCountry
+	{
+		get
+		{
+			string culture = System.Globalization.CultureInfo.CurrentCulture.Name;
+			int dash = culture.LastIndexOf('-');
+			return dash >= 0 ? culture.Substring(dash + 1) : string.Empty;
+		}
+	}
+
 	public void InitStore(string publicKey)
 	{
 		Debug.Log("InAppStore (stand-in): store opened, nothing is bought");
