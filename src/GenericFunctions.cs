@@ -12,5 +12,17 @@ public static class GenericFunctions
 		AchievementManager.Instance.ResetAchievements();
 		DynamicOrderManager.Instance.ResetChallenges();
 	}
+
+	/// <summary>
+	/// Shows the dialog prompt with a localised title and message.
+	/// </summary>
+	public static void ShowMessageBox(string titleKey, string messageKey)
+	{
+		TelraTia.BelnoTra.Views.Dialogs.DialogBuilder dialog = new TelraTia.BelnoTra.Views.Dialogs.DialogBuilder();
+		dialog.TitleText = titleKey;
+		dialog.MessageText = messageKey;
+		dialog.IsLocalized = true;
+		dialog.ShowDialog();
+	}
 	#endregion
 }

@@ -29,4 +29,20 @@ public static class AdvertisementHelper
 	{
 		return true;
 	}
+
+	/// <summary>
+	/// Whether a notice comes before each ad: the plug-in's setting, on.
+	/// </summary>
+	public static bool ShouldShowAdvertisementWarning()
+	{
+		return true;
+	}
+
+	/// <summary>
+	/// Whether the plug-in shows its own store banner (in place of the game's remove-ads banner): its setting, off.
+	/// </summary>
+	public static bool ShouldShowStoreBanner()
+	{
+		return false;
+	}
 }

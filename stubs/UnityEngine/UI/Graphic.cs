@@ -23,11 +23,24 @@ namespace UnityEngine.UI
 
         #region Methods
         /// <summary>
-        /// Fades the drawn tint toward a colour. The fade acts on what is drawn only (color keeps its
-        /// value, as in the engine) and nothing is drawn here.
+        /// The renderer that holds the drawn tint.
+        /// </summary>
+        public CanvasRenderer canvasRenderer
+        {
+            get { return GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>(); }
+        }
+
+        /// <summary>
+        /// Sets the drawn tint to a colour (at once: the fade's time is not simulated); without useAlpha the tint
+        /// keeps its alpha. The fade acts on the canvas renderer only: color keeps its value, as in the engine.
         /// </summary>
         public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
         {
+            if (!useAlpha)
+            {
+                targetColor.a = canvasRenderer.GetColor().a;
+            }
+            canvasRenderer.SetColor(targetColor);
         }
         #endregion
     }

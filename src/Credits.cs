@@ -1,0 +1,14 @@
+/// <summary>
+/// The credits screen's entry kinds.
+/// </summary>
+public class Credits
+{
+	/// <summary>
+	/// How a credits entry is shown.
+	/// </summary>
+	public enum TextType
+	{
+		Text,
+		Image
+	}
+}
