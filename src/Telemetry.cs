@@ -15,7 +15,7 @@ public static class Telemetry
 
 	#region Public Methods
 	/// <summary>
-	/// Creates the services' object and starts every service on it.
+	/// Creates the services' object, adds the Swrve and Mixpanel services to it and starts every service on it.
 	/// </summary>
 	public static void Initialize()
 	{
@@ -23,6 +23,8 @@ public static class Telemetry
 		{
 			m_ServicesObject = new GameObject("Telemetry");
 			Object.DontDestroyOnLoad(m_ServicesObject);
+			m_ServicesObject.AddComponent<SwrveTelemetryService>();
+			m_ServicesObject.AddComponent<MixpanelTelemetryService>();
 		}
 
 		foreach (TelemetryService service in m_ServicesObject.GetComponents<TelemetryService>())
