@@ -11,6 +11,11 @@ public class LandanoTelemetryWrapper : SingletonComponent<LandanoTelemetryWrappe
 		return AlraRa.Instance.GetCurrentContext();
 	}
 
+	public void LogEvent(TelemetryEvent telemetryEvent)
+	{
+		AlraRa.LogEvent(telemetryEvent.EventName, new Dictionary<string, string>(telemetryEvent.GetParameters));
+	}
+
 	public static void LogEvent(string eventName, Dictionary<string, string> parameters)
 	{
 		AlraRa.LogEvent(eventName, parameters);

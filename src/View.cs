@@ -14,6 +14,18 @@ public class View : Observer
 	/// beneath.
 	/// </summary>
 	protected Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
+
+	private string m_FromViewKey = string.Empty;
+	#endregion
+
+	#region Properties
+	/// <summary>
+	/// The key of the view that this one was opened from; empty for the first view.
+	/// </summary>
+	protected string FromViewKey
+	{
+		get { return m_FromViewKey; }
+	}
 	#endregion
 
 	#region MonoBehaviour Messages
@@ -29,6 +41,8 @@ public class View : Observer
 	public virtual void OnViewLoaded(Dictionary<string, object> parameters)
 	{
 		m_Parameters = parameters ?? new Dictionary<string, object>();
+		object fromViewKey;
+		m_FromViewKey = m_Parameters.TryGetValue(FlowManager.FROM_PARAMETER, out fromViewKey) ? fromViewKey as string ?? string.Empty : string.Empty;
 	}
 
 	/// <summary>

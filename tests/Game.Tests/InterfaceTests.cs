@@ -38,45 +38,10 @@ public class InterfaceTests
 		CameraManager.Init();
 	}
 
-	private static void Touch(float x, float y, TouchPhase phase)
-	{
-		TouchManager.Instance.HandleTouch(0, new Vector2(x, y), phase);
-	}
-
-	private static void Tap(float x, float y)
-	{
-		Touch(x, y, TouchPhase.Began);
-		Touch(x, y, TouchPhase.Ended);
-	}
-
-	/// <summary>
-	/// An inactive object with a box collider of the size at the world position (the screen centre is 0, 0).
-	/// </summary>
-	private static GameObject Box(string name, Vector3 position, Vector3 size, Transform parent = null)
-	{
-		GameObject box = new GameObject(name);
-		box.SetActive(false);
-		box.transform.SetParent(parent);
-		box.transform.position = position;
-		box.AddComponent<BoxCollider>().size = size;
-		return box;
-	}
-
-	private static void BuildViewScene(string sceneName, System.Action build)
-	{
-		SceneManager.sceneLoaded += (scene, mode) =>
-		{
-			if (scene.name == sceneName)
-			{
-				build();
-			}
-		};
-	}
-
 	private static ParameterView LaunchWithSplashView()
 	{
 		ParameterView splash = null;
-		BuildViewScene("Splash", () => splash = new GameObject("SplashView").AddComponent<ParameterView>());
+		TestGame.BuildViewScene("Splash", () => splash = new GameObject("SplashView").AddComponent<ParameterView>());
 		FlowManager.Instance.Launch("XML/Flow", "SPLASH", false);
 		TestGame.RunFrames(2);
 		return splash;
@@ -87,7 +52,7 @@ public class InterfaceTests
 	{
 		ParameterView splash = LaunchWithSplashView();
 		ParameterView settings = null;
-		BuildViewScene("Settings", () => settings = new GameObject("SettingsView").AddComponent<ParameterView>());
+		TestGame.BuildViewScene("Settings", () => settings = new GameObject("SettingsView").AddComponent<ParameterView>());
 
 		FlowManager.Instance.TriggerAction("GO_TO_SETTINGS", new Dictionary<string, object> { { "TAB", "SOUND" } }, null, LoadSceneMode.Additive);
 		TestGame.RunFrames(2);
@@ -118,26 +83,26 @@ public class InterfaceTests
 	[Fact]
 	public void ATouchDownAndUpOnAButtonTellsItsObserversAndATouchElsewhereDoesNot()
 	{
-		GameObject box = Box("Button", Vector3.zero, new Vector3(100, 100, 1));
+		GameObject box = TestGame.Box("Button", Vector3.zero, new Vector3(100, 100, 1));
 		UIButton button = box.AddComponent<UIButton>();
 		RecordingObserver observer = new GameObject("Observer").AddComponent<RecordingObserver>();
 		observer.m_SubjectsList.Add(button);
 		box.SetActive(true);
 		TestGame.RunFrames(1);
 
-		Tap(300, 384);
+		TestGame.Tap(300, 384);
 		Assert.Empty(observer.Notified);
 
-		Tap(512, 384);
+		TestGame.Tap(512, 384);
 		Assert.Equal(new object[] { ButtonComponent.ButtonState.ButtonDown, ButtonComponent.ButtonState.ButtonUp, ButtonComponent.ButtonState.ButtonFire }, observer.Notified);
 	}
 
 	[Fact]
 	public void ASwallowingButtonKeepsATouchFromTheButtonsOfLowerPriorityBeneathIt()
 	{
-		GameObject lowBox = Box("Low", Vector3.zero, new Vector3(100, 100, 1));
+		GameObject lowBox = TestGame.Box("Low", Vector3.zero, new Vector3(100, 100, 1));
 		UIButton low = lowBox.AddComponent<UIButton>();
-		GameObject highBox = Box("High", Vector3.zero, new Vector3(100, 100, 1));
+		GameObject highBox = TestGame.Box("High", Vector3.zero, new Vector3(100, 100, 1));
 		UIButton high = highBox.AddComponent<UIButton>();
 		high.m_TouchPriority = TouchHandler.Priority.Interface6;
 		int lowFired = 0, highFired = 0;
@@ -146,12 +111,12 @@ public class InterfaceTests
 		lowBox.SetActive(true);
 		highBox.SetActive(true);
 
-		Tap(512, 384);
+		TestGame.Tap(512, 384);
 		Assert.Equal(1, highFired);
 		Assert.Equal(0, lowFired);
 
 		high.SetSwallowsTouches(false);
-		Tap(512, 384);
+		TestGame.Tap(512, 384);
 		Assert.Equal(2, highFired);
 		Assert.Equal(1, lowFired);
 	}
@@ -159,16 +124,16 @@ public class InterfaceTests
 	[Fact]
 	public void ATouchThatEndsOffTheButtonCancelsItWithoutFiring()
 	{
-		GameObject box = Box("Button", Vector3.zero, new Vector3(100, 100, 1));
+		GameObject box = TestGame.Box("Button", Vector3.zero, new Vector3(100, 100, 1));
 		UIButton button = box.AddComponent<UIButton>();
 		box.SetActive(true);
 		int fired = 0, cancelled = 0;
 		button.ButtonFiredResponse += () => fired++;
 		button.ButtonCancelResponse += () => cancelled++;
 
-		Touch(512, 384, TouchPhase.Began);
-		Touch(700, 384, TouchPhase.Moved);
-		Touch(700, 384, TouchPhase.Ended);
+		TestGame.Touch(512, 384, TouchPhase.Began);
+		TestGame.Touch(700, 384, TouchPhase.Moved);
+		TestGame.Touch(700, 384, TouchPhase.Ended);
 
 		Assert.Equal(0, fired);
 		Assert.Equal(1, cancelled);
@@ -183,7 +148,7 @@ public class InterfaceTests
 		UIToggleButton[] buttons = new UIToggleButton[2];
 		for (int i = 0; i < 2; i++)
 		{
-			GameObject box = Box("Toggle" + i, new Vector3(-200 + 400 * i, 0, 0), new Vector3(100, 100, 1));
+			GameObject box = TestGame.Box("Toggle" + i, new Vector3(-200 + 400 * i, 0, 0), new Vector3(100, 100, 1));
 			buttons[i] = box.AddComponent<UIToggleButton>();
 			buttons[i].m_UIButtonID = i;
 			group.m_ToggleBtnList.Add(buttons[i]);
@@ -192,11 +157,11 @@ public class InterfaceTests
 		groupObject.SetActive(true);
 		TestGame.RunFrames(1);
 
-		Tap(712, 384);
+		TestGame.Tap(712, 384);
 		Assert.True(buttons[1].m_ButtonOn);
 		Assert.False(buttons[0].m_ButtonOn);
 
-		Tap(312, 384);
+		TestGame.Tap(312, 384);
 		Assert.True(buttons[0].m_ButtonOn);
 		Assert.False(buttons[1].m_ButtonOn);
 	}
@@ -204,7 +169,7 @@ public class InterfaceTests
 	[Fact]
 	public void ADragOnASliderSetsItsValue()
 	{
-		GameObject sliderObject = Box("Slider", Vector3.zero, new Vector3(200, 50, 1));
+		GameObject sliderObject = TestGame.Box("Slider", Vector3.zero, new Vector3(200, 50, 1));
 		UISlider slider = sliderObject.AddComponent<UISlider>();
 		slider.m_MinBound = new GameObject("Min").transform;
 		slider.m_MinBound.position = new Vector3(-100, 0, 0);
@@ -216,9 +181,9 @@ public class InterfaceTests
 		sliderObject.SetActive(true);
 		Assert.Equal(5f, slider.CurrentValue, 3);
 
-		Touch(512, 384, TouchPhase.Began);
-		Touch(562, 384, TouchPhase.Moved);
-		Touch(562, 384, TouchPhase.Ended);
+		TestGame.Touch(512, 384, TouchPhase.Began);
+		TestGame.Touch(562, 384, TouchPhase.Moved);
+		TestGame.Touch(562, 384, TouchPhase.Ended);
 
 		Assert.Equal(7.5f, slider.CurrentValue, 3);
 		Assert.Equal(50f, slider.m_Slider.position.x, 3);
@@ -227,8 +192,8 @@ public class InterfaceTests
 	[Fact]
 	public void ADragOnAScrollableViewScrollsItAndItsMomentumStops()
 	{
-		GameObject viewObject = Box("ScrollView", Vector3.zero, new Vector3(200, 200, 1));
-		GameObject content = Box("Content", Vector3.zero, new Vector3(200, 600, 1), viewObject.transform);
+		GameObject viewObject = TestGame.Box("ScrollView", Vector3.zero, new Vector3(200, 200, 1));
+		GameObject content = TestGame.Box("Content", Vector3.zero, new Vector3(200, 600, 1), viewObject.transform);
 		content.SetActive(true);
 		ScrollableView view = viewObject.AddComponent<ScrollableView>();
 		view.m_ScrollingObject = content;
@@ -236,11 +201,11 @@ public class InterfaceTests
 		TestGame.RunFrames(1);
 		Assert.Equal(-200f, content.transform.position.y, 3);
 
-		Touch(512, 384, TouchPhase.Began);
-		Touch(512, 404, TouchPhase.Moved);
+		TestGame.Touch(512, 384, TouchPhase.Began);
+		TestGame.Touch(512, 404, TouchPhase.Moved);
 		TestGame.RunFrames(1);
-		Touch(512, 434, TouchPhase.Moved);
-		Touch(512, 434, TouchPhase.Ended);
+		TestGame.Touch(512, 434, TouchPhase.Moved);
+		TestGame.Touch(512, 434, TouchPhase.Ended);
 		Assert.Equal(-170f, content.transform.position.y, 3);
 
 		TestGame.RunFrames(40);
@@ -276,7 +241,7 @@ public class InterfaceTests
 	{
 		ParameterView splash = LaunchWithSplashView();
 		PausePanel panel = null;
-		BuildViewScene("PausePopup", () =>
+		TestGame.BuildViewScene("PausePopup", () =>
 		{
 			GameObject root = new GameObject("PausePopup");
 			root.SetActive(false);
@@ -286,7 +251,7 @@ public class InterfaceTests
 			panel = panelObject.AddComponent<PausePanel>();
 			panel.m_ClosedPosition = new Vector2(0, 800);
 			panelObject.transform.localPosition = new Vector3(0, 800, 0);
-			GameObject home = Box("Home", new Vector3(0, 800, 0), new Vector3(100, 100, 1), panelObject.transform);
+			GameObject home = TestGame.Box("Home", new Vector3(0, 800, 0), new Vector3(100, 100, 1), panelObject.transform);
 			panel.m_HomeButton = home.AddComponent<UIButton>();
 			panel.m_SubjectsList.Add(panel.m_HomeButton);
 			home.SetActive(true);
@@ -302,7 +267,7 @@ public class InterfaceTests
 		Assert.True(PauseManager.Instance.IsPaused);
 		Assert.False(FlowManager.Instance.IsBusy);
 
-		Tap(512, 384);
+		TestGame.Tap(512, 384);
 		TestGame.RunFrames(20);
 		Assert.Equal("SPLASH", FlowManager.Instance.CurrentViewNode.Key);
 		Assert.Equal("QUIT_STEP", splash.Parameters["STEP_NAVIGATION_KEY"]);
@@ -329,7 +294,7 @@ public class InterfaceTests
 
 	private static BoundedText Label(bool isMultiline, string text)
 	{
-		GameObject labelObject = Box("Label", Vector3.zero, new Vector3(10, 3, 1));
+		GameObject labelObject = TestGame.Box("Label", Vector3.zero, new Vector3(10, 3, 1));
 		labelObject.AddComponent<TextMesh>().text = text;
 		labelObject.AddComponent<MeshRenderer>();
 		BoundedText label = labelObject.AddComponent<BoundedText>();

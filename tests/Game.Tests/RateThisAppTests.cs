@@ -36,10 +36,6 @@ public class RateThisAppTests
 		TestGame.RunFrames(2);
 		Assert.Equal("DIALOG_PROMPT", FlowManager.Instance.CurrentViewNode.Key);
 		Assert.False(RateThisAppManager.Instance.TriggerPopup());
-
-		RateThisAppManager.Instance.HandleRateItPressed();
-		Assert.True(RateThisAppManager.Instance.IsAppRated);
-		Assert.Contains("market://details?id=app.id", Application.OpenedUrls);
 	}
 
 	[Fact]
@@ -60,5 +56,52 @@ public class RateThisAppTests
 
 		Assert.False(starsObject.activeSelf);
 		Assert.All(images, image => Assert.Equal(style.PrimaryColor, image.canvasRenderer.GetColor()));
+	}
+
+	private static UIButton PromptButton(string name, Vector3 position, CustomRateThisAppView view)
+	{
+		GameObject box = TestGame.Box(name, position, new Vector3(100, 100, 1), view.transform);
+		UIButton button = box.AddComponent<UIButton>();
+		typeof(CustomRateThisAppView).GetField("m_" + name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, button);
+		view.m_SubjectsList.Add(button);
+		box.SetActive(true);
+		return button;
+	}
+
+	[Fact]
+	public void ThePromptOpensByTheRuleAndItsRateAndCloseButtonsCloseItThroughTheFlow()
+	{
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		CameraManager.Init();
+		TestGame.BuildViewScene("DialogPrompt", () =>
+		{
+			GameObject viewObject = new GameObject("RateThisAppView");
+			viewObject.SetActive(false);
+			CustomRateThisAppView view = viewObject.AddComponent<CustomRateThisAppView>();
+			PromptButton("RateButton", Vector3.zero, view);
+			PromptButton("CloseButton", new Vector3(200, 0, 0), view);
+			viewObject.SetActive(true);
+		});
+		FlowManager.Instance.Launch("XML/Flow", "SPLASH", false);
+		TestGame.RunFrames(2);
+		RateThisAppManager.Instance.InitializeAppId("app.id");
+
+		RateThisAppManager.Instance.TriggerPopup();
+		RateThisAppManager.Instance.TriggerPopup();
+		TestGame.RunFrames(3);
+		Assert.IsType<CustomRateThisAppView>(FlowManager.Instance.CurrentView);
+
+		TestGame.Tap(712, 384);
+		TestGame.RunFrames(2);
+		Assert.Equal("SPLASH", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.False(RateThisAppManager.Instance.IsAppRated);
+
+		new TelraTia.RateThisApp.RateThisAppDialogBuilder().Show();
+		TestGame.RunFrames(3);
+		TestGame.Tap(512, 384);
+		TestGame.RunFrames(2);
+		Assert.Equal("SPLASH", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.True(RateThisAppManager.Instance.IsAppRated);
+		Assert.Contains("market://details?id=app.id", Application.OpenedUrls);
 	}
 }

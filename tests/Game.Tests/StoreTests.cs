@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.Reflection;
 using TelraTia.AdvertisementHelperModule;
+using TelraTia.AgeGates;
+using TelraTia.StoreFront.Views;
+using UnityEngine.SceneManagement;
 using UnityEngine;
 using Xunit;
 
@@ -29,5 +32,114 @@ public class StoreTests
 
 		Assert.True(LockableItem.IsItemUnlocked("Strawberry"));
 		Assert.False(banner.activeSelf);
+	}
+
+	private static void OpenStoreFromMainMenu(LoadSceneMode mode)
+	{
+		TestGame.BuildViewScene("Store", () => new GameObject("StoreView").AddComponent<StoreView>());
+		TestGame.BuildViewScene("MainMenu", () => new GameObject("MainMenuView").AddComponent<View>());
+		TestGame.BuildViewScene("AgeGate", () => new GameObject("AgeGateView").AddComponent<View>());
+		FlowManager.Instance.Launch("XML/Flow", "MAIN_MENU", false);
+		TestGame.RunFrames(2);
+		FlowManager.Instance.TriggerAction("GO_TO_STORE", null, null, mode);
+		TestGame.RunFrames(2);
+	}
+
+	private static void FailTheAgeGate()
+	{
+		FlowManager.Instance.TriggerAction("GO_TO_AGE_GATE", null, null, LoadSceneMode.Additive);
+		TestGame.RunFrames(2);
+		FlowManager.Instance.TriggerAction("CLOSE", new Dictionary<string, object> { { "RESULT", AgeGate.eResult.FAILED } }, null, LoadSceneMode.Additive);
+		TestGame.RunFrames(3);
+	}
+
+	[Fact]
+	public void AFailedAgeGateClosesTheStoreBackToTheViewBeneathItThatItCameFrom()
+	{
+		OpenStoreFromMainMenu(LoadSceneMode.Additive);
+		Assert.Contains(Debug.History, line => line.Contains("[Event StoreEntry] FromView=MAIN_MENU"));
+
+		FailTheAgeGate();
+
+		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.False(FlowManager.Instance.IsViewOnTheStack("STORE"));
+	}
+
+	[Fact]
+	public void AFailedAgeGateTakesAStoreThatReplacedItsViewBackToThatView()
+	{
+		OpenStoreFromMainMenu(LoadSceneMode.Single);
+		Assert.False(FlowManager.Instance.IsViewOnTheStack("MAIN_MENU"));
+
+		FailTheAgeGate();
+
+		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Equal("STORE", FlowManager.Instance.LastActiveViewKey);
+	}
+
+	private static BoundedText Label(string name)
+	{
+		GameObject labelObject = TestGame.Box(name, Vector3.zero, new Vector3(100, 20, 1));
+		labelObject.AddComponent<TextMesh>();
+		labelObject.AddComponent<MeshRenderer>();
+		BoundedText label = labelObject.AddComponent<BoundedText>();
+		labelObject.SetActive(true);
+		return label;
+	}
+
+	[Fact]
+	public void TheSaleTagShowsThePercentageOffOnlyWhileTheSaleIsOn()
+	{
+		ConfigurationManager.Instance.Initialize();
+		ConfigurationManager.Instance.UpdateCustomFile("{\"ShowSalePopup\": true, \"SalePercentageOff\": 30}");
+		ConfigurationManager.Instance.UseCustomConfigFile(true);
+		LocalizationManager.Instance.ChangeLanguageTo(SystemLanguage.English);
+		PercentageSaleTag tag = new GameObject("SaleTag").AddComponent<PercentageSaleTag>();
+		tag.m_PercentageSaleText = Label("Percentage");
+		tag.m_StoreSaleText = Label("Store");
+		TestGame.RunFrames(1);
+
+		Assert.Equal("30% OFF", tag.m_PercentageSaleText.GetComponent<TextMesh>().text);
+		Assert.True(tag.m_PercentageSaleText.gameObject.activeSelf);
+		Assert.False(tag.m_StoreSaleText.gameObject.activeSelf);
+
+		ConfigurationManager.Instance.UpdateCustomFile("{\"ShowSalePopup\": false, \"SalePercentageOff\": 30}");
+		PercentageSaleTag offTag = new GameObject("SaleTagOff").AddComponent<PercentageSaleTag>();
+		offTag.m_PercentageSaleText = Label("PercentageOff");
+		offTag.m_StoreSaleText = Label("StoreOff");
+		TestGame.RunFrames(1);
+
+		Assert.False(offTag.m_PercentageSaleText.gameObject.activeSelf);
+		Assert.True(offTag.m_StoreSaleText.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheSalePopupOpensWithThePercentageOffAndItsShadow()
+	{
+		ConfigurationManager.Instance.Initialize();
+		ConfigurationManager.Instance.UpdateCustomFile("{\"SalePercentageOff\": 25}");
+		ConfigurationManager.Instance.UseCustomConfigFile(true);
+		LocalizationManager.Instance.ChangeLanguageTo(SystemLanguage.English);
+		SalePopupView popup = null;
+		TestGame.BuildViewScene("SalePopup", () =>
+		{
+			GameObject popupObject = new GameObject("SalePopupView");
+			popupObject.SetActive(false);
+			popup = popupObject.AddComponent<SalePopupView>();
+			popup.m_PourcentageText = Label("Percentage");
+			popup.m_PourcentageText.transform.SetParent(popupObject.transform);
+			popup.m_PercentageShadowTextPositions.Add(new Vector2(2, -2));
+			popupObject.SetActive(true);
+		});
+		FlowManager.Instance.Launch("XML/Flow", "SPLASH", false);
+		TestGame.RunFrames(2);
+
+		FlowManager.Instance.TriggerAction("GO_TO_SALE_POPUP", null, null, LoadSceneMode.Additive);
+		TestGame.RunFrames(3);
+
+		Assert.Same(popup, FlowManager.Instance.CurrentView);
+		Assert.Equal("25% OFF", popup.m_PourcentageText.GetComponent<TextMesh>().text);
+		BoundedText shadow = popup.m_PourcentageText.transform.GetChild(0).GetComponent<BoundedText>();
+		Assert.Equal(Color.black, shadow.GetComponent<Renderer>().material.color);
 	}
 }

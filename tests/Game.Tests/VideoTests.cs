@@ -22,13 +22,7 @@ public class VideoTests
 	[Fact]
 	public void TheVideoViewPlaysTheStreamingAssetsAndAppDataResourcesItIsGiven()
 	{
-		SceneManager.sceneLoaded += (scene, mode) =>
-		{
-			if (scene.name == "Video")
-			{
-				new GameObject("VideoView").AddComponent<VideoView>();
-			}
-		};
+		TestGame.BuildViewScene("Video", () => new GameObject("VideoView").AddComponent<VideoView>());
 		FlowManager.Instance.Launch("XML/Flow", "SPLASH", false);
 		TestGame.RunFrames(2);
 
