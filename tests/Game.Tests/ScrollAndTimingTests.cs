@@ -1,3 +1,5 @@
+using System.Collections;
+using TelraTia.Extensions;
 using TelraTia.Touches;
 using UnityEngine;
 using Xunit;
@@ -8,6 +10,16 @@ using Xunit;
 /// </summary>
 public class ScrollAndTimingTests
 {
+	private class TimerOwner : MonoBehaviour
+	{
+		public Timer m_Timer;
+
+		private void Update()
+		{
+			m_Timer.Update();
+		}
+	}
+
 	public ScrollAndTimingTests()
 	{
 		TestGame.Reset();
@@ -80,5 +92,84 @@ public class ScrollAndTimingTests
 		Assert.Equal(100f, tray.ScrollPosition, 3);
 		Assert.Equal(0f, tray.ItemContainers[1].transform.localPosition.x, 3);
 		Assert.False(tray.IsScrolling);
+	}
+
+	private static IEnumerator Count(int[] counter)
+	{
+		while (true)
+		{
+			counter[0]++;
+			yield return null;
+		}
+	}
+
+	private static IEnumerator Outer(int[] counter)
+	{
+		yield return Count(counter);
+	}
+
+	[Fact]
+	public void AStoppedCoroutineRunsNoMoreAndANestedOneStopsWhatItWaitsFor()
+	{
+		MonoBehaviour owner = new GameObject("Owner").AddComponent<TimerOwner>();
+		owner.enabled = false;
+		int[] plain = { 0 }, nested = { 0 };
+		StoppableCoroutine plainCoroutine = owner.StartStoppableCoroutine(Count(plain));
+		StoppableCoroutine nestedCoroutine = owner.StartStoppableCoroutine(Outer(nested), true);
+		TestGame.RunFrames(2);
+		Assert.Equal(3, plain[0]);
+		Assert.Equal(3, nested[0]);
+
+		plainCoroutine.Stop();
+		nestedCoroutine.Stop();
+		TestGame.RunFrames(3);
+		Assert.Equal(3, plain[0]);
+		Assert.Equal(3, nested[0]);
+	}
+
+	[Fact]
+	public void ATimerFiresOnceAfterItsTimeAndAStoppedOneDoesNot()
+	{
+		TimerOwner owner = new GameObject("Owner").AddComponent<TimerOwner>();
+		owner.m_Timer = new Timer(0.5f);
+		int done = 0;
+		owner.m_Timer.m_OnDone += () => done++;
+		owner.m_Timer.Start();
+		TestGame.RunFrames(14);
+		Assert.Equal(0, done);
+		TestGame.RunFrames(10);
+		Assert.Equal(1, done);
+		Assert.Equal(1f, owner.m_Timer.Ratio);
+
+		owner.m_Timer.Start();
+		TestGame.RunFrames(5);
+		owner.m_Timer.Stop();
+		TestGame.RunFrames(20);
+		Assert.Equal(1, done);
+	}
+
+	[Fact]
+	public void ATouchBlockerOverAButtonKeepsItFromFiringUntilItsColliderIsOff()
+	{
+		GameObject buttonObject = new GameObject("Button");
+		buttonObject.SetActive(false);
+		buttonObject.AddComponent<BoxCollider>().size = new Vector3(100, 100, 1);
+		UIButton button = buttonObject.AddComponent<UIButton>();
+		buttonObject.SetActive(true);
+		int fired = 0;
+		button.ButtonFiredResponse += () => fired++;
+		GameObject blocker = new GameObject("Blocker");
+		blocker.AddComponent<BoxCollider>().size = new Vector3(1024, 768, 1);
+		blocker.AddComponent<TouchBlocker>();
+		TestGame.RunFrames(1);
+
+		Touch(512, 384, TouchPhase.Began);
+		Touch(512, 384, TouchPhase.Ended);
+		Assert.Equal(0, fired);
+
+		blocker.GetComponent<BoxCollider>().enabled = false;
+		Touch(512, 384, TouchPhase.Began);
+		Touch(512, 384, TouchPhase.Ended);
+		Assert.Equal(1, fired);
 	}
 }
