@@ -109,6 +109,23 @@ public class AudioManager : SingletonComponent<AudioManager>
 		source.loop = m_IsMusicLooping;
 		source.Play();
 	}
+
+	/// <summary>
+	/// Plays the music of the name as the background theme, looping or not.
+	/// </summary>
+	public void PlayBackgroundTheme(string path, bool isLooping)
+	{
+		SetMusicAsLooping(isLooping);
+		PlayMusic(path);
+	}
+
+	/// <summary>
+	/// Stops the voice-over that plays.
+	/// </summary>
+	public void StopVOSFX()
+	{
+		GetSource(AudioChannel.VO).Stop();
+	}
 	#endregion
 
 	#region Private Methods

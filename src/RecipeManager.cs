@@ -427,7 +427,6 @@ public partial class RecipeManager : MonoBehaviour
             if (m_Ingredients != null)
             {
                 m_Ingredients.Clear();
-                m_Ingredients = null;
             }
         }
 
@@ -811,7 +810,7 @@ public partial class RecipeManager : MonoBehaviour
         {
             if (m_PersistentItems[recipeComponent.ComponentType].ContainsKey(recipeComponent.ID) == false)
             {
-                RecipeItem item = RecipeAssetsLoader.LoadAssetItem<RecipeItem>(recipeComponent.PrefabName, BakingEnums.EnumToAssetName(recipeComponent.ComponentType.ToString()));
+                RecipeItem item = RecipeAssetsLoader.LoadAssetItem<RecipeItem>(recipeComponent.PrefabName, BakingUtils.EnumToAssetName(recipeComponent.ComponentType.ToString()));
                 if (item != null)
                 {
                     item.ItemID = recipeComponent.ID;

@@ -8,6 +8,7 @@ public class SpecialOrderRequest
 	private string m_RequestValue;
 	private string m_IconPath;
 	private int m_SortKey;
+	private bool m_IsAccomplished;
 	#endregion
 
 	#region Constructor
@@ -42,6 +43,15 @@ public class SpecialOrderRequest
 	public int SortKey
 	{
 		get { return m_SortKey; }
+	}
+
+	/// <summary>
+	/// Whether the player has done what the request asks.
+	/// </summary>
+	public bool IsAccomplished
+	{
+		get { return m_IsAccomplished; }
+		set { m_IsAccomplished = value; }
 	}
 	#endregion
 }

@@ -9,6 +9,8 @@ public static class Telemetry
 {
 	#region Fields
 	private const string SAVE_MANAGER_KEY = "Telemetry";
+	private const string RECIPE_PARAMETER = "Recipe";
+	private const string RECIPE_TIMER_EVENT = "RecipeTime";
 
 	private static GameObject m_ServicesObject;
 	#endregion
@@ -32,6 +34,50 @@ public static class Telemetry
 			service.Initialize(SAVE_MANAGER_KEY);
 		}
 		Debug.Log("Telemetry: initialised");
+	}
+
+	public static void RecipeStarted(string recipeName)
+	{
+		LogRecipeEvent("RecipeStarted", recipeName);
+	}
+
+	public static void RecipePaidStarted(string recipeName)
+	{
+		LogRecipeEvent("RecipePaidStarted", recipeName);
+	}
+
+	public static void RecipeTrialStarted(string recipeName)
+	{
+		LogRecipeEvent("RecipeTrialStarted", recipeName);
+	}
+
+	/// <summary>
+	/// Starts the timed event of the recipe on every service.
+	/// </summary>
+	public static void RecipeStartTimer(string recipeName)
+	{
+		if (m_ServicesObject != null)
+		{
+			foreach (TelemetryService service in m_ServicesObject.GetComponents<TelemetryService>())
+			{
+				service.StartTimedEvent(RECIPE_TIMER_EVENT, new Dictionary<string, string> { { RECIPE_PARAMETER, recipeName } });
+			}
+		}
+	}
+
+	/// <summary>
+	/// A request of the special order of the recipe that was started.
+	/// </summary>
+	public static void RecipeRequest(string requestValue)
+	{
+		AlraRa.LogEvent("RecipeRequest", new Dictionary<string, string> { { "Request", requestValue } });
+	}
+	#endregion
+
+	#region Private Methods
+	private static void LogRecipeEvent(string eventName, string recipeName)
+	{
+		AlraRa.LogEvent(eventName, new Dictionary<string, string> { { RECIPE_PARAMETER, recipeName } });
 	}
 	#endregion
 }

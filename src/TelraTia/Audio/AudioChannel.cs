@@ -7,6 +7,7 @@ namespace TelraTia.Audio
 	{
 		SFX,
 		UISFX,
-		Music
+		Music,
+		VO
 	}
 }

@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// Recipes: a recipe button loads its recipe through the recipe manager, and the pause panel of the lunch box
+/// follows the manager's hidden challenge.
+/// </summary>
+public class RecipeTests
+{
+	private class StepView : View
+	{
+		public Dictionary<string, object> Parameters
+		{
+			get { return m_Parameters; }
+		}
+	}
+
+	public RecipeTests()
+	{
+		TestGame.Reset();
+		CameraManager.Init();
+		ConfigurationManager.Instance.Initialize();
+	}
+
+	[Fact]
+	public void ARecipeButtonTapLoadsItsRecipeAndOpensItsFirstStepWithTheStep()
+	{
+		TestGame.BuildViewScene("Splash", () => new GameObject("SplashView").AddComponent<StepView>());
+		FlowManager.Instance.Launch("XML/Flow", "SPLASH", false);
+		TestGame.RunFrames(2);
+		StepView stepView = null;
+		TestGame.BuildViewScene("AddIngredientsStep", () => stepView = new GameObject("StepView").AddComponent<StepView>());
+		GameObject box = TestGame.Box("SandwichButton", Vector3.zero, new Vector3(100, 100, 1));
+		box.AddComponent<RecipeUIButtonActivation>().m_ActionKey = "Sandwich";
+		box.SetActive(true);
+
+		TestGame.Tap(512, 384);
+		TestGame.RunFrames(3);
+
+		AddIngredientsRecipeStep step = Assert.IsType<AddIngredientsRecipeStep>(RecipeManager.Instance.GetCurrentRecipeStep());
+		Assert.Equal("Sandwich", RecipeManager.Instance.Recipe.RecipeName);
+		Assert.Equal("ADD_INGREDIENTS_STEP", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Same(step, stepView.Parameters["STEP"]);
+		Assert.Equal("NEXT_STEP", stepView.Parameters["STEP_NAVIGATION_KEY"]);
+		Assert.Equal(new[] { "Ham", "Cheese" }, RecipeManager.Instance.CurrentRecipeIngredients.Keys);
+		Assert.IsType<SandwichSplitRecipeStep>(RecipeManager.Instance.GetNextRecipeStep());
+	}
+
+	[Fact]
+	public void ARecipeManagerMadeAgainAfterTheFirstIsDestroyedReloadsTheIngredients()
+	{
+		Object.Destroy(RecipeManager.Instance.gameObject);
+		TestGame.RunFrames(1);
+
+		Assert.Equal(250f, RecipeManager.Instance.GetIngredientUnitToMillimeter("Water"));
+	}
+
+	[Fact]
+	public void TheLunchBoxPausePanelShowsItsSpecialOrdersUnlessTheRecipeHidesTheChallenge()
+	{
+		LunchboxPausePanel panel = new GameObject("PausePanel").AddComponent<LunchboxPausePanel>();
+		panel.m_SpecialOrderParent = new GameObject("SpecialOrders").transform;
+		panel.m_SpecialOrderParent.SetParent(panel.transform);
+
+		RecipeManager.Instance.HideChallenge = true;
+		panel.Open();
+		TestGame.RunFrames(30);
+		Assert.False(panel.m_SpecialOrderParent.gameObject.activeSelf);
+
+		panel.Close();
+		TestGame.RunFrames(30);
+		RecipeManager.Instance.HideChallenge = false;
+		panel.Open();
+		TestGame.RunFrames(30);
+		Assert.True(panel.m_SpecialOrderParent.gameObject.activeSelf);
+	}
+}
