@@ -49,6 +49,25 @@ public class RecipeTests
 	}
 
 	[Fact]
+	public void GoingPastTheLastStepEndsTheRecipeInTheMainMenuAndItIsNoLongerAFirstTime()
+	{
+		FlowManager.Instance.Launch("XML/Flow", "SPLASH", false);
+		TestGame.RunFrames(2);
+		RecipeManager.Instance.LoadRecipe("Soup");
+		TestGame.RunFrames(3);
+		Assert.True(RecipeManager.Instance.Recipe.IsFirstTimeUserExperience);
+
+		RecipeManager.Instance.GoToNextStep();
+		TestGame.RunFrames(3);
+		Assert.Equal("BLEND_STEP", FlowManager.Instance.CurrentViewNode.Key);
+		RecipeManager.Instance.GoToNextStep();
+		TestGame.RunFrames(3);
+
+		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.False(new Recipe("Soup", "XML/Recipes/Soup").IsFirstTimeUserExperience);
+	}
+
+	[Fact]
 	public void ARecipeManagerMadeAgainAfterTheFirstIsDestroyedReloadsTheIngredients()
 	{
 		Object.Destroy(RecipeManager.Instance.gameObject);
