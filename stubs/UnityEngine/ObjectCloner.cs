@@ -57,6 +57,10 @@ namespace UnityEngine
                 CopyFields(pair.Key, pair.Value, map, 0);
             }
             copyRoot.name = sourceRoot.name + "(Clone)";
+            if (Resources.IsPrefab(sourceRoot))
+            {
+                copyRoot.SetActiveSelfRaw(true);
+            }
             if (copyRoot.activeInHierarchy)
             {
                 copyRoot.PropagateActivation(true);

@@ -18,6 +18,7 @@ namespace UnityEngine
         #region Fields
         private static readonly Dictionary<string, Object> m_Cache = new Dictionary<string, Object>();
         private static readonly object m_Lock = new object();
+        private static readonly Dictionary<string, GameObject> m_Prefabs = new Dictionary<string, GameObject>();
         #endregion
 
         #region Properties
@@ -47,6 +48,18 @@ namespace UnityEngine
             if (path == null || systemTypeInstance == null)
             {
                 return null;
+            }
+            GameObject prefab;
+            if (m_Prefabs.TryGetValue(path, out prefab))
+            {
+                if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject))
+                {
+                    return prefab;
+                }
+                if (typeof(Component).IsAssignableFrom(systemTypeInstance))
+                {
+                    return prefab.GetComponent(systemTypeInstance);
+                }
             }
             if (systemTypeInstance == typeof(Object))
             {
@@ -128,13 +141,31 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Forgets the loaded assets (for EngineLoop.Reset).
+        /// The editor's part: makes the object the prefab at the path (Load gives it, and Instantiate
+        /// gives an active copy). Build the object inactive, so that it runs no script, as a prefab.
+        /// </summary>
+        public static void AddPrefab(string path, GameObject prefab)
+        {
+            m_Prefabs[path] = prefab;
+        }
+
+        /// <summary>
+        /// Whether the object is a prefab added with AddPrefab.
+        /// </summary>
+        internal static bool IsPrefab(GameObject gameObject)
+        {
+            return m_Prefabs.ContainsValue(gameObject);
+        }
+
+        /// <summary>
+        /// Forgets the loaded assets and the prefabs (for EngineLoop.Reset).
         /// </summary>
         internal static void ClearCache()
         {
             lock (m_Lock)
             {
                 m_Cache.Clear();
+                m_Prefabs.Clear();
             }
         }
         #endregion
