@@ -18,6 +18,7 @@ public class FlowManager : SingletonComponent<FlowManager>
 	#region Fields
 	public const string CLOSE_ACTION = "CLOSE";
 	public const string FROM_PARAMETER = "FROM";
+	private const string NEXT_ACTION = "NEXT";
 
 	private const string VIEW_TAG = "View";
 	private const string ACTION_TAG = "Action";
@@ -226,6 +227,11 @@ public class FlowManager : SingletonComponent<FlowManager>
 		else
 		{
 			EndChange();
+			// A scene with no view of its own, as the splash is, goes on by itself through its NEXT action.
+			if (node.Actions.ContainsKey(NEXT_ACTION))
+			{
+				TriggerAction(NEXT_ACTION);
+			}
 		}
 	}
 

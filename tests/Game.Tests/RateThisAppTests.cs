@@ -93,14 +93,14 @@ public class RateThisAppTests
 
 		TestGame.Tap(712, 384);
 		TestGame.RunFrames(2);
-		Assert.Equal("SPLASH", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
 		Assert.False(RateThisAppManager.Instance.IsAppRated);
 
 		new TelraTia.RateThisApp.RateThisAppDialogBuilder().Show();
 		TestGame.RunFrames(3);
 		TestGame.Tap(512, 384);
 		TestGame.RunFrames(2);
-		Assert.Equal("SPLASH", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
 		Assert.True(RateThisAppManager.Instance.IsAppRated);
 		Assert.Contains("market://details?id=app.id", Application.OpenedUrls);
 	}

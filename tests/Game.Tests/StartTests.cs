@@ -10,13 +10,13 @@ public class StartTests
 	}
 
 	[Fact]
-	public void TheLauncherRunsEveryStepAndTheFlowOpensTheSplashView()
+	public void TheLauncherRunsEveryStepAndTheSplashGoesOnToTheMainMenuWithNoInput()
 	{
 		new GameObject("AppLauncher").AddComponent<AppLauncher>();
 		TestGame.RunFrames(2);
 
-		Assert.Equal("SPLASH", FlowManager.Instance.CurrentViewNode.Key);
-		Assert.Contains("Splash", SceneManager.LoadedSceneNames);
+		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Contains("MainMenu", SceneManager.LoadedSceneNames);
 		Assert.Equal("EN", LocalizationManager.Instance.Language);
 		Assert.Equal(2, SpecialOrderManager.Instance.SpecialOrders.Count);
 		Assert.NotNull(CameraManager.Instance.GUICamera);
