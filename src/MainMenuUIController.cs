@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 
 public class MainMenuUIController : Observer
@@ -8,6 +9,9 @@ public class MainMenuUIController : Observer
     [SerializeField]
     private List<UIPanel> m_Panels = new List<UIPanel>();
 
+    [SerializeField]
+    private UIButton m_SettingsButton;
+
     protected override void OnDestroy()
     {
         base.OnDestroy();
@@ -15,6 +19,14 @@ public class MainMenuUIController : Observer
         if (!MoreAppsManager.IsInstanceNull)
         {
             MoreAppsManager.Instance.HideMoreAppsButtonImmediately(true);
+        }
+    }
+
+    public override void OnNotify(ISubject aSubject, object aArgs)
+    {
+        if (m_SettingsButton.IsFired(aSubject, aArgs))
+        {
+            FlowManager.Instance.TriggerAction(GO_TO_SETTINGS, null, null, LoadSceneMode.Additive);
         }
     }
 

@@ -17,5 +17,15 @@ namespace TelraTia.Settings.Configurations
 			m_Reset = reset;
 		}
 		#endregion
+
+		#region Public Methods
+		/// <summary>
+		/// Runs the reset.
+		/// </summary>
+		public void Reset()
+		{
+			m_Reset();
+		}
+		#endregion
 	}
 }
