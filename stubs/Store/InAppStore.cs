@@ -54,6 +54,14 @@ public class InAppStore
 	}
 
 	/// <summary>
+	/// Asks to buy the product: the purchase is refused and nothing is bought.
+	/// </summary>
+	public void PurchaseProduct(string productId)
+	{
+		Debug.Log("InAppStore (stand-in): purchase of " + productId + " refused, nothing is bought");
+	}
+
+	/// <summary>
 	/// Whether the product has been bought.
 	/// </summary>
 	public bool IsProductUnlocked(string productId)

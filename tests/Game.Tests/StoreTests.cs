@@ -34,23 +34,90 @@ public class StoreTests
 		Assert.False(banner.activeSelf);
 	}
 
-	private static void OpenStoreFromMainMenu(LoadSceneMode mode)
+	private static readonly Vector3 BuyButtonPosition = new Vector3(-300, 200, 0);
+
+	private TextMesh m_Question;
+	private List<UIButton> m_Answers = new List<UIButton>();
+
+	/// <summary>
+	/// A button of the scene at the world position (the screen centre is 0, 0), with a text mesh for its label.
+	/// </summary>
+	private static T SceneButton<T>(string name, Vector3 position, Transform parent) where T : UIButton
 	{
-		TestGame.BuildViewScene("Store", () => new GameObject("StoreView").AddComponent<StoreView>());
+		GameObject box = TestGame.Box(name, position, new Vector3(100, 100, 1), parent);
+		box.AddComponent<TextMesh>();
+		T button = box.AddComponent<T>();
+		box.SetActive(true);
+		return button;
+	}
+
+	private void OpenStoreFromMainMenu(LoadSceneMode mode)
+	{
+		CameraManager.Init();
+		TestGame.BuildViewScene("Store", () =>
+		{
+			GameObject storeObject = new GameObject("StoreView");
+			storeObject.AddComponent<StoreView>();
+			SceneButton<StoreBuyButton>("BuyButton", BuyButtonPosition, storeObject.transform).m_ProductId = "YogurtFruitKebabs";
+		});
 		TestGame.BuildViewScene("MainMenu", () => new GameObject("MainMenuView").AddComponent<View>());
-		TestGame.BuildViewScene("AgeGate", () => new GameObject("AgeGateView").AddComponent<View>());
+		TestGame.BuildViewScene("AgeGate", () =>
+		{
+			GameObject gateObject = new GameObject("AgeGateView");
+			gateObject.SetActive(false);
+			AgeGate gate = gateObject.AddComponent<AgeGate>();
+			m_Question = gateObject.AddComponent<TextMesh>();
+			for (int i = 0; i < 3; i++)
+			{
+				m_Answers.Add(SceneButton<UIButton>("Answer", new Vector3(200 * (i - 1), -200, 0), gateObject.transform));
+			}
+			typeof(AgeGate).GetField("m_QuestionText", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(gate, m_Question);
+			typeof(AgeGate).GetField("m_AnswerButtons", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(gate, m_Answers);
+			gate.m_SubjectsList.AddRange(m_Answers);
+			gateObject.SetActive(true);
+		});
 		FlowManager.Instance.Launch("XML/Flow", "MAIN_MENU", false);
 		TestGame.RunFrames(2);
 		FlowManager.Instance.TriggerAction("GO_TO_STORE", null, null, mode);
 		TestGame.RunFrames(2);
 	}
 
-	private static void FailTheAgeGate()
+	private static void Tap(Vector3 position)
 	{
-		FlowManager.Instance.TriggerAction("GO_TO_AGE_GATE", null, null, LoadSceneMode.Additive);
-		TestGame.RunFrames(2);
-		FlowManager.Instance.TriggerAction("CLOSE", new Dictionary<string, object> { { "RESULT", AgeGate.eResult.FAILED } }, null, LoadSceneMode.Additive);
+		TestGame.Tap(512 + position.x, 384 + position.y);
 		TestGame.RunFrames(3);
+	}
+
+	/// <summary>
+	/// Taps the button that shows the product that the gate's question asks for, or one that shows another number.
+	/// </summary>
+	private void AnswerTheAgeGate(bool right)
+	{
+		string[] question = m_Question.text.Split(' ');
+		string product = (int.Parse(question[0]) * int.Parse(question[2])).ToString();
+		Tap(m_Answers.Find(answer => (answer.GetComponent<TextMesh>().text == product) == right).transform.position);
+	}
+
+	private void FailTheAgeGate()
+	{
+		Tap(BuyButtonPosition);
+		AnswerTheAgeGate(false);
+		Assert.Equal("AGE_GATE", FlowManager.Instance.CurrentViewNode.Key);
+		AnswerTheAgeGate(false);
+	}
+
+	[Fact]
+	public void ABuyButtonOpensTheAgeGateAndARightAnswerGoesOnToThePurchaseThatTheStoreRefuses()
+	{
+		OpenStoreFromMainMenu(LoadSceneMode.Additive);
+
+		Tap(BuyButtonPosition);
+		Assert.Equal("AGE_GATE", FlowManager.Instance.CurrentViewNode.Key);
+		AnswerTheAgeGate(true);
+
+		Assert.Equal("STORE", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Contains(Debug.History, line => line.Contains("purchase of YogurtFruitKebabs refused"));
+		Assert.False(InAppStore.Instance.IsProductUnlocked("YogurtFruitKebabs"));
 	}
 
 	[Fact]
