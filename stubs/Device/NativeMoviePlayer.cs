@@ -1,6 +1,8 @@
 // Stand-in for the native movie player plug-in's front: it hands a video resource to the Android worker, which
-// reaches the device's player through the engine's Java bridge; no movie plays here.
+// reaches the device's player through the engine's Java bridge; no movie plays here, and each ends at once, as a skip
+// would.
 using System;
+using System.Collections;
 using TelraTia.VideoResources;
 using UnityEngine;
 
@@ -55,5 +57,21 @@ public static class NativeMoviePlayer
 			NativeMoviePlayerWorker_Android.PlayURL(((HTTPVideoResource)resource).URL, MODULE_KEY);
 		}
 		Debug.Log("NativeMoviePlayer (stand-in): " + resource.VideoFileName + " handed to the device player");
+		FlowManager.Instance.StartCoroutine(EndMovie(resource, onComplete));
+	}
+
+	/// <summary>
+	/// Ends the movie on the next frame, as the device's player calls back when a movie is skipped: the view is
+	/// counted, the resource's action goes through the flow, and onComplete is called.
+	/// </summary>
+	private static IEnumerator EndMovie(VideoResource resource, Action onComplete)
+	{
+		yield return null;
+		resource.ViewCount++;
+		FlowManager.Instance.TriggerAction(resource.OnSkipOrCompleteAction, null, null, resource.LoadingMode);
+		if (onComplete != null)
+		{
+			onComplete();
+		}
 	}
 }

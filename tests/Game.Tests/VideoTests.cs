@@ -20,20 +20,20 @@ public class VideoTests
 	}
 
 	[Fact]
-	public void TheVideoViewPlaysTheStreamingAssetsAndAppDataResourcesItIsGiven()
+	public void GoingToTheVideoPlaysTheResourceItIsGivenCountsTheViewAndClosesTheVideoWhenTheMovieEnds()
 	{
 		TestGame.BuildViewScene("Video", () => new GameObject("VideoView").AddComponent<VideoView>());
-		FlowManager.Instance.Launch("XML/Flow", "SPLASH", false);
+		FlowManager.Instance.Launch("XML/Flow", "MAIN_MENU", false);
 		TestGame.RunFrames(2);
 
 		VideoResource streamed = ScriptableObject.CreateInstance<StreamingAssetsVideoResource>();
 		FlowManager.Instance.TriggerAction("GO_TO_VIDEO", new Dictionary<string, object> { { VideoView.VIDEO_RESOURCE_KEY, streamed } }, null, LoadSceneMode.Additive);
 		TestGame.RunFrames(3);
-		Assert.IsType<VideoView>(FlowManager.Instance.CurrentView);
 		Assert.Equal(new object[] { Path.Combine("NativeMoviePlayer", "Intro.mp4"), Path.Combine("NativeMoviePlayer", "Intro.mp3") }, PlayCall());
+		Assert.Equal(1, streamed.ViewCount);
+		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.False(FlowManager.Instance.IsViewOnTheStack("VIDEO"));
 
-		FlowManager.Instance.TriggerAction(FlowManager.CLOSE_ACTION);
-		TestGame.RunFrames(2);
 		VideoResource appData = ScriptableObject.CreateInstance<AppDataVideoResource>();
 		appData.AudioFileName = "Song";
 		FlowManager.Instance.TriggerAction("GO_TO_VIDEO", new Dictionary<string, object> { { VideoView.VIDEO_RESOURCE_KEY, appData } }, null, LoadSceneMode.Additive);
