@@ -16,7 +16,7 @@ public class LocalizationTests
 		Assert.Equal("FR", LocalizationManager.Instance.Language);
 		Assert.Equal("Noter", LocalizationManager.Instance.GetLocalizedString("RATE_THIS_APP_YES"));
 		Assert.Equal("Tu aimes le jeu ?\nDonne-nous une note !", LocalizationManager.Instance.GetLocalizedString("RATE_THIS_APP_MSG"));
-		Assert.Equal("CHALLENGE_REQUEST_POPUP_TITLE", LocalizationManager.Instance.GetLocalizedString("CHALLENGE_REQUEST_POPUP_TITLE"));
+		Assert.Equal("NO_SUCH_KEY", LocalizationManager.Instance.GetLocalizedString("NO_SUCH_KEY"));
 		Assert.Equal((int)SystemLanguage.French, SaveManager.Instance.Load("LOCALIZATION_LANGUAGE", 0));
 	}
 

@@ -1,3 +1,5 @@
+// Stand-in for the native audio plug-in (the device's low-latency audio output): it only records that it was
+// initialised; no sound is played.
 using UnityEngine;
 
 /// <summary>
