@@ -78,15 +78,15 @@ namespace TelraTia.AgeGates
 		#region Private Methods
 		private void AskQuestion()
 		{
-			int left = Random.Range(MIN_FACTOR, MAX_FACTOR + 1);
-			int right = Random.Range(MIN_FACTOR, MAX_FACTOR + 1);
+			int firstFactor = Random.Range(MIN_FACTOR, MAX_FACTOR + 1);
+			int secondFactor = Random.Range(MIN_FACTOR, MAX_FACTOR + 1);
 			int rightIndex = Random.Range(0, m_AnswerButtons.Count);
-			m_QuestionText.text = string.Format(QUESTION_FORMAT, left, right);
+			m_QuestionText.text = string.Format(QUESTION_FORMAT, firstFactor, secondFactor);
 			m_RightAnswerButton = m_AnswerButtons[rightIndex];
 			for (int i = 0; i < m_AnswerButtons.Count; i++)
 			{
 				// The wrong answers are the products with the neighbouring numbers, so no two buttons show the same.
-				m_AnswerButtons[i].GetComponentInChildren<TextMesh>().text = (left * (right + i - rightIndex)).ToString();
+				m_AnswerButtons[i].GetComponentInChildren<TextMesh>().text = (firstFactor * (secondFactor + i - rightIndex)).ToString();
 			}
 		}
 
