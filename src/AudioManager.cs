@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using TelraTia.Audio;
 using UnityEngine;
@@ -34,6 +35,19 @@ public class AudioManager : SingletonComponent<AudioManager>
 	public void PlaySFX(string path)
 	{
 		PlaySFX(Resources.Load<AudioClip>(path));
+	}
+
+	/// <summary>
+	/// Plays a sound effect after the delay, at the volume: as a one-shot beside the others, or in place of the
+	/// sound effect that plays.
+	/// </summary>
+	public void PlaySFX(string path, bool isOneShot, float delay = 0.0f, float volume = 1.0f)
+	{
+		AudioClip clip = Resources.Load<AudioClip>(path);
+		if (clip != null)
+		{
+			StartCoroutine(PlaySFXAfter(clip, isOneShot, delay, volume));
+		}
 	}
 
 	/// <summary>
@@ -88,6 +102,40 @@ public class AudioManager : SingletonComponent<AudioManager>
 		}
 	}
 
+	/// <summary>
+	/// Stops the loop of the key, and forgets it when it is removed.
+	/// </summary>
+	public void StopLoopingSFX(string key, bool isRemoved)
+	{
+		StopLoopingSFX(key);
+		if (isRemoved)
+		{
+			RemoveLoopingSFX(key);
+		}
+	}
+
+	public void StopAllLoopingSFX()
+	{
+		foreach (AudioSource source in m_LoopingSFX.Values)
+		{
+			source.Stop();
+		}
+	}
+
+	/// <summary>
+	/// Stops the loop of the key and forgets it.
+	/// </summary>
+	public void RemoveLoopingSFX(string key)
+	{
+		AudioSource source;
+		if (m_LoopingSFX.TryGetValue(key, out source))
+		{
+			source.Stop();
+			Destroy(source);
+			m_LoopingSFX.Remove(key);
+		}
+	}
+
 	public bool IsLoopingSFXPlaying(string key)
 	{
 		AudioSource source;
@@ -129,6 +177,25 @@ public class AudioManager : SingletonComponent<AudioManager>
 	#endregion
 
 	#region Private Methods
+	private IEnumerator PlaySFXAfter(AudioClip clip, bool isOneShot, float delay, float volume)
+	{
+		if (delay > 0.0f)
+		{
+			yield return new WaitForSeconds(delay);
+		}
+		AudioSource source = GetSource(AudioChannel.SFX);
+		if (isOneShot)
+		{
+			source.PlayOneShot(clip, volume);
+		}
+		else
+		{
+			source.clip = clip;
+			source.volume = volume;
+			source.Play();
+		}
+	}
+
 	private AudioSource GetSource(AudioChannel channel)
 	{
 		AudioSource source;

@@ -24,5 +24,60 @@ public static class GenericFunctions
 		dialog.IsLocalized = true;
 		dialog.ShowDialog();
 	}
+	/// <summary>
+	/// The store product that unlocks the recipe; empty for a recipe that no product sells.
+	/// </summary>
+	public static string MapRecipeNameToProductId(string recipeName)
+	{
+		switch (recipeName)
+		{
+			case GameConstants.SANDWICH_RECIPE_NAME:
+				return PackDefinitionData.HelloKittyClubSandwich.ToString();
+			case GameConstants.CUPCAKE_RECIPE_NAME:
+				return PackDefinitionData.HelloKittyCupcakes.ToString();
+			case GameConstants.SOUP_RECIPE_NAME:
+				return PackDefinitionData.ScrumptiousSoup.ToString();
+			case GameConstants.KEBAB_RECIPE_NAME:
+				return PackDefinitionData.YogurtFruitKebabs.ToString();
+			default:
+				return string.Empty;
+		}
+	}
+
+	/// <summary>
+	/// The save key that counts the trial runs left of the recipe.
+	/// </summary>
+	public static string MapRecipeNameToTrialKey(string recipeName)
+	{
+		switch (recipeName)
+		{
+			case GameConstants.SANDWICH_RECIPE_NAME:
+				return GameConstants.SANDWICH_TRIAL_KEY;
+			case GameConstants.CUPCAKE_RECIPE_NAME:
+				return GameConstants.CUPCAKE_TRIAL_KEY;
+			case GameConstants.SOUP_RECIPE_NAME:
+				return GameConstants.SOUP_TRIAL_KEY;
+			case GameConstants.KEBAB_RECIPE_NAME:
+				return GameConstants.KEBAB_TRIAL_KEY;
+			default:
+				return GameConstants.RECIPE_TRIAL_KEY + recipeName;
+		}
+	}
+
+	public static bool IsPackFree(string productId)
+	{
+		return PackDefinition.Instance.IsPackFree(productId);
+	}
+
+	/// <summary>
+	/// Whether the recipe may be made: its pack is free or bought, or it has trial runs left (as many as the
+	/// configuration gives until the save counts them down).
+	/// </summary>
+	public static bool CheckRecipeUnlockedFreeOrTrialRunsAvailable(string recipeName)
+	{
+		string productId = MapRecipeNameToProductId(recipeName);
+		int trialRuns = SaveManager.Instance.Load(MapRecipeNameToTrialKey(recipeName), ConfigurationManager.Instance.GetIntValue(GameConstants.RECIPE_TRIAL_KEY, 0));
+		return IsPackFree(productId) || NorleRiaLockableItem.IsPackUnlocked(productId) || trialRuns > 0;
+	}
 	#endregion
 }

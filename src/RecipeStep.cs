@@ -4,7 +4,8 @@ using System.Security;
 /// <summary>
 /// A step of a recipe, read from its element of the recipe file:
 /// &lt;Step type="SandwichSplitRecipeStep" nickName="Split" scene="SandwichSplitStep"&gt;&lt;StepComponent id="Bread" tag="TargetItem"/&gt;&lt;/Step&gt;.
-/// type is the step's class, scene the flow action that opens its view, and each StepComponent a recipe
+/// type is the step's class, scene the flow action that opens its view, specialOrderType (optional) the type of
+/// the special order requests that the step fulfils, and each StepComponent a recipe
 /// component that the step uses, with the tag its view finds it by. Subclasses read their own attributes in LoadStep.
 /// </summary>
 public class RecipeStep
@@ -14,6 +15,7 @@ public class RecipeStep
 
 	protected string m_StepSceneName;
 	protected string m_StepNickName;
+	protected string m_SpecialOrderType;
 	protected Dictionary<string, string> m_StepComponents = new Dictionary<string, string>();
 	protected Dictionary<string, object> m_StepParameters;
 	#endregion
@@ -37,6 +39,14 @@ public class RecipeStep
 	public string StepNickName
 	{
 		get { return m_StepNickName; }
+	}
+
+	/// <summary>
+	/// The type of the special order requests that the step fulfils (an item category's type), if any.
+	/// </summary>
+	public string SpecialOrderType
+	{
+		get { return m_SpecialOrderType; }
 	}
 
 	/// <summary>
@@ -80,6 +90,7 @@ public class RecipeStep
 	{
 		m_StepSceneName = child.Attribute("scene");
 		m_StepNickName = child.Attribute("nickName");
+		m_SpecialOrderType = child.Attribute("specialOrderType");
 		if (child.Children != null)
 		{
 			foreach (SecurityElement element in child.Children)

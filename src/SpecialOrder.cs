@@ -61,6 +61,16 @@ public class SpecialOrder
 	{
 		get { return m_Requests; }
 	}
+
+	public bool IsAllRequestsAccomplished
+	{
+		get { return m_Requests.All(request => request.IsAccomplished); }
+	}
+
+	public bool IsCompleted
+	{
+		get { return m_IsCompleted; }
+	}
 	#endregion
 
 	#region Public Methods
@@ -75,6 +85,27 @@ public class SpecialOrder
 	public void SortRequests()
 	{
 		m_Requests = m_Requests.OrderBy(request => request.SortKey).ToList();
+	}
+
+	/// <summary>
+	/// Refreshes the recipe request: it is accomplished while the recipe being made is the order's. The item
+	/// requests keep what the recipe's steps marked.
+	/// </summary>
+	public void UpdateRequestAccomplishment()
+	{
+		bool isRecipeMade = !RecipeManager.IsInstanceNull && RecipeManager.Instance.LastRecipeName == m_Recipe;
+		foreach (SpecialOrderRequest request in m_Requests.Except(m_Requests.FilterItems()).ToList())
+		{
+			request.IsAccomplished = isRecipeMade;
+		}
+	}
+
+	/// <summary>
+	/// Marks every request as not accomplished, for the next time the recipe is made.
+	/// </summary>
+	public void ResetRequests()
+	{
+		m_Requests.ForEach(request => request.IsAccomplished = false);
 	}
 	#endregion
 }

@@ -51,6 +51,14 @@ public class SpecialOrderManager
 	}
 
 	/// <summary>
+	/// The first order on offer for the recipe that is not yet completed, or null.
+	/// </summary>
+	public SpecialOrder FindFirstIncompleteSpecialOrder(string recipeName)
+	{
+		return m_SpecialOrders.Find(order => order.Recipe == recipeName && !order.IsCompleted);
+	}
+
+	/// <summary>
 	/// Removes the orders that carry the same name as the given one.
 	/// </summary>
 	public void RemoveSpecialOrder(SpecialOrder order)

@@ -52,6 +52,14 @@ public static class Telemetry
 	}
 
 	/// <summary>
+	/// A recipe card tapped in the cafeteria.
+	/// </summary>
+	public static void RecipeTapped(string recipeName)
+	{
+		LogRecipeEvent("RecipeTapped", recipeName);
+	}
+
+	/// <summary>
 	/// Starts the timed event of the recipe on every service.
 	/// </summary>
 	public static void RecipeStartTimer(string recipeName)

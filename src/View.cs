@@ -88,11 +88,15 @@ public class View : Observer
 
 	#region Sequences
 	/// <summary>
-	/// Ends the opening: the view is open.
+	/// Ends the opening: the view is open, and so are its view components.
 	/// </summary>
 	protected virtual void StartOpeningSequence()
 	{
 		OnViewOpened();
+		foreach (ViewComponent component in GetComponentsInChildren<ViewComponent>())
+		{
+			component.OnViewOpened();
+		}
 		FlowManager.Instance.OnViewOpened(this);
 	}
 

@@ -45,4 +45,12 @@ public static class AdvertisementHelper
 	{
 		return false;
 	}
+
+	/// <summary>
+	/// Shows an interstitial ad of the location when one is ready: none ever is here.
+	/// </summary>
+	public static void ShowInterstitial(string location, int loopCount, string tag)
+	{
+		Debug.Log("AdvertisementHelper (stand-in): no interstitial ready for " + location);
+	}
 }
