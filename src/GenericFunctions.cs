@@ -24,6 +24,7 @@ public static class GenericFunctions
 		dialog.IsLocalized = true;
 		dialog.ShowDialog();
 	}
+
 	/// <summary>
 	/// The store product that unlocks the recipe; empty for a recipe that no product sells.
 	/// </summary>
