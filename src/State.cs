@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// One state of a Context's machine. The context begins it, updates it each frame while it is current, and once it
 /// says it is done, ends it and begins the state of the id that GetNextStateId gives (none stops the machine).
