@@ -33,7 +33,7 @@ public class CafeteriaContext : Context
     bool m_InGameHomeButton;
     bool m_FullCycle;
 
-    public HKAnimator HelloKittyAnimation
+    public HKAnimator NorleRiaAnimation
     {
         get { return m_Animation; }
     }

@@ -14,7 +14,7 @@ public class CafeteriaEnterFromClassroomState : CafeteriaState
     {
         base.OnBegin();
         PlaySteps();
-        m_CafeteriaContext.HelloKittyAnimation.Play( "WalkIn", StartEndPhase );
+        m_CafeteriaContext.NorleRiaAnimation.Play( "WalkIn", StartEndPhase );
     }
 
     public override string GetNextStateId()

@@ -60,7 +60,7 @@ public class CafeteriaRecipeCardSelectionState : CafeteriaState
         m_CafeteriaContext.ToughtBubble.gameObject.SetActive(false);
 
         // set norleRia to scaleAnimation
-        m_CafeteriaContext.HelloKittyAnimation.Play("idle_zoom", null, null, null, 0.0f, WrapMode.Loop);
+        m_CafeteriaContext.NorleRiaAnimation.Play("idle_zoom", null, null, null, 0.0f, WrapMode.Loop);
     }
 
     public override void OnBegin()

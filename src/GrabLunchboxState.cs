@@ -55,8 +55,8 @@ public class GrabLunchboxState : CafeteriaState
     public override void OnBegin()
     {
         base.OnBegin();
-        m_CafeteriaContext.HelloKittyAnimation.CurrentAnimationEvent("GrabLunchAndGo", 0.9f, Swap);
-        m_CafeteriaContext.HelloKittyAnimation.Play("GrabLunchAndGo", StartEndPhase, null, null, 0.0f,
+        m_CafeteriaContext.NorleRiaAnimation.CurrentAnimationEvent("GrabLunchAndGo", 0.9f, Swap);
+        m_CafeteriaContext.NorleRiaAnimation.Play("GrabLunchAndGo", StartEndPhase, null, null, 0.0f,
                                                     WrapMode.Once);
     }
 
@@ -78,7 +78,7 @@ public class GrabLunchboxState : CafeteriaState
     private void Swap()
     {
         m_Lunchbox.transform.parent = m_LunchboxAnchor.transform;
-        m_CafeteriaContext.HelloKittyAnimation.CurrentAnimationEvent("GrabLunchAndGo", 1.2f, Disable);
+        m_CafeteriaContext.NorleRiaAnimation.CurrentAnimationEvent("GrabLunchAndGo", 1.2f, Disable);
     }
 
     /// <summary>

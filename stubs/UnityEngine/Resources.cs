@@ -142,10 +142,12 @@ namespace UnityEngine
 
         /// <summary>
         /// The editor's part: makes the object the prefab at the path (Load gives it, and Instantiate
-        /// gives an active copy). Build the object inactive, so that it runs no script, as a prefab.
+        /// gives an active copy). Build the object inactive, so that it runs no script, as a prefab; being an
+        /// asset, it stays through scene loads.
         /// </summary>
         public static void AddPrefab(string path, GameObject prefab)
         {
+            prefab.MarkDontDestroyOnLoad();
             m_Prefabs[path] = prefab;
         }
 
