@@ -14,6 +14,7 @@ public class AddIngredientsRecipeStep : RecipeStep
 	public const string INGREDIENT_TAG = "Ingredient";
 
 	protected Dictionary<string, List<RecipeIngredient>> m_ToAddIngredientsList;
+	protected Dictionary<string, RecipeIngredient> m_AddedIngredientsForInstruction = new Dictionary<string, RecipeIngredient>();
 	#endregion
 
 	#region Constructor
@@ -29,6 +30,62 @@ public class AddIngredientsRecipeStep : RecipeStep
 	public Dictionary<string, List<RecipeIngredient>> ToAddIngredientsList
 	{
 		get { return m_ToAddIngredientsList; }
+	}
+
+	/// <summary>
+	/// The quantities of the ingredients added so far in the step, by ingredient type.
+	/// </summary>
+	public Dictionary<string, RecipeIngredient> AddedIngredientsForInstruction
+	{
+		get { return m_AddedIngredientsForInstruction; }
+	}
+
+	/// <summary>
+	/// Whether every ingredient to add is in, in its whole quantity.
+	/// </summary>
+	public bool AreAllIngredientsAdded
+	{
+		get
+		{
+			foreach (KeyValuePair<string, List<RecipeIngredient>> ingredients in m_ToAddIngredientsList)
+			{
+				float toAdd = 0f;
+				ingredients.Value.ForEach(ingredient => toAdd += ingredient.Quantity);
+				RecipeIngredient added;
+				if (!m_AddedIngredientsForInstruction.TryGetValue(ingredients.Key, out added) || added.Quantity < toAdd)
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+	}
+	#endregion
+
+	#region Public Methods
+	/// <summary>
+	/// Counts a quantity of the ingredient as added in the step.
+	/// </summary>
+	public void AddIngredientsForStep(string ingredientType, float quantity, eIngredientUnit unit)
+	{
+		RecipeIngredient added;
+		if (m_AddedIngredientsForInstruction.TryGetValue(ingredientType, out added))
+		{
+			added.AddQuantity(quantity);
+		}
+		else
+		{
+			m_AddedIngredientsForInstruction.Add(ingredientType, new RecipeIngredient(ingredientType, quantity, unit));
+		}
+	}
+
+	/// <summary>
+	/// Forgets the ingredients added, with the step's added items.
+	/// </summary>
+	public override void ClearAddedItems()
+	{
+		base.ClearAddedItems();
+		m_AddedIngredientsForInstruction.Clear();
 	}
 	#endregion
 

@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// Plays the game's sounds through audio sources on its own object: sound effects and interface sounds as
 /// one-shots, music on its own source (looping or not), and looping sound effects each on a source kept under a
-/// key. A sound given by name is loaded from Resources.
+/// key. A sound given by name is loaded from Resources. A looping sound can fade in and out; the payoff jingle can mute
+/// the music while it plays.
 /// </summary>
 public class AudioManager : SingletonComponent<AudioManager>
 {
@@ -13,12 +14,56 @@ public class AudioManager : SingletonComponent<AudioManager>
 	private Dictionary<AudioChannel, AudioSource> m_Channels = new Dictionary<AudioChannel, AudioSource>();
 	private Dictionary<string, AudioSource> m_LoopingSFX = new Dictionary<string, AudioSource>();
 	private bool m_IsMusicLooping = true;
+	private const float LOOPING_SFX_FADE_TIME = 0.5f;
+	private const string SHORT_PAYOFF_SFX_PATH = "SFX/ShortPayoff";
+	private Dictionary<AudioSource, float> m_Fades = new Dictionary<AudioSource, float>();
+	private float m_MusicMutedUntil = -1f;
 	#endregion
 
 	#region Properties
 	public bool IsPlayingMusic
 	{
 		get { return GetSource(AudioChannel.Music).isPlaying; }
+	}
+
+	public bool IsVOPlaying
+	{
+		get { return GetSource(AudioChannel.VO).isPlaying; }
+	}
+
+	/// <summary>
+	/// Whether voice-overs are heard.
+	/// </summary>
+	public bool IsVOEnabled
+	{
+		get { return GetSource(AudioChannel.VO).volume > 0f; }
+	}
+	#endregion
+
+	#region MonoBehaviour Messages
+	/// <summary>
+	/// Fades the looping sounds that fade in or out (to the volume kept for them; a fade to 0 stops the sound), and
+	/// gives the music its volume back when the jingle that muted it has played.
+	/// </summary>
+	private void Update()
+	{
+		foreach (KeyValuePair<AudioSource, float> fade in new List<KeyValuePair<AudioSource, float>>(m_Fades))
+		{
+			fade.Key.volume = Mathf.MoveTowards(fade.Key.volume, fade.Value, Time.deltaTime / LOOPING_SFX_FADE_TIME);
+			if (fade.Key.volume == fade.Value)
+			{
+				m_Fades.Remove(fade.Key);
+				if (fade.Value <= 0f)
+				{
+					fade.Key.Stop();
+				}
+			}
+		}
+		if (m_MusicMutedUntil >= 0f && Time.time > m_MusicMutedUntil)
+		{
+			m_MusicMutedUntil = -1f;
+			GetSource(AudioChannel.Music).volume = 1f;
+		}
 	}
 	#endregion
 
@@ -34,6 +79,38 @@ public class AudioManager : SingletonComponent<AudioManager>
 	public void PlaySFX(string path)
 	{
 		PlaySFX(Resources.Load<AudioClip>(path));
+	}
+
+	public void PlaySFX(AudioClip clip, float volume)
+	{
+		if (clip != null)
+		{
+			GetSource(AudioChannel.SFX).PlayOneShot(clip, volume);
+		}
+	}
+
+	/// <summary>
+	/// Plays the short payoff jingle, with the music muted while it plays when muteMusic is set.
+	/// </summary>
+	public void PlayShortPayoffSFX(bool muteMusic)
+	{
+		AudioClip clip = Resources.Load<AudioClip>(SHORT_PAYOFF_SFX_PATH);
+		PlaySFX(clip);
+		if (muteMusic && clip != null)
+		{
+			GetSource(AudioChannel.Music).volume = 0f;
+			m_MusicMutedUntil = Time.time + clip.length;
+		}
+	}
+
+	/// <summary>
+	/// Plays a voice-over in place of the one that plays.
+	/// </summary>
+	public void PlayVOSFX(AudioClip clip)
+	{
+		AudioSource source = GetSource(AudioChannel.VO);
+		source.clip = clip;
+		source.Play();
 	}
 
 	/// <summary>
@@ -79,12 +156,43 @@ public class AudioManager : SingletonComponent<AudioManager>
 		PlayLoopingSFX(key, Resources.Load<AudioClip>(path), volume);
 	}
 
+	/// <summary>
+	/// Plays a clip in a loop under the key, rising from silence to the volume when fadeIn is set.
+	/// </summary>
+	public void PlayLoopingSFX(string key, AudioClip clip, float volume, bool fadeIn)
+	{
+		PlayLoopingSFX(key, clip, volume);
+		if (fadeIn)
+		{
+			AudioSource source = m_LoopingSFX[key];
+			source.volume = 0f;
+			m_Fades[source] = volume;
+		}
+	}
+
 	public void StopLoopingSFX(string key)
 	{
 		AudioSource source;
 		if (m_LoopingSFX.TryGetValue(key, out source))
 		{
+			m_Fades.Remove(source);
 			source.Stop();
+		}
+	}
+
+	/// <summary>
+	/// Stops the looping sound of the key, fading it out first when fadeOut is set.
+	/// </summary>
+	public void StopLoopingSFX(string key, bool fadeOut)
+	{
+		AudioSource source;
+		if (fadeOut && m_LoopingSFX.TryGetValue(key, out source) && source.isPlaying)
+		{
+			m_Fades[source] = 0f;
+		}
+		else
+		{
+			StopLoopingSFX(key);
 		}
 	}
 
@@ -117,6 +225,11 @@ public class AudioManager : SingletonComponent<AudioManager>
 	{
 		SetMusicAsLooping(isLooping);
 		PlayMusic(path);
+	}
+
+	public void StopMusic()
+	{
+		GetSource(AudioChannel.Music).Stop();
 	}
 
 	/// <summary>

@@ -9,6 +9,30 @@ public class BakingPausePanelController : SingletonComponent<BakingPausePanelCon
 
 	#region Public Methods
 	/// <summary>
+	/// Whether the panel is hidden; true when the scene gave none.
+	/// </summary>
+	public bool IsHidden()
+	{
+		return m_PausePanel == null || m_PausePanel.IsHidden;
+	}
+
+	public void Show()
+	{
+		if (m_PausePanel != null)
+		{
+			m_PausePanel.Show();
+		}
+	}
+
+	public void Hide()
+	{
+		if (m_PausePanel != null)
+		{
+			m_PausePanel.Hide();
+		}
+	}
+
+	/// <summary>
 	/// Hides the panel at once, with no animation.
 	/// </summary>
 	public void HideImmediately()

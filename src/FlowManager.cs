@@ -12,6 +12,8 @@ using UnityEngine.SceneManagement;
 /// &lt;Flow&gt;&lt;Action key="GO_TO_STORE" view="STORE"/&gt;&lt;View key="SPLASH" scene="Splash"&gt;&lt;Action key="NEXT" view="MAIN_MENU"/&gt;&lt;/View&gt;&lt;/Flow&gt;.
 /// An action opens its view above the current one (Additive) or in place of all of them (Single); CLOSE closes the
 /// top view and gives the focus back to the view beneath, with the closed view's parameters and FROM set to its key.
+/// A view marked replace="true" (a screen, such as a recipe step) opens in place of the current view: that view
+/// closes first, and the new one opens once it has closed.
 /// </summary>
 public class FlowManager : SingletonComponent<FlowManager>
 {
@@ -24,6 +26,7 @@ public class FlowManager : SingletonComponent<FlowManager>
 	private const string KEY_ATTRIBUTE = "key";
 	private const string SCENE_ATTRIBUTE = "scene";
 	private const string VIEW_ATTRIBUTE = "view";
+	private const string REPLACE_ATTRIBUTE = "replace";
 
 	private Dictionary<string, ViewNode> m_Nodes = new Dictionary<string, ViewNode>();
 	private Dictionary<string, string> m_GlobalActions = new Dictionary<string, string>();
@@ -31,6 +34,7 @@ public class FlowManager : SingletonComponent<FlowManager>
 	private bool m_IsBusy;
 	private string m_LastActiveViewKey = string.Empty;
 	private Action m_OnActionCompleted;
+	private Action m_OpenAfterClosing;
 	#endregion
 
 	#region Properties
@@ -157,6 +161,7 @@ public class FlowManager : SingletonComponent<FlowManager>
 			else if (element.Tag == VIEW_TAG)
 			{
 				ViewNode node = new ViewNode(element.Attribute(KEY_ATTRIBUTE), element.Attribute(SCENE_ATTRIBUTE));
+				node.ReplacesCurrent = element.Attribute(REPLACE_ATTRIBUTE) == "true";
 				foreach (SecurityElement action in element.GetElementsByTagName(ACTION_TAG))
 				{
 					node.Actions[action.Attribute(KEY_ATTRIBUTE)] = action.Attribute(VIEW_ATTRIBUTE);
@@ -183,6 +188,19 @@ public class FlowManager : SingletonComponent<FlowManager>
 		}
 
 		StartChange(current, onActionCompleted);
+		if (mode == LoadSceneMode.Additive && definition.ReplacesCurrent && current != null)
+		{
+			m_OpenAfterClosing = () => PushView(definition, viewParameters, mode);
+			if (current.View != null)
+			{
+				current.View.Close(null);
+			}
+			else
+			{
+				RemoveView(current, null);
+			}
+			return;
+		}
 		if (mode == LoadSceneMode.Single)
 		{
 			m_Stack.Clear();
@@ -191,7 +209,11 @@ public class FlowManager : SingletonComponent<FlowManager>
 		{
 			current.View.LoseFocus();
 		}
+		PushView(definition, viewParameters, mode);
+	}
 
+	private void PushView(ViewNode definition, Dictionary<string, object> viewParameters, LoadSceneMode mode)
+	{
 		ViewNode node = new ViewNode(definition.Key, definition.SceneName);
 		foreach (KeyValuePair<string, string> action in definition.Actions)
 		{
@@ -258,6 +280,13 @@ public class FlowManager : SingletonComponent<FlowManager>
 		}
 		SceneManager.UnloadSceneAsync(node.SceneName);
 		Debug.Log("FlowManager: closed view " + node.Key);
+		if (m_OpenAfterClosing != null)
+		{
+			Action open = m_OpenAfterClosing;
+			m_OpenAfterClosing = null;
+			open();
+			return;
+		}
 
 		ViewNode beneath = CurrentViewNode;
 		EndChange();

@@ -4,13 +4,14 @@ using BakingEnums;
 
 /// <summary>
 /// An ingredient of the ingredients file: its name, whether it comes as a single item, and its attributes
-/// (category, unitToMl: the millilitres one unit of it holds).
+/// (category, unitToMl: the millilitres one unit of it holds, color: the RRGGBB colour it gives a bowl's content).
 /// </summary>
 public class Ingredient
 {
 	#region Fields
 	private const string CATEGORY_ATTRIBUTE = "category";
 	private const string UNIT_TO_ML_ATTRIBUTE = "unitToMl";
+	private const string COLOR_ATTRIBUTE = "color";
 	private const float DEFAULT_UNIT_TO_ML = 50.0f;
 
 	private string m_Name;
@@ -39,6 +40,18 @@ public class Ingredient
 		{
 			string value;
 			return m_Attributes.TryGetValue(UNIT_TO_ML_ATTRIBUTE, out value) ? float.Parse(value, System.Globalization.CultureInfo.InvariantCulture) : DEFAULT_UNIT_TO_ML;
+		}
+	}
+
+	/// <summary>
+	/// The colour the ingredient gives a bowl's content; white when it names none.
+	/// </summary>
+	public UnityEngine.Color Color
+	{
+		get
+		{
+			string value;
+			return m_Attributes.TryGetValue(COLOR_ATTRIBUTE, out value) ? ColorExtensions.FromHex(value) : UnityEngine.Color.white;
 		}
 	}
 

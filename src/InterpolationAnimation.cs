@@ -38,7 +38,7 @@ public class InterpolationAnimation : MonoBehaviour
 	/// <summary>
 	/// Makes an animation of the object to the given values; StartAnimation starts it.
 	/// </summary>
-	public static InterpolationAnimation InterpolateObject(GameObject target, Vector3 position, Vector3 eulerAngles, Vector3 scale, float duration, EaseInOutType easeType, InterpolationCompleteDelegate onComplete, bool canPause)
+	public static InterpolationAnimation InterpolateObject(GameObject target, Vector3 position, Vector3 eulerAngles, Vector3 scale, float duration, EaseInOutType easeType = EaseInOutType.Linear, InterpolationCompleteDelegate onComplete = null, bool canPause = true)
 	{
 		InterpolationAnimation animation = new GameObject("InterpolationAnimation").AddComponent<InterpolationAnimation>();
 		animation.m_Target = target;
@@ -53,16 +53,16 @@ public class InterpolationAnimation : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The value between from and to at the ratio t (0 to 1) of the ease.
+	/// The eased ratio (0 to 1) of the current time between the start and the end times.
 	/// </summary>
-	public static float GetInterpolationRatio(float from, float to, float t, EaseInOutType easeType)
+	public static float GetInterpolationRatio(float start, float end, float current, EaseInOutType easeType)
 	{
-		t = Mathf.Clamp01(t);
+		float t = end > start ? Mathf.Clamp01((current - start) / (end - start)) : 1f;
 		if (easeType == EaseInOutType.Quad)
 		{
 			t = t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
 		}
-		return from + (to - from) * t;
+		return t;
 	}
 
 	public void StartAnimation()

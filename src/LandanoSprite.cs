@@ -9,6 +9,11 @@ public class LandanoSprite : MonoBehaviour
 	#region Fields
 	[SerializeField]
 	protected string m_SpriteName = string.Empty;
+
+	/// <summary>
+	/// The atlas of the sprites the sprite can show.
+	/// </summary>
+	public LandanoSpriteAtlasData AtlasData;
 	#endregion
 
 	#region Properties
@@ -20,6 +25,21 @@ public class LandanoSprite : MonoBehaviour
 	/// <summary>
 	/// The colour of the sprite's material (white without a renderer).
 	/// </summary>
+	/// <summary>
+	/// The index in the atlas of the sprite shown; setting it shows that sprite.
+	/// </summary>
+	public int SpriteId
+	{
+		get { return GetSpriteIdFromName(m_SpriteName); }
+		set
+		{
+			if (AtlasData != null && value >= 0 && value < AtlasData.SpriteDataList.Count)
+			{
+				SwitchSprite(AtlasData.SpriteDataList[value].name);
+			}
+		}
+	}
+
 	public Color color
 	{
 		get
@@ -45,6 +65,14 @@ public class LandanoSprite : MonoBehaviour
 	public virtual void SwitchSprite(string spriteName)
 	{
 		m_SpriteName = spriteName;
+	}
+
+	/// <summary>
+	/// The index in the atlas of the sprite of the name, or -1.
+	/// </summary>
+	public int GetSpriteIdFromName(string spriteName)
+	{
+		return AtlasData != null ? AtlasData.SpriteDataList.FindIndex(sprite => sprite.name == spriteName) : -1;
 	}
 	#endregion
 }

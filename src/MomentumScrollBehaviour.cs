@@ -5,7 +5,8 @@ using UnityEngine;
 /// speed of the drag and slows by Deceleration (units per second each second) until it stops, and ScrollTo moves to an
 /// item at a speed. A stopped glide on a snapping controller scrolls to the selected item at SnapSpeed. What a touch's
 /// end starts is the subclass's rule. A move counts as within the drag angle when it is no more than DragAngle degrees
-/// off the axis.
+/// off the axis. The controller's observers are told of the touch's begin and moves, and of a scroll to an item
+/// that snaps it once it is there.
 /// </summary>
 public abstract class MomentumScrollBehaviour
 {
@@ -20,6 +21,7 @@ public abstract class MomentumScrollBehaviour
 	private float m_TargetSpeed;
 	private float m_LastMoveTime;
 	private float m_PendingDrag;
+	private bool m_SnapsOnArrival;
 	#endregion
 
 	#region Constructor
@@ -38,6 +40,14 @@ public abstract class MomentumScrollBehaviour
 	public float DragAngle { get; set; } = 30f;
 
 	public float Deceleration { get; set; } = 1500f;
+
+	/// <summary>
+	/// Whether the items glide on by themselves.
+	/// </summary>
+	public bool IsMomentum
+	{
+		get { return m_IsMomentum; }
+	}
 	#endregion
 
 	#region Scroll Touches
@@ -46,6 +56,8 @@ public abstract class MomentumScrollBehaviour
 		OnScrollFinished();
 		m_PendingDrag = 0f;
 		m_LastMoveTime = Time.time;
+		m_ScrollItemController.IsItemControllerMoved = false;
+		m_ScrollItemController.NotifyObservers(scrollTouchCtrl);
 	}
 
 	/// <summary>
@@ -57,10 +69,12 @@ public abstract class MomentumScrollBehaviour
 		float along = m_ScrollItemController.m_IsVertical ? move.y : move.x;
 		float across = m_ScrollItemController.m_IsVertical ? move.x : move.y;
 		m_IsWithinDragAngle = Mathf.Atan2(Mathf.Abs(across), Mathf.Abs(along)) * Mathf.Rad2Deg <= DragAngle;
+		m_ScrollItemController.NotifyObservers(scrollTouchCtrl);
 		if (scrollTouchCtrl.TouchSubState != ScrollTouchController.TouchSubStates.TouchScroll)
 		{
 			return;
 		}
+		m_ScrollItemController.IsItemControllerMoved = true;
 		m_ScrollItemController.ScrollPosition -= along;
 		m_PendingDrag -= along;
 		if (Time.time > m_LastMoveTime)
@@ -86,13 +100,25 @@ public abstract class MomentumScrollBehaviour
 	}
 
 	/// <summary>
-	/// Scrolls at the speed (units per second) until the item stands at the controller's origin. The two flags are
-	/// taken as the callers give them: every caller in the build passes false, and nothing here depends on them.
+	/// Glides on at the velocity (units per second), slowing as after a drag.
 	/// </summary>
-	protected void ScrollTo(float speed, int itemIndex, bool flag1, bool flag2)
+	public void ScrollAtMomemtumVelocity(float velocity)
+	{
+		m_Velocity = velocity;
+		m_IsScrollingTo = false;
+		m_IsMomentum = true;
+		m_ScrollItemController.IsScrolling = true;
+	}
+
+	/// <summary>
+	/// Scrolls at the speed (units per second) until the item stands at the controller's origin; snapItem tells the
+	/// controller's observers that the item snapped once it is there. The last flag is taken as the callers give it.
+	/// </summary>
+	public void ScrollTo(float speed, int itemIndex, bool snapItem, bool flag2)
 	{
 		m_IsMomentum = false;
 		m_IsScrollingTo = true;
+		m_SnapsOnArrival = snapItem;
 		m_TargetPosition = m_ScrollItemController.GetReferencePosition(itemIndex);
 		m_TargetSpeed = speed;
 		m_ScrollItemController.IsScrolling = true;
@@ -102,6 +128,7 @@ public abstract class MomentumScrollBehaviour
 	{
 		m_IsMomentum = false;
 		m_IsScrollingTo = false;
+		m_SnapsOnArrival = false;
 		m_Velocity = 0f;
 		m_ScrollItemController.IsScrolling = false;
 	}
@@ -121,7 +148,7 @@ public abstract class MomentumScrollBehaviour
 			}
 			else if (m_ScrollItemController.SnapItems && SnapSpeed > 0f)
 			{
-				ScrollTo(SnapSpeed, m_ScrollItemController.ScrollItemReferenceIndex[m_ScrollItemController.SelectedIndex], false, false);
+				ScrollTo(SnapSpeed, m_ScrollItemController.ScrollItemReferenceIndex[m_ScrollItemController.SelectedIndex], true, false);
 			}
 			else
 			{
@@ -133,7 +160,12 @@ public abstract class MomentumScrollBehaviour
 			m_ScrollItemController.ScrollPosition = Mathf.MoveTowards(m_ScrollItemController.ScrollPosition, m_TargetPosition, m_TargetSpeed * Time.deltaTime);
 			if (m_ScrollItemController.ScrollPosition == m_TargetPosition)
 			{
+				bool snapped = m_SnapsOnArrival;
 				OnScrollFinished();
+				if (snapped)
+				{
+					m_ScrollItemController.NotifyObservers(ScrollItemController.eScrollEvent.ItemSnapped);
+				}
 			}
 		}
 	}

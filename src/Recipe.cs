@@ -22,6 +22,7 @@ public class Recipe
 	private List<RecipeStep> m_RecipeSteps = new List<RecipeStep>();
 	private Dictionary<eComponentTypes, Dictionary<string, RecipeComponent>> m_Components = new Dictionary<eComponentTypes, Dictionary<string, RecipeComponent>>();
 	private SpecialOrder m_CurrentSpecialOrder;
+	private Dictionary<string, string> m_SelectedAppliances = new Dictionary<string, string>();
 	#endregion
 
 	#region Constructor
@@ -52,7 +53,9 @@ public class Recipe
 
 		foreach (SecurityElement element in root.GetElementsByTagName(STEP_TAG))
 		{
-			m_RecipeSteps.Add((RecipeStep)Activator.CreateInstance(Type.GetType(element.Attribute(TYPE_ATTRIBUTE), true), element));
+			RecipeStep step = (RecipeStep)Activator.CreateInstance(Type.GetType(element.Attribute(TYPE_ATTRIBUTE), true), element);
+			step.StepIndex = m_RecipeSteps.Count;
+			m_RecipeSteps.Add(step);
 		}
 	}
 	#endregion
@@ -85,6 +88,14 @@ public class Recipe
 	}
 
 	/// <summary>
+	/// The appliance the player picked for each appliance type.
+	/// </summary>
+	public Dictionary<string, string> SelectedAppliances
+	{
+		get { return m_SelectedAppliances; }
+	}
+
+	/// <summary>
 	/// Whether the player has yet to finish this recipe once; saved.
 	/// </summary>
 	public bool IsFirstTimeUserExperience
@@ -104,6 +115,14 @@ public class Recipe
 	}
 
 	/// <summary>
+	/// The step of the nick name, or null.
+	/// </summary>
+	public RecipeStep GetRecipeStep(string stepNickName)
+	{
+		return m_RecipeSteps.Find(step => step.StepNickName == stepNickName);
+	}
+
+	/// <summary>
 	/// Swaps the places of the two steps of the nick names, when the recipe has both.
 	/// </summary>
 	public void SwitchRecipeStepOrder(string firstStepNickName, string secondStepNickName)
@@ -115,6 +134,8 @@ public class Recipe
 			RecipeStep step = m_RecipeSteps[first];
 			m_RecipeSteps[first] = m_RecipeSteps[second];
 			m_RecipeSteps[second] = step;
+			m_RecipeSteps[first].StepIndex = first;
+			step.StepIndex = second;
 		}
 	}
 	#endregion

@@ -12,7 +12,7 @@ public static class RecipeAssetsLoader
 	/// </summary>
 	public static T LoadAssetItem<T>(string assetName, string path = "") where T : Component
 	{
-		GameObject prefab = Resources.Load(string.IsNullOrEmpty(path) ? assetName : path + "/" + assetName) as GameObject;
+		GameObject prefab = Resources.Load(string.IsNullOrEmpty(path) ? assetName : path.TrimEnd('/') + "/" + assetName) as GameObject;
 		if (prefab == null)
 		{
 			return null;

@@ -8,6 +8,7 @@ public class RecipeIngredient
 	#region Fields
 	private string m_IngredientType;
 	private float m_Quantity;
+	private float m_InitialQuantity;
 	private eIngredientUnit m_QuantityUnit;
 	#endregion
 
@@ -16,6 +17,7 @@ public class RecipeIngredient
 	{
 		m_IngredientType = ingredientType;
 		m_Quantity = quantity;
+		m_InitialQuantity = quantity;
 		m_QuantityUnit = unit;
 	}
 	#endregion
@@ -32,6 +34,14 @@ public class RecipeIngredient
 		set { m_Quantity = value; }
 	}
 
+	/// <summary>
+	/// The quantity the ingredient was made with.
+	/// </summary>
+	public float InitialQuantity
+	{
+		get { return m_InitialQuantity; }
+	}
+
 	public eIngredientUnit QuantityUnit
 	{
 		get { return m_QuantityUnit; }
@@ -42,6 +52,11 @@ public class RecipeIngredient
 	public void AddQuantity(float quantity)
 	{
 		m_Quantity += quantity;
+	}
+
+	public void RemoveQuantity(float quantity)
+	{
+		m_Quantity -= quantity;
 	}
 	#endregion
 }

@@ -271,6 +271,7 @@ public partial class RecipeManager : MonoBehaviour
         {
 			GameObject tempGameObject = new GameObject("RecipeManager", typeof(RecipeManager));
 			tempGameObject.transform.position = Vector3.zero;
+			DontDestroyOnLoad(tempGameObject);
 
             LoadIngredients();
 		}

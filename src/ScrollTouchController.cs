@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The touch area of a scroll item controller. A touch on its collider is down until it has gone farther than the
 /// scroll threshold (in pixels) along the controller's axis from where it began; from then on it is a touch scroll.
-/// It hands each touch's begin, moves and end to the controller's scroll behaviour.
+/// It hands each touch's begin, moves and end to the controller's scroll behaviour, which tells the controller's
+/// observers of them (TouchState says which).
 /// </summary>
 public class ScrollTouchController : MonoBehaviour, ITouchable
 {
@@ -27,6 +28,11 @@ public class ScrollTouchController : MonoBehaviour, ITouchable
 
 	#region Properties
 	public TouchSubStates TouchSubState { get; private set; }
+
+	/// <summary>
+	/// Where the touch is: began, moved, ended or cancelled.
+	/// </summary>
+	public TouchableComponent.TouchableComponentState TouchState { get; private set; }
 
 	/// <summary>
 	/// The screen position of the touch.
@@ -59,6 +65,7 @@ public class ScrollTouchController : MonoBehaviour, ITouchable
 	public bool OnTouchBegan(TouchEvent evt)
 	{
 		TouchSubState = TouchSubStates.TouchDown;
+		TouchState = TouchableComponent.TouchableComponentState.TouchBegan;
 		m_TouchDownPosition = PreviousTouchPosition = TouchPosition = evt.position;
 		m_ScrollItemController.ScrollBehaviour.OnScrollTouchBegin(this);
 		return true;
@@ -68,6 +75,7 @@ public class ScrollTouchController : MonoBehaviour, ITouchable
 	{
 		PreviousTouchPosition = TouchPosition;
 		TouchPosition = evt.position;
+		TouchState = TouchableComponent.TouchableComponentState.TouchMoved;
 		Vector2 drag = TouchPosition - m_TouchDownPosition;
 		if (TouchSubState == TouchSubStates.TouchDown && Mathf.Abs(m_ScrollItemController.m_IsVertical ? drag.y : drag.x) > m_ScrollThreshold)
 		{
@@ -78,6 +86,7 @@ public class ScrollTouchController : MonoBehaviour, ITouchable
 
 	public void OnTouchEnded(TouchEvent evt)
 	{
+		TouchState = m_TouchableComponent.m_TouchComponentState;
 		m_ScrollItemController.ScrollBehaviour.OnScrollTouchEnd(this);
 		TouchSubState = TouchSubStates.NotTouching;
 	}

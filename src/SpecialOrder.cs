@@ -61,6 +61,17 @@ public class SpecialOrder
 	{
 		get { return m_Requests; }
 	}
+
+	public bool IsCompleted
+	{
+		get { return m_IsCompleted; }
+		set { m_IsCompleted = value; }
+	}
+
+	public bool IsAllRequestsAccomplished
+	{
+		get { return m_Requests.TrueForAll(request => request.IsAccomplished); }
+	}
 	#endregion
 
 	#region Public Methods
@@ -75,6 +86,67 @@ public class SpecialOrder
 	public void SortRequests()
 	{
 		m_Requests = m_Requests.OrderBy(request => request.SortKey).ToList();
+	}
+
+	/// <summary>
+	/// The requests that the step can meet: those of the step's special order type.
+	/// </summary>
+	public List<SpecialOrderRequest> FindRequestsAccomplishable(RecipeStep step)
+	{
+		if (step == null || string.IsNullOrEmpty(step.SpecialOrderType))
+		{
+			return new List<SpecialOrderRequest>();
+		}
+		return m_Requests.FindAll(request => request.RequestType == step.SpecialOrderType);
+	}
+
+	/// <summary>
+	/// Whether the requests before the first of the given ones are all accomplished.
+	/// </summary>
+	public bool IsPastRequestsAccomplished(List<SpecialOrderRequest> requests)
+	{
+		int first = requests.Count > 0 ? m_Requests.IndexOf(requests[0]) : m_Requests.Count;
+		for (int i = 0; i < first; i++)
+		{
+			if (!m_Requests[i].IsAccomplished)
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Marks each request accomplished when a step of the recipe being made, of the request's type, has added the
+	/// requested item.
+	/// </summary>
+	public void UpdateRequestAccomplishment()
+	{
+		Recipe recipe = RecipeManager.IsInstanceNull ? null : RecipeManager.Instance.Recipe;
+		if (recipe == null)
+		{
+			return;
+		}
+		foreach (SpecialOrderRequest request in m_Requests)
+		{
+			request.IsAccomplished = false;
+			for (int i = 0; i < recipe.NbRecipeSteps; i++)
+			{
+				RecipeStep step = recipe.GetRecipeStep(i);
+				if (step.SpecialOrderType == request.RequestType && step.AddedItems.ContainsKey(request.RequestValue))
+				{
+					request.IsAccomplished = true;
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Marks every request as not accomplished.
+	/// </summary>
+	public void ResetRequests()
+	{
+		m_Requests.ForEach(request => request.IsAccomplished = false);
 	}
 	#endregion
 }

@@ -51,6 +51,15 @@ public class SpecialOrderManager
 	}
 
 	/// <summary>
+	/// The first order that is not completed, of the recipe being made when there is one; null when none is left.
+	/// </summary>
+	public SpecialOrder FindFirstIncompleteSpecialOrder()
+	{
+		string recipeName = !RecipeManager.IsInstanceNull && RecipeManager.Instance.Recipe != null ? RecipeManager.Instance.Recipe.RecipeName : null;
+		return m_SpecialOrders.Find(order => !order.IsCompleted && (recipeName == null || order.Recipe == recipeName));
+	}
+
+	/// <summary>
 	/// Removes the orders that carry the same name as the given one.
 	/// </summary>
 	public void RemoveSpecialOrder(SpecialOrder order)

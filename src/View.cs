@@ -8,6 +8,20 @@ using UnityEngine;
 /// </summary>
 public class View : Observer
 {
+	#region Types
+	/// <summary>
+	/// Where the view is in its life in the flow.
+	/// </summary>
+	public enum eStateId
+	{
+		LOADING,
+		OPENING,
+		OPENED,
+		CLOSING,
+		CLOSED
+	}
+	#endregion
+
 	#region Fields
 	/// <summary>
 	/// The parameters the view was loaded or given the focus with; a closing view hands its own on to the view
@@ -15,10 +29,21 @@ public class View : Observer
 	/// </summary>
 	protected Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
 
+	/// <summary>
+	/// The telemetry context of what happens in the view: its node of the flow.
+	/// </summary>
+	protected TelemetryContext m_TelemetryContext = new TelemetryContext();
+
 	private string m_FromViewKey = string.Empty;
+	private eStateId m_State = eStateId.LOADING;
 	#endregion
 
 	#region Properties
+	public eStateId State
+	{
+		get { return m_State; }
+	}
+
 	/// <summary>
 	/// The key of the view that this one was opened from; empty for the first view.
 	/// </summary>
@@ -43,6 +68,10 @@ public class View : Observer
 		m_Parameters = parameters ?? new Dictionary<string, object>();
 		object fromViewKey;
 		m_FromViewKey = m_Parameters.TryGetValue(FlowManager.FROM_PARAMETER, out fromViewKey) ? fromViewKey as string ?? string.Empty : string.Empty;
+		if (FlowManager.Instance.CurrentViewNode != null)
+		{
+			m_TelemetryContext = FlowManager.Instance.CurrentViewNode;
+		}
 	}
 
 	/// <summary>
@@ -59,6 +88,7 @@ public class View : Observer
 	/// </summary>
 	public void Open()
 	{
+		m_State = eStateId.OPENING;
 		StartOpeningSequence();
 	}
 
@@ -74,6 +104,7 @@ public class View : Observer
 				m_Parameters[parameter.Key] = parameter.Value;
 			}
 		}
+		m_State = eStateId.CLOSING;
 		StartClosingSequence();
 	}
 
@@ -97,12 +128,11 @@ public class View : Observer
 	}
 
 	/// <summary>
-	/// Ends the closing: the view is closed and the flow removes it.
+	/// Ends the closing at once; a view that animates ends it later with OnViewClosed.
 	/// </summary>
 	protected virtual void StartClosingSequence()
 	{
 		OnViewClosed();
-		FlowManager.Instance.OnViewClosed(this, m_Parameters);
 	}
 
 	protected virtual void StartFocusLosingSequence()
@@ -111,10 +141,16 @@ public class View : Observer
 
 	protected virtual void OnViewOpened()
 	{
+		m_State = eStateId.OPENED;
 	}
 
+	/// <summary>
+	/// The view is closed: the flow removes it, and hands its parameters on.
+	/// </summary>
 	protected virtual void OnViewClosed()
 	{
+		m_State = eStateId.CLOSED;
+		FlowManager.Instance.OnViewClosed(this, m_Parameters);
 	}
 
 	protected virtual void OnFocusGain()

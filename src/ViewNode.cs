@@ -44,5 +44,10 @@ public class ViewNode : TelemetryContext
 	/// The view component once its scene is loaded; null when the scene holds none.
 	/// </summary>
 	public View View { get; set; }
+
+	/// <summary>
+	/// Whether the view opens in place of the current one (a screen) rather than above it (a popup).
+	/// </summary>
+	public bool ReplacesCurrent { get; set; }
 	#endregion
 }

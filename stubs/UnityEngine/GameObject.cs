@@ -438,6 +438,33 @@ namespace UnityEngine
         }
         #endregion
 
+        #region Messages
+        /// <summary>
+        /// Calls the method of the name on every script of the object that has it: with the value when the
+        /// method takes one argument, else with none.
+        /// </summary>
+        public void SendMessage(string methodName, object value = null)
+        {
+            foreach (Component component in m_Components.ToArray())
+            {
+                MonoBehaviour behaviour = component as MonoBehaviour;
+                if (behaviour == null || behaviour.IsDestroyed)
+                {
+                    continue;
+                }
+                System.Reflection.MethodInfo method = MessageCache.Find(behaviour.GetType(), methodName, 1);
+                if (method != null)
+                {
+                    MessageCache.Call(behaviour, method, new object[] { value });
+                }
+                else
+                {
+                    MessageCache.Send(behaviour, methodName);
+                }
+            }
+        }
+        #endregion
+
         #region Activation
         /// <summary>
         /// Activates or deactivates the GameObject, running OnEnable/OnDisable (and a first Awake)

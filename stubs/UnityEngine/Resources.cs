@@ -147,6 +147,8 @@ namespace UnityEngine
         public static void AddPrefab(string path, GameObject prefab)
         {
             m_Prefabs[path] = prefab;
+            // A prefab is an asset: no scene's unloading destroys it.
+            prefab.MarkDontDestroyOnLoad();
         }
 
         /// <summary>
