@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using TelraTia.Audio;
 using UnityEngine;
@@ -5,8 +6,8 @@ using UnityEngine;
 /// <summary>
 /// Plays the game's sounds through audio sources on its own object: sound effects and interface sounds as
 /// one-shots, music on its own source (looping or not), and looping sound effects each on a source kept under a
-/// key. A sound given by name is loaded from Resources. A looping sound can fade in and out; the payoff jingle can mute
-/// the music while it plays.
+/// key. A sound given by name is loaded from Resources. A looping sound can fade in; the payoff jingle can mute the
+/// music while it plays.
 /// </summary>
 public class AudioManager : SingletonComponent<AudioManager>
 {
@@ -42,8 +43,8 @@ public class AudioManager : SingletonComponent<AudioManager>
 
 	#region MonoBehaviour Messages
 	/// <summary>
-	/// Fades the looping sounds that fade in or out (to the volume kept for them; a fade to 0 stops the sound), and
-	/// gives the music its volume back when the jingle that muted it has played.
+	/// Fades in the looping sounds that fade in (to the volume kept for them), and gives the music its volume back
+	/// when the jingle that muted it has played.
 	/// </summary>
 	private void Update()
 	{
@@ -53,10 +54,6 @@ public class AudioManager : SingletonComponent<AudioManager>
 			if (fade.Key.volume == fade.Value)
 			{
 				m_Fades.Remove(fade.Key);
-				if (fade.Value <= 0f)
-				{
-					fade.Key.Stop();
-				}
 			}
 		}
 		if (m_MusicMutedUntil >= 0f && Time.time > m_MusicMutedUntil)
@@ -111,6 +108,19 @@ public class AudioManager : SingletonComponent<AudioManager>
 		AudioSource source = GetSource(AudioChannel.VO);
 		source.clip = clip;
 		source.Play();
+	}
+
+	/// <summary>
+	/// Plays a sound effect after the delay, at the volume: as a one-shot beside the others, or in place of the
+	/// sound effect that plays.
+	/// </summary>
+	public void PlaySFX(string path, bool isOneShot, float delay = 0.0f, float volume = 1.0f)
+	{
+		AudioClip clip = Resources.Load<AudioClip>(path);
+		if (clip != null)
+		{
+			StartCoroutine(PlaySFXAfter(clip, isOneShot, delay, volume));
+		}
 	}
 
 	/// <summary>
@@ -181,18 +191,36 @@ public class AudioManager : SingletonComponent<AudioManager>
 	}
 
 	/// <summary>
-	/// Stops the looping sound of the key, fading it out first when fadeOut is set.
+	/// Stops the loop of the key, and forgets it when it is removed.
 	/// </summary>
-	public void StopLoopingSFX(string key, bool fadeOut)
+	public void StopLoopingSFX(string key, bool isRemoved)
+	{
+		StopLoopingSFX(key);
+		if (isRemoved)
+		{
+			RemoveLoopingSFX(key);
+		}
+	}
+
+	public void StopAllLoopingSFX()
+	{
+		foreach (AudioSource source in m_LoopingSFX.Values)
+		{
+			source.Stop();
+		}
+	}
+
+	/// <summary>
+	/// Stops the loop of the key and forgets it.
+	/// </summary>
+	public void RemoveLoopingSFX(string key)
 	{
 		AudioSource source;
-		if (fadeOut && m_LoopingSFX.TryGetValue(key, out source) && source.isPlaying)
+		if (m_LoopingSFX.TryGetValue(key, out source))
 		{
-			m_Fades[source] = 0f;
-		}
-		else
-		{
-			StopLoopingSFX(key);
+			source.Stop();
+			Destroy(source);
+			m_LoopingSFX.Remove(key);
 		}
 	}
 
@@ -242,6 +270,25 @@ public class AudioManager : SingletonComponent<AudioManager>
 	#endregion
 
 	#region Private Methods
+	private IEnumerator PlaySFXAfter(AudioClip clip, bool isOneShot, float delay, float volume)
+	{
+		if (delay > 0.0f)
+		{
+			yield return new WaitForSeconds(delay);
+		}
+		AudioSource source = GetSource(AudioChannel.SFX);
+		if (isOneShot)
+		{
+			source.PlayOneShot(clip, volume);
+		}
+		else
+		{
+			source.clip = clip;
+			source.volume = volume;
+			source.Play();
+		}
+	}
+
 	private AudioSource GetSource(AudioChannel channel)
 	{
 		AudioSource source;

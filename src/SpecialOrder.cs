@@ -62,15 +62,15 @@ public class SpecialOrder
 		get { return m_Requests; }
 	}
 
+	public bool IsAllRequestsAccomplished
+	{
+		get { return m_Requests.All(request => request.IsAccomplished); }
+	}
+
 	public bool IsCompleted
 	{
 		get { return m_IsCompleted; }
 		set { m_IsCompleted = value; }
-	}
-
-	public bool IsAllRequestsAccomplished
-	{
-		get { return m_Requests.TrueForAll(request => request.IsAccomplished); }
 	}
 	#endregion
 
@@ -117,32 +117,37 @@ public class SpecialOrder
 	}
 
 	/// <summary>
-	/// Marks each request accomplished when a step of the recipe being made, of the request's type, has added the
-	/// requested item.
+	/// Refreshes the requests: the recipe request is accomplished while the recipe being made is the order's; while
+	/// a recipe is made, an item request is accomplished when a step of the request's type has added the item.
 	/// </summary>
 	public void UpdateRequestAccomplishment()
 	{
+		bool isRecipeMade = !RecipeManager.IsInstanceNull && RecipeManager.Instance.LastRecipeName == m_Recipe;
 		Recipe recipe = RecipeManager.IsInstanceNull ? null : RecipeManager.Instance.Recipe;
-		if (recipe == null)
-		{
-			return;
-		}
+		List<SpecialOrderRequest> itemRequests = m_Requests.FilterItems().ToList();
 		foreach (SpecialOrderRequest request in m_Requests)
 		{
-			request.IsAccomplished = false;
-			for (int i = 0; i < recipe.NbRecipeSteps; i++)
+			if (!itemRequests.Contains(request))
 			{
-				RecipeStep step = recipe.GetRecipeStep(i);
-				if (step.SpecialOrderType == request.RequestType && step.AddedItems.ContainsKey(request.RequestValue))
+				request.IsAccomplished = isRecipeMade;
+			}
+			else if (recipe != null)
+			{
+				request.IsAccomplished = false;
+				for (int i = 0; i < recipe.NbRecipeSteps; i++)
 				{
-					request.IsAccomplished = true;
+					RecipeStep step = recipe.GetRecipeStep(i);
+					if (step.SpecialOrderType == request.RequestType && step.AddedItems.ContainsKey(request.RequestValue))
+					{
+						request.IsAccomplished = true;
+					}
 				}
 			}
 		}
 	}
 
 	/// <summary>
-	/// Marks every request as not accomplished.
+	/// Marks every request as not accomplished, for the next time the recipe is made.
 	/// </summary>
 	public void ResetRequests()
 	{

@@ -55,8 +55,19 @@ public class SpecialOrderManager
 	/// </summary>
 	public SpecialOrder FindFirstIncompleteSpecialOrder()
 	{
-		string recipeName = !RecipeManager.IsInstanceNull && RecipeManager.Instance.Recipe != null ? RecipeManager.Instance.Recipe.RecipeName : null;
-		return m_SpecialOrders.Find(order => !order.IsCompleted && (recipeName == null || order.Recipe == recipeName));
+		if (!RecipeManager.IsInstanceNull && RecipeManager.Instance.Recipe != null)
+		{
+			return FindFirstIncompleteSpecialOrder(RecipeManager.Instance.Recipe.RecipeName);
+		}
+		return m_SpecialOrders.Find(order => !order.IsCompleted);
+	}
+
+	/// <summary>
+	/// The first order on offer for the recipe that is not yet completed, or null.
+	/// </summary>
+	public SpecialOrder FindFirstIncompleteSpecialOrder(string recipeName)
+	{
+		return m_SpecialOrders.Find(order => order.Recipe == recipeName && !order.IsCompleted);
 	}
 
 	/// <summary>
