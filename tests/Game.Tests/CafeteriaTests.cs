@@ -60,7 +60,7 @@ public class CafeteriaTests
 		TestGame.RunFrames(70);
 		Assert.Null(cafeteria.Context.CurrentState);
 		Assert.Equal("Soup", RecipeManager.Instance.Recipe.RecipeName);
-		Assert.Equal("ADD_INGREDIENTS_STEP", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Equal("EMPTY_STEP", FlowManager.Instance.CurrentViewNode.Key);
 	}
 
 	[Fact]

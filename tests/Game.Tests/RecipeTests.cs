@@ -59,6 +59,9 @@ public class RecipeTests
 
 		RecipeManager.Instance.GoToNextStep();
 		TestGame.RunFrames(3);
+		Assert.Equal("ADD_INGREDIENTS_STEP", FlowManager.Instance.CurrentViewNode.Key);
+		RecipeManager.Instance.GoToNextStep();
+		TestGame.RunFrames(3);
 		Assert.Equal("BLEND_STEP", FlowManager.Instance.CurrentViewNode.Key);
 		RecipeManager.Instance.GoToNextStep();
 		TestGame.RunFrames(3);
