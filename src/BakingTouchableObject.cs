@@ -94,8 +94,7 @@ public class BakingTouchableObject : Subject, ITouchable
 	/// </summary>
 	private Vector3 ToWorld(Vector2 screenPosition)
 	{
-		Camera camera = gameObject.layer == LayerMask.NameToLayer("UI") ? CameraManager.Instance.GUICamera : CameraManager.Instance.MainCamera;
-		Vector3 world = camera.ScreenToWorldPoint(screenPosition);
+		Vector3 world = CameraManager.Instance.CameraFor(gameObject).ScreenToWorldPoint(screenPosition);
 		LastTouchWorldPosition = new Vector3(world.x, world.y, transform.position.z);
 		return LastTouchWorldPosition;
 	}

@@ -31,6 +31,14 @@ public class CameraManager
 
 	#region Public Methods
 	/// <summary>
+	/// The camera that shows the object: the GUI camera for the UI layer, else the main camera.
+	/// </summary>
+	public Camera CameraFor(GameObject shownObject)
+	{
+		return shownObject.layer == LayerMask.NameToLayer("UI") ? m_GUICamera : m_MainCamera;
+	}
+
+	/// <summary>
 	/// Creates the cameras once, as orthographic cameras that show the screen one unit a pixel.
 	/// </summary>
 	public static void Init()

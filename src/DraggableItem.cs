@@ -101,8 +101,7 @@ public class DraggableItem : Subject, ITouchable
 
 	private Vector3 ToWorld(Vector2 screenPosition)
 	{
-		Camera camera = gameObject.layer == LayerMask.NameToLayer("UI") ? CameraManager.Instance.GUICamera : CameraManager.Instance.MainCamera;
-		return camera.ScreenToWorldPoint(screenPosition);
+		return CameraManager.Instance.CameraFor(gameObject).ScreenToWorldPoint(screenPosition);
 	}
 	#endregion
 }

@@ -92,7 +92,7 @@ public class ItemContainer : Subject, ITouchable
 		m_TouchableComponent = new TouchableComponent(this, true);
 		m_TouchableComponent.RegisterTouchComponent(m_TouchPriority);
 		m_TouchableComponent.getTouchHandler().m_swallowsTouches = false;
-		m_AssignedCamera = gameObject.layer == LayerMask.NameToLayer("UI") ? CameraManager.Instance.GUICamera : CameraManager.Instance.MainCamera;
+		m_AssignedCamera = CameraManager.Instance.CameraFor(gameObject);
 	}
 
 	protected override void OnDestroy()

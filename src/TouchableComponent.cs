@@ -78,7 +78,7 @@ public class TouchableComponent
 		{
 			return false;
 		}
-		Camera camera = m_Owner.gameObject.layer == LayerMask.NameToLayer("UI") ? cameras.GUICamera : cameras.MainCamera;
+		Camera camera = cameras.CameraFor(m_Owner.gameObject);
 		Vector3 world = camera.ScreenToWorldPoint(screenPosition);
 		Collider collider = m_Owner.GetComponent<Collider>();
 		if (collider != null && collider.enabled)
