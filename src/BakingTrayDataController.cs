@@ -11,9 +11,9 @@ using UnityEngine;
 public class BakingTrayDataController : MonoBehaviour
 {
 	#region Fields
-	public const string SCROLL_DATA_PATH = "Tray/ScrollData";
-	public const string SCROLL_ITEM_PATH = "Tray/ScrollItem";
-	public const string ITEM_PATH = "Tray/Items";
+	private const string SCROLL_DATA_PATH = "Tray/ScrollData";
+	private const string SCROLL_ITEM_PATH = "Tray/ScrollItem";
+	private const string ITEM_PATH = "Tray/Items";
 
 	private const string CLIPPING_PROPERTY = "_UseClipping";
 

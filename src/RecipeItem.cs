@@ -13,9 +13,7 @@ public class RecipeItem : SubjectObserver
 	public enum eItemState
 	{
 		HIDDEN,
-		DISPLAYING,
-		DISPLAYED,
-		HIDING
+		DISPLAYED
 	}
 	#endregion
 
@@ -33,7 +31,6 @@ public class RecipeItem : SubjectObserver
 	/// </summary>
 	protected bool m_IsMarkedAsHiding;
 
-	private eItemState m_ItemState = eItemState.HIDDEN;
 	private Vector3 m_DisplayPosition;
 	private Vector3 m_DisplayScale = Vector3.one;
 	private bool m_FromLeftSide = true;
@@ -63,11 +60,6 @@ public class RecipeItem : SubjectObserver
 	public bool MarkedAsHiding
 	{
 		get { return m_IsMarkedAsHiding; }
-	}
-
-	public eItemState ItemState
-	{
-		get { return m_ItemState; }
 	}
 	#endregion
 
@@ -112,11 +104,10 @@ public class RecipeItem : SubjectObserver
 		{
 			transform.position = OffScreenPosition(m_FromLeftSide);
 		}
-		SetItemState(eItemState.DISPLAYING);
 		MoveTo(m_EntersWithStep || m_ShouldMove ? m_DisplayPosition : transform.position, velocity, () =>
 		{
 			transform.position = m_DisplayPosition;
-			SetItemState(eItemState.DISPLAYED);
+			NotifyObservers(eItemState.DISPLAYED);
 			OnItemDisplayed();
 			if (onDisplayed != null)
 			{
@@ -133,14 +124,13 @@ public class RecipeItem : SubjectObserver
 	{
 		bool exits = toNextStep ? m_ExitsWithStep : m_EntersWithStep;
 		m_IsMarkedAsHiding = exits;
-		SetItemState(eItemState.HIDING);
 		MoveTo(exits ? OffScreenPosition(toNextStep) : transform.position, velocity, () =>
 		{
 			if (exits)
 			{
 				gameObject.SetActive(false);
 			}
-			SetItemState(eItemState.HIDDEN);
+			NotifyObservers(eItemState.HIDDEN);
 			if (onHidden != null)
 			{
 				onHidden();
@@ -219,15 +209,6 @@ public class RecipeItem : SubjectObserver
 	#endregion
 
 	#region Private Methods
-	private void SetItemState(eItemState itemState)
-	{
-		m_ItemState = itemState;
-		if (itemState == eItemState.DISPLAYED || itemState == eItemState.HIDDEN)
-		{
-			NotifyObservers(itemState);
-		}
-	}
-
 	private Vector3 OffScreenPosition(bool left)
 	{
 		return new Vector3(left ? -Screen.width : Screen.width, m_DisplayPosition.y, m_DisplayPosition.z);
