@@ -6,7 +6,8 @@ using UnityEngine;
 /// <summary>
 /// Plays the game's sounds through audio sources on its own object: sound effects and interface sounds as
 /// one-shots, music on its own source (looping or not), and looping sound effects each on a source kept under a
-/// key. A sound given by name is loaded from Resources.
+/// key. A sound given by name is loaded from Resources. A looping sound can fade in; the payoff jingle can mute the
+/// music while it plays.
 /// </summary>
 public class AudioManager : SingletonComponent<AudioManager>
 {
@@ -14,12 +15,52 @@ public class AudioManager : SingletonComponent<AudioManager>
 	private Dictionary<AudioChannel, AudioSource> m_Channels = new Dictionary<AudioChannel, AudioSource>();
 	private Dictionary<string, AudioSource> m_LoopingSFX = new Dictionary<string, AudioSource>();
 	private bool m_IsMusicLooping = true;
+	private const float LOOPING_SFX_FADE_TIME = 0.5f;
+	private const string SHORT_PAYOFF_SFX_PATH = "SFX/ShortPayoff";
+	private Dictionary<AudioSource, float> m_Fades = new Dictionary<AudioSource, float>();
+	private float m_MusicMutedUntil = -1f;
 	#endregion
 
 	#region Properties
 	public bool IsPlayingMusic
 	{
 		get { return GetSource(AudioChannel.Music).isPlaying; }
+	}
+
+	public bool IsVOPlaying
+	{
+		get { return GetSource(AudioChannel.VO).isPlaying; }
+	}
+
+	/// <summary>
+	/// Whether voice-overs are heard.
+	/// </summary>
+	public bool IsVOEnabled
+	{
+		get { return GetSource(AudioChannel.VO).volume > 0f; }
+	}
+	#endregion
+
+	#region MonoBehaviour Messages
+	/// <summary>
+	/// Fades in the looping sounds that fade in (to the volume kept for them), and gives the music its volume back
+	/// when the jingle that muted it has played.
+	/// </summary>
+	private void Update()
+	{
+		foreach (KeyValuePair<AudioSource, float> fade in new List<KeyValuePair<AudioSource, float>>(m_Fades))
+		{
+			fade.Key.volume = Mathf.MoveTowards(fade.Key.volume, fade.Value, Time.deltaTime / LOOPING_SFX_FADE_TIME);
+			if (fade.Key.volume == fade.Value)
+			{
+				m_Fades.Remove(fade.Key);
+			}
+		}
+		if (m_MusicMutedUntil >= 0f && Time.time > m_MusicMutedUntil)
+		{
+			m_MusicMutedUntil = -1f;
+			GetSource(AudioChannel.Music).volume = 1f;
+		}
 	}
 	#endregion
 
@@ -35,6 +76,38 @@ public class AudioManager : SingletonComponent<AudioManager>
 	public void PlaySFX(string path)
 	{
 		PlaySFX(Resources.Load<AudioClip>(path));
+	}
+
+	public void PlaySFX(AudioClip clip, float volume)
+	{
+		if (clip != null)
+		{
+			GetSource(AudioChannel.SFX).PlayOneShot(clip, volume);
+		}
+	}
+
+	/// <summary>
+	/// Plays the short payoff jingle, with the music muted while it plays when muteMusic is set.
+	/// </summary>
+	public void PlayShortPayoffSFX(bool muteMusic)
+	{
+		AudioClip clip = Resources.Load<AudioClip>(SHORT_PAYOFF_SFX_PATH);
+		PlaySFX(clip);
+		if (muteMusic && clip != null)
+		{
+			GetSource(AudioChannel.Music).volume = 0f;
+			m_MusicMutedUntil = Time.time + clip.length;
+		}
+	}
+
+	/// <summary>
+	/// Plays a voice-over in place of the one that plays.
+	/// </summary>
+	public void PlayVOSFX(AudioClip clip)
+	{
+		AudioSource source = GetSource(AudioChannel.VO);
+		source.clip = clip;
+		source.Play();
 	}
 
 	/// <summary>
@@ -93,11 +166,26 @@ public class AudioManager : SingletonComponent<AudioManager>
 		PlayLoopingSFX(key, Resources.Load<AudioClip>(path), volume);
 	}
 
+	/// <summary>
+	/// Plays a clip in a loop under the key, rising from silence to the volume when fadeIn is set.
+	/// </summary>
+	public void PlayLoopingSFX(string key, AudioClip clip, float volume, bool fadeIn)
+	{
+		PlayLoopingSFX(key, clip, volume);
+		if (fadeIn)
+		{
+			AudioSource source = m_LoopingSFX[key];
+			source.volume = 0f;
+			m_Fades[source] = volume;
+		}
+	}
+
 	public void StopLoopingSFX(string key)
 	{
 		AudioSource source;
 		if (m_LoopingSFX.TryGetValue(key, out source))
 		{
+			m_Fades.Remove(source);
 			source.Stop();
 		}
 	}
@@ -165,6 +253,11 @@ public class AudioManager : SingletonComponent<AudioManager>
 	{
 		SetMusicAsLooping(isLooping);
 		PlayMusic(path);
+	}
+
+	public void StopMusic()
+	{
+		GetSource(AudioChannel.Music).Stop();
 	}
 
 	/// <summary>

@@ -70,6 +70,7 @@ public class SpecialOrder
 	public bool IsCompleted
 	{
 		get { return m_IsCompleted; }
+		set { m_IsCompleted = value; }
 	}
 	#endregion
 
@@ -88,15 +89,60 @@ public class SpecialOrder
 	}
 
 	/// <summary>
-	/// Refreshes the recipe request: it is accomplished while the recipe being made is the order's. The item
-	/// requests keep what the recipe's steps marked.
+	/// The requests that the step can meet: those of the step's special order type.
+	/// </summary>
+	public List<SpecialOrderRequest> FindRequestsAccomplishable(RecipeStep step)
+	{
+		if (step == null || string.IsNullOrEmpty(step.SpecialOrderType))
+		{
+			return new List<SpecialOrderRequest>();
+		}
+		return m_Requests.FindAll(request => request.RequestType == step.SpecialOrderType);
+	}
+
+	/// <summary>
+	/// Whether the requests before the first of the given ones are all accomplished.
+	/// </summary>
+	public bool IsPastRequestsAccomplished(List<SpecialOrderRequest> requests)
+	{
+		int first = requests.Count > 0 ? m_Requests.IndexOf(requests[0]) : m_Requests.Count;
+		for (int i = 0; i < first; i++)
+		{
+			if (!m_Requests[i].IsAccomplished)
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Refreshes the requests: the recipe request is accomplished while the recipe being made is the order's; while
+	/// a recipe is made, an item request is accomplished when a step of the request's type has added the item.
 	/// </summary>
 	public void UpdateRequestAccomplishment()
 	{
 		bool isRecipeMade = !RecipeManager.IsInstanceNull && RecipeManager.Instance.LastRecipeName == m_Recipe;
-		foreach (SpecialOrderRequest request in m_Requests.Except(m_Requests.FilterItems()).ToList())
+		Recipe recipe = RecipeManager.IsInstanceNull ? null : RecipeManager.Instance.Recipe;
+		List<SpecialOrderRequest> itemRequests = m_Requests.FilterItems().ToList();
+		foreach (SpecialOrderRequest request in m_Requests)
 		{
-			request.IsAccomplished = isRecipeMade;
+			if (!itemRequests.Contains(request))
+			{
+				request.IsAccomplished = isRecipeMade;
+			}
+			else if (recipe != null)
+			{
+				request.IsAccomplished = false;
+				for (int i = 0; i < recipe.NbRecipeSteps; i++)
+				{
+					RecipeStep step = recipe.GetRecipeStep(i);
+					if (step.SpecialOrderType == request.RequestType && step.AddedItems.ContainsKey(request.RequestValue))
+					{
+						request.IsAccomplished = true;
+					}
+				}
+			}
 		}
 	}
 

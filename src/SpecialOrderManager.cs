@@ -51,6 +51,18 @@ public class SpecialOrderManager
 	}
 
 	/// <summary>
+	/// The first order that is not completed, of the recipe being made when there is one; null when none is left.
+	/// </summary>
+	public SpecialOrder FindFirstIncompleteSpecialOrder()
+	{
+		if (!RecipeManager.IsInstanceNull && RecipeManager.Instance.Recipe != null)
+		{
+			return FindFirstIncompleteSpecialOrder(RecipeManager.Instance.Recipe.RecipeName);
+		}
+		return m_SpecialOrders.Find(order => !order.IsCompleted);
+	}
+
+	/// <summary>
 	/// The first order on offer for the recipe that is not yet completed, or null.
 	/// </summary>
 	public SpecialOrder FindFirstIncompleteSpecialOrder(string recipeName)
