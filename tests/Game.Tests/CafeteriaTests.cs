@@ -194,8 +194,8 @@ public class CafeteriaTests
 		scene.View = root.AddComponent<CafeteriaView>();
 		scene.FoodObjects = Child("FoodObjects", root);
 		scene.Window = Child("Window", root);
-		Set(scene.View, "m_FoodObjects", scene.FoodObjects);
-		Set(scene.View, "m_Window", scene.Window);
+		TestGame.Set(scene.View, "m_FoodObjects", scene.FoodObjects);
+		TestGame.Set(scene.View, "m_Window", scene.Window);
 
 		GameObject norleRia = Child("NorleRia", root);
 		HKAnimator animator = Animator(norleRia, ("idle_zoom", 1f), ("WalkIn", 1f), ("GrabLunchAndGo", 2f));
@@ -211,16 +211,16 @@ public class CafeteriaTests
 				Child("Anchor" + j, anchorSets[i]).transform.localPosition = new Vector3(40 * j, 0, 0);
 			}
 		}
-		Set(scene.Bubble, "m_ItemRewardAnchors", anchorSets);
+		TestGame.Set(scene.Bubble, "m_ItemRewardAnchors", anchorSets);
 		GameObject plus = Child("Plus", scene.Bubble.gameObject);
 		plus.AddComponent<TextMesh>();
-		Set(scene.Bubble, "m_RequestSeparators", new List<GameObject> { plus });
+		TestGame.Set(scene.Bubble, "m_RequestSeparators", new List<GameObject> { plus });
 		AddRequestContainers(scene.Bubble, 2);
 
 		GameObject contextObject = Child("Context", root);
 		scene.Context = contextObject.AddComponent<CafeteriaContext>();
 		scene.Context.m_Animation = animator;
-		Set(scene.Context, "m_ToughtBubble", scene.Bubble);
+		TestGame.Set(scene.Context, "m_ToughtBubble", scene.Bubble);
 		scene.View.m_Context = scene.Context;
 
 		CafeteriaRecipeCardSelectionState selection = State<CafeteriaRecipeCardSelectionState>(contextObject, "RECIPECARDSELECTION_STATE");
@@ -236,10 +236,10 @@ public class CafeteriaTests
 			cardLock.m_LockIcon = scene.Locks[recipe] = Child("Lock", card);
 			scene.View.m_LockedMenuItems.Add(cardLock);
 			selection.m_SubjectsList.Add(scene.Cards[recipe]);
-			Set(selection, "m_" + recipe + "Button", scene.Cards[recipe]);
+			TestGame.Set(selection, "m_" + recipe + "Button", scene.Cards[recipe]);
 			card.SetActive(true);
 		}
-		Set(selection, "m_MainMenuUIController", Child("Menu", root).AddComponent<MainMenuUIController>());
+		TestGame.Set(selection, "m_MainMenuUIController", Child("Menu", root).AddComponent<MainMenuUIController>());
 
 		CafeteriaZoom zoom = State<CafeteriaZoom>(contextObject, "ZOOM_STATE");
 		zoom.m_ZoomTargets.Add(ZoomTarget("Selection", 192, Vector3.zero, "RECIPECARDSELECTION_STATE", root));
@@ -249,9 +249,9 @@ public class CafeteriaTests
 		State<CafeteriaEmptyState>(contextObject, "EMPTY_STATE");
 		State<CafeteriaExitState>(contextObject, "EXIT_STATE");
 		GrabLunchboxState grab = State<GrabLunchboxState>(contextObject, "GRABLUNCHBOX_STATE");
-		Set(grab, "m_CounterAnchor", scene.Counter);
-		Set(grab, "m_LunchboxAnchor", scene.Hand);
-		Set(grab, "m_ArmAnchor", Child("Arm", norleRia));
+		TestGame.Set(grab, "m_CounterAnchor", scene.Counter);
+		TestGame.Set(grab, "m_LunchboxAnchor", scene.Hand);
+		TestGame.Set(grab, "m_ArmAnchor", Child("Arm", norleRia));
 
 		root.SetActive(true);
 		return scene;
@@ -266,12 +266,12 @@ public class CafeteriaTests
 		GameObject prefab = new GameObject("SpecialOrderUI");
 		prefab.SetActive(false);
 		SpecialOrderUI panel = prefab.AddComponent<SpecialOrderUI>();
-		Set(panel, "m_HelloKitty", Animator(Child("NorleRia", prefab), ("IN", 0.5f), ("Bubble In", 0.3f), ("Bubble Out", 0.3f), ("out", 0.5f)));
-		Set(panel, "m_AnchorForItems", Child("ItemAnchor", prefab));
+		TestGame.Set(panel, "m_HelloKitty", Animator(Child("NorleRia", prefab), ("IN", 0.5f), ("Bubble In", 0.3f), ("Bubble Out", 0.3f), ("out", 0.5f)));
+		TestGame.Set(panel, "m_AnchorForItems", Child("ItemAnchor", prefab));
 		SpecialOrderItemReminder reminder = Child("Reminder", prefab).AddComponent<SpecialOrderItemReminder>();
 		reminder.m_RequestContainerSize = Child("Frame", reminder.gameObject).transform;
 		AddRequestContainers(reminder, 3);
-		Set(panel, "m_SpecialOrderItem", reminder);
+		TestGame.Set(panel, "m_SpecialOrderItem", reminder);
 		return prefab;
 	}
 
@@ -280,8 +280,8 @@ public class CafeteriaTests
 		GameObject prefab = new GameObject("Lunchbox2");
 		prefab.SetActive(false);
 		HKLunchbox lunchbox = prefab.AddComponent<HKLunchbox>();
-		Set(lunchbox, "m_SurfaceRenderer", prefab.AddComponent<MeshRenderer>());
-		Set(lunchbox, "m_StickersRenderer", Child("Stickers", prefab).AddComponent<MeshRenderer>());
+		TestGame.Set(lunchbox, "m_SurfaceRenderer", prefab.AddComponent<MeshRenderer>());
+		TestGame.Set(lunchbox, "m_StickersRenderer", Child("Stickers", prefab).AddComponent<MeshRenderer>());
 		return prefab;
 	}
 
@@ -290,7 +290,7 @@ public class CafeteriaTests
 		for (int i = 0; i < count; i++)
 		{
 			LunchboxSpecialOrderRequestItem container = Child("Request" + i, item.gameObject).AddComponent<LunchboxSpecialOrderRequestItem>();
-			Set(container, "m_RequestIcon", Child("Icon", container.gameObject).AddComponent<LandanoSprite>());
+			TestGame.Set(container, "m_RequestIcon", Child("Icon", container.gameObject).AddComponent<LandanoSprite>());
 			item.m_RequestContainers.Add(container);
 		}
 	}
@@ -342,21 +342,5 @@ public class CafeteriaTests
 		return child;
 	}
 
-	/// <summary>
-	/// Sets a serialized field, as the scene's data does.
-	/// </summary>
-	private static void Set(object target, string field, object value)
-	{
-		for (Type type = target.GetType(); type != null; type = type.BaseType)
-		{
-			FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (info != null)
-			{
-				info.SetValue(target, value);
-				return;
-			}
-		}
-		throw new MissingFieldException(target.GetType().Name, field);
-	}
 	#endregion
 }

@@ -22,7 +22,7 @@ public class InterfaceTests
 		}
 	}
 
-	private class RecordingObserver : Observer
+	internal class RecordingObserver : Observer
 	{
 		public List<object> Notified = new List<object>();
 
