@@ -134,8 +134,7 @@ public class Bowl : GenericBowl
 		{
 			volume += IngredientParameters.GetVolume(ingredient.Key, ingredient.Value);
 		}
-		Color tint = m_FoodColoringIngredients.Count > 0 ? GetAverageTint() : ContentMixer.Mix(Weigh(m_Ingredients, true));
-		m_BowlContentController.UpdateContent(m_Capacity > 0f ? volume / m_Capacity : 0f, tint);
+		m_BowlContentController.UpdateContent(m_Capacity > 0f ? volume / m_Capacity : 0f, GetContentTint());
 	}
 
 	/// <summary>
@@ -162,6 +161,14 @@ public class Bowl : GenericBowl
 			m_FoodColoringIngredients = new Dictionary<string, float>(source.m_FoodColoringIngredients);
 			UpdateContent();
 		}
+	}
+
+	/// <summary>
+	/// The colour the content shows: the food colouring's when there is some, else the ingredients' mixed by volume.
+	/// </summary>
+	public Color GetContentTint()
+	{
+		return m_FoodColoringIngredients.Count > 0 ? GetAverageTint() : ContentMixer.Mix(Weigh(m_Ingredients, true));
 	}
 	#endregion
 

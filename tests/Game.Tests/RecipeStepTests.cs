@@ -59,7 +59,7 @@ public class RecipeStepTests
 		throw new System.ArgumentException(name);
 	}
 
-	private static Transform Anchor(string name, Vector3 position, Transform parent)
+	internal static Transform Anchor(string name, Vector3 position, Transform parent)
 	{
 		Transform anchor = new GameObject(name).transform;
 		anchor.SetParent(parent);
@@ -140,7 +140,7 @@ public class RecipeStepTests
 	/// <summary>
 	/// The special order panel, which the step views tell of what the player does: NorleRia and the order's reminder.
 	/// </summary>
-	private static GameObject SpecialOrderPanelPrefab()
+	internal static GameObject SpecialOrderPanelPrefab()
 	{
 		GameObject prefab = new GameObject("SpecialOrderUI");
 		prefab.SetActive(false);
