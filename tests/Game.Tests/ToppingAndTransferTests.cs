@@ -1,16 +1,19 @@
 using System.Collections.Generic;
+using System.Linq;
 using TelraTia.Touches;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The steps that top a dessert or move a bowl's content, with their scenes built as the editor saved them and the
-/// recipe's items stood in as their prefabs: dipping the kebab into the fruit bowl.
+/// recipe's items stood in as their prefabs: dipping the kebab into the fruit bowl, sprinkles on the cupcake.
 /// </summary>
 public class ToppingAndTransferTests
 {
 	private static readonly Vector3 KEBAB_POSITION = new Vector3(-300, -100, 0);
 	private static readonly Vector3 FRUIT_BOWL_POSITION = new Vector3(200, -100, 0);
+	private static readonly Vector3 TRAY_POSITION = new Vector3(-200, -300, 0);
+	private static readonly Vector3 NEXT_BUTTON_POSITION = new Vector3(400, -300, 0);
 
 	public ToppingAndTransferTests()
 	{
@@ -38,6 +41,70 @@ public class ToppingAndTransferTests
 		setup.m_BowlAnchor = RecipeStepTests.Anchor("BowlAnchor", FRUIT_BOWL_POSITION, setup.transform);
 		root.AddComponent<DippingStepView>().m_SceneSetups = new SceneSetup[] { setup };
 		root.SetActive(true);
+	}
+
+	private static void BuildSprinklesStepScene()
+	{
+		SprinklesSceneSetup setup = StepScene<SprinklesSceneSetup>("SprinklesStepView", out GameObject root);
+		setup.m_DessertAnchor = RecipeStepTests.Anchor("DessertAnchor", Vector3.zero, setup.transform);
+		SprinklesStepView view = root.AddComponent<SprinklesStepView>();
+		view.m_SceneSetups = new SceneSetup[] { setup };
+		view.m_NextButton = NextButton(root.transform);
+		root.SetActive(true);
+	}
+
+	private static UIButton NextButton(Transform parent)
+	{
+		UIButton button = TestGame.Box("NextButton", NEXT_BUTTON_POSITION, new Vector3(100, 100, 1), parent).AddComponent<UIButton>();
+		button.m_UIButtonID = 100;
+		button.gameObject.SetActive(true);
+		return button;
+	}
+
+	/// <summary>
+	/// A tray whose items (100 wide) are laid out from its position, with the scroll list item of the prefab.
+	/// </summary>
+	private static void AddTrayPrefabs(string tray, string item, ScrollDataItem itemPrefab)
+	{
+		GameObject trayObject = new GameObject(tray);
+		trayObject.SetActive(false);
+		BakingTrayController controller = trayObject.AddComponent<BakingTrayController>();
+		controller.m_UIPanel = trayObject.AddComponent<UIPanel>();
+		ScrollItemController scroll = RecipeStepTests.Anchor("Scroll", TRAY_POSITION, trayObject.transform).gameObject.AddComponent<ScrollItemController>();
+		BakingTrayDataController data = scroll.gameObject.AddComponent<BakingTrayDataController>();
+		data.m_ScrollItemController = scroll;
+		ItemContainer container = TestGame.Box("Container", Vector3.zero, new Vector3(100, 100, 1)).AddComponent<ItemContainer>();
+		Resources.AddPrefab("Tray/Container", container.gameObject);
+		TestGame.Set(scroll, "m_ItemContainerTemplate", container);
+		TestGame.Set(controller, "m_TrayDataController", data);
+		controller.m_SubjectsList.Add(scroll);
+		Resources.AddPrefab("Tray/" + tray, trayObject);
+		itemPrefab.gameObject.SetActive(false);
+		Resources.AddPrefab("Tray/ScrollItem/" + item, itemPrefab.gameObject);
+	}
+
+	/// <summary>
+	/// A cupcake whose top, 100 wide, is its sprinkles canvas of 100 x 100 pixels, with the sprinkles' hint over it.
+	/// </summary>
+	private static GameObject CupcakePrefab()
+	{
+		GameObject cupcake = new GameObject("Cupcake");
+		cupcake.SetActive(false);
+		cupcake.AddComponent<Dessert>();
+		GameObject top = TestGame.Box("Top", Vector3.zero, Vector3.one, cupcake.transform);
+		top.transform.localScale = new Vector3(100, 100, 1);
+		top.SetActive(true);
+		SprinklesCanvas canvas = top.AddComponent<SprinklesCanvas>();
+		canvas.m_Renderer = top.AddComponent<MeshRenderer>();
+		canvas.m_CanvasSize = 100;
+		GameObject hint = RecipeStepTests.Anchor("Hint", Vector3.zero, top.transform).gameObject;
+		hint.AddComponent<MeshRenderer>();
+		hint.AddComponent<SprinklesHint>();
+		GameObject particles = new GameObject("SprinklesHint");
+		particles.SetActive(false);
+		particles.AddComponent<ParticleSystem>();
+		Resources.AddPrefab(SprinklesHint.PARTICLES_HINT_PREFAB, particles);
+		return cupcake;
 	}
 
 	/// <summary>
@@ -88,21 +155,27 @@ public class ToppingAndTransferTests
 		TestGame.Touch(end.x, end.y, TouchPhase.Ended);
 	}
 
+	private static void Tap(Vector3 world)
+	{
+		Vector2 point = Screen(world);
+		TestGame.Tap(point.x, point.y);
+	}
+
 	private static string CurrentView
 	{
 		get { return FlowManager.Instance.CurrentViewNode.Key; }
 	}
 
 	/// <summary>
-	/// Starts the recipe and goes on from its first step to the step of the view.
+	/// Starts the recipe and goes on from its first step to its step of the scene, whose view opens.
 	/// </summary>
-	private static void OpenStep(string recipe, int steps, string view)
+	private static void OpenStep(string recipe, string scene, string view)
 	{
 		FlowManager.Instance.Launch("XML/Flow", "MAIN_MENU", false);
 		TestGame.RunFrames(2);
 		RecipeManager.Instance.LoadRecipe(recipe);
 		TestGame.RunFrames(2);
-		for (int i = 0; i < steps; i++)
+		while (RecipeManager.Instance.GetCurrentRecipeStep().StepSceneName != scene)
 		{
 			RecipeManager.Instance.GoToNextStep();
 			TestGame.RunFrames(2);
@@ -118,7 +191,7 @@ public class ToppingAndTransferTests
 		TestGame.BuildViewScene("DippingStep", BuildDippingStepScene);
 		Resources.AddPrefab("Bowl/FruitBowl", BowlPrefab("FruitBowl"));
 		Resources.AddPrefab("Dessert/Kebab", KebabPrefab());
-		OpenStep("Kebabs", 1, "DIPPING_STEP");
+		OpenStep("Kebabs", "DippingStep", "DIPPING_STEP");
 		Bowl bowl = (Bowl)RecipeManager.Instance.BowlsInRecipe["FruitBowl"];
 		bowl.AddIngredient("Yogurt", 1);
 		Dessert kebab = (Dessert)RecipeManager.Instance.DessertsInRecipe["Kebab"];
@@ -141,5 +214,38 @@ public class ToppingAndTransferTests
 		Assert.NotEqual(Color.white, kebab.m_Coating.material.color);
 		TestGame.RunFrames(60);
 		Assert.NotEqual("DIPPING_STEP", CurrentView);
+	}
+
+	[Fact]
+	public void SprinklesPickedInTheTrayAreLaidOnTheCupcakeWhereTheFingerWentAndNowhereElse()
+	{
+		TestGame.BuildViewScene("SprinklesStep", BuildSprinklesStepScene);
+		Resources.AddPrefab("Dessert/Cupcake", CupcakePrefab());
+		SprinklesDataItem sprinkles = new GameObject("Sprinkles").AddComponent<SprinklesDataItem>();
+		sprinkles.m_BrushTexture = Texture2D.whiteTexture;
+		sprinkles.m_BrushScale = 2.5f;
+		AddTrayPrefabs("SprinklesTray", "Sprinkles", sprinkles);
+		OpenStep("Cupcake", "SprinklesStep", "SPRINKLES_STEP");
+		SprinklesCanvas canvas = RecipeManager.Instance.DessertsInRecipe["Cupcake"].GetComponentInChildren<SprinklesCanvas>();
+		SprinklesStepView view = Object.FindObjectOfType<SprinklesStepView>();
+
+		Drag(new Vector3(-30, 0, 0), new Vector3(30, 0, 0));
+		Assert.All(canvas.CanvasTexture.GetPixels(), pixel => Assert.Equal(0f, pixel.a));
+		Assert.False(view.m_NextButton.gameObject.activeSelf);
+
+		ScrollItemController tray = Object.FindObjectOfType<ScrollItemController>();
+		Tap(tray.ItemContainers[1].transform.position);
+		Assert.Equal(1f, RecipeManager.Instance.GetCurrentRecipeStep().AddedItems["ChocolateSprinkles"]);
+		Assert.True(view.m_NextButton.gameObject.activeSelf);
+		Assert.True(canvas.GetComponentInChildren<ParticleSystem>().isPlaying);
+
+		Drag(new Vector3(-30, 0, 0), new Vector3(30, 0, 0));
+		Drag(new Vector3(-30, 200, 0), new Vector3(30, 200, 0));
+		// Stamps centred from pixel 20 to pixel 80 of row 50: columns 15 to 84, rows 45 to 54.
+		Color[] pixels = canvas.CanvasTexture.GetPixels();
+		int[] painted = Enumerable.Range(0, pixels.Length).Where(i => pixels[i].a > 0).ToArray();
+		Assert.Equal(70 * 10, painted.Length);
+		Assert.All(painted, i => Assert.InRange(i % 100, 15, 84));
+		Assert.All(painted, i => Assert.InRange(i / 100, 45, 54));
 	}
 }
