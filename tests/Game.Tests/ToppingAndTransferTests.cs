@@ -6,7 +6,8 @@ using Xunit;
 
 /// <summary>
 /// The steps that top a dessert or move a bowl's content, with their scenes built as the editor saved them and the
-/// recipe's items stood in as their prefabs: dipping the kebab into the fruit bowl, sprinkles on the cupcake.
+/// recipe's items stood in as their prefabs: dipping the kebab into the fruit bowl, sprinkles on the cupcake, greasing
+/// the cupcake pan.
 /// </summary>
 public class ToppingAndTransferTests
 {
@@ -53,6 +54,15 @@ public class ToppingAndTransferTests
 		root.SetActive(true);
 	}
 
+	private static void BuildGreaseStepScene()
+	{
+		GreaseSceneSetup setup = StepScene<GreaseSceneSetup>("GreaseStepView", out GameObject root);
+		setup.m_ItemAnchor = RecipeStepTests.Anchor("PanAnchor", Vector3.zero, setup.transform);
+		setup.m_ToolAnchor = RecipeStepTests.Anchor("ToolAnchor", new Vector3(300, 0, 0), setup.transform);
+		root.AddComponent<GreaseStepView>().m_SceneSetups = new SceneSetup[] { setup };
+		root.SetActive(true);
+	}
+
 	private static UIButton NextButton(Transform parent)
 	{
 		UIButton button = TestGame.Box("NextButton", NEXT_BUTTON_POSITION, new Vector3(100, 100, 1), parent).AddComponent<UIButton>();
@@ -84,6 +94,38 @@ public class ToppingAndTransferTests
 	}
 
 	/// <summary>
+	/// A canvas of 100 x 100 pixels on a quad 100 wide, at the parent's centre.
+	/// </summary>
+	private static T Canvas<T>(Transform parent) where T : TouchableCanvas
+	{
+		GameObject quad = TestGame.Box("Canvas", Vector3.zero, Vector3.one, parent);
+		quad.transform.localScale = new Vector3(100, 100, 1);
+		quad.SetActive(true);
+		T canvas = quad.AddComponent<T>();
+		canvas.m_Renderer = quad.AddComponent<MeshRenderer>();
+		canvas.m_CanvasSize = 100;
+		return canvas;
+	}
+
+	/// <summary>
+	/// A cupcake pan, greased on its canvas, and the grease tool, whose brush is 50 pixels wide.
+	/// </summary>
+	private static void AddGreasePrefabs()
+	{
+		GameObject pan = new GameObject("CupcakePan");
+		pan.SetActive(false);
+		pan.AddComponent<RecipeItem>();
+		Canvas<GreaseCanvas>(pan.transform);
+		Resources.AddPrefab("RecipeItem/CupcakePan", pan);
+		GameObject tool = new GameObject("GreaseTool");
+		tool.SetActive(false);
+		GreaseTool grease = tool.AddComponent<GreaseTool>();
+		TestGame.Set(grease, "m_BrushTexture", Texture2D.whiteTexture);
+		TestGame.Set(grease, "m_BrushScale", 12.5f);
+		Resources.AddPrefab("ApplianceTool/GreaseTool", tool);
+	}
+
+	/// <summary>
 	/// A cupcake whose top, 100 wide, is its sprinkles canvas of 100 x 100 pixels, with the sprinkles' hint over it.
 	/// </summary>
 	private static GameObject CupcakePrefab()
@@ -91,13 +133,8 @@ public class ToppingAndTransferTests
 		GameObject cupcake = new GameObject("Cupcake");
 		cupcake.SetActive(false);
 		cupcake.AddComponent<Dessert>();
-		GameObject top = TestGame.Box("Top", Vector3.zero, Vector3.one, cupcake.transform);
-		top.transform.localScale = new Vector3(100, 100, 1);
-		top.SetActive(true);
-		SprinklesCanvas canvas = top.AddComponent<SprinklesCanvas>();
-		canvas.m_Renderer = top.AddComponent<MeshRenderer>();
-		canvas.m_CanvasSize = 100;
-		GameObject hint = RecipeStepTests.Anchor("Hint", Vector3.zero, top.transform).gameObject;
+		Transform top = RecipeStepTests.Anchor("Top", Vector3.zero, cupcake.transform);
+		GameObject hint = RecipeStepTests.Anchor("Hint", Vector3.zero, Canvas<SprinklesCanvas>(top).transform).gameObject;
 		hint.AddComponent<MeshRenderer>();
 		hint.AddComponent<SprinklesHint>();
 		GameObject particles = new GameObject("SprinklesHint");
@@ -247,5 +284,24 @@ public class ToppingAndTransferTests
 		Assert.Equal(70 * 10, painted.Length);
 		Assert.All(painted, i => Assert.InRange(i % 100, 15, 84));
 		Assert.All(painted, i => Assert.InRange(i / 100, 45, 54));
+	}
+
+	[Fact]
+	public void RubbingThePanGreasesTheShareTheFingerCoveredAndPastTheThresholdGreasesItAllAndEndsTheStep()
+	{
+		TestGame.BuildViewScene("GreaseStep", BuildGreaseStepScene);
+		AddGreasePrefabs();
+		OpenStep("Cupcake", "GreaseStep", "GREASE_STEP");
+		GreaseCanvas canvas = RecipeManager.Instance.CustomRecipeItemsInRecipe["CupcakePan"].GetComponentInChildren<GreaseCanvas>();
+
+		Drag(new Vector3(-45, -25, 0), new Vector3(45, -25, 0));
+		TestGame.RunFrames(2);
+		Assert.Equal(0.5f, canvas.RevealedRatio, 3);
+		Assert.Equal("Grease", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+
+		Drag(new Vector3(-45, 25, 0), new Vector3(45, 25, 0));
+		TestGame.RunFrames(2);
+		Assert.All(canvas.CanvasTexture.GetPixels(), pixel => Assert.Equal(Color.white, pixel));
+		Assert.Equal("Bake", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
 	}
 }
