@@ -134,7 +134,8 @@ public class Bowl : GenericBowl
 		{
 			volume += IngredientParameters.GetVolume(ingredient.Key, ingredient.Value);
 		}
-		m_BowlContentController.UpdateContent(m_Capacity > 0f ? volume / m_Capacity : 0f, GetContentTint());
+		Color tint = m_FoodColoringIngredients.Count > 0 ? GetAverageTint() : ContentMixer.Mix(Weigh(m_Ingredients, true));
+		m_BowlContentController.UpdateContent(m_Capacity > 0f ? volume / m_Capacity : 0f, tint);
 	}
 
 	/// <summary>
