@@ -80,5 +80,13 @@ public static class GenericFunctions
 		int trialRuns = SaveManager.Instance.Load(MapRecipeNameToTrialKey(recipeName), ConfigurationManager.Instance.GetIntValue(GameConstants.RECIPE_TRIAL_KEY, 0));
 		return IsPackFree(productId) || NorleRiaLockableItem.IsPackUnlocked(productId) || trialRuns > 0;
 	}
+
+	/// <summary>
+	/// Whether the atlas holds a sprite of the name.
+	/// </summary>
+	public static bool SpriteExistsInAtlasData(LandanoSpriteAtlasData atlasData, string spriteName)
+	{
+		return atlasData != null && atlasData.SpriteDataList.Exists(sprite => sprite.name == spriteName);
+	}
 	#endregion
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class SandwichSplitStepView< T > : RecipeStepView< T > where T :SandwichSplitRecipeStep
+public partial class SandwichSplitStepView< T > : RecipeStepView< T > where T :SandwichSplitRecipeStep
 {
     private const string SANDWICH_RECIPE_ITEM_NAME = "Sandwich";
     private const float SANDWICH_MOVE_TIME = 1.5f;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class SandwichSplitStepView : SandwichSplitStepView<SandwichSplitRecipeStep> {}
-public class SandwichSplitStepView<T> : RecipeStepView 
+public partial class SandwichSplitStepView<T> : RecipeStepView<T>
 where T : SandwichSplitRecipeStep
 {
 }

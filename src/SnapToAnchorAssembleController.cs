@@ -24,7 +24,7 @@ public class SnapToAnchorAssembleController : AssembleController
 	
 	protected override void OnTouchMoved( Vector3 position )
 	{
-		if( m_MoveType == eMoveType.BY_DRAG && m_IsAssembled == false )
+		if( m_MoveType == eMoveType.DRAG && m_IsAssembled == false )
 		{
 			// Only vertical drag counts; drag against m_MoveDirection is zeroed.
 			float dragDistance = (position - m_PreviousTouchPosition).y;
