@@ -25,7 +25,8 @@ public class DraggableItemContainerManager : MonoBehaviour
 
 	#region Public Methods
 	/// <summary>
-	/// Puts a copy of the container in its place in the list and returns it; the container is now the one dragged.
+	/// Puts a copy of the container in its place in the list (dragged out by this manager in turn) and returns it; the
+	/// container is now the one dragged.
 	/// </summary>
 	public virtual GameObject Clone(GameObject objToClone)
 	{
@@ -35,6 +36,11 @@ public class DraggableItemContainerManager : MonoBehaviour
 		clone.transform.localRotation = objToClone.transform.localRotation;
 		clone.transform.localScale = objToClone.transform.localScale;
 		clone.name = objToClone.name;
+		DraggableItemContainer draggableClone = clone.GetComponent<DraggableItemContainer>();
+		if (draggableClone != null)
+		{
+			draggableClone.ItemContainersManager = this;
+		}
 		if (m_ScrollItemController != null)
 		{
 			m_ScrollItemController.ReplaceItemContainer(objToClone, clone);

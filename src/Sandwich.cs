@@ -68,7 +68,7 @@ public class Sandwich : Dessert
 	protected InactivityObject m_BreadAssemblingInactivityObject;
 
 	[SerializeField]
-	protected CocktailPickSet m_CocktailPicks;
+	protected CocktailPickSet m_CocktailPicks = new CocktailPickSet();
 
 	/// <summary>
 	/// What draws the sandwich whole (the fillings' edges around the bread), which its cut no longer shows.

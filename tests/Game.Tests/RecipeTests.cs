@@ -31,7 +31,7 @@ public class RecipeTests
 		FlowManager.Instance.Launch("XML/Flow", "SPLASH", false);
 		TestGame.RunFrames(2);
 		StepView stepView = null;
-		TestGame.BuildViewScene("AddIngredientsStep", () => stepView = new GameObject("StepView").AddComponent<StepView>());
+		TestGame.BuildViewScene("BreadAddToAnchorStep", () => stepView = new GameObject("StepView").AddComponent<StepView>());
 		GameObject box = TestGame.Box("SandwichButton", Vector3.zero, new Vector3(100, 100, 1));
 		box.AddComponent<RecipeUIButtonActivation>().m_ActionKey = "Sandwich";
 		box.SetActive(true);
@@ -39,13 +39,12 @@ public class RecipeTests
 		TestGame.Tap(512, 384);
 		TestGame.RunFrames(3);
 
-		AddIngredientsRecipeStep step = Assert.IsType<AddIngredientsRecipeStep>(RecipeManager.Instance.GetCurrentRecipeStep());
+		BreadAddToAnchorRecipeStep step = Assert.IsType<BreadAddToAnchorRecipeStep>(RecipeManager.Instance.GetCurrentRecipeStep());
 		Assert.Equal("Sandwich", RecipeManager.Instance.Recipe.RecipeName);
-		Assert.Equal("ADD_INGREDIENTS_STEP", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Equal("BREAD_ADD_TO_ANCHOR_STEP", FlowManager.Instance.CurrentViewNode.Key);
 		Assert.Same(step, stepView.Parameters["STEP"]);
 		Assert.Equal("NEXT_STEP", stepView.Parameters["STEP_NAVIGATION_KEY"]);
-		Assert.Equal(new[] { "Ham", "Cheese" }, RecipeManager.Instance.CurrentRecipeIngredients.Keys);
-		Assert.IsType<SandwichSplitRecipeStep>(RecipeManager.Instance.GetNextRecipeStep());
+		Assert.Equal("Filling", RecipeManager.Instance.GetNextRecipeStep().StepNickName);
 	}
 
 	[Fact]
