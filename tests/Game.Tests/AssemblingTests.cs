@@ -367,6 +367,17 @@ public class AssemblingTests
 		Assert.True(condition());
 	}
 
+	/// <summary>
+	/// Two taps on the heart pick of the tray: it goes onto both pick anchors.
+	/// </summary>
+	private static void SetHeartPicks()
+	{
+		Vector2 pick = RecipeStepTests.Screen(TrayItem("HeartPick"));
+		TestGame.Tap(pick.x, pick.y);
+		TestGame.Tap(pick.x, pick.y);
+		TestGame.RunFrames(20);
+	}
+
 	private static void DragPickDown(string pick)
 	{
 		float x = SandwichPart(pick).position.x;
@@ -429,11 +440,7 @@ public class AssemblingTests
 	public void CocktailPicksSetOnEveryAnchorArePushedDownOneAfterTheOtherAndTheLastEndsTheStep()
 	{
 		OpenSandwichAt("ADD_TO_ANCHORS_AND_ASSEMBLE_STEP");
-		Vector2 pick = RecipeStepTests.Screen(TrayItem("HeartPick"));
-		TestGame.Tap(pick.x, pick.y);
-		TestGame.RunFrames(20);
-		TestGame.Tap(pick.x, pick.y);
-		TestGame.RunFrames(20);
+		SetHeartPicks();
 		Assert.Equal("HeartPick", Step<AddToAnchorsAndAssembleRecipeStep>().SelectedItem);
 		Assert.Equal(2f, Step<AddToAnchorsAndAssembleRecipeStep>().AddedItems["HeartPick"]);
 		Transform top = SandwichPart("PickTop");
@@ -455,10 +462,7 @@ public class AssemblingTests
 	public void TheSplitTakesTheSandwichAwayCutsItIntoItsBottomQuarterAndBringsItBackWhichEndsTheRecipe()
 	{
 		OpenSandwichAt("ADD_TO_ANCHORS_AND_ASSEMBLE_STEP");
-		Vector2 pick = RecipeStepTests.Screen(TrayItem("HeartPick"));
-		TestGame.Tap(pick.x, pick.y);
-		TestGame.Tap(pick.x, pick.y);
-		TestGame.RunFrames(20);
+		SetHeartPicks();
 		DragPickDown("PickTop");
 		DragPickDown("PickBottom");
 		RunUntil(() => CurrentView == "SANDWICH_SPLIT_STEP");
