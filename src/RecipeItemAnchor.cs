@@ -5,7 +5,6 @@ using UnityEngine;
 /// collider moves onto it, and once there is placed among its children (PlaceItem), where it stays. Its type tells
 /// the steps that fill it (the anchorType of AddToAnchorsRecipeStep).
 /// </summary>
-[RequireComponent(typeof(Collider))]
 public class RecipeItemAnchor : MonoBehaviour
 {
 	#region Fields

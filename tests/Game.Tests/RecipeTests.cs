@@ -31,20 +31,21 @@ public class RecipeTests
 		FlowManager.Instance.Launch("XML/Flow", "SPLASH", false);
 		TestGame.RunFrames(2);
 		StepView stepView = null;
-		TestGame.BuildViewScene("BreadAddToAnchorStep", () => stepView = new GameObject("StepView").AddComponent<StepView>());
-		GameObject box = TestGame.Box("SandwichButton", Vector3.zero, new Vector3(100, 100, 1));
-		box.AddComponent<RecipeUIButtonActivation>().m_ActionKey = "Sandwich";
+		TestGame.BuildViewScene("EmptyStep", () => stepView = new GameObject("StepView").AddComponent<StepView>());
+		GameObject box = TestGame.Box("SoupButton", Vector3.zero, new Vector3(100, 100, 1));
+		box.AddComponent<RecipeUIButtonActivation>().m_ActionKey = "Soup";
 		box.SetActive(true);
 
 		TestGame.Tap(512, 384);
 		TestGame.RunFrames(3);
 
-		BreadAddToAnchorRecipeStep step = Assert.IsType<BreadAddToAnchorRecipeStep>(RecipeManager.Instance.GetCurrentRecipeStep());
-		Assert.Equal("Sandwich", RecipeManager.Instance.Recipe.RecipeName);
-		Assert.Equal("BREAD_ADD_TO_ANCHOR_STEP", FlowManager.Instance.CurrentViewNode.Key);
+		EmptyRecipeStep step = Assert.IsType<EmptyRecipeStep>(RecipeManager.Instance.GetCurrentRecipeStep());
+		Assert.Equal("Soup", RecipeManager.Instance.Recipe.RecipeName);
+		Assert.Equal("EMPTY_STEP", FlowManager.Instance.CurrentViewNode.Key);
 		Assert.Same(step, stepView.Parameters["STEP"]);
 		Assert.Equal("NEXT_STEP", stepView.Parameters["STEP_NAVIGATION_KEY"]);
-		Assert.Equal("Filling", RecipeManager.Instance.GetNextRecipeStep().StepNickName);
+		Assert.Equal(new[] { "Tomato", "Water" }, RecipeManager.Instance.CurrentRecipeIngredients.Keys);
+		Assert.IsType<AddIngredientsRecipeStep>(RecipeManager.Instance.GetNextRecipeStep());
 	}
 
 	[Fact]
