@@ -72,7 +72,7 @@ public class AddFoodColoringRecipeStep : RecipeStep {
 		if(!string.IsNullOrEmpty(m_FoodColoringIngredient) && m_AddedItems.Count > 0) {
 			int item	= 0;
 			foreach(KeyValuePair<string, float> ingredient in m_AddedItems) {
-					instructionText += LocalizationManager.Instance.GetLocalizedString(BakingEnums.AssetNameToEnum(ingredient.Key));
+					instructionText += LocalizationManager.Instance.GetLocalizedString(BakingUtils.AssetNameToEnum(ingredient.Key));
 				item++;
 				if(item < m_AddedItems.Count) {
 					instructionText += ", ";
@@ -94,7 +94,7 @@ public class AddFoodColoringRecipeStep : RecipeStep {
 	public string GetSelectedItemText() {
 		string itemName = GetFoodColoringName();
 
-		return (!string.IsNullOrEmpty(itemName)) ? LocalizationManager.Instance.GetLocalizedString(BakingEnums.AssetNameToEnum(itemName)) : string.Empty;
+		return (!string.IsNullOrEmpty(itemName)) ? LocalizationManager.Instance.GetLocalizedString(BakingUtils.AssetNameToEnum(itemName)) : string.Empty;
 	}
 
 	/// <summary>

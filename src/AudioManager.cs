@@ -19,6 +19,7 @@ public class AudioManager : SingletonComponent<AudioManager>
 	private const string SHORT_PAYOFF_SFX_PATH = "SFX/ShortPayoff";
 	private Dictionary<AudioSource, float> m_Fades = new Dictionary<AudioSource, float>();
 	private float m_MusicMutedUntil = -1f;
+	private Dictionary<string, AudioClip> m_LoopingSFXEnds = new Dictionary<string, AudioClip>();
 	#endregion
 
 	#region Properties
@@ -188,6 +189,22 @@ public class AudioManager : SingletonComponent<AudioManager>
 			m_Fades.Remove(source);
 			source.Stop();
 		}
+		AudioClip endClip;
+		if (m_LoopingSFXEnds.TryGetValue(key, out endClip))
+		{
+			m_LoopingSFXEnds.Remove(key);
+			PlaySFX(endClip);
+		}
+	}
+
+	/// <summary>
+	/// Plays the start clip once and the loop clip in a loop under the key; stopping the key plays the end clip.
+	/// </summary>
+	public void PlayLoopingSFX(string key, AudioClip startClip, AudioClip loopClip, AudioClip endClip, float volume = 1.0f, bool fadeIn = false)
+	{
+		PlaySFX(startClip, volume);
+		PlayLoopingSFX(key, loopClip, volume, fadeIn);
+		m_LoopingSFXEnds[key] = endClip;
 	}
 
 	/// <summary>

@@ -41,5 +41,22 @@ public static class BakingUtils
 		}
 		return assetName.ToString();
 	}
+
+	/// <summary>
+	/// The enum value's name of an asset name: FoodColoringRed gives FOOD_COLORING_RED.
+	/// </summary>
+	public static string AssetNameToEnum(string assetName)
+	{
+		StringBuilder enumName = new StringBuilder();
+		for (int i = 0; i < assetName.Length; i++)
+		{
+			if (i > 0 && char.IsUpper(assetName[i]))
+			{
+				enumName.Append('_');
+			}
+			enumName.Append(char.ToUpperInvariant(assetName[i]));
+		}
+		return enumName.ToString();
+	}
 	#endregion
 }

@@ -1,12 +1,14 @@
 using System.Collections.Generic;
 using BakingDataManagement;
+using BakingEnums;
 using BakingParameters;
 using UnityEngine;
 
 /// <summary>
 /// A bowl of a recipe: it holds quantities of ingredients and drops of food colouring, and shows them through its
-/// content controller: the level is the volume of the ingredients over the bowl's capacity (in millilitres), the tint
-/// the food colouring's when there is some, else the ingredients' colours mixed by volume. Ingredients are dragged
+/// content controller: the levels are the volumes of its liquids and of its solids over the bowl's capacity (in
+/// millilitres), the tint the food colouring's when there is some, else the ingredients' colours mixed by volume; each
+/// whole unit of an ingredient poured in shows as its special ingredient when it has one. Ingredients are dragged
 /// over its dragging zone (or near its add anchor) and poured at its add anchor; another bowl pours into it at its
 /// transfer anchor. It tells its observers of each ingredient added but for transfers between bowls.
 /// </summary>
@@ -20,19 +22,12 @@ public class Bowl : GenericBowl
 	protected Transform m_TransferAnchor;
 	[SerializeField]
 	protected float m_Capacity = 1000.0f;
-	[SerializeField]
-	protected BowlContentController m_BowlContentController;
 
 	private Dictionary<string, float> m_Ingredients = new Dictionary<string, float>();
 	private Dictionary<string, float> m_FoodColoringIngredients = new Dictionary<string, float>();
 	#endregion
 
 	#region Properties
-	public BowlContentController BowlContentController
-	{
-		get { return m_BowlContentController; }
-	}
-
 	public Transform TransferAnchor
 	{
 		get { return m_TransferAnchor; }
@@ -92,10 +87,18 @@ public class Bowl : GenericBowl
 	/// </summary>
 	public virtual void AddIngredient(string ingredientType, float quantity, bool isTransfer = false)
 	{
+		float held;
+		m_Ingredients.TryGetValue(ingredientType, out held);
 		AddQuantity(m_Ingredients, ingredientType, quantity);
 		UpdateContent();
 		if (!isTransfer)
 		{
+			// Each whole unit poured in shows as the ingredient's special ingredient, when it has one.
+			int units = Mathf.FloorToInt(held + quantity) - Mathf.FloorToInt(held);
+			if (units > 0)
+			{
+				AddSpecialIngredient(ingredientType, units, true);
+			}
 			NotifyObservers(ingredientType);
 		}
 	}
@@ -129,13 +132,22 @@ public class Bowl : GenericBowl
 		{
 			return;
 		}
-		float volume = 0f;
+		float liquidVolume = 0f;
+		float solidVolume = 0f;
 		foreach (KeyValuePair<string, float> ingredient in m_Ingredients)
 		{
-			volume += IngredientParameters.GetVolume(ingredient.Key, ingredient.Value);
+			Ingredient definition;
+			if (RecipeManager.Instance.Ingredients.TryGetValue(ingredient.Key, out definition) && definition.Category == eIngredientCategory.LIQUID)
+			{
+				liquidVolume += IngredientParameters.GetVolume(ingredient.Key, ingredient.Value);
+			}
+			else
+			{
+				solidVolume += IngredientParameters.GetVolume(ingredient.Key, ingredient.Value);
+			}
 		}
 		Color tint = m_FoodColoringIngredients.Count > 0 ? GetAverageTint() : ContentMixer.Mix(Weigh(m_Ingredients, true));
-		m_BowlContentController.UpdateContent(m_Capacity > 0f ? volume / m_Capacity : 0f, tint);
+		m_BowlContentController.UpdateContent(m_Capacity > 0f ? liquidVolume / m_Capacity : 0f, m_Capacity > 0f ? solidVolume / m_Capacity : 0f, tint);
 	}
 
 	/// <summary>
@@ -146,6 +158,10 @@ public class Bowl : GenericBowl
 		base.Reset();
 		m_Ingredients.Clear();
 		m_FoodColoringIngredients.Clear();
+		if (m_BowlContentController != null)
+		{
+			m_BowlContentController.Reset();
+		}
 		UpdateContent();
 	}
 
@@ -161,6 +177,25 @@ public class Bowl : GenericBowl
 			m_Ingredients = new Dictionary<string, float>(source.m_Ingredients);
 			m_FoodColoringIngredients = new Dictionary<string, float>(source.m_FoodColoringIngredients);
 			UpdateContent();
+		}
+	}
+
+	/// <summary>
+	/// Adds count of the ingredient's special ingredients (see BowlContentController), shown or hidden.
+	/// </summary>
+	public void AddSpecialIngredient(string ingredientType, int count, bool show)
+	{
+		if (m_BowlContentController != null)
+		{
+			m_BowlContentController.AddSpecialIngredient(ingredientType, count, show);
+		}
+	}
+
+	public void ShowSpecialIngredients()
+	{
+		if (m_BowlContentController != null)
+		{
+			m_BowlContentController.ShowSpecialIngredients();
 		}
 	}
 	#endregion

@@ -17,6 +17,12 @@ public class BowlContent : Subject
 	protected float m_RatioMultiplier = 1.0f;
 	#endregion
 
+	#region MonoBehaviour Messages
+	protected virtual void Start()
+	{
+	}
+	#endregion
+
 	#region Public Methods
 	/// <summary>
 	/// Shows the content at the share of the bowl it fills, with its tint.
@@ -45,6 +51,15 @@ public class BowlContent : Subject
 	{
 		Renderer renderer = GetComponentInChildren<Renderer>();
 		return renderer != null ? renderer.bounds.size.x : 0f;
+	}
+
+	/// <summary>
+	/// Shows the content from the shares of the bowl that its liquids and its solids fill, with its tint (mixtures show
+	/// the two apart); here the two make one level.
+	/// </summary>
+	public virtual void UpdateContentAverageTint(float liquidRatio, float solidRatio, Color averageTint)
+	{
+		UpdateContent(liquidRatio + solidRatio, averageTint);
 	}
 	#endregion
 }

@@ -67,6 +67,15 @@ public class HintAnimation : MonoBehaviour
 			HideItems();
 		}
 	}
+
+	/// <summary>
+	/// Plays the hint over from its start.
+	/// </summary>
+	public virtual void Reset()
+	{
+		StopAnimation();
+		StartAnimation();
+	}
 	#endregion
 
 	#region Protected Methods
