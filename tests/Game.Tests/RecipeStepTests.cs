@@ -19,10 +19,10 @@ public class RecipeStepTests
 		}
 	}
 
-	private static readonly Vector3 NEXT_BUTTON_POSITION = new Vector3(400, -300, 0);
-	private static readonly Vector3 TOMATO_POSITION = new Vector3(-350, -50, 0);
-	private static readonly Vector3 WATER_POSITION = new Vector3(-350, 150, 0);
-	private static readonly Vector3 BOWL_POSITION = new Vector3(0, -100, 0);
+	internal static readonly Vector3 NEXT_BUTTON_POSITION = new Vector3(400, -300, 0);
+	internal static readonly Vector3 TOMATO_POSITION = new Vector3(-350, -50, 0);
+	internal static readonly Vector3 WATER_POSITION = new Vector3(-350, 150, 0);
+	internal static readonly Vector3 BOWL_POSITION = new Vector3(0, -100, 0);
 
 	private MainMenuView m_MainMenu;
 
@@ -45,7 +45,7 @@ public class RecipeStepTests
 	}
 
 	#region Scenes and prefabs
-	private static void SetField(object target, string name, object value)
+	internal static void SetField(object target, string name, object value)
 	{
 		for (System.Type type = target.GetType(); type != null; type = type.BaseType)
 		{
@@ -59,7 +59,7 @@ public class RecipeStepTests
 		throw new System.ArgumentException(name);
 	}
 
-	private static Transform Anchor(string name, Vector3 position, Transform parent)
+	internal static Transform Anchor(string name, Vector3 position, Transform parent)
 	{
 		Transform anchor = new GameObject(name).transform;
 		anchor.SetParent(parent);
@@ -67,7 +67,7 @@ public class RecipeStepTests
 		return anchor;
 	}
 
-	private static UIButton NextButton(Transform parent)
+	internal static UIButton NextButton(Transform parent)
 	{
 		UIButton button = TestGame.Box("NextButton", NEXT_BUTTON_POSITION, new Vector3(100, 100, 1), parent).AddComponent<UIButton>();
 		button.m_UIButtonID = 100;
@@ -75,7 +75,7 @@ public class RecipeStepTests
 		return button;
 	}
 
-	private static void BuildEmptyStepScene()
+	internal static void BuildEmptyStepScene()
 	{
 		GameObject root = new GameObject("EmptyStepView");
 		root.SetActive(false);
@@ -86,7 +86,7 @@ public class RecipeStepTests
 		root.SetActive(true);
 	}
 
-	private static void BuildAddIngredientsStepScene()
+	internal static void BuildAddIngredientsStepScene()
 	{
 		GameObject root = new GameObject("AddIngredientsStepView");
 		root.SetActive(false);
@@ -100,7 +100,7 @@ public class RecipeStepTests
 	/// <summary>
 	/// A bowl whose ingredients are poured 100 above it, over a dragging zone 300 wide around that point.
 	/// </summary>
-	private static GameObject BowlPrefab()
+	internal static GameObject BowlPrefab()
 	{
 		GameObject bowlObject = new GameObject("Blender");
 		bowlObject.SetActive(false);
@@ -116,7 +116,7 @@ public class RecipeStepTests
 	/// An ingredient with its touchable part, its pouring animation, and a ten-second pulsing hint that plays after
 	/// five idle seconds.
 	/// </summary>
-	private static GameObject IngredientPrefab(string name)
+	internal static GameObject IngredientPrefab(string name)
 	{
 		GameObject ingredientObject = new GameObject(name);
 		ingredientObject.SetActive(false);
@@ -140,7 +140,7 @@ public class RecipeStepTests
 	/// <summary>
 	/// The special order panel, which the step views tell of what the player does: NorleRia and the order's reminder.
 	/// </summary>
-	private static GameObject SpecialOrderPanelPrefab()
+	internal static GameObject SpecialOrderPanelPrefab()
 	{
 		GameObject prefab = new GameObject("SpecialOrderUI");
 		prefab.SetActive(false);
@@ -159,12 +159,12 @@ public class RecipeStepTests
 	#endregion
 
 	#region Helpers
-	private static Vector2 Screen(Vector3 world)
+	internal static Vector2 Screen(Vector3 world)
 	{
 		return CameraManager.Instance.MainCamera.WorldToScreenPoint(world);
 	}
 
-	private static void Drag(Vector3 from, Vector3 to)
+	internal static void Drag(Vector3 from, Vector3 to)
 	{
 		Vector2 start = Screen(from);
 		Vector2 end = Screen(to);
@@ -174,13 +174,13 @@ public class RecipeStepTests
 		TestGame.Touch(end.x, end.y, TouchPhase.Ended);
 	}
 
-	private static void TapNext()
+	internal static void TapNext()
 	{
 		Vector2 next = Screen(NEXT_BUTTON_POSITION);
 		TestGame.Tap(next.x, next.y);
 	}
 
-	private static string CurrentView
+	internal static string CurrentView
 	{
 		get { return FlowManager.Instance.CurrentViewNode.Key; }
 	}
@@ -188,7 +188,7 @@ public class RecipeStepTests
 	/// <summary>
 	/// The step view, once open, closes through the pause popup with the navigation key.
 	/// </summary>
-	private static void NavigateFromPausePopup(string navigation)
+	internal static void NavigateFromPausePopup(string navigation)
 	{
 		FlowManager.Instance.TriggerAction("GO_TO_PAUSE_POPUP", null, null, UnityEngine.SceneManagement.LoadSceneMode.Additive);
 		TestGame.RunFrames(2);
@@ -199,7 +199,7 @@ public class RecipeStepTests
 	/// <summary>
 	/// Starts the soup from the main menu and goes on from its intro to the add-ingredients step.
 	/// </summary>
-	private static AddIngredientsRecipeStep OpenVegetablesStep()
+	internal static AddIngredientsRecipeStep OpenVegetablesStep()
 	{
 		RecipeManager.Instance.LoadRecipe("Soup");
 		TestGame.RunFrames(30);

@@ -65,6 +65,9 @@ public class RecipeTests
 		Assert.Equal("BLEND_STEP", FlowManager.Instance.CurrentViewNode.Key);
 		RecipeManager.Instance.GoToNextStep();
 		TestGame.RunFrames(3);
+		Assert.Equal("ADD_INGREDIENTS_STEP", FlowManager.Instance.CurrentViewNode.Key);
+		RecipeManager.Instance.GoToNextStep();
+		TestGame.RunFrames(3);
 
 		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
 		Assert.False(new Recipe("Soup", "XML/Recipes/Soup").IsFirstTimeUserExperience);
