@@ -35,26 +35,16 @@ public class BlenderLayer : MonoBehaviour
 		}
 
 		m_Timer += Time.deltaTime;
-		if (!m_DelayComplete)
+		m_DelayComplete = m_Timer >= m_RevealStartDelay;
+		if (m_DelayComplete)
 		{
-			if (m_Timer >= m_RevealStartDelay)
+			float alpha = m_TimeBetweenReveal > 0.0f ? Mathf.Clamp01((m_Timer - m_RevealStartDelay) / m_TimeBetweenReveal) : 1.0f;
+			RevealAll(alpha);
+			if (alpha >= 1.0f)
 			{
-				m_DelayComplete = true;
-				m_Timer = 0.0f;
+				m_LayerIndex = m_LayerSprites.Count;
+				m_IsRevealing = false;
 			}
-			return;
-		}
-
-		float alpha = m_TimeBetweenReveal > 0.0f ? Mathf.Clamp01(m_Timer / m_TimeBetweenReveal) : 1.0f;
-		for (int i = 0; i < m_LayerSprites.Count; ++i)
-		{
-			RevealLayer(i);
-			m_LayerSprites[i].color = new Color(m_LayerSprites[i].color.r, m_LayerSprites[i].color.g, m_LayerSprites[i].color.b, alpha);
-		}
-		if (alpha >= 1.0f)
-		{
-			m_LayerIndex = m_LayerSprites.Count;
-			m_IsRevealing = false;
 		}
 	}
 	#endregion
@@ -78,11 +68,7 @@ public class BlenderLayer : MonoBehaviour
 	/// </summary>
 	public virtual void Show()
 	{
-		for (int i = 0; i < m_LayerSprites.Count; ++i)
-		{
-			RevealLayer(i);
-			m_LayerSprites[i].color = new Color(m_LayerSprites[i].color.r, m_LayerSprites[i].color.g, m_LayerSprites[i].color.b, 1.0f);
-		}
+		RevealAll(1.0f);
 	}
 
 	/// <summary>
@@ -107,6 +93,17 @@ public class BlenderLayer : MonoBehaviour
 		if (index < m_LayerSprites.Count && index >= 0)
 		{
 			m_LayerSprites[index].GetComponent<Renderer>().enabled = true;
+		}
+	}
+	#endregion
+
+	#region Private Methods
+	private void RevealAll(float alpha)
+	{
+		for (int i = 0; i < m_LayerSprites.Count; ++i)
+		{
+			RevealLayer(i);
+			m_LayerSprites[i].color = new Color(m_LayerSprites[i].color.r, m_LayerSprites[i].color.g, m_LayerSprites[i].color.b, alpha);
 		}
 	}
 	#endregion

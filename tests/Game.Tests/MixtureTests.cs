@@ -305,6 +305,13 @@ public class MixtureTests
 		return (Bowl)RecipeManager.Instance.BowlsInRecipe[id];
 	}
 
+	private static void AssertColor(Color expected, Color actual)
+	{
+		Assert.Equal(expected.r, actual.r, 3);
+		Assert.Equal(expected.g, actual.g, 3);
+		Assert.Equal(expected.b, actual.b, 3);
+	}
+
 	private static void Touch(Vector3 world, TouchPhase phase)
 	{
 		Vector2 screen = RecipeStepTests.Screen(world);
@@ -336,15 +343,34 @@ public class MixtureTests
 	}
 
 	/// <summary>
+	/// Drags the step's two ingredients from their anchors into its bowl.
+	/// </summary>
+	private static void DragBothIngredientsIn()
+	{
+		foreach (Vector3 ingredient in new[] { RecipeStepTests.TOMATO_POSITION, RecipeStepTests.WATER_POSITION })
+		{
+			RecipeStepTests.Drag(ingredient, RecipeStepTests.BOWL_POSITION + new Vector3(0, 50, 0));
+			TestGame.RunFrames(60);
+		}
+	}
+
+	/// <summary>
 	/// Starts the soup and pours its three tomatoes and two measures of water into the blender jug.
 	/// </summary>
 	private static void PourTheVegetables()
 	{
 		RecipeStepTests.OpenVegetablesStep();
-		RecipeStepTests.Drag(RecipeStepTests.TOMATO_POSITION, RecipeStepTests.BOWL_POSITION + new Vector3(0, 50, 0));
-		TestGame.RunFrames(60);
-		RecipeStepTests.Drag(RecipeStepTests.WATER_POSITION, RecipeStepTests.BOWL_POSITION + new Vector3(0, 50, 0));
-		TestGame.RunFrames(60);
+		DragBothIngredientsIn();
+	}
+
+	/// <summary>
+	/// Starts the cupcake and pours its two measures of flour and its milk into the mixing bowl.
+	/// </summary>
+	private static void PourTheBatter()
+	{
+		RecipeManager.Instance.LoadRecipe("Cupcake");
+		TestGame.RunFrames(30);
+		DragBothIngredientsIn();
 	}
 
 	/// <summary>
@@ -419,10 +445,7 @@ public class MixtureTests
 		Color tomato = ColorExtensions.FromHex("D83A2A");
 		Color water = ColorExtensions.FromHex("C8E0F0");
 		Color mixed = (tomato * 300 + water * 500) / 800;
-		Color liquid = mixture.m_LiquidAsset.GetComponent<Renderer>().material.color;
-		Assert.Equal(mixed.r, liquid.r, 3);
-		Assert.Equal(mixed.g, liquid.g, 3);
-		Assert.Equal(mixed.b, liquid.b, 3);
+		AssertColor(mixed, mixture.m_LiquidAsset.GetComponent<Renderer>().material.color);
 		Assert.Equal(3, RecipeBowl("Blender").BowlContentController.SpecialIngredients["Tomato"].Count);
 	}
 
@@ -544,16 +567,70 @@ public class MixtureTests
 	}
 
 	[Fact]
+	public void HoldingTheMixerInAMixtureStirsItsLayersUntilTheyTakeTheContentsTintAndTheyKeepSwirlingAWhileOnceLetGo()
+	{
+		Transform mixtureRoot = Anchor("Mixture", Vector3.zero, null);
+		mixtureRoot.gameObject.SetActive(false);
+		CustomScalableMixture mixture = mixtureRoot.gameObject.AddComponent<CustomScalableMixture>();
+		Volume volume = mixtureRoot.gameObject.AddComponent<Volume>();
+		volume.m_Volume = Anchor("Volume", Vector3.zero, mixtureRoot);
+		SetField(mixture, "m_Volume", volume);
+		mixture.m_VortexContainer = Anchor("Vortex", Vector3.zero, mixtureRoot);
+		mixture.m_VortexContainer.localScale = new Vector3(2, 1, 1);
+		List<MixtureLayer> layers = new List<MixtureLayer>();
+		foreach (string ingredient in new[] { "Tomato", "Water" })
+		{
+			MixtureLayer layer = Sprite(ingredient, mixture.m_VortexContainer).gameObject.AddComponent<MixtureLayer>();
+			layer.m_ID = ingredient;
+			layers.Add(layer);
+		}
+		Transform mixerRoot = Anchor("Mixer", new Vector3(40, 0, 0), null);
+		mixerRoot.gameObject.SetActive(false);
+		CustomAutomaticMixingTool mixer = mixerRoot.gameObject.AddComponent<CustomAutomaticMixingTool>();
+		mixer.m_MixerAnimation = mixerRoot.gameObject.AddComponent<Animation>();
+		foreach (string clip in new[] { "MixerStart", "MixerLoop", "MixerStop" })
+		{
+			mixer.m_MixerAnimation.AddClip(new AnimationClip { name = clip, length = 0.5f }, clip);
+		}
+		mixer.m_TouchableObject = Touchable("Touchable", mixerRoot.position, new Vector3(40, 40, 1), mixerRoot);
+		mixer.m_Mixture = mixture;
+		mixer.m_MixtureVolume = volume;
+		mixtureRoot.gameObject.SetActive(true);
+		mixerRoot.gameObject.SetActive(true);
+		// The bowl's content: the tomato and the water mixed by volume.
+		Color average = new Color(0.8f, 0.6f, 0.6f);
+		mixture.UpdateContentAverageTint(0.5f, 0.3f, average);
+		TestGame.RunFrames(1);
+
+		Touch(mixerRoot.position, TouchPhase.Began);
+		TestGame.RunFrames(5);
+		Assert.Equal(140f, layers[0].transform.localEulerAngles.z, 1);
+		Color tomato = ColorExtensions.FromHex("D83A2A");
+		AssertColor(Color.Lerp(tomato, average, 500f / 1440f), layers[0].Tint);
+		TestGame.RunFrames(10);
+		AssertColor(average, layers[0].Tint);
+		AssertColor(average, layers[1].Tint);
+		Assert.Equal(new Vector3(2, 1, 1), mixture.m_VortexContainer.localScale);
+
+		Touch(mixerRoot.position, TouchPhase.Ended);
+		TestGame.RunFrames(2);
+		float angle = layers[0].transform.localEulerAngles.z;
+		TestGame.RunFrames(1);
+		Assert.NotEqual(angle, layers[0].transform.localEulerAngles.z);
+		TestGame.RunFrames(150);
+		angle = layers[0].transform.localEulerAngles.z;
+		TestGame.RunFrames(1);
+		Assert.Equal(angle, layers[0].transform.localEulerAngles.z);
+	}
+
+	[Fact]
 	public void TheSoupsToppingsAreLaidOneOnAnotherInTheOrderTheyWereAdded()
 	{
 		OpenBlendStep("AutomaticBlender");
 		HoldBlendButton(FRAMES_TO_BLEND);
 		TestGame.RunFrames(90);
 
-		RecipeStepTests.Drag(RecipeStepTests.TOMATO_POSITION, RecipeStepTests.BOWL_POSITION + new Vector3(0, 50, 0));
-		TestGame.RunFrames(60);
-		RecipeStepTests.Drag(RecipeStepTests.WATER_POSITION, RecipeStepTests.BOWL_POSITION + new Vector3(0, 50, 0));
-		TestGame.RunFrames(60);
+		DragBothIngredientsIn();
 
 		Transform toppings = RecipeBowl("SoupBowl").GetComponent<SoupContentController>().m_SpecialIngredientAnchorPoint;
 		Assert.Equal(3, toppings.childCount);
@@ -568,12 +645,7 @@ public class MixtureTests
 	[Fact]
 	public void TheCupcakesBatterLayersStackInTheOrderTheyWereAddedAndOnePastTheTopIsEmptied()
 	{
-		RecipeManager.Instance.LoadRecipe("Cupcake");
-		TestGame.RunFrames(30);
-		RecipeStepTests.Drag(RecipeStepTests.TOMATO_POSITION, RecipeStepTests.BOWL_POSITION + new Vector3(0, 50, 0));
-		TestGame.RunFrames(60);
-		RecipeStepTests.Drag(RecipeStepTests.WATER_POSITION, RecipeStepTests.BOWL_POSITION + new Vector3(0, 50, 0));
-		TestGame.RunFrames(60);
+		PourTheBatter();
 
 		Transform layers = RecipeBowl("MixingBowl").GetComponentInChildren<IngredientLayerController>().transform;
 		float bottom = RecipeStepTests.BOWL_POSITION.y - 80;
@@ -592,12 +664,7 @@ public class MixtureTests
 	[Fact]
 	public void TheFoodColoringStepTintsTheBatterWithThePickedColourAloneAndEndsOnceThreeDropsOfItAreIn()
 	{
-		RecipeManager.Instance.LoadRecipe("Cupcake");
-		TestGame.RunFrames(30);
-		RecipeStepTests.Drag(RecipeStepTests.TOMATO_POSITION, RecipeStepTests.BOWL_POSITION + new Vector3(0, 50, 0));
-		TestGame.RunFrames(60);
-		RecipeStepTests.Drag(RecipeStepTests.WATER_POSITION, RecipeStepTests.BOWL_POSITION + new Vector3(0, 50, 0));
-		TestGame.RunFrames(60);
+		PourTheBatter();
 		RecipeStepTests.TapNext();
 		TestGame.RunFrames(90);
 		Assert.Equal("CUSTOM_FOOD_COLORING_STEP", RecipeStepTests.CurrentView);
