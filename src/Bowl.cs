@@ -147,7 +147,7 @@ public class Bowl : GenericBowl
 			}
 		}
 		Color tint = m_FoodColoringIngredients.Count > 0 ? GetAverageTint() : ContentMixer.Mix(Weigh(m_Ingredients, true));
-		m_BowlContentController.UpdateContent(m_Capacity > 0f ? liquidVolume / m_Capacity : 0f, m_Capacity > 0f ? solidVolume / m_Capacity : 0f, tint);
+		m_BowlContentController.UpdateContentAverageTint(m_Capacity > 0f ? liquidVolume / m_Capacity : 0f, m_Capacity > 0f ? solidVolume / m_Capacity : 0f, tint);
 	}
 
 	/// <summary>

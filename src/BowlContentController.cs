@@ -52,19 +52,30 @@ public class BowlContentController : MonoBehaviour
 
 	#region Public Methods
 	/// <summary>
-	/// Shows the content in the current sub container, from the shares of the bowl its liquids and solids fill.
+	/// Shows the content in the current sub container.
 	/// </summary>
-	public virtual void UpdateContent(float liquidRatio, float solidRatio, Color tint)
+	public virtual void UpdateContent(float fillRatio, Color tint)
 	{
 		if (CurrentBowlContent != null)
 		{
-			CurrentBowlContent.UpdateContentAverageTint(liquidRatio, solidRatio, tint);
+			CurrentBowlContent.UpdateContent(fillRatio, tint);
 		}
 	}
 
 	public Vector3 GetBottomPosition()
 	{
 		return CurrentBowlContent != null ? CurrentBowlContent.GetBottomPosition() : transform.position;
+	}
+
+	/// <summary>
+	/// Shows the content in the current sub container, from the shares of the bowl its liquids and solids fill.
+	/// </summary>
+	public virtual void UpdateContentAverageTint(float liquidRatio, float solidRatio, Color tint)
+	{
+		if (CurrentBowlContent != null)
+		{
+			CurrentBowlContent.UpdateContentAverageTint(liquidRatio, solidRatio, tint);
+		}
 	}
 
 	/// <summary>
