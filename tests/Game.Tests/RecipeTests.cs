@@ -44,7 +44,7 @@ public class RecipeTests
 		Assert.Equal("EMPTY_STEP", FlowManager.Instance.CurrentViewNode.Key);
 		Assert.Same(step, stepView.Parameters["STEP"]);
 		Assert.Equal("NEXT_STEP", stepView.Parameters["STEP_NAVIGATION_KEY"]);
-		Assert.Equal(new[] { "Tomato", "Water" }, RecipeManager.Instance.CurrentRecipeIngredients.Keys);
+		Assert.Equal(new[] { "Tomato", "Water", "Crouton", "Cheese" }, RecipeManager.Instance.CurrentRecipeIngredients.Keys);
 		Assert.IsType<AddIngredientsRecipeStep>(RecipeManager.Instance.GetNextRecipeStep());
 	}
 
@@ -63,6 +63,9 @@ public class RecipeTests
 		RecipeManager.Instance.GoToNextStep();
 		TestGame.RunFrames(3);
 		Assert.Equal("BLEND_STEP", FlowManager.Instance.CurrentViewNode.Key);
+		RecipeManager.Instance.GoToNextStep();
+		TestGame.RunFrames(3);
+		Assert.Equal("ADD_INGREDIENTS_STEP", FlowManager.Instance.CurrentViewNode.Key);
 		RecipeManager.Instance.GoToNextStep();
 		TestGame.RunFrames(3);
 
