@@ -19,6 +19,8 @@ public class AudioManager : SingletonComponent<AudioManager>
 	private const string SHORT_PAYOFF_SFX_PATH = "SFX/ShortPayoff";
 	private Dictionary<AudioSource, float> m_Fades = new Dictionary<AudioSource, float>();
 	private float m_MusicMutedUntil = -1f;
+	private Dictionary<AudioClip, float> m_SFXEndTimes = new Dictionary<AudioClip, float>();
+	private Dictionary<string, AudioClip> m_LoopingSFXEnds = new Dictionary<string, AudioClip>();
 	#endregion
 
 	#region Properties
@@ -70,6 +72,7 @@ public class AudioManager : SingletonComponent<AudioManager>
 		if (clip != null)
 		{
 			GetSource(AudioChannel.SFX).PlayOneShot(clip);
+			m_SFXEndTimes[clip] = Time.time + clip.length;
 		}
 	}
 
@@ -188,6 +191,22 @@ public class AudioManager : SingletonComponent<AudioManager>
 			m_Fades.Remove(source);
 			source.Stop();
 		}
+		AudioClip endClip;
+		if (m_LoopingSFXEnds.TryGetValue(key, out endClip))
+		{
+			m_LoopingSFXEnds.Remove(key);
+			PlaySFX(endClip);
+		}
+	}
+
+	/// <summary>
+	/// Plays the start clip once and the loop clip in a loop under the key; stopping the key plays the end clip.
+	/// </summary>
+	public void PlayLoopingSFX(string key, AudioClip startClip, AudioClip loopClip, AudioClip endClip, float volume = 1.0f, bool fadeIn = false)
+	{
+		PlaySFX(startClip, volume);
+		PlayLoopingSFX(key, loopClip, volume, fadeIn);
+		m_LoopingSFXEnds[key] = endClip;
 	}
 
 	/// <summary>
@@ -266,6 +285,15 @@ public class AudioManager : SingletonComponent<AudioManager>
 	public void StopVOSFX()
 	{
 		GetSource(AudioChannel.VO).Stop();
+	}
+
+	/// <summary>
+	/// Whether the sound effect, played by PlaySFX, is still playing.
+	/// </summary>
+	public bool IsSFXPlaying(AudioClip clip)
+	{
+		float endTime;
+		return clip != null && m_SFXEndTimes.TryGetValue(clip, out endTime) && Time.time <= endTime;
 	}
 	#endregion
 
