@@ -68,6 +68,14 @@ public class Bowl : GenericBowl
 			}
 		}
 	}
+
+	/// <summary>
+	/// What pours the bowl into another, when it can be poured.
+	/// </summary>
+	public BowlTransferController BowlTransferController
+	{
+		get { return GetComponent<BowlTransferController>(); }
+	}
 	#endregion
 
 	#region MonoBehaviour Messages
@@ -197,6 +205,25 @@ public class Bowl : GenericBowl
 		{
 			m_BowlContentController.ShowSpecialIngredients();
 		}
+	}
+
+	/// <summary>
+	/// Replaces the content with a copy of the other bowl's: its ingredients, food colouring and special ingredients,
+	/// which stay hidden until ShowSpecialIngredients.
+	/// </summary>
+	public void CopyContentFrom(Bowl source)
+	{
+		m_Ingredients = new Dictionary<string, float>(source.m_Ingredients);
+		m_FoodColoringIngredients = new Dictionary<string, float>(source.m_FoodColoringIngredients);
+		if (m_BowlContentController != null && source.m_BowlContentController != null)
+		{
+			m_BowlContentController.Reset();
+			foreach (KeyValuePair<string, List<SpecialIngredient>> specialIngredients in source.m_BowlContentController.SpecialIngredients)
+			{
+				AddSpecialIngredient(specialIngredients.Key, specialIngredients.Value.Count, false);
+			}
+		}
+		UpdateContent();
 	}
 
 	/// <summary>

@@ -71,6 +71,7 @@ public class ThermosSelectionBowlTransferStepView<T> : BowlTransferStepView<T>, 
 		m_TrayController.TrayDataController.HighlightItem(itemContainer.m_ItemId);
 		
 		(RecipeManager.Instance.BowlsInRecipe["SideSoupCup"] as ThermosBowl).SwitchSprite(itemContainer.m_ItemId);
+		SaveManager.Instance.Save(GameConstants.SOUP_SAVED_THERMOS_KEY, itemContainer.m_ItemId);
 	
 		// Clearing first leaves exactly one chosen item, with amount 1.0, whenever the selection
 		// changes.

@@ -118,7 +118,7 @@ public class MixtureTests
 	/// two walls 200 high that slant outwards, where the vegetables' pieces show, and the blended soup is a layer that
 	/// the blend reveals; held by its handle, it tilts to pour in clips of two seconds.
 	/// </summary>
-	private static GameObject BlenderJugPrefab()
+	internal static GameObject BlenderJugPrefab()
 	{
 		GameObject jug = RecipeStepTests.BowlPrefab();
 		Transform content = Anchor("Content", Vector3.zero, jug.transform);
@@ -263,7 +263,7 @@ public class MixtureTests
 	/// <summary>
 	/// The colour tray: a list of tappable containers laid out from its scroll list's origin.
 	/// </summary>
-	private static GameObject ColorTrayPrefab()
+	internal static GameObject ColorTrayPrefab()
 	{
 		GameObject root = new GameObject("ColorTray");
 		root.SetActive(false);

@@ -68,6 +68,12 @@ public class RecipeTests
 		Assert.Equal("ADD_INGREDIENTS_STEP", FlowManager.Instance.CurrentViewNode.Key);
 		RecipeManager.Instance.GoToNextStep();
 		TestGame.RunFrames(3);
+		Assert.Equal("THERMOS_SELECTION_BOWL_TRANSFER_STEP", FlowManager.Instance.CurrentViewNode.Key);
+		RecipeManager.Instance.GoToNextStep();
+		TestGame.RunFrames(3);
+		Assert.Equal("BOWL_COPY_STEP", FlowManager.Instance.CurrentViewNode.Key);
+		RecipeManager.Instance.GoToNextStep();
+		TestGame.RunFrames(3);
 
 		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
 		Assert.False(new Recipe("Soup", "XML/Recipes/Soup").IsFirstTimeUserExperience);

@@ -7,14 +7,14 @@ using Xunit;
 /// <summary>
 /// The steps that top a dessert or move a bowl's content, with their scenes built as the editor saved them and the
 /// recipe's items stood in as their prefabs: dipping the kebab into the fruit bowl, sprinkles on the cupcake, greasing
-/// the cupcake pan.
+/// the cupcake pan, pouring the batter into it, choosing the soup's thermos, copying the soup into the lunch box's
+/// thermos, and pouring the slush into its cup.
 /// </summary>
 public class ToppingAndTransferTests
 {
 	private static readonly Vector3 KEBAB_POSITION = new Vector3(-300, -100, 0);
-	private static readonly Vector3 FRUIT_BOWL_POSITION = new Vector3(200, -100, 0);
-	private static readonly Vector3 TRAY_POSITION = new Vector3(-200, -300, 0);
-	private static readonly Vector3 NEXT_BUTTON_POSITION = new Vector3(400, -300, 0);
+	private static readonly Vector3 BOWL_FROM_POSITION = new Vector3(-250, -100, 0);
+	private static readonly Vector3 BOWL_TO_POSITION = new Vector3(200, -100, 0);
 
 	public ToppingAndTransferTests()
 	{
@@ -25,72 +25,112 @@ public class ToppingAndTransferTests
 	}
 
 	#region Scenes and prefabs
-	/// <summary>
-	/// The view's object, inactive, with its scene setup of the type.
-	/// </summary>
-	private static T StepScene<T>(string name, out GameObject root) where T : SceneSetup
+	private static Transform Anchor(string name, Vector3 position, Transform parent)
 	{
-		root = new GameObject(name);
+		return RecipeStepTests.Anchor(name, position, parent);
+	}
+
+	/// <summary>
+	/// The view's object, inactive, with its next button.
+	/// </summary>
+	private static T StepView<T>(string name) where T : Component
+	{
+		GameObject root = new GameObject(name);
 		root.SetActive(false);
-		return RecipeStepTests.Anchor("SceneSetup", Vector3.zero, root.transform).gameObject.AddComponent<T>();
+		T view = root.AddComponent<T>();
+		RecipeStepTests.SetField(view, "m_NextButton", RecipeStepTests.NextButton(root.transform));
+		return view;
+	}
+
+	private static T SceneSetup<T>(Component view) where T : SceneSetup
+	{
+		T setup = Anchor("SceneSetup", Vector3.zero, view.transform).gameObject.AddComponent<T>();
+		RecipeStepTests.SetField(view, "m_SceneSetups", new SceneSetup[] { setup });
+		return setup;
 	}
 
 	private static void BuildDippingStepScene()
 	{
-		DippingSceneSetup setup = StepScene<DippingSceneSetup>("DippingStepView", out GameObject root);
-		setup.m_DessertAnchor = RecipeStepTests.Anchor("DessertAnchor", KEBAB_POSITION, setup.transform);
-		setup.m_BowlAnchor = RecipeStepTests.Anchor("BowlAnchor", FRUIT_BOWL_POSITION, setup.transform);
-		root.AddComponent<DippingStepView>().m_SceneSetups = new SceneSetup[] { setup };
-		root.SetActive(true);
+		DippingStepView view = StepView<DippingStepView>("DippingStepView");
+		DippingSceneSetup setup = SceneSetup<DippingSceneSetup>(view);
+		setup.m_DessertAnchor = Anchor("DessertAnchor", KEBAB_POSITION, setup.transform);
+		setup.m_BowlAnchor = Anchor("BowlAnchor", BOWL_TO_POSITION, setup.transform);
+		view.gameObject.SetActive(true);
 	}
 
 	private static void BuildSprinklesStepScene()
 	{
-		SprinklesSceneSetup setup = StepScene<SprinklesSceneSetup>("SprinklesStepView", out GameObject root);
-		setup.m_DessertAnchor = RecipeStepTests.Anchor("DessertAnchor", Vector3.zero, setup.transform);
-		SprinklesStepView view = root.AddComponent<SprinklesStepView>();
-		view.m_SceneSetups = new SceneSetup[] { setup };
-		view.m_NextButton = NextButton(root.transform);
-		root.SetActive(true);
+		SprinklesStepView view = StepView<SprinklesStepView>("SprinklesStepView");
+		SceneSetup<SprinklesSceneSetup>(view).m_DessertAnchor = Anchor("DessertAnchor", Vector3.zero, view.transform);
+		view.gameObject.SetActive(true);
 	}
 
 	private static void BuildGreaseStepScene()
 	{
-		GreaseSceneSetup setup = StepScene<GreaseSceneSetup>("GreaseStepView", out GameObject root);
-		setup.m_ItemAnchor = RecipeStepTests.Anchor("PanAnchor", Vector3.zero, setup.transform);
-		setup.m_ToolAnchor = RecipeStepTests.Anchor("ToolAnchor", new Vector3(300, 0, 0), setup.transform);
-		root.AddComponent<GreaseStepView>().m_SceneSetups = new SceneSetup[] { setup };
-		root.SetActive(true);
-	}
-
-	private static UIButton NextButton(Transform parent)
-	{
-		UIButton button = TestGame.Box("NextButton", NEXT_BUTTON_POSITION, new Vector3(100, 100, 1), parent).AddComponent<UIButton>();
-		button.m_UIButtonID = 100;
-		button.gameObject.SetActive(true);
-		return button;
+		GreaseStepView view = StepView<GreaseStepView>("GreaseStepView");
+		GreaseSceneSetup setup = SceneSetup<GreaseSceneSetup>(view);
+		setup.m_ItemAnchor = Anchor("PanAnchor", Vector3.zero, setup.transform);
+		setup.m_ToolAnchor = Anchor("ToolAnchor", new Vector3(300, 0, 0), setup.transform);
+		view.gameObject.SetActive(true);
 	}
 
 	/// <summary>
-	/// A tray whose items (100 wide) are laid out from its position, with the scroll list item of the prefab.
+	/// A bowl transfer view: the source bowl on the left, the destination on the right.
 	/// </summary>
-	private static void AddTrayPrefabs(string tray, string item, ScrollDataItem itemPrefab)
+	private static void BuildBowlTransferStepScene<T>() where T : Component
 	{
-		GameObject trayObject = new GameObject(tray);
-		trayObject.SetActive(false);
-		BakingTrayController controller = trayObject.AddComponent<BakingTrayController>();
-		controller.m_UIPanel = trayObject.AddComponent<UIPanel>();
-		ScrollItemController scroll = RecipeStepTests.Anchor("Scroll", TRAY_POSITION, trayObject.transform).gameObject.AddComponent<ScrollItemController>();
-		BakingTrayDataController data = scroll.gameObject.AddComponent<BakingTrayDataController>();
-		data.m_ScrollItemController = scroll;
-		ItemContainer container = TestGame.Box("Container", Vector3.zero, new Vector3(100, 100, 1)).AddComponent<ItemContainer>();
-		Resources.AddPrefab("Tray/Container", container.gameObject);
-		TestGame.Set(scroll, "m_ItemContainerTemplate", container);
-		TestGame.Set(controller, "m_TrayDataController", data);
-		controller.m_SubjectsList.Add(scroll);
-		Resources.AddPrefab("Tray/" + tray, trayObject);
-		itemPrefab.gameObject.SetActive(false);
-		Resources.AddPrefab("Tray/ScrollItem/" + item, itemPrefab.gameObject);
+		T view = StepView<T>(typeof(T).Name);
+		RecipeStepTests.SetField(view, "m_BowlFromAnchor", Anchor("BowlFromAnchor", BOWL_FROM_POSITION, view.transform));
+		RecipeStepTests.SetField(view, "m_BowlToAnchor", Anchor("BowlToAnchor", BOWL_TO_POSITION, view.transform));
+		view.gameObject.SetActive(true);
+	}
+
+	private static void BuildSlushPouringStepScene()
+	{
+		SlushPouringStepView view = StepView<SlushPouringStepView>("SlushPouringStepView");
+		SceneSetup<SlushPouringSceneSetup>(view).m_GlassAnchor = Anchor("GlassAnchor", BOWL_TO_POSITION, view.transform);
+		view.gameObject.SetActive(true);
+	}
+
+	/// <summary>
+	/// A bowl whose content lies 30 below it, with the anchor 150 above it where another bowl pours into it.
+	/// </summary>
+	private static GameObject BowlPrefab(string name)
+	{
+		GameObject bowlObject = RecipeStepTests.BowlPrefab();
+		bowlObject.name = name;
+		BowlContentController contentController = Anchor("Content", Vector3.zero, bowlObject.transform).gameObject.AddComponent<BowlContentController>();
+		BowlContent content = Anchor("Volume", new Vector3(0, -30, 0), contentController.transform).gameObject.AddComponent<BowlContent>();
+		RecipeStepTests.SetField(contentController, "m_BowlContents", new List<BowlContent> { content });
+		RecipeStepTests.SetField(bowlObject.GetComponent<Bowl>(), "m_TransferAnchor", Anchor("TransferAnchor", new Vector3(0, 150, 0), bowlObject.transform));
+		return bowlObject;
+	}
+
+	/// <summary>
+	/// The blender jug, dragged by its body (200 wide) to pour into another bowl, with the particles of its pour.
+	/// </summary>
+	private static GameObject PouringJugPrefab()
+	{
+		GameObject jug = MixtureTests.BlenderJugPrefab();
+		jug.AddComponent<BoxCollider>().size = new Vector3(200, 200, 1);
+		BowlTransferController transfer = jug.AddComponent<BowlTransferController>();
+		transfer.m_TouchableObject = jug.AddComponent<BakingTouchableObject>();
+		jug.GetComponentInChildren<DynamicMixture>(true).m_TransferParticleSystem = Anchor("Pour", Vector3.zero, jug.transform).gameObject.AddComponent<ParticleSystem>();
+		return jug;
+	}
+
+	/// <summary>
+	/// A kebab that is dragged by itself to be dipped, with its coat.
+	/// </summary>
+	private static GameObject KebabPrefab()
+	{
+		GameObject kebab = TestGame.Box("Kebab", Vector3.zero, new Vector3(60, 200, 1));
+		kebab.AddComponent<BakingTouchableObject>();
+		Dessert dessert = kebab.AddComponent<Dessert>();
+		dessert.m_Coating = Anchor("Coating", Vector3.zero, kebab.transform).gameObject.AddComponent<MeshRenderer>();
+		dessert.m_Coating.enabled = false;
+		kebab.AddComponent<DippingController>();
+		return kebab;
 	}
 
 	/// <summary>
@@ -108,33 +148,14 @@ public class ToppingAndTransferTests
 	}
 
 	/// <summary>
-	/// A cupcake pan, greased on its canvas, and the grease tool, whose brush is 50 pixels wide.
-	/// </summary>
-	private static void AddGreasePrefabs()
-	{
-		GameObject pan = new GameObject("CupcakePan");
-		pan.SetActive(false);
-		pan.AddComponent<RecipeItem>();
-		Canvas<GreaseCanvas>(pan.transform);
-		Resources.AddPrefab("RecipeItem/CupcakePan", pan);
-		GameObject tool = new GameObject("GreaseTool");
-		tool.SetActive(false);
-		GreaseTool grease = tool.AddComponent<GreaseTool>();
-		TestGame.Set(grease, "m_BrushTexture", Texture2D.whiteTexture);
-		TestGame.Set(grease, "m_BrushScale", 12.5f);
-		Resources.AddPrefab("ApplianceTool/GreaseTool", tool);
-	}
-
-	/// <summary>
-	/// A cupcake whose top, 100 wide, is its sprinkles canvas of 100 x 100 pixels, with the sprinkles' hint over it.
+	/// A cupcake whose top, 100 wide, is its sprinkles canvas, with the sprinkles' hint over it.
 	/// </summary>
 	private static GameObject CupcakePrefab()
 	{
 		GameObject cupcake = new GameObject("Cupcake");
 		cupcake.SetActive(false);
 		cupcake.AddComponent<Dessert>();
-		Transform top = RecipeStepTests.Anchor("Top", Vector3.zero, cupcake.transform);
-		GameObject hint = RecipeStepTests.Anchor("Hint", Vector3.zero, Canvas<SprinklesCanvas>(top).transform).gameObject;
+		GameObject hint = Anchor("Hint", Vector3.zero, Canvas<SprinklesCanvas>(Anchor("Top", Vector3.zero, cupcake.transform)).transform).gameObject;
 		hint.AddComponent<MeshRenderer>();
 		hint.AddComponent<SprinklesHint>();
 		GameObject particles = new GameObject("SprinklesHint");
@@ -145,80 +166,146 @@ public class ToppingAndTransferTests
 	}
 
 	/// <summary>
-	/// A bowl whose content lies 30 below it, dipped into over a dragging zone 300 wide, 50 above it.
+	/// The cupcake pan, greased on its canvas, and the grease tool, whose brush is 50 pixels wide.
 	/// </summary>
-	private static GameObject BowlPrefab(string name)
+	private static void AddGreasePrefabs()
 	{
-		GameObject bowlObject = new GameObject(name);
-		bowlObject.SetActive(false);
-		Bowl bowl = bowlObject.AddComponent<Bowl>();
-		bowl.m_AddIngredientAnchor = RecipeStepTests.Anchor("AddAnchor", new Vector3(0, 100, 0), bowlObject.transform);
-		GameObject zone = TestGame.Box("DraggingZone", new Vector3(0, 50, 0), new Vector3(300, 300, 1), bowlObject.transform);
-		zone.SetActive(true);
-		bowl.m_DraggingZone = zone.GetComponent<BoxCollider>();
-		BowlContentController contentController = RecipeStepTests.Anchor("Content", Vector3.zero, bowlObject.transform).gameObject.AddComponent<BowlContentController>();
-		BowlContent content = RecipeStepTests.Anchor("Volume", new Vector3(0, -30, 0), contentController.transform).gameObject.AddComponent<BowlContent>();
-		TestGame.Set(contentController, "m_BowlContents", new List<BowlContent> { content });
-		return bowlObject;
+		GameObject pan = BowlPrefab("CupcakePan");
+		Canvas<GreaseCanvas>(pan.transform);
+		Resources.AddPrefab("Bowl/CupcakePan", pan);
+		GameObject tool = new GameObject("GreaseTool");
+		tool.SetActive(false);
+		GreaseTool grease = tool.AddComponent<GreaseTool>();
+		RecipeStepTests.SetField(grease, "m_BrushTexture", Texture2D.whiteTexture);
+		RecipeStepTests.SetField(grease, "m_BrushScale", 12.5f);
+		Resources.AddPrefab("ApplianceTool/GreaseTool", tool);
 	}
 
 	/// <summary>
-	/// A kebab that is dragged by itself to be dipped, with its coat.
+	/// The soup's cup, the thermos that the player chooses, whose sprites show it.
 	/// </summary>
-	private static GameObject KebabPrefab()
+	private static GameObject ThermosCupPrefab()
 	{
-		GameObject kebab = TestGame.Box("Kebab", Vector3.zero, new Vector3(60, 200, 1));
-		kebab.AddComponent<BakingTouchableObject>();
-		Dessert dessert = kebab.AddComponent<Dessert>();
-		dessert.m_Coating = RecipeStepTests.Anchor("Coating", Vector3.zero, kebab.transform).gameObject.AddComponent<MeshRenderer>();
-		dessert.m_Coating.enabled = false;
-		kebab.AddComponent<DippingController>();
-		return kebab;
+		GameObject cup = BowlPrefab("SideSoupCup");
+		Object.DestroyImmediate(cup.GetComponent<Bowl>());
+		ThermosBowl thermos = cup.AddComponent<ThermosBowl>();
+		RecipeStepTests.SetField(thermos, "m_TransferAnchor", cup.transform.Find("TransferAnchor"));
+		thermos.m_DraggingZone = cup.transform.Find("DraggingZone").GetComponent<Collider>();
+		RecipeStepTests.SetField(thermos, "m_ThermosFrontSprite", MeshSprite("Front", cup.transform));
+		RecipeStepTests.SetField(thermos, "m_ThermosTopSprite", MeshSprite("Top", cup.transform));
+		cup.AddComponent<BowlTransferController>();
+		return cup;
+	}
+
+	private static LandanoSprite MeshSprite(string name, Transform parent)
+	{
+		LandanoSprite sprite = Anchor(name, Vector3.zero, parent).gameObject.AddComponent<LandanoSprite>();
+		sprite.gameObject.AddComponent<MeshRenderer>().enabled = false;
+		return sprite;
 	}
 	#endregion
 
 	#region Helpers
-	private static Vector2 Screen(Vector3 world)
-	{
-		return CameraManager.Instance.MainCamera.WorldToScreenPoint(world);
-	}
-
-	private static void Drag(Vector3 from, Vector3 to)
-	{
-		Vector2 start = Screen(from);
-		Vector2 end = Screen(to);
-		TestGame.Touch(start.x, start.y, TouchPhase.Began);
-		TestGame.Touch(end.x, end.y, TouchPhase.Moved);
-		TestGame.Touch(end.x, end.y, TouchPhase.Ended);
-	}
-
-	private static void Tap(Vector3 world)
-	{
-		Vector2 point = Screen(world);
-		TestGame.Tap(point.x, point.y);
-	}
-
 	private static string CurrentView
 	{
-		get { return FlowManager.Instance.CurrentViewNode.Key; }
+		get { return RecipeStepTests.CurrentView; }
+	}
+
+	private static Bowl RecipeBowl(string id)
+	{
+		return (Bowl)RecipeManager.Instance.GetRecipeItem(id);
+	}
+
+	private static void Touch(Vector3 world, TouchPhase phase)
+	{
+		Vector2 screen = RecipeStepTests.Screen(world);
+		TestGame.Touch(screen.x, screen.y, phase);
 	}
 
 	/// <summary>
-	/// Starts the recipe and goes on from its first step to its step of the scene, whose view opens.
+	/// Taps the tray's container of the item, where the tray has scrolled it.
 	/// </summary>
-	private static void OpenStep(string recipe, string scene, string view)
+	private static void TapTrayItem(string itemId)
+	{
+		foreach (GameObject container in Object.FindObjectOfType<BakingTrayController>().TrayDataController.m_ScrollItemController.ItemContainers)
+		{
+			if (container.GetComponent<ItemContainer>().m_ItemId == itemId)
+			{
+				Touch(container.transform.position, TouchPhase.Began);
+				Touch(container.transform.position, TouchPhase.Ended);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Holds the jug's handle for the frames, the jug tilted as its pouring clip turns it (the stand-in plays no
+	/// curves), then lets go.
+	/// </summary>
+	private static void TiltJug(Bowl jug, int frames)
+	{
+		DynamicMixture mixture = jug.GetComponentInChildren<DynamicMixture>();
+		Vector3 handle = mixture.m_PouringTilt.transform.position;
+		Touch(handle, TouchPhase.Began);
+		mixture.m_RotationComponent.localEulerAngles = new Vector3(0, 0, 80);
+		TestGame.RunFrames(frames);
+		Touch(handle, TouchPhase.Ended);
+		mixture.m_RotationComponent.localEulerAngles = Vector3.zero;
+		TestGame.RunFrames(30);
+	}
+
+	/// <summary>
+	/// Fills the bowl as an earlier step would have, once the bowl had been shown.
+	/// </summary>
+	private static Bowl Fill(string id, params (string Ingredient, float Quantity)[] ingredients)
+	{
+		Bowl bowl = RecipeBowl(id);
+		bowl.gameObject.SetActive(true);
+		TestGame.RunFrames(1);
+		foreach ((string Ingredient, float Quantity) ingredient in ingredients)
+		{
+			bowl.AddIngredient(ingredient.Ingredient, ingredient.Quantity);
+		}
+		bowl.gameObject.SetActive(false);
+		return bowl;
+	}
+
+	/// <summary>
+	/// Starts the recipe from the main menu, lets the test fill its bowls, and goes on to its step of the scene.
+	/// </summary>
+	private static void StartRecipe(string recipe, string scene, System.Action fill = null)
 	{
 		FlowManager.Instance.Launch("XML/Flow", "MAIN_MENU", false);
 		TestGame.RunFrames(2);
 		RecipeManager.Instance.LoadRecipe(recipe);
 		TestGame.RunFrames(2);
+		if (fill != null)
+		{
+			fill();
+		}
 		while (RecipeManager.Instance.GetCurrentRecipeStep().StepSceneName != scene)
 		{
-			RecipeManager.Instance.GoToNextStep();
 			TestGame.RunFrames(2);
+			RecipeManager.Instance.GoToNextStep();
 		}
+	}
+
+	/// <summary>
+	/// Starts the recipe and goes on to its step of the scene, whose view opens.
+	/// </summary>
+	private static void OpenStep(string recipe, string scene, string view, System.Action fill = null)
+	{
+		StartRecipe(recipe, scene, fill);
 		TestGame.RunFrames(60);
 		Assert.Equal(view, CurrentView);
+	}
+
+	private static void AssertQuantities(Dictionary<string, float> expected, Dictionary<string, float> actual)
+	{
+		Assert.Equal(expected.Keys.OrderBy(key => key), actual.Keys.OrderBy(key => key));
+		foreach (KeyValuePair<string, float> quantity in expected)
+		{
+			Assert.Equal(quantity.Value, actual[quantity.Key], 3);
+		}
 	}
 	#endregion
 
@@ -228,14 +315,12 @@ public class ToppingAndTransferTests
 		TestGame.BuildViewScene("DippingStep", BuildDippingStepScene);
 		Resources.AddPrefab("Bowl/FruitBowl", BowlPrefab("FruitBowl"));
 		Resources.AddPrefab("Dessert/Kebab", KebabPrefab());
-		OpenStep("Kebabs", "DippingStep", "DIPPING_STEP");
-		Bowl bowl = (Bowl)RecipeManager.Instance.BowlsInRecipe["FruitBowl"];
-		bowl.AddIngredient("Yogurt", 1);
+		OpenStep("Kebabs", "DippingStep", "DIPPING_STEP", () => RecipeBowl("FruitBowl").AddIngredient("Yogurt", 1));
 		Dessert kebab = (Dessert)RecipeManager.Instance.DessertsInRecipe["Kebab"];
 		DippingController dipping = kebab.GetComponent<DippingController>();
 		Assert.Equal(KEBAB_POSITION, kebab.transform.position);
 
-		Drag(KEBAB_POSITION, new Vector3(-100, 100, 0));
+		RecipeStepTests.Drag(KEBAB_POSITION, new Vector3(-100, 100, 0));
 		TestGame.RunFrames(60);
 		Assert.False(kebab.IsDipped());
 		Assert.False(kebab.m_Coating.enabled);
@@ -243,12 +328,11 @@ public class ToppingAndTransferTests
 		Assert.Equal(DippingController.eDippingState.IDLE, dipping.CurrentState);
 		Assert.Equal("DIPPING_STEP", CurrentView);
 
-		Drag(KEBAB_POSITION, FRUIT_BOWL_POSITION + new Vector3(0, 50, 0));
+		RecipeStepTests.Drag(KEBAB_POSITION, BOWL_TO_POSITION + new Vector3(0, 50, 0));
 		TestGame.RunFrames(60);
 		Assert.True(kebab.IsDipped());
 		Assert.True(kebab.m_Coating.enabled);
-		Assert.Equal(bowl.GetContentTint(), kebab.m_Coating.material.color);
-		Assert.NotEqual(Color.white, kebab.m_Coating.material.color);
+		Assert.Equal(ColorExtensions.FromHex("F6F0E4"), kebab.m_Coating.material.color);
 		TestGame.RunFrames(60);
 		Assert.NotEqual("DIPPING_STEP", CurrentView);
 	}
@@ -258,26 +342,27 @@ public class ToppingAndTransferTests
 	{
 		TestGame.BuildViewScene("SprinklesStep", BuildSprinklesStepScene);
 		Resources.AddPrefab("Dessert/Cupcake", CupcakePrefab());
+		Resources.AddPrefab("Tray/SprinklesTray", MixtureTests.ColorTrayPrefab());
 		SprinklesDataItem sprinkles = new GameObject("Sprinkles").AddComponent<SprinklesDataItem>();
+		sprinkles.gameObject.SetActive(false);
 		sprinkles.m_BrushTexture = Texture2D.whiteTexture;
 		sprinkles.m_BrushScale = 2.5f;
-		AddTrayPrefabs("SprinklesTray", "Sprinkles", sprinkles);
+		Resources.AddPrefab("Tray/ScrollItem/Sprinkles", sprinkles.gameObject);
 		OpenStep("Cupcake", "SprinklesStep", "SPRINKLES_STEP");
 		SprinklesCanvas canvas = RecipeManager.Instance.DessertsInRecipe["Cupcake"].GetComponentInChildren<SprinklesCanvas>();
 		SprinklesStepView view = Object.FindObjectOfType<SprinklesStepView>();
 
-		Drag(new Vector3(-30, 0, 0), new Vector3(30, 0, 0));
+		RecipeStepTests.Drag(new Vector3(-30, 0, 0), new Vector3(30, 0, 0));
 		Assert.All(canvas.CanvasTexture.GetPixels(), pixel => Assert.Equal(0f, pixel.a));
 		Assert.False(view.m_NextButton.gameObject.activeSelf);
 
-		ScrollItemController tray = Object.FindObjectOfType<ScrollItemController>();
-		Tap(tray.ItemContainers[1].transform.position);
+		TapTrayItem("ChocolateSprinkles");
 		Assert.Equal(1f, RecipeManager.Instance.GetCurrentRecipeStep().AddedItems["ChocolateSprinkles"]);
 		Assert.True(view.m_NextButton.gameObject.activeSelf);
 		Assert.True(canvas.GetComponentInChildren<ParticleSystem>().isPlaying);
 
-		Drag(new Vector3(-30, 0, 0), new Vector3(30, 0, 0));
-		Drag(new Vector3(-30, 200, 0), new Vector3(30, 200, 0));
+		RecipeStepTests.Drag(new Vector3(-30, 0, 0), new Vector3(30, 0, 0));
+		RecipeStepTests.Drag(new Vector3(-30, 200, 0), new Vector3(30, 200, 0));
 		// Stamps centred from pixel 20 to pixel 80 of row 50: columns 15 to 84, rows 45 to 54.
 		Color[] pixels = canvas.CanvasTexture.GetPixels();
 		int[] painted = Enumerable.Range(0, pixels.Length).Where(i => pixels[i].a > 0).ToArray();
@@ -292,16 +377,125 @@ public class ToppingAndTransferTests
 		TestGame.BuildViewScene("GreaseStep", BuildGreaseStepScene);
 		AddGreasePrefabs();
 		OpenStep("Cupcake", "GreaseStep", "GREASE_STEP");
-		GreaseCanvas canvas = RecipeManager.Instance.CustomRecipeItemsInRecipe["CupcakePan"].GetComponentInChildren<GreaseCanvas>();
+		GreaseCanvas canvas = RecipeManager.Instance.BowlsInRecipe["CupcakePan"].GetComponentInChildren<GreaseCanvas>();
 
-		Drag(new Vector3(-45, -25, 0), new Vector3(45, -25, 0));
+		RecipeStepTests.Drag(new Vector3(-45, -25, 0), new Vector3(45, -25, 0));
 		TestGame.RunFrames(2);
 		Assert.Equal(0.5f, canvas.RevealedRatio, 3);
 		Assert.Equal("Grease", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
 
-		Drag(new Vector3(-45, 25, 0), new Vector3(45, 25, 0));
+		RecipeStepTests.Drag(new Vector3(-45, 25, 0), new Vector3(45, 25, 0));
 		TestGame.RunFrames(2);
 		Assert.All(canvas.CanvasTexture.GetPixels(), pixel => Assert.Equal(Color.white, pixel));
+		Assert.Equal("Pour", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+	}
+
+	[Fact]
+	public void TheBatterDraggedOverThePanPoursIntoItWithItsColourAndTheStepEndsOnceItIsAllIn()
+	{
+		TestGame.BuildViewScene("BowlTransferStep", BuildBowlTransferStepScene<CustomBowlTransferStepView>);
+		Resources.AddPrefab("Bowl/MixingBowl", PouringJugPrefab());
+		Resources.AddPrefab("Bowl/CupcakePan", BowlPrefab("CupcakePan"));
+		Bowl batter = null;
+		OpenStep("Cupcake", "BowlTransferStep", "BOWL_TRANSFER_STEP", () =>
+		{
+			batter = Fill("MixingBowl", ("Flour", 2), ("Milk", 1));
+			batter.AddFoodColoring("FoodColoringRed", 3);
+		});
+		Color tint = batter.GetContentTint();
+		Bowl pan = RecipeBowl("CupcakePan");
+
+		RecipeStepTests.Drag(BOWL_FROM_POSITION, BOWL_TO_POSITION + new Vector3(0, 50, 0));
+		TestGame.RunFrames(30);
+		Assert.Equal(pan.TransferAnchor.position, batter.transform.position);
+		Assert.Empty(pan.CurrentIngredientsInBowl);
+
+		TiltJug(batter, 8);
+		Assert.InRange(pan.CurrentIngredientsInBowl["Milk"], 0.1f, 0.9f);
+		Assert.Equal(1f, pan.CurrentIngredientsInBowl["Milk"] + batter.CurrentIngredientsInBowl["Milk"], 3);
+		Assert.Equal(2 * pan.CurrentIngredientsInBowl["Milk"], pan.CurrentIngredientsInBowl["Flour"], 3);
+
+		TiltJug(batter, 30);
+		AssertQuantities(new Dictionary<string, float> { { "Flour", 2 }, { "Milk", 1 } }, pan.CurrentIngredientsInBowl);
+		Assert.Equal(3f, pan.FoodColoringIngredients["FoodColoringRed"]);
+		Assert.Equal(tint, pan.GetContentTint());
+		Assert.Empty(batter.CurrentIngredientsInBowl.Where(ingredient => ingredient.Value > 0.001f));
+		TestGame.RunFrames(30);
 		Assert.Equal("Bake", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+	}
+
+	[Fact]
+	public void TheSoupPoursIntoTheThermosOnlyOnceOneIsChosenAndTheChosenThermosIsKept()
+	{
+		TestGame.BuildViewScene("ThermosSelectionBowlTransferStep", BuildBowlTransferStepScene<ThermosSelectionBowlTransferStepView>);
+		Resources.AddPrefab("Bowl/Blender", PouringJugPrefab());
+		Resources.AddPrefab("Bowl/SideSoupCup", ThermosCupPrefab());
+		Resources.AddPrefab("Tray/ThermosTray", MixtureTests.ColorTrayPrefab());
+		OpenStep("Soup", "ThermosSelectionBowlTransferStep", "THERMOS_SELECTION_BOWL_TRANSFER_STEP", () => Fill("Blender", ("Water", 2)));
+		Bowl blender = RecipeBowl("Blender");
+		ThermosBowl thermos = (ThermosBowl)RecipeBowl("SideSoupCup");
+
+		RecipeStepTests.Drag(BOWL_FROM_POSITION, BOWL_TO_POSITION + new Vector3(0, 50, 0));
+		TestGame.RunFrames(30);
+		Assert.Equal(BOWL_FROM_POSITION, blender.transform.position);
+
+		TapTrayItem("Thermos2");
+		Assert.Equal("Thermos2", thermos.ThermosID);
+		Assert.Equal("ThermosFront2", thermos.GetComponentsInChildren<LandanoSprite>()[0].SpriteName);
+		Assert.Equal(new Dictionary<string, float> { { "Thermos2", 1f } }, RecipeManager.Instance.GetCurrentRecipeStep().AddedItems);
+		Assert.Equal("Thermos2", SaveManager.Instance.Load(GameConstants.SOUP_SAVED_THERMOS_KEY, string.Empty));
+
+		RecipeStepTests.Drag(BOWL_FROM_POSITION, BOWL_TO_POSITION + new Vector3(0, 50, 0));
+		TestGame.RunFrames(30);
+		Assert.Equal(thermos.TransferAnchor.position, blender.transform.position);
+		Assert.Equal(BakingTrayController.eState.CLOSED, Object.FindObjectOfType<BakingTrayController>().TrayState);
+		TiltJug(blender, 60);
+		Assert.Equal(2f, thermos.CurrentIngredientsInBowl["Water"], 3);
+	}
+
+	[Fact]
+	public void TheSoupInTheThermosCupIsCopiedIntoTheLunchBoxThermosAndTheCupIsGone()
+	{
+		TestGame.BuildViewScene("BowlCopyStep", () => StepView<BowlCopyStepView>("BowlCopyStepView").gameObject.SetActive(true));
+		Resources.AddPrefab("Bowl/SideSoupCup", ThermosCupPrefab());
+		Resources.AddPrefab("Bowl/SoupThermos", BowlPrefab("SoupThermos"));
+		Bowl cup = null;
+		StartRecipe("Soup", "BowlCopyStep", () => cup = Fill("SideSoupCup", ("Tomato", 3), ("Water", 2)));
+		Bowl thermos = RecipeBowl("SoupThermos");
+
+		for (int i = 0; i < 60 && cup != null; i++)
+		{
+			TestGame.RunFrames(1);
+		}
+		Assert.True(cup == null);
+		Assert.False(thermos == null);
+		Assert.False(RecipeManager.Instance.BowlsInRecipe.ContainsKey("SideSoupCup"));
+		AssertQuantities(new Dictionary<string, float> { { "Tomato", 3 }, { "Water", 2 } }, thermos.CurrentIngredientsInBowl);
+	}
+
+	[Fact]
+	public void TheSlushFillsItsCupAsLongAsTheJugIsTilted()
+	{
+		TestGame.BuildViewScene("SlushPouringStep", BuildSlushPouringStepScene);
+		Resources.AddPrefab("Bowl/Blender", PouringJugPrefab());
+		Resources.AddPrefab("Bowl/SlushCup", BowlPrefab("SlushCup"));
+		OpenStep("Kebabs", "SlushPouringStep", "SLUSH_POURING_STEP", () => Fill("SlushBlender", ("Lemonade", 2), ("Ice", 2)));
+		Bowl jug = RecipeBowl("SlushBlender");
+		Bowl cup = RecipeBowl("SlushCup");
+		SlushPouringStepView view = Object.FindObjectOfType<SlushPouringStepView>();
+		Assert.Equal(cup.TransferAnchor.position, jug.transform.position);
+		Assert.False(view.m_NextButton.gameObject.activeSelf);
+
+		TiltJug(jug, 10);
+		float poured = cup.CurrentIngredientsInBowl["Lemonade"];
+		Assert.InRange(poured, 0.1f, 1.9f);
+		Assert.Equal(poured, cup.CurrentIngredientsInBowl["Ice"], 3);
+		Assert.Equal(2f, poured + jug.CurrentIngredientsInBowl["Lemonade"], 3);
+		Assert.True(view.m_NextButton.gameObject.activeSelf);
+		TestGame.RunFrames(30);
+		Assert.Equal(poured, cup.CurrentIngredientsInBowl["Lemonade"]);
+
+		TiltJug(jug, 10);
+		Assert.True(cup.CurrentIngredientsInBowl["Lemonade"] > poured);
 	}
 }
