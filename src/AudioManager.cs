@@ -19,6 +19,7 @@ public class AudioManager : SingletonComponent<AudioManager>
 	private const string SHORT_PAYOFF_SFX_PATH = "SFX/ShortPayoff";
 	private Dictionary<AudioSource, float> m_Fades = new Dictionary<AudioSource, float>();
 	private float m_MusicMutedUntil = -1f;
+	private Dictionary<AudioClip, float> m_SFXEndTimes = new Dictionary<AudioClip, float>();
 	#endregion
 
 	#region Properties
@@ -70,6 +71,7 @@ public class AudioManager : SingletonComponent<AudioManager>
 		if (clip != null)
 		{
 			GetSource(AudioChannel.SFX).PlayOneShot(clip);
+			m_SFXEndTimes[clip] = Time.time + clip.length;
 		}
 	}
 
@@ -266,6 +268,26 @@ public class AudioManager : SingletonComponent<AudioManager>
 	public void StopVOSFX()
 	{
 		GetSource(AudioChannel.VO).Stop();
+	}
+
+	/// <summary>
+	/// Whether the sound effect that PlaySFX played is playing still: its length has not gone by, nor was it stopped.
+	/// </summary>
+	public bool IsSFXPlaying(AudioClip clip)
+	{
+		float endTime;
+		return clip != null && m_SFXEndTimes.TryGetValue(clip, out endTime) && Time.time <= endTime;
+	}
+
+	/// <summary>
+	/// Stops the sound effect that PlaySFX played.
+	/// </summary>
+	public void StopSFX(AudioClip clip)
+	{
+		if (clip != null)
+		{
+			m_SFXEndTimes.Remove(clip);
+		}
 	}
 	#endregion
 

@@ -80,5 +80,23 @@ public static class GenericFunctions
 		int trialRuns = SaveManager.Instance.Load(MapRecipeNameToTrialKey(recipeName), ConfigurationManager.Instance.GetIntValue(GameConstants.RECIPE_TRIAL_KEY, 0));
 		return IsPackFree(productId) || NorleRiaLockableItem.IsPackUnlocked(productId) || trialRuns > 0;
 	}
+
+	/// <summary>
+	/// The parameters of the appliance of the key ("Oven", "Freezer"): the step default values of GameConstants, each
+	/// replaced by the configuration's, where the configuration holds an object of that key.
+	/// </summary>
+	public static System.Collections.Hashtable LoadValues(string key)
+	{
+		System.Collections.Hashtable values = new System.Collections.Hashtable((System.Collections.Hashtable)GameConstants.STEP_DEFAULT_VALUES[key]);
+		System.Collections.Hashtable configured = ConfigurationManager.Instance.GetObjectValue(key) as System.Collections.Hashtable;
+		if (configured != null)
+		{
+			foreach (System.Collections.DictionaryEntry value in configured)
+			{
+				values[value.Key] = value.Value;
+			}
+		}
+		return values;
+	}
 	#endregion
 }

@@ -45,7 +45,7 @@ public class RecipeStepTests
 	}
 
 	#region Scenes and prefabs
-	private static void SetField(object target, string name, object value)
+	internal static void SetField(object target, string name, object value)
 	{
 		for (System.Type type = target.GetType(); type != null; type = type.BaseType)
 		{
@@ -59,7 +59,7 @@ public class RecipeStepTests
 		throw new System.ArgumentException(name);
 	}
 
-	private static Transform Anchor(string name, Vector3 position, Transform parent)
+	internal static Transform Anchor(string name, Vector3 position, Transform parent)
 	{
 		Transform anchor = new GameObject(name).transform;
 		anchor.SetParent(parent);
@@ -159,7 +159,7 @@ public class RecipeStepTests
 	#endregion
 
 	#region Helpers
-	private static Vector2 Screen(Vector3 world)
+	internal static Vector2 Screen(Vector3 world)
 	{
 		return CameraManager.Instance.MainCamera.WorldToScreenPoint(world);
 	}
@@ -174,13 +174,13 @@ public class RecipeStepTests
 		TestGame.Touch(end.x, end.y, TouchPhase.Ended);
 	}
 
-	private static void TapNext()
+	internal static void TapNext()
 	{
 		Vector2 next = Screen(NEXT_BUTTON_POSITION);
 		TestGame.Tap(next.x, next.y);
 	}
 
-	private static string CurrentView
+	internal static string CurrentView
 	{
 		get { return FlowManager.Instance.CurrentViewNode.Key; }
 	}
@@ -188,7 +188,7 @@ public class RecipeStepTests
 	/// <summary>
 	/// The step view, once open, closes through the pause popup with the navigation key.
 	/// </summary>
-	private static void NavigateFromPausePopup(string navigation)
+	internal static void NavigateFromPausePopup(string navigation)
 	{
 		FlowManager.Instance.TriggerAction("GO_TO_PAUSE_POPUP", null, null, UnityEngine.SceneManagement.LoadSceneMode.Additive);
 		TestGame.RunFrames(2);
@@ -281,7 +281,7 @@ public class RecipeStepTests
 		Assert.NotNull(Object.FindObjectOfType<Checkmark>());
 		TestGame.RunFrames(90);
 		Assert.Null(Object.FindObjectOfType<Checkmark>());
-		Assert.Equal("BLEND_STEP", CurrentView);
+		Assert.Equal("BOILING_STEP", CurrentView);
 	}
 
 	[Fact]

@@ -1,0 +1,347 @@
+using System.Collections.Generic;
+using System.Reflection;
+using TelraTia.Touches;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The steps that bake, freeze and boil, with their scenes built as the editor saved them and the appliances and
+/// recipe items stood in as their prefabs: the appliance menu with its locked appliance, the kebabs' freezer, the
+/// cupcakes' oven, the soup's boiler; and the muffin cups dragged onto their plate.
+/// </summary>
+public class ApplianceTests
+{
+	private static readonly Vector3 APPLIANCE_BUTTON_POSITION = new Vector3(300, -250, 0);
+	private static readonly Vector3 FREE_APPLIANCE_POSITION = new Vector3(-100, 0, 0);
+	private static readonly Vector3 PAID_APPLIANCE_POSITION = new Vector3(100, 0, 0);
+
+	public ApplianceTests()
+	{
+		// The start, the soup's first steps, its blender bowl and the special order panel.
+		new RecipeStepTests();
+		TestGame.BuildViewScene("ApplianceMenu", () => new GameObject("ApplianceMenu").AddComponent<ApplianceMenu>());
+		TestGame.BuildViewScene("ApplianceSelectionStep", BuildApplianceSelectionStepScene);
+		TestGame.BuildViewScene("BakeStep", () => BuildStepScene<BakeStepView>().m_FlashAnimation = Flash());
+		TestGame.BuildViewScene("FreezeStep", () => BuildStepScene<FreezeStepView>().m_FlashAnimation = Flash());
+		TestGame.BuildViewScene("BoilingStep", () => BuildStepScene<BoilingStepView>());
+		Resources.AddPrefab("ApplianceButton", ApplianceButtonPrefab());
+		Resources.AddPrefab("ApplianceButtonEnhanced", LockableApplianceButtonPrefab());
+		Resources.AddPrefab("BasicOven", OvenPrefab());
+		Resources.AddPrefab("BasicFreezer", AppliancePrefab<LunchboxBasicFreezer>("BasicFreezer"));
+		Resources.AddPrefab("Boiler", BoilerPrefab());
+		Resources.AddPrefab("Bowl/MuffinPlate", MuffinPlatePrefab());
+		GameObject fruitBowl = new GameObject("FruitBowl");
+		fruitBowl.SetActive(false);
+		fruitBowl.AddComponent<Bowl>();
+		Resources.AddPrefab("Bowl/FruitBowl", fruitBowl);
+		FlowManager.Instance.Launch("XML/Flow", "MAIN_MENU", false);
+		TestGame.RunFrames(2);
+	}
+
+	#region Scenes and prefabs
+	private static T BuildStepScene<T>() where T : View
+	{
+		GameObject root = new GameObject(typeof(T).Name);
+		return root.AddComponent<T>();
+	}
+
+	private static void BuildApplianceSelectionStepScene()
+	{
+		GameObject root = new GameObject("ApplianceSelectionStepView");
+		root.SetActive(false);
+		ApplianceSelectionSceneSetup setup = new GameObject("SceneSetup").AddComponent<ApplianceSelectionSceneSetup>();
+		setup.transform.SetParent(root.transform);
+		RecipeStepTests.SetField(setup, "m_ApplianceAnchor", RecipeStepTests.Anchor("ApplianceAnchor", Vector3.zero, setup.transform));
+		root.AddComponent<ApplianceSelectionStepView>().m_SceneSetups = new SceneSetup[] { setup };
+		root.SetActive(true);
+	}
+
+	/// <summary>
+	/// The white flash that ends a failed sequence.
+	/// </summary>
+	private static BakingFlash Flash()
+	{
+		GameObject flashObject = new GameObject("Flash");
+		flashObject.SetActive(false);
+		BakingFlash flash = flashObject.AddComponent<BakingFlash>();
+		RecipeStepTests.SetField(flash, "m_Renderer", flashObject.AddComponent<MeshRenderer>());
+		flashObject.SetActive(true);
+		return flash;
+	}
+
+	private static GameObject ApplianceButtonPrefab()
+	{
+		GameObject button = TestGame.Box("ApplianceButton", Vector3.zero, new Vector3(150, 150, 1));
+		button.AddComponent<ApplianceButton>();
+		return button;
+	}
+
+	/// <summary>
+	/// The button of a paid appliance, with its lock.
+	/// </summary>
+	private static GameObject LockableApplianceButtonPrefab()
+	{
+		GameObject button = TestGame.Box("ApplianceButtonEnhanced", Vector3.zero, new Vector3(150, 150, 1));
+		button.AddComponent<ApplianceLockableButton>();
+		RecipeStepTests.SetField(button.AddComponent<ApplianceLockableItem>(), "m_Lock", RecipeStepTests.Anchor("Lock", Vector3.zero, button.transform).gameObject);
+		return button;
+	}
+
+	/// <summary>
+	/// A push-button appliance: its button below on the right, the dessert's anchor in its middle, a space 400 wide
+	/// and 300 high for the dessert, and its idle hint.
+	/// </summary>
+	private static GameObject AppliancePrefab<T>(string name) where T : PushButtonApplianceTool
+	{
+		GameObject applianceObject = new GameObject(name);
+		applianceObject.SetActive(false);
+		T appliance = applianceObject.AddComponent<T>();
+		GameObject button = TestGame.Box("Button", APPLIANCE_BUTTON_POSITION, new Vector3(120, 120, 1), applianceObject.transform);
+		button.SetActive(true);
+		appliance.m_SubjectsList.Add(button.AddComponent<UIButton>());
+		RecipeStepTests.SetField(appliance, "m_DessertAnchor", RecipeStepTests.Anchor("DessertAnchor", Vector3.zero, applianceObject.transform));
+		GameObject space = TestGame.Box("DessertSpace", Vector3.zero, new Vector3(400, 300, 1), applianceObject.transform);
+		space.SetActive(true);
+		RecipeStepTests.SetField(appliance, "m_DessertSpace", space.GetComponent<BoxCollider>());
+		RecipeStepTests.SetField(appliance, "m_Hint", RecipeStepTests.Anchor("Hint", Vector3.zero, applianceObject.transform).gameObject.AddComponent<HintAnimation>());
+		RecipeStepTests.SetField(appliance, "m_FailSFX", Resources.Load<AudioClip>("SFX/ApplianceFail"));
+		return applianceObject;
+	}
+
+	/// <summary>
+	/// The muffin oven: two muffins that rise in it, and its smoke.
+	/// </summary>
+	private static GameObject OvenPrefab()
+	{
+		GameObject oven = AppliancePrefab<LunchboxBasicOven>("BasicOven");
+		Transform muffins = RecipeStepTests.Anchor("Muffins", Vector3.zero, oven.transform);
+		for (int i = 0; i < 2; i++)
+		{
+			Transform muffin = RecipeStepTests.Anchor("Muffin" + i, Vector3.zero, muffins);
+			muffin.gameObject.AddComponent<MeshRenderer>();
+			muffin.gameObject.AddComponent<Animation>().AddClip(new AnimationClip { name = "CupCakeRising", length = 1f }, "CupCakeRising");
+		}
+		RecipeStepTests.SetField(oven.GetComponent<LunchboxOven>(), "m_MuffinObjects", muffins.gameObject);
+		RecipeStepTests.SetField(oven.GetComponent<LunchboxOven>(), "m_Smoke", RecipeStepTests.Anchor("Smoke", Vector3.zero, oven.transform).gameObject.AddComponent<SmokeCreator>());
+		return oven;
+	}
+
+	/// <summary>
+	/// The boiler: a bubble that boils while the button is held, the soup's layer that fades in, and the animation of
+	/// the soup that boils up and of the soup that boils over.
+	/// </summary>
+	private static GameObject BoilerPrefab()
+	{
+		GameObject boilerObject = AppliancePrefab<Boiler>("Boiler");
+		Boiler boiler = boilerObject.GetComponent<Boiler>();
+		Animation soup = RecipeStepTests.Anchor("Soup", Vector3.zero, boilerObject.transform).gameObject.AddComponent<Animation>();
+		soup.AddClip(new AnimationClip { name = "BoilingEvolution", length = 1f }, "BoilingEvolution");
+		soup.AddClip(new AnimationClip { name = "SoupFail", length = 1f }, "SoupFail");
+		RecipeStepTests.SetField(boiler, "m_FailAnimation", soup);
+		Animation bubble = RecipeStepTests.Anchor("Bubble", Vector3.zero, boilerObject.transform).gameObject.AddComponent<Animation>();
+		bubble.clip = new AnimationClip { name = "Bubble", length = 0.5f };
+		RecipeStepTests.SetField(boiler, "m_BoilingAnimation", new[] { bubble });
+		GameObject layer = RecipeStepTests.Anchor("SoupLayer", Vector3.zero, boilerObject.transform).gameObject;
+		layer.AddComponent<MeshRenderer>();
+		RecipeStepTests.SetField(boiler, "m_AnimationToFade", new[] { layer });
+		RecipeStepTests.SetField(boiler, "m_CompletionRatioIncrementStep", 0.2f);
+		return boilerObject;
+	}
+
+	/// <summary>
+	/// The muffin plate: seen from above until it goes in the oven, then from the side; the batter in its mold rises.
+	/// </summary>
+	private static GameObject MuffinPlatePrefab()
+	{
+		GameObject plateObject = new GameObject("MuffinPlate");
+		plateObject.SetActive(false);
+		MuffinPlate plate = plateObject.AddComponent<MuffinPlate>();
+		RecipeStepTests.SetField(plate, "m_SideView", RecipeStepTests.Anchor("SideView", Vector3.zero, plateObject.transform).gameObject);
+		RecipeStepTests.SetField(plate, "m_TopView", RecipeStepTests.Anchor("TopView", Vector3.zero, plateObject.transform).gameObject);
+		RecipeStepTests.Anchor("Content", Vector3.zero, plateObject.transform).gameObject.AddComponent<BowlContentController>();
+		RecipeStepTests.SetField(plateObject.AddComponent<MoldInOven>(), "m_Mixture", RecipeStepTests.Anchor("Batter", Vector3.zero, plateObject.transform));
+		return plateObject;
+	}
+	#endregion
+
+	#region Helpers
+	private static void Touch(Vector3 world, TouchPhase phase)
+	{
+		Vector2 screen = RecipeStepTests.Screen(world);
+		TestGame.Touch(screen.x, screen.y, phase);
+	}
+
+	private static void Tap(Vector3 world)
+	{
+		Touch(world, TouchPhase.Began);
+		Touch(world, TouchPhase.Ended);
+	}
+
+	/// <summary>
+	/// Holds the appliance's button down for the seconds, then releases it.
+	/// </summary>
+	private static void HoldApplianceButton(float seconds)
+	{
+		Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Began);
+		TestGame.RunFrames(Mathf.RoundToInt(seconds / EngineLoop.FrameStep));
+		Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Ended);
+	}
+
+	private static PushButtonApplianceTool.eState StateOf(PushButtonApplianceTool appliance)
+	{
+		return (PushButtonApplianceTool.eState)typeof(PushButtonApplianceTool).GetField("m_CurrentState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(appliance);
+	}
+
+	/// <summary>
+	/// Loads the recipe and goes through its first steps with the pause popup's next step.
+	/// </summary>
+	private static void OpenRecipeStep(string recipe, int stepsToPass)
+	{
+		RecipeManager.Instance.LoadRecipe(recipe);
+		TestGame.RunFrames(30);
+		for (int i = 0; i < stepsToPass; i++)
+		{
+			RecipeStepTests.NavigateFromPausePopup("NEXT_STEP");
+		}
+		TestGame.RunFrames(60);
+	}
+
+	/// <summary>
+	/// Opens the cupcakes' bake step, whose menu opens over it, and chooses the basic oven.
+	/// </summary>
+	private static LunchboxOven OpenBakeStepWithTheBasicOven()
+	{
+		OpenRecipeStep("Cupcake", 1);
+		Assert.Equal("APPLIANCE_MENU", RecipeStepTests.CurrentView);
+		Tap(FREE_APPLIANCE_POSITION);
+		TestGame.RunFrames(30);
+		Assert.Equal("BAKE_STEP", RecipeStepTests.CurrentView);
+		return (LunchboxOven)Object.FindObjectOfType<BakeStepView>().SelectedOven;
+	}
+
+	private static Color MuffinColor(LunchboxOven oven)
+	{
+		return oven.transform.Find("Muffins").GetComponentInChildren<Renderer>().material.GetColor("_BaseColor");
+	}
+	#endregion
+
+	[Fact]
+	public void TheApplianceMenuListsTheAppliancesKeepsThePaidOneLockedAndPutsTheFreeOneChosenInTheStep()
+	{
+		OpenRecipeStep("Kebabs", 1);
+		Assert.Equal("APPLIANCE_MENU", RecipeStepTests.CurrentView);
+		ApplianceButton[] buttons = Object.FindObjectOfType<ApplianceMenu>().GetComponentsInChildren<ApplianceButton>();
+		Assert.Equal(new[] { "BasicFreezer", "ImprovedFreezer" }, System.Array.ConvertAll(buttons, button => button.m_ApplianceName));
+		Assert.Equal(PAID_APPLIANCE_POSITION, buttons[1].transform.position);
+		Assert.IsType<ApplianceLockableButton>(buttons[1]);
+		Assert.True(buttons[1].transform.Find("Lock").gameObject.activeSelf);
+
+		Tap(PAID_APPLIANCE_POSITION);
+		TestGame.RunFrames(2);
+		Assert.Equal("STORE_POPUP", RecipeStepTests.CurrentView);
+		FlowManager.Instance.TriggerAction("CLOSE");
+		TestGame.RunFrames(2);
+		Assert.Equal("APPLIANCE_MENU", RecipeStepTests.CurrentView);
+
+		Tap(FREE_APPLIANCE_POSITION);
+		TestGame.RunFrames(60);
+		Assert.Equal("FREEZE_STEP", RecipeStepTests.CurrentView);
+		Assert.Equal("BasicFreezer", RecipeManager.Instance.Recipe.SelectedAppliances["Freezer"]);
+		FreezeStepView freezeStep = Object.FindObjectOfType<FreezeStepView>();
+		Assert.IsType<LunchboxBasicFreezer>(freezeStep.SelectedFreezer);
+		Assert.Same(RecipeManager.Instance.BowlsInRecipe["FruitBowl"].transform.parent, freezeStep.SelectedFreezer.DessertAnchor);
+	}
+
+	[Fact]
+	public void TheFreezerHeldTooLongFailsAndStartsAgainAfterTheFlashAndReleasedInTheWindowFreezesTheKebabs()
+	{
+		OpenRecipeStep("Kebabs", 1);
+		Tap(FREE_APPLIANCE_POSITION);
+		TestGame.RunFrames(60);
+		Freezer freezer = Object.FindObjectOfType<FreezeStepView>().SelectedFreezer;
+
+		// The basic freezer cools 0.1 a second: it is OK from 0.52 and fails at 0.72.
+		Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Began);
+		TestGame.RunFrames(150);
+		Assert.Equal(PushButtonApplianceTool.eState.NORMAL, StateOf(freezer));
+		TestGame.RunFrames(75);
+		Assert.Equal(PushButtonApplianceTool.eState.FAIL, StateOf(freezer));
+		Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Ended);
+		TestGame.RunFrames(20);
+		Assert.Equal(PushButtonApplianceTool.eState.FAIL, StateOf(freezer));
+		TestGame.RunFrames(20);
+		Assert.Equal(PushButtonApplianceTool.eState.NORMAL, StateOf(freezer));
+		Assert.Equal("FREEZE_STEP", RecipeStepTests.CurrentView);
+
+		HoldApplianceButton(6f);
+		TestGame.RunFrames(2);
+		Assert.Equal(PushButtonApplianceTool.eState.SUCCESS, StateOf(freezer));
+		Assert.Equal("Dip", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+	}
+
+	[Fact]
+	public void TheOvenReleasedInTheWindowBakesTheMuffinsWhoseBatterRisesAndTheRecipeGoesOn()
+	{
+		LunchboxOven oven = OpenBakeStepWithTheBasicOven();
+		MuffinPlate plate = (MuffinPlate)RecipeManager.Instance.BowlsInRecipe["MuffinPlate"];
+		Transform batter = plate.transform.Find("Batter");
+		Animation muffin = oven.transform.Find("Muffins").GetComponentInChildren<Animation>();
+
+		// The basic oven bakes 0.25 a second: the muffins rise to their top at 0.6, where it is OK, and burn at 0.85.
+		Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Began);
+		TestGame.RunFrames(36);
+		Assert.Equal(PushButtonApplianceTool.eState.NORMAL, StateOf(oven));
+		Assert.Equal(0.5f, muffin["CupCakeRising"].normalizedTime, 1);
+		TestGame.RunFrames(45);
+		Assert.Equal(PushButtonApplianceTool.eState.OK, StateOf(oven));
+		Assert.True(batter.localScale.y > 1f);
+
+		Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Ended);
+		TestGame.RunFrames(2);
+		Assert.Equal(PushButtonApplianceTool.eState.SUCCESS, StateOf(oven));
+		TestGame.RunFrames(30);
+		Assert.NotEqual("BAKE_STEP", RecipeStepTests.CurrentView);
+	}
+
+	[Fact]
+	public void TheOvenHeldTooLongBurnsTheMuffinsAndStartsAgainWithThemAsTheyWentIn()
+	{
+		LunchboxOven oven = OpenBakeStepWithTheBasicOven();
+
+		HoldApplianceButton(3.5f);
+		Assert.Equal(PushButtonApplianceTool.eState.FAIL, StateOf(oven));
+		TestGame.RunFrames(15);
+		Color burning = MuffinColor(oven);
+		Assert.True(burning.r > 0f && burning.r < 1f);
+		TestGame.RunFrames(20);
+		Assert.Equal(PushButtonApplianceTool.eState.NORMAL, StateOf(oven));
+		Assert.Equal(Color.white, MuffinColor(oven));
+		Assert.Equal("BAKE_STEP", RecipeStepTests.CurrentView);
+	}
+
+	[Fact]
+	public void TheBoilerBoilsTheSoupUpHeldTooLongItBoilsOverAndStartsAgainAndReleasedInTheWindowTheSoupGoesOnToBeBlended()
+	{
+		OpenRecipeStep("Soup", 2);
+		Assert.Equal("BOILING_STEP", RecipeStepTests.CurrentView);
+		Boiler boiler = Object.FindObjectOfType<BoilingStepView>().Boiler;
+		Assert.Same(RecipeManager.Instance.BowlsInRecipe["Blender"].transform.parent, boiler.DessertAnchor);
+		Animation soup = boiler.transform.Find("Soup").GetComponent<Animation>();
+
+		// The boiler heats 0.2 a second: it is OK from 0.6 and boils over at 0.8.
+		Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Began);
+		TestGame.RunFrames(75);
+		Assert.Equal(0.5f, soup["BoilingEvolution"].normalizedTime, 1);
+		TestGame.RunFrames(51);
+		Assert.Equal(PushButtonApplianceTool.eState.FAIL, StateOf(boiler));
+		Assert.True(soup.IsPlaying("SoupFail"));
+		Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Ended);
+		TestGame.RunFrames(35);
+		Assert.Equal(PushButtonApplianceTool.eState.NORMAL, StateOf(boiler));
+		Assert.Equal("BOILING_STEP", RecipeStepTests.CurrentView);
+
+		HoldApplianceButton(3.5f);
+		TestGame.RunFrames(30);
+		Assert.Equal("BLEND_STEP", RecipeStepTests.CurrentView);
+	}
+}
