@@ -17,9 +17,10 @@ public class CurveHint : HintAnimation
 	protected override void Update()
 	{
 		base.Update();
-		if (m_IsPlaying && m_AreItemsShown && !PauseManager.Instance.IsPaused)
+		if (m_AreItemsShown && !PauseManager.Instance.IsPaused)
 		{
-			MoveHand(m_Timer / m_AnimationDuration);
+			Vector3 position = m_Curve.PositionOnBezier(Mathf.Clamp01(m_Timer / m_AnimationDuration));
+			m_Hand.position = new Vector3(position.x, position.y, m_Hand.position.z);
 		}
 	}
 	#endregion
@@ -29,21 +30,12 @@ public class CurveHint : HintAnimation
 	{
 		base.ShowItems();
 		m_Hand.gameObject.SetActive(true);
-		MoveHand(0.0f);
 	}
 
 	protected override void HideItems()
 	{
 		base.HideItems();
 		m_Hand.gameObject.SetActive(false);
-	}
-	#endregion
-
-	#region Private Methods
-	private void MoveHand(float ratio)
-	{
-		Vector3 position = m_Curve.PositionOnBezier(Mathf.Clamp01(ratio));
-		m_Hand.position = new Vector3(position.x, position.y, m_Hand.position.z);
 	}
 	#endregion
 }

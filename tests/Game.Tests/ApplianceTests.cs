@@ -26,7 +26,10 @@ public class ApplianceTests
 		TestGame.BuildViewScene("BoilingStep", () => BuildStepScene<BoilingStepView>());
 		Resources.AddPrefab("ApplianceButton", ApplianceButtonPrefab());
 		Resources.AddPrefab("ApplianceButtonEnhanced", LockableApplianceButtonPrefab());
-		Resources.AddPrefab("BasicOven", OvenPrefab());
+		Resources.AddPrefab("BasicOven", OvenPrefab<LunchboxBasicOven>("BasicOven"));
+		GameObject improvedOven = OvenPrefab<LunchboxImprovedOven>("ImprovedOven");
+		RecipeStepTests.SetField(improvedOven.GetComponent<LunchboxImprovedOven>(), "m_Fan", RecipeStepTests.Anchor("Fan", Vector3.zero, improvedOven.transform));
+		Resources.AddPrefab("ImprovedOven", improvedOven);
 		Resources.AddPrefab("BasicFreezer", AppliancePrefab<LunchboxBasicFreezer>("BasicFreezer"));
 		Resources.AddPrefab("Boiler", BoilerPrefab());
 		Resources.AddPrefab("Bowl/MuffinPlate", MuffinPlatePrefab());
@@ -109,11 +112,11 @@ public class ApplianceTests
 	}
 
 	/// <summary>
-	/// The muffin oven: two muffins that rise in it, and its smoke.
+	/// A muffin oven: two muffins that rise in it, and its smoke.
 	/// </summary>
-	private static GameObject OvenPrefab()
+	private static GameObject OvenPrefab<T>(string name) where T : LunchboxOven
 	{
-		GameObject oven = AppliancePrefab<LunchboxBasicOven>("BasicOven");
+		GameObject oven = AppliancePrefab<T>(name);
 		Transform muffins = RecipeStepTests.Anchor("Muffins", Vector3.zero, oven.transform);
 		for (int i = 0; i < 2; i++)
 		{
@@ -343,5 +346,120 @@ public class ApplianceTests
 		HoldApplianceButton(3.5f);
 		TestGame.RunFrames(30);
 		Assert.Equal("BLEND_STEP", RecipeStepTests.CurrentView);
+	}
+
+	[Fact]
+	public void MuffinCupsDraggedOntoThePlateLandInItsHolesOneDroppedElsewhereGoesBackAndTheHintShowsTheWayAgain()
+	{
+		MuffinPlate plate = Object.Instantiate(Resources.Load("Bowl/MuffinPlate") as GameObject).GetComponent<MuffinPlate>();
+		plate.transform.position = new Vector3(200, 0, 0);
+		BoxCollider2D[] holes = new BoxCollider2D[3];
+		for (int i = 0; i < holes.Length; i++)
+		{
+			holes[i] = RecipeStepTests.Anchor("Hole" + i, new Vector3(100 + i * 100, 0, 0), plate.transform).gameObject.AddComponent<BoxCollider2D>();
+			holes[i].size = new Vector2(60, 60);
+		}
+		LandanoSprite cupFront = RecipeStepTests.Anchor("CupFront", Vector3.zero, plate.transform).gameObject.AddComponent<LandanoSprite>();
+		LandanoSprite cupBack = RecipeStepTests.Anchor("CupBack", Vector3.zero, plate.transform).gameObject.AddComponent<LandanoSprite>();
+		RecipeStepTests.SetField(plate, "m_SideViewCupsFront", new List<LandanoSprite> { cupFront });
+		RecipeStepTests.SetField(plate, "m_SideViewCupsBack", new List<LandanoSprite> { cupBack });
+
+		// The pink cups, with the hint's hand that goes from them to the plate.
+		GameObject cupsObject = new GameObject("PinkCups");
+		cupsObject.SetActive(false);
+		List<MuffinCupDraggableItem> cups = new List<MuffinCupDraggableItem>();
+		for (int i = 0; i < 3; i++)
+		{
+			MuffinCupDraggableItem cup = RecipeStepTests.Anchor("Cup" + i, new Vector3(-300 + i * 100, -200, 0), cupsObject.transform).gameObject.AddComponent<MuffinCupDraggableItem>();
+			cup.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(80, 80);
+			cups.Add(cup);
+		}
+		GameObject curveObject = RecipeStepTests.Anchor("Curve", Vector3.zero, cupsObject.transform).gameObject;
+		CubicBezierCurve curve = curveObject.AddComponent<CubicBezierCurve>();
+		foreach (string point in new[] { "m_StartPoint", "m_StartControlPoint", "m_EndControlPoint", "m_EndPoint" })
+		{
+			RecipeStepTests.SetField(curve, point, RecipeStepTests.Anchor(point, new Vector3(point == "m_StartPoint" ? -300 : 200, -200, 0), curveObject.transform));
+		}
+		CurveHint hint = RecipeStepTests.Anchor("Hint", Vector3.zero, cupsObject.transform).gameObject.AddComponent<CurveHint>();
+		Transform hand = RecipeStepTests.Anchor("Hand", Vector3.zero, hint.transform);
+		RecipeStepTests.SetField(hint, "m_Curve", curve);
+		RecipeStepTests.SetField(hint, "m_Hand", hand);
+		MuffinCupDraggableItemManager manager = cupsObject.AddComponent<MuffinCupDraggableItemManager>();
+		RecipeStepTests.SetField(manager, "m_MuffinCups", cups);
+		RecipeStepTests.SetField(manager, "m_Hint", hint);
+		cupsObject.SetActive(true);
+		TestGame.RunFrames(2);
+
+		manager.Initialize();
+		manager.SetAnchorTarget(plate.gameObject);
+		manager.RegisterCupObserver(manager);
+		plate.UpdateCups("Pink");
+		Assert.Equal("PinkFront", cupFront.SpriteName);
+		Assert.Equal("PinkBack", cupBack.SpriteName);
+
+		Vector2 from = RecipeStepTests.Screen(cups[0].transform.position);
+		Vector2 to = RecipeStepTests.Screen(holes[1].transform.position);
+		TestGame.Touch(from.x, from.y, TouchPhase.Began);
+		Assert.False(hand.gameObject.activeSelf);
+		TestGame.Touch(to.x, to.y, TouchPhase.Moved);
+		TestGame.Touch(to.x, to.y, TouchPhase.Ended);
+		Assert.Same(holes[1], cups[0].CupHole);
+		Assert.False(holes[1].enabled);
+		TestGame.RunFrames(100);
+		Assert.False(hand.gameObject.activeSelf);
+
+		// Dropped on the hole that is taken, the next cup goes back, and the hint shows the way again.
+		from = RecipeStepTests.Screen(cups[1].transform.position);
+		TestGame.Touch(from.x, from.y, TouchPhase.Began);
+		TestGame.Touch(to.x, to.y, TouchPhase.Moved);
+		TestGame.Touch(to.x, to.y, TouchPhase.Ended);
+		TestGame.RunFrames(30);
+		Assert.Null(cups[1].CupHole);
+		Assert.Equal(new Vector3(-200, -200, 0), cups[1].transform.position);
+		Assert.True(hand.gameObject.activeSelf);
+		Assert.True(hand.position.x > -300f);
+	}
+
+	[Fact]
+	public void TheKnifesSlicingSoundPlaysWhileItIsDraggedAndStopsOnceItStandsStillOrIsLetGo()
+	{
+		GameObject knifeObject = TestGame.Box("RegularKnife", Vector3.zero, new Vector3(100, 100, 1));
+		LunchboxRegularKnife knife = knifeObject.AddComponent<LunchboxRegularKnife>();
+		knife.m_SubjectsList.Add(knifeObject.AddComponent<BakingTouchableObject>());
+		RecipeStepTests.SetField(knife, "m_SlicingSFX", Resources.Load<AudioClip>("SFX/Slicing"));
+		knifeObject.SetActive(true);
+		TestGame.RunFrames(1);
+
+		Touch(Vector3.zero, TouchPhase.Began);
+		Touch(new Vector3(50, 0, 0), TouchPhase.Moved);
+		TestGame.RunFrames(1);
+		Assert.Equal(new Vector3(50, 0, 0), knife.transform.position);
+		Assert.True(AudioManager.Instance.IsLoopingSFXPlaying("KnifeSlicing"));
+		TestGame.RunFrames(1);
+		Assert.False(AudioManager.Instance.IsLoopingSFXPlaying("KnifeSlicing"));
+
+		Touch(new Vector3(100, 0, 0), TouchPhase.Moved);
+		TestGame.RunFrames(1);
+		Assert.True(AudioManager.Instance.IsLoopingSFXPlaying("KnifeSlicing"));
+		Touch(new Vector3(100, 0, 0), TouchPhase.Ended);
+		Assert.False(AudioManager.Instance.IsLoopingSFXPlaying("KnifeSlicing"));
+	}
+
+	[Fact]
+	public void TheKitchenToolsBoughtUnlockTheImprovedOvenWhoseFanSpinsAsItBakesFaster()
+	{
+		((HashSet<string>)typeof(InAppStore).GetField("m_PurchasedProducts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(InAppStore.Instance)).Add("UnlockAllKitchenTools");
+		OpenRecipeStep("Cupcake", 1);
+		Assert.False(Object.FindObjectOfType<ApplianceLockableButton>().transform.Find("Lock").gameObject.activeSelf);
+		Tap(PAID_APPLIANCE_POSITION);
+		TestGame.RunFrames(30);
+		LunchboxImprovedOven oven = Assert.IsType<LunchboxImprovedOven>(Object.FindObjectOfType<BakeStepView>().SelectedOven);
+		Transform fan = oven.transform.Find("Fan");
+
+		// The improved oven bakes 0.45 a second: OK from 0.6.
+		Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Began);
+		TestGame.RunFrames(42);
+		Assert.Equal(PushButtonApplianceTool.eState.OK, StateOf(oven));
+		Assert.NotEqual(Quaternion.identity, fan.rotation);
 	}
 }
