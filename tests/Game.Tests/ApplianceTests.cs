@@ -28,7 +28,7 @@ public class ApplianceTests
 		Resources.AddPrefab("ApplianceButtonEnhanced", LockableApplianceButtonPrefab());
 		Resources.AddPrefab("BasicOven", OvenPrefab<LunchboxBasicOven>("BasicOven"));
 		GameObject improvedOven = OvenPrefab<LunchboxImprovedOven>("ImprovedOven");
-		RecipeStepTests.SetField(improvedOven.GetComponent<LunchboxImprovedOven>(), "m_Fan", RecipeStepTests.Anchor("Fan", Vector3.zero, improvedOven.transform));
+		TestGame.Set(improvedOven.GetComponent<LunchboxImprovedOven>(), "m_Fan", RecipeStepTests.Anchor("Fan", Vector3.zero, improvedOven.transform));
 		Resources.AddPrefab("ImprovedOven", improvedOven);
 		Resources.AddPrefab("BasicFreezer", AppliancePrefab<LunchboxBasicFreezer>("BasicFreezer"));
 		Resources.AddPrefab("Boiler", BoilerPrefab());
@@ -54,7 +54,7 @@ public class ApplianceTests
 		root.SetActive(false);
 		ApplianceSelectionSceneSetup setup = new GameObject("SceneSetup").AddComponent<ApplianceSelectionSceneSetup>();
 		setup.transform.SetParent(root.transform);
-		RecipeStepTests.SetField(setup, "m_ApplianceAnchor", RecipeStepTests.Anchor("ApplianceAnchor", Vector3.zero, setup.transform));
+		TestGame.Set(setup, "m_ApplianceAnchor", RecipeStepTests.Anchor("ApplianceAnchor", Vector3.zero, setup.transform));
 		root.AddComponent<ApplianceSelectionStepView>().m_SceneSetups = new SceneSetup[] { setup };
 		root.SetActive(true);
 	}
@@ -67,15 +67,18 @@ public class ApplianceTests
 		GameObject flashObject = new GameObject("Flash");
 		flashObject.SetActive(false);
 		BakingFlash flash = flashObject.AddComponent<BakingFlash>();
-		RecipeStepTests.SetField(flash, "m_Renderer", flashObject.AddComponent<MeshRenderer>());
+		TestGame.Set(flash, "m_Renderer", flashObject.AddComponent<MeshRenderer>());
 		flashObject.SetActive(true);
 		return flash;
 	}
 
+	/// <summary>
+	/// The button of a free appliance, with the appliance's icon.
+	/// </summary>
 	private static GameObject ApplianceButtonPrefab()
 	{
 		GameObject button = TestGame.Box("ApplianceButton", Vector3.zero, new Vector3(150, 150, 1));
-		button.AddComponent<ApplianceButton>();
+		button.AddComponent<CustomApplianceButton>().m_ApplianceIcon = RecipeStepTests.Anchor("Icon", Vector3.zero, button.transform).gameObject.AddComponent<LandanoSprite>();
 		return button;
 	}
 
@@ -86,7 +89,7 @@ public class ApplianceTests
 	{
 		GameObject button = TestGame.Box("ApplianceButtonEnhanced", Vector3.zero, new Vector3(150, 150, 1));
 		button.AddComponent<ApplianceLockableButton>();
-		RecipeStepTests.SetField(button.AddComponent<ApplianceLockableItem>(), "m_Lock", RecipeStepTests.Anchor("Lock", Vector3.zero, button.transform).gameObject);
+		TestGame.Set(button.AddComponent<ApplianceLockableItem>(), "m_Lock", RecipeStepTests.Anchor("Lock", Vector3.zero, button.transform).gameObject);
 		return button;
 	}
 
@@ -102,12 +105,12 @@ public class ApplianceTests
 		GameObject button = TestGame.Box("Button", APPLIANCE_BUTTON_POSITION, new Vector3(120, 120, 1), applianceObject.transform);
 		button.SetActive(true);
 		appliance.m_SubjectsList.Add(button.AddComponent<UIButton>());
-		RecipeStepTests.SetField(appliance, "m_DessertAnchor", RecipeStepTests.Anchor("DessertAnchor", Vector3.zero, applianceObject.transform));
+		TestGame.Set(appliance, "m_DessertAnchor", RecipeStepTests.Anchor("DessertAnchor", Vector3.zero, applianceObject.transform));
 		GameObject space = TestGame.Box("DessertSpace", Vector3.zero, new Vector3(400, 300, 1), applianceObject.transform);
 		space.SetActive(true);
-		RecipeStepTests.SetField(appliance, "m_DessertSpace", space.GetComponent<BoxCollider>());
-		RecipeStepTests.SetField(appliance, "m_Hint", RecipeStepTests.Anchor("Hint", Vector3.zero, applianceObject.transform).gameObject.AddComponent<HintAnimation>());
-		RecipeStepTests.SetField(appliance, "m_FailSFX", Resources.Load<AudioClip>("SFX/ApplianceFail"));
+		TestGame.Set(appliance, "m_DessertSpace", space.GetComponent<BoxCollider>());
+		TestGame.Set(appliance, "m_Hint", RecipeStepTests.Anchor("Hint", Vector3.zero, applianceObject.transform).gameObject.AddComponent<HintAnimation>());
+		TestGame.Set(appliance, "m_FailSFX", Resources.Load<AudioClip>("SFX/ApplianceFail"));
 		return applianceObject;
 	}
 
@@ -124,8 +127,8 @@ public class ApplianceTests
 			muffin.gameObject.AddComponent<MeshRenderer>();
 			muffin.gameObject.AddComponent<Animation>().AddClip(new AnimationClip { name = "CupCakeRising", length = 1f }, "CupCakeRising");
 		}
-		RecipeStepTests.SetField(oven.GetComponent<LunchboxOven>(), "m_MuffinObjects", muffins.gameObject);
-		RecipeStepTests.SetField(oven.GetComponent<LunchboxOven>(), "m_Smoke", RecipeStepTests.Anchor("Smoke", Vector3.zero, oven.transform).gameObject.AddComponent<SmokeCreator>());
+		TestGame.Set(oven.GetComponent<LunchboxOven>(), "m_MuffinObjects", muffins.gameObject);
+		TestGame.Set(oven.GetComponent<LunchboxOven>(), "m_Smoke", RecipeStepTests.Anchor("Smoke", Vector3.zero, oven.transform).gameObject.AddComponent<SmokeCreator>());
 		return oven;
 	}
 
@@ -140,14 +143,14 @@ public class ApplianceTests
 		Animation soup = RecipeStepTests.Anchor("Soup", Vector3.zero, boilerObject.transform).gameObject.AddComponent<Animation>();
 		soup.AddClip(new AnimationClip { name = "BoilingEvolution", length = 1f }, "BoilingEvolution");
 		soup.AddClip(new AnimationClip { name = "SoupFail", length = 1f }, "SoupFail");
-		RecipeStepTests.SetField(boiler, "m_FailAnimation", soup);
+		TestGame.Set(boiler, "m_FailAnimation", soup);
 		Animation bubble = RecipeStepTests.Anchor("Bubble", Vector3.zero, boilerObject.transform).gameObject.AddComponent<Animation>();
 		bubble.clip = new AnimationClip { name = "Bubble", length = 0.5f };
-		RecipeStepTests.SetField(boiler, "m_BoilingAnimation", new[] { bubble });
+		TestGame.Set(boiler, "m_BoilingAnimation", new[] { bubble });
 		GameObject layer = RecipeStepTests.Anchor("SoupLayer", Vector3.zero, boilerObject.transform).gameObject;
 		layer.AddComponent<MeshRenderer>();
-		RecipeStepTests.SetField(boiler, "m_AnimationToFade", new[] { layer });
-		RecipeStepTests.SetField(boiler, "m_CompletionRatioIncrementStep", 0.2f);
+		TestGame.Set(boiler, "m_AnimationToFade", new[] { layer });
+		TestGame.Set(boiler, "m_CompletionRatioIncrementStep", 0.2f);
 		return boilerObject;
 	}
 
@@ -159,10 +162,10 @@ public class ApplianceTests
 		GameObject plateObject = new GameObject("MuffinPlate");
 		plateObject.SetActive(false);
 		MuffinPlate plate = plateObject.AddComponent<MuffinPlate>();
-		RecipeStepTests.SetField(plate, "m_SideView", RecipeStepTests.Anchor("SideView", Vector3.zero, plateObject.transform).gameObject);
-		RecipeStepTests.SetField(plate, "m_TopView", RecipeStepTests.Anchor("TopView", Vector3.zero, plateObject.transform).gameObject);
+		TestGame.Set(plate, "m_SideView", RecipeStepTests.Anchor("SideView", Vector3.zero, plateObject.transform).gameObject);
+		TestGame.Set(plate, "m_TopView", RecipeStepTests.Anchor("TopView", Vector3.zero, plateObject.transform).gameObject);
 		RecipeStepTests.Anchor("Content", Vector3.zero, plateObject.transform).gameObject.AddComponent<BowlContentController>();
-		RecipeStepTests.SetField(plateObject.AddComponent<MoldInOven>(), "m_Mixture", RecipeStepTests.Anchor("Batter", Vector3.zero, plateObject.transform));
+		TestGame.Set(plateObject.AddComponent<MoldInOven>(), "m_Mixture", RecipeStepTests.Anchor("Batter", Vector3.zero, plateObject.transform));
 		return plateObject;
 	}
 	#endregion
@@ -236,6 +239,8 @@ public class ApplianceTests
 		ApplianceButton[] buttons = Object.FindObjectOfType<ApplianceMenu>().GetComponentsInChildren<ApplianceButton>();
 		Assert.Equal(new[] { "BasicFreezer", "ImprovedFreezer" }, System.Array.ConvertAll(buttons, button => button.m_ApplianceName));
 		Assert.Equal(PAID_APPLIANCE_POSITION, buttons[1].transform.position);
+		Assert.Equal(new Vector3(-5, -5, -0.02f), buttons[0].m_ApplianceIcon.transform.localPosition);
+		Assert.Equal(new Vector3(1.2f, 1.2f, 1), buttons[0].m_ApplianceIcon.transform.localScale);
 		Assert.IsType<ApplianceLockableButton>(buttons[1]);
 		Assert.True(buttons[1].transform.Find("Lock").gameObject.activeSelf);
 
@@ -361,8 +366,8 @@ public class ApplianceTests
 		}
 		LandanoSprite cupFront = RecipeStepTests.Anchor("CupFront", Vector3.zero, plate.transform).gameObject.AddComponent<LandanoSprite>();
 		LandanoSprite cupBack = RecipeStepTests.Anchor("CupBack", Vector3.zero, plate.transform).gameObject.AddComponent<LandanoSprite>();
-		RecipeStepTests.SetField(plate, "m_SideViewCupsFront", new List<LandanoSprite> { cupFront });
-		RecipeStepTests.SetField(plate, "m_SideViewCupsBack", new List<LandanoSprite> { cupBack });
+		TestGame.Set(plate, "m_SideViewCupsFront", new List<LandanoSprite> { cupFront });
+		TestGame.Set(plate, "m_SideViewCupsBack", new List<LandanoSprite> { cupBack });
 
 		// The pink cups, with the hint's hand that goes from them to the plate.
 		GameObject cupsObject = new GameObject("PinkCups");
@@ -378,15 +383,15 @@ public class ApplianceTests
 		CubicBezierCurve curve = curveObject.AddComponent<CubicBezierCurve>();
 		foreach (string point in new[] { "m_StartPoint", "m_StartControlPoint", "m_EndControlPoint", "m_EndPoint" })
 		{
-			RecipeStepTests.SetField(curve, point, RecipeStepTests.Anchor(point, new Vector3(point == "m_StartPoint" ? -300 : 200, -200, 0), curveObject.transform));
+			TestGame.Set(curve, point, RecipeStepTests.Anchor(point, new Vector3(point == "m_StartPoint" ? -300 : 200, -200, 0), curveObject.transform));
 		}
 		CurveHint hint = RecipeStepTests.Anchor("Hint", Vector3.zero, cupsObject.transform).gameObject.AddComponent<CurveHint>();
 		Transform hand = RecipeStepTests.Anchor("Hand", Vector3.zero, hint.transform);
-		RecipeStepTests.SetField(hint, "m_Curve", curve);
-		RecipeStepTests.SetField(hint, "m_Hand", hand);
+		TestGame.Set(hint, "m_Curve", curve);
+		TestGame.Set(hint, "m_Hand", hand);
 		MuffinCupDraggableItemManager manager = cupsObject.AddComponent<MuffinCupDraggableItemManager>();
-		RecipeStepTests.SetField(manager, "m_MuffinCups", cups);
-		RecipeStepTests.SetField(manager, "m_Hint", hint);
+		TestGame.Set(manager, "m_MuffinCups", cups);
+		TestGame.Set(manager, "m_Hint", hint);
 		cupsObject.SetActive(true);
 		TestGame.RunFrames(2);
 
@@ -426,7 +431,7 @@ public class ApplianceTests
 		GameObject knifeObject = TestGame.Box("RegularKnife", Vector3.zero, new Vector3(100, 100, 1));
 		LunchboxRegularKnife knife = knifeObject.AddComponent<LunchboxRegularKnife>();
 		knife.m_SubjectsList.Add(knifeObject.AddComponent<BakingTouchableObject>());
-		RecipeStepTests.SetField(knife, "m_SlicingSFX", Resources.Load<AudioClip>("SFX/Slicing"));
+		TestGame.Set(knife, "m_SlicingSFX", Resources.Load<AudioClip>("SFX/Slicing"));
 		knifeObject.SetActive(true);
 		TestGame.RunFrames(1);
 
@@ -461,5 +466,43 @@ public class ApplianceTests
 		TestGame.RunFrames(42);
 		Assert.Equal(PushButtonApplianceTool.eState.OK, StateOf(oven));
 		Assert.NotEqual(Quaternion.identity, fan.rotation);
+	}
+
+	[Fact]
+	public void TheCupcakeGoesFromItsEmptyPlateToItsIcingThenItsSprinklesAndBackOnResetAndItsBowlLetsGoOfItsEgg()
+	{
+		GameObject cupcakeObject = new GameObject("Cupcake");
+		cupcakeObject.SetActive(false);
+		Cupcake cupcake = cupcakeObject.AddComponent<Cupcake>();
+		IcingCanvas icing = RecipeStepTests.Anchor("Icing", Vector3.zero, cupcakeObject.transform).gameObject.AddComponent<IcingCanvas>();
+		icing.m_Renderer = icing.gameObject.AddComponent<MeshRenderer>();
+		SprinklesCanvas sprinkles = RecipeStepTests.Anchor("Sprinkles", Vector3.zero, cupcakeObject.transform).gameObject.AddComponent<SprinklesCanvas>();
+		sprinkles.m_Renderer = sprinkles.gameObject.AddComponent<MeshRenderer>();
+		GameObject sprites = RecipeStepTests.Anchor("Sprites", Vector3.zero, cupcakeObject.transform).gameObject;
+		TestGame.Set(cupcake, "m_Icing", icing);
+		TestGame.Set(cupcake, "m_Sprinkles", sprinkles);
+		TestGame.Set(cupcake, "m_CupcakeSprites", sprites);
+		cupcakeObject.SetActive(true);
+		Assert.False(icing.IsEnabled || icing.m_Renderer.enabled || sprinkles.m_Renderer.enabled || sprites.activeSelf);
+
+		cupcake.UpdateState();
+		Assert.True(icing.IsEnabled && icing.m_Renderer.enabled && sprites.activeSelf);
+		Assert.False(sprinkles.m_Renderer.enabled);
+		cupcake.UpdateState();
+		cupcake.UpdateState();
+		Assert.True(sprinkles.m_Renderer.enabled && icing.m_Renderer.enabled);
+		cupcake.Reset();
+		Assert.False(icing.IsEnabled || icing.m_Renderer.enabled || sprinkles.m_Renderer.enabled || sprites.activeSelf);
+
+		GameObject bowlObject = new GameObject("MixingBowl");
+		bowlObject.SetActive(false);
+		CupcakeBowl bowl = bowlObject.AddComponent<CupcakeBowl>();
+		GameObject egg = RecipeStepTests.Anchor("Egg", Vector3.zero, bowlObject.transform).gameObject;
+		TestGame.Set(bowl, "m_Ingredients", egg);
+		bowlObject.SetActive(true);
+		bowl.UpdateState(2);
+		Assert.True(egg.activeSelf);
+		bowl.UpdateState(0);
+		Assert.False(egg.activeSelf);
 	}
 }

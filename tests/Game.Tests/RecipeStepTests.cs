@@ -45,7 +45,7 @@ public class RecipeStepTests
 	}
 
 	#region Scenes and prefabs
-	internal static void SetField(object target, string name, object value)
+	private static void SetField(object target, string name, object value)
 	{
 		for (System.Type type = target.GetType(); type != null; type = type.BaseType)
 		{
@@ -174,7 +174,7 @@ public class RecipeStepTests
 		TestGame.Touch(end.x, end.y, TouchPhase.Ended);
 	}
 
-	internal static void TapNext()
+	private static void TapNext()
 	{
 		Vector2 next = Screen(NEXT_BUTTON_POSITION);
 		TestGame.Tap(next.x, next.y);
