@@ -115,7 +115,7 @@ public class ApplianceTests
 	}
 
 	/// <summary>
-	/// A muffin oven: two muffins that rise in it, and its smoke.
+	/// A muffin oven: two muffins that rise in it, and its smokes.
 	/// </summary>
 	private static GameObject OvenPrefab<T>(string name) where T : LunchboxOven
 	{
@@ -129,6 +129,9 @@ public class ApplianceTests
 		}
 		TestGame.Set(oven.GetComponent<LunchboxOven>(), "m_MuffinObjects", muffins.gameObject);
 		TestGame.Set(oven.GetComponent<LunchboxOven>(), "m_Smoke", RecipeStepTests.Anchor("Smoke", Vector3.zero, oven.transform).gameObject.AddComponent<SmokeCreator>());
+		GameObject ovenSmoke = RecipeStepTests.Anchor("OvenSmoke", Vector3.zero, oven.transform).gameObject;
+		TestGame.Set(ovenSmoke.AddComponent<OvenSmoke>(), "m_Renderers", new List<Renderer> { ovenSmoke.AddComponent<MeshRenderer>() });
+		TestGame.Set(oven.GetComponent<LunchboxOven>(), "m_OvenSmoke", ovenSmoke.GetComponent<OvenSmoke>());
 		return oven;
 	}
 
@@ -300,6 +303,7 @@ public class ApplianceTests
 		TestGame.RunFrames(36);
 		Assert.Equal(PushButtonApplianceTool.eState.NORMAL, StateOf(oven));
 		Assert.Equal(0.5f, muffin["CupCakeRising"].normalizedTime, 1);
+		Assert.Equal(0.15f + 0.85f * 0.3f, oven.transform.Find("OvenSmoke").GetComponent<Renderer>().material.color.a, 2);
 		TestGame.RunFrames(45);
 		Assert.Equal(PushButtonApplianceTool.eState.OK, StateOf(oven));
 		Assert.True(batter.localScale.y > 1f);
