@@ -271,7 +271,7 @@ public class AudioManager : SingletonComponent<AudioManager>
 	}
 
 	/// <summary>
-	/// Whether the sound effect that PlaySFX played is playing still: its length has not gone by, nor was it stopped.
+	/// Whether the sound effect, played by PlaySFX, is still playing.
 	/// </summary>
 	public bool IsSFXPlaying(AudioClip clip)
 	{

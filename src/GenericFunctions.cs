@@ -98,5 +98,13 @@ public static class GenericFunctions
 		}
 		return values;
 	}
+
+	/// <summary>
+	/// Whether the atlas holds a sprite of the name.
+	/// </summary>
+	public static bool SpriteExistsInAtlasData(LandanoSpriteAtlasData atlasData, string spriteName)
+	{
+		return atlasData != null && atlasData.SpriteDataList.Exists(sprite => sprite.name == spriteName);
+	}
 	#endregion
 }

@@ -24,6 +24,8 @@ public class ApplianceTests
 		TestGame.BuildViewScene("BakeStep", () => BuildStepScene<BakeStepView>().m_FlashAnimation = Flash());
 		TestGame.BuildViewScene("FreezeStep", () => BuildStepScene<FreezeStepView>().m_FlashAnimation = Flash());
 		TestGame.BuildViewScene("BoilingStep", () => BuildStepScene<BoilingStepView>());
+		TestGame.BuildViewScene("ThreadingStep", AssemblingTests.BuildThreadingScene);
+		Resources.AddPrefab("Tray/KebabTray", AssemblingTests.TrayPrefab(true));
 		Resources.AddPrefab("ApplianceButton", ApplianceButtonPrefab());
 		Resources.AddPrefab("ApplianceButtonEnhanced", LockableApplianceButtonPrefab());
 		Resources.AddPrefab("BasicOven", OvenPrefab<LunchboxBasicOven>("BasicOven"));
@@ -237,7 +239,7 @@ public class ApplianceTests
 	[Fact]
 	public void TheApplianceMenuListsTheAppliancesKeepsThePaidOneLockedAndPutsTheFreeOneChosenInTheStep()
 	{
-		OpenRecipeStep("Kebabs", 1);
+		OpenRecipeStep("Kebabs", 2);
 		Assert.Equal("APPLIANCE_MENU", RecipeStepTests.CurrentView);
 		ApplianceButton[] buttons = Object.FindObjectOfType<ApplianceMenu>().GetComponentsInChildren<ApplianceButton>();
 		Assert.Equal(new[] { "BasicFreezer", "ImprovedFreezer" }, System.Array.ConvertAll(buttons, button => button.m_ApplianceName));
@@ -266,7 +268,7 @@ public class ApplianceTests
 	[Fact]
 	public void TheFreezerHeldTooLongFailsAndStartsAgainAfterTheFlashAndReleasedInTheWindowFreezesTheKebabs()
 	{
-		OpenRecipeStep("Kebabs", 1);
+		OpenRecipeStep("Kebabs", 2);
 		Tap(FREE_APPLIANCE_POSITION);
 		TestGame.RunFrames(60);
 		Freezer freezer = Object.FindObjectOfType<FreezeStepView>().SelectedFreezer;
