@@ -240,7 +240,7 @@ public class AddOneToManyAnchorsStepView<T> : RecipeStepView<AddOneToManyAnchors
 			switch (state) 
 			{
 				case DraggableItem.eState.DRAG_ENDED_INSIDE_ZONE:
-					if (m_TrayController.TrayState == BakingEnums.eTrayState.OPENED)
+					if (m_TrayController.TrayState == BakingTrayController.eState.OPENED)
 					{
 						m_TrayController.CloseTray ();
 						m_TrayClosed = true;

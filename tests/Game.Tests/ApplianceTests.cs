@@ -26,6 +26,9 @@ public class ApplianceTests
 		TestGame.BuildViewScene("BoilingStep", () => BuildStepScene<BoilingStepView>());
 		TestGame.BuildViewScene("ThreadingStep", AssemblingTests.BuildThreadingScene);
 		Resources.AddPrefab("Tray/KebabTray", AssemblingTests.TrayPrefab(true));
+		TestGame.BuildViewScene("AddOneToManyAnchorsStep", BuildMuffinCupsStepScene);
+		Resources.AddPrefab("Tray/MuffinCupsTray", AssemblingTests.TrayPrefab(false));
+		Resources.AddPrefab("AnchorItems/MuffinCups/Pink", MuffinCupsPrefab("Pink"));
 		Resources.AddPrefab("ApplianceButton", ApplianceButtonPrefab());
 		Resources.AddPrefab("ApplianceButtonEnhanced", LockableApplianceButtonPrefab());
 		Resources.AddPrefab("BasicOven", OvenPrefab<LunchboxBasicOven>("BasicOven"));
@@ -160,7 +163,8 @@ public class ApplianceTests
 	}
 
 	/// <summary>
-	/// The muffin plate: seen from above until it goes in the oven, then from the side; the batter in its mold rises.
+	/// The muffin plate: seen from above, with three holes 100 apart for the cups, until it goes in the oven, then from
+	/// the side with the cups chosen; the batter in its mold rises.
 	/// </summary>
 	private static GameObject MuffinPlatePrefab()
 	{
@@ -169,9 +173,61 @@ public class ApplianceTests
 		MuffinPlate plate = plateObject.AddComponent<MuffinPlate>();
 		TestGame.Set(plate, "m_SideView", RecipeStepTests.Anchor("SideView", Vector3.zero, plateObject.transform).gameObject);
 		TestGame.Set(plate, "m_TopView", RecipeStepTests.Anchor("TopView", Vector3.zero, plateObject.transform).gameObject);
-		RecipeStepTests.Anchor("Content", Vector3.zero, plateObject.transform).gameObject.AddComponent<BowlContentController>();
+		BowlContentController content = RecipeStepTests.Anchor("Content", Vector3.zero, plateObject.transform).gameObject.AddComponent<BowlContentController>();
+		TestGame.Set(content, "m_BowlContents", new List<BowlContent> { RecipeStepTests.Anchor("Cups", Vector3.zero, content.transform).gameObject.AddComponent<BowlContent>() });
+		for (int i = 0; i < 3; i++)
+		{
+			RecipeStepTests.Anchor("Hole" + i, new Vector3(-100 + i * 100, 0, 0), plateObject.transform).gameObject.AddComponent<BoxCollider2D>().size = new Vector2(60, 60);
+		}
+		TestGame.Set(plate, "m_SideViewCupsFront", new List<LandanoSprite> { RecipeStepTests.Anchor("CupFront", Vector3.zero, plateObject.transform).gameObject.AddComponent<LandanoSprite>() });
+		TestGame.Set(plate, "m_SideViewCupsBack", new List<LandanoSprite> { RecipeStepTests.Anchor("CupBack", Vector3.zero, plateObject.transform).gameObject.AddComponent<LandanoSprite>() });
 		TestGame.Set(plateObject.AddComponent<MoldInOven>(), "m_Mixture", RecipeStepTests.Anchor("Batter", Vector3.zero, plateObject.transform));
 		return plateObject;
+	}
+
+	/// <summary>
+	/// A set of three muffin cups 100 apart, and the hint's hand that goes from them to the plate.
+	/// </summary>
+	private static GameObject MuffinCupsPrefab(string name)
+	{
+		GameObject cupsObject = new GameObject(name);
+		cupsObject.SetActive(false);
+		cupsObject.AddComponent<RecipeItem>();
+		List<MuffinCupDraggableItem> cups = new List<MuffinCupDraggableItem>();
+		for (int i = 0; i < 3; i++)
+		{
+			MuffinCupDraggableItem cup = RecipeStepTests.Anchor("Cup" + i, new Vector3(-100 + i * 100, 0, 0), cupsObject.transform).gameObject.AddComponent<MuffinCupDraggableItem>();
+			cup.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(80, 80);
+			cups.Add(cup);
+		}
+		GameObject curveObject = RecipeStepTests.Anchor("Curve", Vector3.zero, cupsObject.transform).gameObject;
+		CubicBezierCurve curve = curveObject.AddComponent<CubicBezierCurve>();
+		foreach (string point in new[] { "m_StartPoint", "m_StartControlPoint", "m_EndControlPoint", "m_EndPoint" })
+		{
+			TestGame.Set(curve, point, RecipeStepTests.Anchor(point, new Vector3(point == "m_StartPoint" ? 0 : 500, 0, 0), curveObject.transform));
+		}
+		CurveHint hint = RecipeStepTests.Anchor("Hint", Vector3.zero, cupsObject.transform).gameObject.AddComponent<CurveHint>();
+		TestGame.Set(hint, "m_Curve", curve);
+		TestGame.Set(hint, "m_Hand", RecipeStepTests.Anchor("Hand", Vector3.zero, hint.transform));
+		MuffinCupDraggableItemManager manager = cupsObject.AddComponent<MuffinCupDraggableItemManager>();
+		TestGame.Set(manager, "m_MuffinCups", cups);
+		TestGame.Set(manager, "m_Hint", hint);
+		return cupsObject;
+	}
+
+	/// <summary>
+	/// The muffin cups step: the plate on the right, the cups chosen coming in on the left.
+	/// </summary>
+	private static void BuildMuffinCupsStepScene()
+	{
+		GameObject root = new GameObject("AddOneToManyAnchorsStepView");
+		root.SetActive(false);
+		AddOneToManyAnchorsSceneSetup setup = new GameObject("SceneSetup").AddComponent<AddOneToManyAnchorsSceneSetup>();
+		setup.transform.SetParent(root.transform);
+		setup.m_MuffPlateLocation = RecipeStepTests.Anchor("PlateLocation", new Vector3(200, 0, 0), setup.transform);
+		setup.m_MuffinCupsStartLocation = RecipeStepTests.Anchor("CupsLocation", new Vector3(-300, 100, 0), setup.transform);
+		root.AddComponent<AddOneToManyAnchorsStepView>().m_SceneSetups = new SceneSetup[] { setup };
+		root.SetActive(true);
 	}
 	#endregion
 
@@ -222,7 +278,7 @@ public class ApplianceTests
 	/// </summary>
 	private static LunchboxOven OpenBakeStepWithTheBasicOven()
 	{
-		OpenRecipeStep("Cupcake", 1);
+		OpenRecipeStep("Cupcake", 2);
 		Assert.Equal("APPLIANCE_MENU", RecipeStepTests.CurrentView);
 		Tap(FREE_APPLIANCE_POSITION);
 		TestGame.RunFrames(30);
@@ -360,75 +416,46 @@ public class ApplianceTests
 	}
 
 	[Fact]
-	public void MuffinCupsDraggedOntoThePlateLandInItsHolesOneDroppedElsewhereGoesBackAndTheHintShowsTheWayAgain()
+	public void TheTrayListsTheMuffinCupsAndThoseChosenDraggedOntoThePlateLandInItsHolesOneOnATakenHoleGoesBackAndTheStepEndsOnceAllAreIn()
 	{
-		MuffinPlate plate = Object.Instantiate(Resources.Load("Bowl/MuffinPlate") as GameObject).GetComponent<MuffinPlate>();
-		plate.transform.position = new Vector3(200, 0, 0);
-		BoxCollider2D[] holes = new BoxCollider2D[3];
-		for (int i = 0; i < holes.Length; i++)
-		{
-			holes[i] = RecipeStepTests.Anchor("Hole" + i, new Vector3(100 + i * 100, 0, 0), plate.transform).gameObject.AddComponent<BoxCollider2D>();
-			holes[i].size = new Vector2(60, 60);
-		}
-		LandanoSprite cupFront = RecipeStepTests.Anchor("CupFront", Vector3.zero, plate.transform).gameObject.AddComponent<LandanoSprite>();
-		LandanoSprite cupBack = RecipeStepTests.Anchor("CupBack", Vector3.zero, plate.transform).gameObject.AddComponent<LandanoSprite>();
-		TestGame.Set(plate, "m_SideViewCupsFront", new List<LandanoSprite> { cupFront });
-		TestGame.Set(plate, "m_SideViewCupsBack", new List<LandanoSprite> { cupBack });
+		OpenRecipeStep("Cupcake", 1);
+		Assert.Equal("ADD_ONE_TO_MANY_ANCHORS_STEP", RecipeStepTests.CurrentView);
+		BakingTrayController tray = Object.FindObjectOfType<BakingTrayController>();
+		Assert.Equal(new[] { "Pink", "Blue" }, tray.TrayDataController.m_ScrollItemController.ItemContainers.ConvertAll(container => container.GetComponent<ItemContainer>().m_ItemId));
 
-		// The pink cups, with the hint's hand that goes from them to the plate.
-		GameObject cupsObject = new GameObject("PinkCups");
-		cupsObject.SetActive(false);
-		List<MuffinCupDraggableItem> cups = new List<MuffinCupDraggableItem>();
-		for (int i = 0; i < 3; i++)
-		{
-			MuffinCupDraggableItem cup = RecipeStepTests.Anchor("Cup" + i, new Vector3(-300 + i * 100, -200, 0), cupsObject.transform).gameObject.AddComponent<MuffinCupDraggableItem>();
-			cup.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(80, 80);
-			cups.Add(cup);
-		}
-		GameObject curveObject = RecipeStepTests.Anchor("Curve", Vector3.zero, cupsObject.transform).gameObject;
-		CubicBezierCurve curve = curveObject.AddComponent<CubicBezierCurve>();
-		foreach (string point in new[] { "m_StartPoint", "m_StartControlPoint", "m_EndControlPoint", "m_EndPoint" })
-		{
-			TestGame.Set(curve, point, RecipeStepTests.Anchor(point, new Vector3(point == "m_StartPoint" ? -300 : 200, -200, 0), curveObject.transform));
-		}
-		CurveHint hint = RecipeStepTests.Anchor("Hint", Vector3.zero, cupsObject.transform).gameObject.AddComponent<CurveHint>();
-		Transform hand = RecipeStepTests.Anchor("Hand", Vector3.zero, hint.transform);
-		TestGame.Set(hint, "m_Curve", curve);
-		TestGame.Set(hint, "m_Hand", hand);
-		MuffinCupDraggableItemManager manager = cupsObject.AddComponent<MuffinCupDraggableItemManager>();
-		TestGame.Set(manager, "m_MuffinCups", cups);
-		TestGame.Set(manager, "m_Hint", hint);
-		cupsObject.SetActive(true);
-		TestGame.RunFrames(2);
+		Vector2 pink = RecipeStepTests.Screen(AssemblingTests.TrayItem("Pink"));
+		TestGame.Tap(pink.x, pink.y);
+		TestGame.RunFrames(60);
+		MuffinPlate plate = (MuffinPlate)RecipeManager.Instance.BowlsInRecipe["MuffinPlate"];
+		Assert.Equal("PinkFront", plate.transform.Find("CupFront").GetComponent<LandanoSprite>().SpriteName);
+		Assert.Equal("PinkBack", plate.transform.Find("CupBack").GetComponent<LandanoSprite>().SpriteName);
+		Assert.True(RecipeManager.Instance.GetCurrentRecipeStep().AddedItems.ContainsKey("Pink"));
+		MuffinCupDraggableItem[] cups = Object.FindObjectOfType<MuffinCupDraggableItemManager>().GetComponentsInChildren<MuffinCupDraggableItem>();
+		Transform hand = Object.FindObjectOfType<CurveHint>().transform.Find("Hand");
+		BoxCollider2D[] holes = plate.GetComponentsInChildren<BoxCollider2D>();
 
-		manager.Initialize();
-		manager.SetAnchorTarget(plate.gameObject);
-		manager.RegisterCupObserver(manager);
-		plate.UpdateCups("Pink");
-		Assert.Equal("PinkFront", cupFront.SpriteName);
-		Assert.Equal("PinkBack", cupBack.SpriteName);
-
-		Vector2 from = RecipeStepTests.Screen(cups[0].transform.position);
-		Vector2 to = RecipeStepTests.Screen(holes[1].transform.position);
-		TestGame.Touch(from.x, from.y, TouchPhase.Began);
-		Assert.False(hand.gameObject.activeSelf);
-		TestGame.Touch(to.x, to.y, TouchPhase.Moved);
-		TestGame.Touch(to.x, to.y, TouchPhase.Ended);
+		RecipeStepTests.Drag(cups[0].transform.position, holes[1].transform.position);
 		Assert.Same(holes[1], cups[0].CupHole);
 		Assert.False(holes[1].enabled);
+		Assert.Same(plate.BowlContentController.CurrentBowlContent.transform, cups[0].transform.parent);
 		TestGame.RunFrames(100);
 		Assert.False(hand.gameObject.activeSelf);
 
-		// Dropped on the hole that is taken, the next cup goes back, and the hint shows the way again.
-		from = RecipeStepTests.Screen(cups[1].transform.position);
-		TestGame.Touch(from.x, from.y, TouchPhase.Began);
-		TestGame.Touch(to.x, to.y, TouchPhase.Moved);
-		TestGame.Touch(to.x, to.y, TouchPhase.Ended);
+		Vector3 secondCup = cups[1].transform.position;
+		RecipeStepTests.Drag(secondCup, holes[1].transform.position);
 		TestGame.RunFrames(30);
 		Assert.Null(cups[1].CupHole);
-		Assert.Equal(new Vector3(-200, -200, 0), cups[1].transform.position);
+		Assert.Equal(secondCup, cups[1].transform.position);
 		Assert.True(hand.gameObject.activeSelf);
-		Assert.True(hand.position.x > -300f);
+		Assert.Equal("ADD_ONE_TO_MANY_ANCHORS_STEP", RecipeStepTests.CurrentView);
+
+		RecipeStepTests.Drag(cups[1].transform.position, holes[0].transform.position);
+		RecipeStepTests.Drag(cups[2].transform.position, holes[2].transform.position);
+		TestGame.RunFrames(90);
+		Assert.Equal(holes[2].transform.position + new Vector3(0, 0, 0.5f), cups[2].transform.position);
+		Assert.Equal("APPLIANCE_MENU", RecipeStepTests.CurrentView);
+		Assert.True(plate.transform.Find("SideView").gameObject.activeSelf);
+		Assert.False(plate.transform.Find("TopView").gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -460,7 +487,7 @@ public class ApplianceTests
 	public void TheKitchenToolsBoughtUnlockTheImprovedOvenWhoseFanSpinsAsItBakesFaster()
 	{
 		((HashSet<string>)typeof(InAppStore).GetField("m_PurchasedProducts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(InAppStore.Instance)).Add("UnlockAllKitchenTools");
-		OpenRecipeStep("Cupcake", 1);
+		OpenRecipeStep("Cupcake", 2);
 		Assert.False(Object.FindObjectOfType<ApplianceLockableButton>().transform.Find("Lock").gameObject.activeSelf);
 		Tap(PAID_APPLIANCE_POSITION);
 		TestGame.RunFrames(30);

@@ -298,7 +298,7 @@ public class AssemblingTests
 	/// <summary>
 	/// Where the tray's item of the id is now.
 	/// </summary>
-	private static Vector3 TrayItem(string itemId)
+	internal static Vector3 TrayItem(string itemId)
 	{
 		BakingTrayController tray = Object.FindObjectOfType<BakingTrayController>();
 		return tray.TrayDataController.m_ScrollItemController.ItemContainers.Select(container => container.GetComponent<ItemContainer>()).Single(container => container.m_ItemId == itemId).transform.position;
