@@ -209,7 +209,7 @@ public class BakeStepView<T> : RecipeStepView<T> where T : BakeRecipeStep
 	protected override void OnHideCompleted()
 	{
 		base.OnHideCompleted();
-		m_Dessert.transform.parent = null;
+		m_Dessert.transform.parent = RecipeManager.Instance.transform;
 	}
 	
 	///<summary>

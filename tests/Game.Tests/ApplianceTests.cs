@@ -17,8 +17,8 @@ public class ApplianceTests
 
 	public ApplianceTests()
 	{
-		// The start, the soup's first steps, its blender bowl and the special order panel.
-		new RecipeStepTests();
+		// The start, the first steps of the soup and the cupcakes with their bowls, and the special order panel.
+		new MixtureTests();
 		TestGame.BuildViewScene("ApplianceMenu", () => new GameObject("ApplianceMenu").AddComponent<ApplianceMenu>());
 		TestGame.BuildViewScene("ApplianceSelectionStep", BuildApplianceSelectionStepScene);
 		TestGame.BuildViewScene("BakeStep", () => BuildStepScene<BakeStepView>().m_FlashAnimation = Flash());
@@ -47,7 +47,7 @@ public class ApplianceTests
 	}
 
 	#region Scenes and prefabs
-	private static T BuildStepScene<T>() where T : View
+	internal static T BuildStepScene<T>() where T : View
 	{
 		GameObject root = new GameObject(typeof(T).Name);
 		return root.AddComponent<T>();
@@ -144,7 +144,7 @@ public class ApplianceTests
 	/// The boiler: a bubble that boils while the button is held, the soup's layer that fades in, and the animation of
 	/// the soup that boils up and of the soup that boils over.
 	/// </summary>
-	private static GameObject BoilerPrefab()
+	internal static GameObject BoilerPrefab()
 	{
 		GameObject boilerObject = AppliancePrefab<Boiler>("Boiler");
 		Boiler boiler = boilerObject.GetComponent<Boiler>();
@@ -278,7 +278,7 @@ public class ApplianceTests
 	/// </summary>
 	private static LunchboxOven OpenBakeStepWithTheBasicOven()
 	{
-		OpenRecipeStep("Cupcake", 2);
+		OpenRecipeStep("Cupcake", 3);
 		Assert.Equal("APPLIANCE_MENU", RecipeStepTests.CurrentView);
 		Tap(FREE_APPLIANCE_POSITION);
 		TestGame.RunFrames(30);
@@ -412,13 +412,14 @@ public class ApplianceTests
 
 		HoldApplianceButton(3.5f);
 		TestGame.RunFrames(30);
-		Assert.Equal("BLEND_STEP", RecipeStepTests.CurrentView);
+		Assert.Equal("Blend", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+		Assert.Same(RecipeManager.Instance.transform, RecipeManager.Instance.BowlsInRecipe["Blender"].transform.parent);
 	}
 
 	[Fact]
 	public void TheTrayListsTheMuffinCupsAndThoseChosenDraggedOntoThePlateLandInItsHolesOneOnATakenHoleGoesBackAndTheStepEndsOnceAllAreIn()
 	{
-		OpenRecipeStep("Cupcake", 1);
+		OpenRecipeStep("Cupcake", 2);
 		Assert.Equal("ADD_ONE_TO_MANY_ANCHORS_STEP", RecipeStepTests.CurrentView);
 		BakingTrayController tray = Object.FindObjectOfType<BakingTrayController>();
 		Assert.Equal(new[] { "Pink", "Blue" }, tray.TrayDataController.m_ScrollItemController.ItemContainers.ConvertAll(container => container.GetComponent<ItemContainer>().m_ItemId));
@@ -487,7 +488,7 @@ public class ApplianceTests
 	public void TheKitchenToolsBoughtUnlockTheImprovedOvenWhoseFanSpinsAsItBakesFaster()
 	{
 		((HashSet<string>)typeof(InAppStore).GetField("m_PurchasedProducts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(InAppStore.Instance)).Add("UnlockAllKitchenTools");
-		OpenRecipeStep("Cupcake", 2);
+		OpenRecipeStep("Cupcake", 3);
 		Assert.False(Object.FindObjectOfType<ApplianceLockableButton>().transform.Find("Lock").gameObject.activeSelf);
 		Tap(PAID_APPLIANCE_POSITION);
 		TestGame.RunFrames(30);
