@@ -232,26 +232,14 @@ public class ApplianceTests
 	#endregion
 
 	#region Helpers
-	private static void Touch(Vector3 world, TouchPhase phase)
-	{
-		Vector2 screen = RecipeStepTests.Screen(world);
-		TestGame.Touch(screen.x, screen.y, phase);
-	}
-
-	private static void Tap(Vector3 world)
-	{
-		Touch(world, TouchPhase.Began);
-		Touch(world, TouchPhase.Ended);
-	}
-
 	/// <summary>
 	/// Holds the appliance's button down for the seconds, then releases it.
 	/// </summary>
 	private static void HoldApplianceButton(float seconds)
 	{
-		Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Began);
+		MixtureTests.Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Began);
 		TestGame.RunFrames(Mathf.RoundToInt(seconds / EngineLoop.FrameStep));
-		Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Ended);
+		MixtureTests.Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Ended);
 	}
 
 	private static PushButtonApplianceTool.eState StateOf(PushButtonApplianceTool appliance)
@@ -280,7 +268,7 @@ public class ApplianceTests
 	{
 		OpenRecipeStep("Cupcake", 3);
 		Assert.Equal("APPLIANCE_MENU", RecipeStepTests.CurrentView);
-		Tap(FREE_APPLIANCE_POSITION);
+		MixtureTests.Tap(FREE_APPLIANCE_POSITION);
 		TestGame.RunFrames(30);
 		Assert.Equal("BAKE_STEP", RecipeStepTests.CurrentView);
 		return (LunchboxOven)Object.FindObjectOfType<BakeStepView>().SelectedOven;
@@ -305,14 +293,14 @@ public class ApplianceTests
 		Assert.IsType<ApplianceLockableButton>(buttons[1]);
 		Assert.True(buttons[1].transform.Find("Lock").gameObject.activeSelf);
 
-		Tap(PAID_APPLIANCE_POSITION);
+		MixtureTests.Tap(PAID_APPLIANCE_POSITION);
 		TestGame.RunFrames(2);
 		Assert.Equal("STORE_POPUP", RecipeStepTests.CurrentView);
 		FlowManager.Instance.TriggerAction("CLOSE");
 		TestGame.RunFrames(2);
 		Assert.Equal("APPLIANCE_MENU", RecipeStepTests.CurrentView);
 
-		Tap(FREE_APPLIANCE_POSITION);
+		MixtureTests.Tap(FREE_APPLIANCE_POSITION);
 		TestGame.RunFrames(60);
 		Assert.Equal("FREEZE_STEP", RecipeStepTests.CurrentView);
 		Assert.Equal("BasicFreezer", RecipeManager.Instance.Recipe.SelectedAppliances["Freezer"]);
@@ -325,17 +313,17 @@ public class ApplianceTests
 	public void TheFreezerHeldTooLongFailsAndStartsAgainAfterTheFlashAndReleasedInTheWindowFreezesTheKebabs()
 	{
 		OpenRecipeStep("Kebabs", 2);
-		Tap(FREE_APPLIANCE_POSITION);
+		MixtureTests.Tap(FREE_APPLIANCE_POSITION);
 		TestGame.RunFrames(60);
 		Freezer freezer = Object.FindObjectOfType<FreezeStepView>().SelectedFreezer;
 
 		// The basic freezer cools 0.1 a second: it is OK from 0.52 and fails at 0.72.
-		Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Began);
+		MixtureTests.Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Began);
 		TestGame.RunFrames(150);
 		Assert.Equal(PushButtonApplianceTool.eState.NORMAL, StateOf(freezer));
 		TestGame.RunFrames(75);
 		Assert.Equal(PushButtonApplianceTool.eState.FAIL, StateOf(freezer));
-		Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Ended);
+		MixtureTests.Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Ended);
 		TestGame.RunFrames(20);
 		Assert.Equal(PushButtonApplianceTool.eState.FAIL, StateOf(freezer));
 		TestGame.RunFrames(20);
@@ -357,7 +345,7 @@ public class ApplianceTests
 		Animation muffin = oven.transform.Find("Muffins").GetComponentInChildren<Animation>();
 
 		// The basic oven bakes 0.25 a second: the muffins rise to their top at 0.6, where it is OK, and burn at 0.85.
-		Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Began);
+		MixtureTests.Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Began);
 		TestGame.RunFrames(36);
 		Assert.Equal(PushButtonApplianceTool.eState.NORMAL, StateOf(oven));
 		Assert.Equal(0.5f, muffin["CupCakeRising"].normalizedTime, 1);
@@ -366,7 +354,7 @@ public class ApplianceTests
 		Assert.Equal(PushButtonApplianceTool.eState.OK, StateOf(oven));
 		Assert.True(batter.localScale.y > 1f);
 
-		Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Ended);
+		MixtureTests.Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Ended);
 		TestGame.RunFrames(2);
 		Assert.Equal(PushButtonApplianceTool.eState.SUCCESS, StateOf(oven));
 		TestGame.RunFrames(30);
@@ -399,13 +387,13 @@ public class ApplianceTests
 		Animation soup = boiler.transform.Find("Soup").GetComponent<Animation>();
 
 		// The boiler heats 0.2 a second: it is OK from 0.6 and boils over at 0.8.
-		Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Began);
+		MixtureTests.Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Began);
 		TestGame.RunFrames(75);
 		Assert.Equal(0.5f, soup["BoilingEvolution"].normalizedTime, 1);
 		TestGame.RunFrames(51);
 		Assert.Equal(PushButtonApplianceTool.eState.FAIL, StateOf(boiler));
 		Assert.True(soup.IsPlaying("SoupFail"));
-		Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Ended);
+		MixtureTests.Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Ended);
 		TestGame.RunFrames(35);
 		Assert.Equal(PushButtonApplianceTool.eState.NORMAL, StateOf(boiler));
 		Assert.Equal("BOILING_STEP", RecipeStepTests.CurrentView);
@@ -469,18 +457,18 @@ public class ApplianceTests
 		knifeObject.SetActive(true);
 		TestGame.RunFrames(1);
 
-		Touch(Vector3.zero, TouchPhase.Began);
-		Touch(new Vector3(50, 0, 0), TouchPhase.Moved);
+		MixtureTests.Touch(Vector3.zero, TouchPhase.Began);
+		MixtureTests.Touch(new Vector3(50, 0, 0), TouchPhase.Moved);
 		TestGame.RunFrames(1);
 		Assert.Equal(new Vector3(50, 0, 0), knife.transform.position);
 		Assert.True(AudioManager.Instance.IsLoopingSFXPlaying("KnifeSlicing"));
 		TestGame.RunFrames(1);
 		Assert.False(AudioManager.Instance.IsLoopingSFXPlaying("KnifeSlicing"));
 
-		Touch(new Vector3(100, 0, 0), TouchPhase.Moved);
+		MixtureTests.Touch(new Vector3(100, 0, 0), TouchPhase.Moved);
 		TestGame.RunFrames(1);
 		Assert.True(AudioManager.Instance.IsLoopingSFXPlaying("KnifeSlicing"));
-		Touch(new Vector3(100, 0, 0), TouchPhase.Ended);
+		MixtureTests.Touch(new Vector3(100, 0, 0), TouchPhase.Ended);
 		Assert.False(AudioManager.Instance.IsLoopingSFXPlaying("KnifeSlicing"));
 	}
 
@@ -490,13 +478,13 @@ public class ApplianceTests
 		((HashSet<string>)typeof(InAppStore).GetField("m_PurchasedProducts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(InAppStore.Instance)).Add("UnlockAllKitchenTools");
 		OpenRecipeStep("Cupcake", 3);
 		Assert.False(Object.FindObjectOfType<ApplianceLockableButton>().transform.Find("Lock").gameObject.activeSelf);
-		Tap(PAID_APPLIANCE_POSITION);
+		MixtureTests.Tap(PAID_APPLIANCE_POSITION);
 		TestGame.RunFrames(30);
 		LunchboxImprovedOven oven = Assert.IsType<LunchboxImprovedOven>(Object.FindObjectOfType<BakeStepView>().SelectedOven);
 		Transform fan = oven.transform.Find("Fan");
 
 		// The improved oven bakes 0.45 a second: OK from 0.6.
-		Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Began);
+		MixtureTests.Touch(APPLIANCE_BUTTON_POSITION, TouchPhase.Began);
 		TestGame.RunFrames(42);
 		Assert.Equal(PushButtonApplianceTool.eState.OK, StateOf(oven));
 		Assert.NotEqual(Quaternion.identity, fan.rotation);

@@ -314,13 +314,13 @@ public class MixtureTests
 		Assert.Equal(expected.b, actual.b, 3);
 	}
 
-	private static void Touch(Vector3 world, TouchPhase phase)
+	internal static void Touch(Vector3 world, TouchPhase phase)
 	{
 		Vector2 screen = RecipeStepTests.Screen(world);
 		TestGame.Touch(screen.x, screen.y, phase);
 	}
 
-	private static void Tap(Vector3 world)
+	internal static void Tap(Vector3 world)
 	{
 		Touch(world, TouchPhase.Began);
 		Touch(world, TouchPhase.Ended);
