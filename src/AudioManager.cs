@@ -267,6 +267,34 @@ public class AudioManager : SingletonComponent<AudioManager>
 	{
 		GetSource(AudioChannel.VO).Stop();
 	}
+
+	/// <summary>
+	/// Plays a sound effect that can be stopped, with the music at the ducked volume for the duration.
+	/// </summary>
+	public void PlaySFXWithMusicDucking(AudioClip clip, float musicVolume, float duration)
+	{
+		if (clip == null)
+		{
+			return;
+		}
+		AudioSource source = GetSource(AudioChannel.SFX);
+		source.clip = clip;
+		source.Play();
+		GetSource(AudioChannel.Music).volume = musicVolume;
+		m_MusicMutedUntil = Time.time + duration;
+	}
+
+	/// <summary>
+	/// Stops the sound effect when it is the one that plays.
+	/// </summary>
+	public void StopSFX(AudioClip clip)
+	{
+		AudioSource source = GetSource(AudioChannel.SFX);
+		if (clip != null && source.clip == clip)
+		{
+			source.Stop();
+		}
+	}
 	#endregion
 
 	#region Private Methods

@@ -80,5 +80,22 @@ public static class GenericFunctions
 		int trialRuns = SaveManager.Instance.Load(MapRecipeNameToTrialKey(recipeName), ConfigurationManager.Instance.GetIntValue(GameConstants.RECIPE_TRIAL_KEY, 0));
 		return IsPackFree(productId) || NorleRiaLockableItem.IsPackUnlocked(productId) || trialRuns > 0;
 	}
+
+	/// <summary>
+	/// Whether the ID is the name of one of the game's recipes.
+	/// </summary>
+	public static bool IsRecipe(string itemId)
+	{
+		switch (itemId)
+		{
+			case GameConstants.SANDWICH_RECIPE_NAME:
+			case GameConstants.CUPCAKE_RECIPE_NAME:
+			case GameConstants.SOUP_RECIPE_NAME:
+			case GameConstants.KEBAB_RECIPE_NAME:
+				return true;
+			default:
+				return false;
+		}
+	}
 	#endregion
 }

@@ -18,6 +18,13 @@ public class HKLunchbox : MonoBehaviour
 	/// </summary>
 	[SerializeField]
 	private Renderer m_StickersRenderer;
+
+	/// <summary>
+	/// The transform whose scale the masks of the surface and the stickers follow (the lid, while it opens and closes).
+	/// </summary>
+	public Transform m_ScalingParent;
+
+	private const string MASK_SCALE_PROPERTY = "_MaskScale";
 	#endregion
 
 	#region Public Methods
@@ -28,6 +35,18 @@ public class HKLunchbox : MonoBehaviour
 	{
 		m_SurfaceRenderer.material.mainTexture = galleryItem.FullResolutionTexture;
 		m_StickersRenderer.material.mainTexture = galleryItem.FullResolutionStickerTexture;
+	}
+
+	/// <summary>
+	/// Gives the masks of the surface and the stickers the scale of the scaling parent.
+	/// </summary>
+	public void SetMaskSize()
+	{
+		if (m_ScalingParent != null)
+		{
+			m_SurfaceRenderer.material.SetVector(MASK_SCALE_PROPERTY, m_ScalingParent.lossyScale);
+			m_StickersRenderer.material.SetVector(MASK_SCALE_PROPERTY, m_ScalingParent.lossyScale);
+		}
 	}
 	#endregion
 }

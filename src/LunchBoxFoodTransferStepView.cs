@@ -240,3 +240,5 @@ public class LunchBoxFoodTransferStepView<T> : RecipeStepView<T> where T : Lunch
         CustomSceneSetup.ToAnchor.position += GameConstants.m_LunchBoxCenterOffsets[m_LunchBoxManager.ShapeLayer.LunchboxName];
     }
 }
+
+public class LunchBoxFoodTransferStepView : LunchBoxFoodTransferStepView<LunchBoxFoodTransferRecipeStep> {}

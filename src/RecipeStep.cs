@@ -195,7 +195,7 @@ public class RecipeStep
 		get { return m_TelemetryEnabled; }
 	}
 
-	public bool CanShowMoreApps
+	public virtual bool CanShowMoreApps
 	{
 		get { return m_CanShowMoreApps; }
 	}

@@ -182,6 +182,14 @@ public class ScrollItemController : Subject, IObserver
 			}
 		}
 	}
+
+	/// <summary>
+	/// Whether the items scroll up and down.
+	/// </summary>
+	public bool IsVertical
+	{
+		get { return m_IsVertical; }
+	}
 	#endregion
 
 	#region MonoBehaviour Messages

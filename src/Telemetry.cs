@@ -80,6 +80,35 @@ public static class Telemetry
 	{
 		AlraRa.LogEvent("RecipeRequest", new Dictionary<string, string> { { "Request", requestValue } });
 	}
+
+	/// <summary>
+	/// The lunch box is packed: the recipe's timed event, which RecipeStartTimer started, ends on every service.
+	/// </summary>
+	public static void LunchboxEndTimer(string recipeName)
+	{
+		if (m_ServicesObject != null)
+		{
+			foreach (TelemetryService service in m_ServicesObject.GetComponents<TelemetryService>())
+			{
+				service.EndTimedEvent(RECIPE_TIMER_EVENT, new Dictionary<string, string> { { RECIPE_PARAMETER, recipeName } });
+			}
+		}
+	}
+
+	public static void LunchboxCompleted()
+	{
+		AlraRa.LogEvent("LunchboxCompleted", new Dictionary<string, string>());
+	}
+
+	public static void LunchboxPaidCompleted()
+	{
+		AlraRa.LogEvent("LunchboxPaidCompleted", new Dictionary<string, string>());
+	}
+
+	public static void LunchboxTrialCompleted()
+	{
+		AlraRa.LogEvent("LunchboxTrialCompleted", new Dictionary<string, string>());
+	}
 	#endregion
 
 	#region Private Methods

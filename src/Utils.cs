@@ -43,5 +43,13 @@ public static class Utils
 		string path = Path.Combine(PersistentDataPath(), folder, fileName);
 		return File.Exists(path) ? File.ReadAllText(path) : string.Empty;
 	}
+
+	/// <summary>
+	/// The free space, in megabytes, of the disk that holds the persistent data folder.
+	/// </summary>
+	public static long GetDeviceFreeSpace()
+	{
+		return new DriveInfo(Path.GetFullPath(PersistentDataPath())).AvailableFreeSpace / (1024 * 1024);
+	}
 	#endregion
 }

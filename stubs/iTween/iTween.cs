@@ -55,7 +55,8 @@ public class iTween : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Moves the object to "position" (local with "islocal"), or along the points of "path".
+	/// Moves the object to "position" (local with "islocal"), or along the points of "path"; a transform given for a
+	/// position, a scale or the points of a path stands for its own.
 	/// </summary>
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
@@ -176,7 +177,7 @@ public class iTween : MonoBehaviour
 				m_From = m_IsLocal ? target.localPosition : target.position;
 				if (m_Args.ContainsKey("path"))
 				{
-					Vector3[] points = (Vector3[])m_Args["path"];
+					Vector3[] points = PathPoints(m_Args["path"]);
 					m_Path = new Vector3[points.Length + 1];
 					m_Path[0] = m_From;
 					points.CopyTo(m_Path, 1);
@@ -184,12 +185,14 @@ public class iTween : MonoBehaviour
 				}
 				else
 				{
-					m_To = (Vector3)m_Args["position"];
+					Transform position = m_Args["position"] as Transform;
+					m_To = position != null ? position.position : (Vector3)m_Args["position"];
 				}
 				break;
 			case eKind.Scale:
 				m_From = target.localScale;
-				m_To = (Vector3)m_Args["scale"];
+				Transform scale = m_Args["scale"] as Transform;
+				m_To = scale != null ? scale.localScale : (Vector3)m_Args["scale"];
 				break;
 			case eKind.Rotate:
 				m_From = m_IsLocal ? target.localEulerAngles : target.eulerAngles;
@@ -219,6 +222,19 @@ public class iTween : MonoBehaviour
 	{
 		float delta = Mathf.Repeat(to - from + 180f, 360f) - 180f;
 		return from + delta;
+	}
+
+	/// <summary>
+	/// The points of a path given as points or as transforms (their positions).
+	/// </summary>
+	private static Vector3[] PathPoints(object path)
+	{
+		Transform[] transforms = path as Transform[];
+		if (transforms == null)
+		{
+			return (Vector3[])path;
+		}
+		return Array.ConvertAll(transforms, point => point.position);
 	}
 
 	private float PathLength()
