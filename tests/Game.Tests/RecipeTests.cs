@@ -63,6 +63,12 @@ public class RecipeTests
 		RecipeManager.Instance.GoToNextStep();
 		TestGame.RunFrames(3);
 		Assert.Equal("BLEND_STEP", FlowManager.Instance.CurrentViewNode.Key);
+		// The lunch box's steps follow, to the last.
+		while (RecipeManager.Instance.GetNextRecipeStep() != null)
+		{
+			RecipeManager.Instance.GoToNextStep();
+			TestGame.RunFrames(3);
+		}
 		RecipeManager.Instance.GoToNextStep();
 		TestGame.RunFrames(3);
 
