@@ -25,7 +25,8 @@ public class DraggableItemContainerManager : MonoBehaviour
 
 	#region Public Methods
 	/// <summary>
-	/// Puts a copy of the container in its place in the list and returns it; the container is now the one dragged.
+	/// Puts a copy of the container in its place in the list and returns it; the container is now the one dragged, and
+	/// the copy can be dragged out in its turn.
 	/// </summary>
 	public virtual GameObject Clone(GameObject objToClone)
 	{
@@ -35,6 +36,8 @@ public class DraggableItemContainerManager : MonoBehaviour
 		clone.transform.localRotation = objToClone.transform.localRotation;
 		clone.transform.localScale = objToClone.transform.localScale;
 		clone.name = objToClone.name;
+		// The copy left in the list is dragged through this manager in its turn.
+		clone.GetComponent<DraggableItemContainer>().ItemContainersManager = this;
 		if (m_ScrollItemController != null)
 		{
 			m_ScrollItemController.ReplaceItemContainer(objToClone, clone);

@@ -59,7 +59,7 @@ public class RecipeStepTests
 		throw new System.ArgumentException(name);
 	}
 
-	private static Transform Anchor(string name, Vector3 position, Transform parent)
+	internal static Transform Anchor(string name, Vector3 position, Transform parent)
 	{
 		Transform anchor = new GameObject(name).transform;
 		anchor.SetParent(parent);
@@ -67,7 +67,7 @@ public class RecipeStepTests
 		return anchor;
 	}
 
-	private static UIButton NextButton(Transform parent)
+	internal static UIButton NextButton(Transform parent)
 	{
 		UIButton button = TestGame.Box("NextButton", NEXT_BUTTON_POSITION, new Vector3(100, 100, 1), parent).AddComponent<UIButton>();
 		button.m_UIButtonID = 100;
@@ -140,7 +140,7 @@ public class RecipeStepTests
 	/// <summary>
 	/// The special order panel, which the step views tell of what the player does: NorleRia and the order's reminder.
 	/// </summary>
-	private static GameObject SpecialOrderPanelPrefab()
+	internal static GameObject SpecialOrderPanelPrefab()
 	{
 		GameObject prefab = new GameObject("SpecialOrderUI");
 		prefab.SetActive(false);
@@ -159,12 +159,12 @@ public class RecipeStepTests
 	#endregion
 
 	#region Helpers
-	private static Vector2 Screen(Vector3 world)
+	internal static Vector2 Screen(Vector3 world)
 	{
 		return CameraManager.Instance.MainCamera.WorldToScreenPoint(world);
 	}
 
-	private static void Drag(Vector3 from, Vector3 to)
+	internal static void Drag(Vector3 from, Vector3 to)
 	{
 		Vector2 start = Screen(from);
 		Vector2 end = Screen(to);
@@ -174,13 +174,13 @@ public class RecipeStepTests
 		TestGame.Touch(end.x, end.y, TouchPhase.Ended);
 	}
 
-	private static void TapNext()
+	internal static void TapNext()
 	{
 		Vector2 next = Screen(NEXT_BUTTON_POSITION);
 		TestGame.Tap(next.x, next.y);
 	}
 
-	private static string CurrentView
+	internal static string CurrentView
 	{
 		get { return FlowManager.Instance.CurrentViewNode.Key; }
 	}
