@@ -82,6 +82,14 @@ public static class GenericFunctions
 	}
 
 	/// <summary>
+	/// Whether the atlas holds a sprite of the name.
+	/// </summary>
+	public static bool SpriteExistsInAtlasData(LandanoSpriteAtlasData atlasData, string spriteName)
+	{
+		return atlasData != null && atlasData.SpriteDataList.Exists(sprite => sprite.name == spriteName);
+	}
+
+	/// <summary>
 	/// Whether the ID is the name of one of the game's recipes.
 	/// </summary>
 	public static bool IsRecipe(string itemId)

@@ -36,7 +36,7 @@ public class LunchboxTests
 		Resources.AddPrefab("Prefabs/Stickers/StickerStar", StickerPrefab("StickerStar"));
 		Resources.AddPrefab("Prefabs/Stickers/StickerFlower", StickerPrefab("StickerFlower"));
 		Resources.AddPrefab("Prefabs/Cameras/InGamePhotoCamera", Prefab<Camera>("InGamePhotoCamera").gameObject);
-		Resources.AddPrefab("Dessert/Bread", Prefab<Dessert>("Bread").gameObject);
+		Resources.AddPrefab("Dessert/Sandwich", Prefab<Dessert>("Sandwich").gameObject);
 		Resources.AddPrefab("Confetti/ConfettiMaker", Prefab<ConfettiMaker>("ConfettiMaker").gameObject);
 		Resources.AddPrefab("Prefabs/GameScene/Tray/ScrollDataItem/GiftBoxContainer", Prefab<HKGiftBox>("GiftBoxContainer").gameObject);
 		foreach (string item in new[] { "Empty", "BlueLineBackgroundTile", "PatternStars", "StickerStar", "StickerFlower" })
@@ -331,7 +331,7 @@ public class LunchboxTests
 	public void TheFoodTransferPutsTheFoodIntoTheLunchBoxAndClosingTheLatchEndsTheStep()
 	{
 		OpenStep("LunchBoxFoodTransfer", "Lunchbox1");
-		GameObject food = RecipeManager.Instance.GetRecipeItem("Bread").gameObject;
+		GameObject food = RecipeManager.Instance.GetRecipeItem("Sandwich").gameObject;
 		UIButton latch = Lunchbox.GetComponentInChildren<UIButton>(true);
 		Assert.False(latch.gameObject.activeSelf);
 
