@@ -88,5 +88,22 @@ public static class GenericFunctions
 	{
 		return atlasData != null && atlasData.SpriteDataList.Exists(sprite => sprite.name == spriteName);
 	}
+
+	/// <summary>
+	/// Whether the ID is the name of one of the game's recipes.
+	/// </summary>
+	public static bool IsRecipe(string itemId)
+	{
+		switch (itemId)
+		{
+			case GameConstants.SANDWICH_RECIPE_NAME:
+			case GameConstants.CUPCAKE_RECIPE_NAME:
+			case GameConstants.SOUP_RECIPE_NAME:
+			case GameConstants.KEBAB_RECIPE_NAME:
+				return true;
+			default:
+				return false;
+		}
+	}
 	#endregion
 }

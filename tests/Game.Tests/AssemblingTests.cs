@@ -459,7 +459,7 @@ public class AssemblingTests
 	}
 
 	[Fact]
-	public void TheSplitTakesTheSandwichAwayCutsItIntoItsBottomQuarterAndBringsItBackWhichEndsTheRecipe()
+	public void TheSplitTakesTheSandwichAwayCutsItIntoItsBottomQuarterAndBringsItBackAndTheLunchBoxStepsFollow()
 	{
 		OpenSandwichAt("ADD_TO_ANCHORS_AND_ASSEMBLE_STEP");
 		SetHeartPicks();
@@ -480,8 +480,8 @@ public class AssemblingTests
 		Assert.Equal(15f, sandwich.CocktailPicks.CocktailPickBottom.transform.localEulerAngles.z, 3);
 		Assert.Equal("SANDWICH_SPLIT_STEP", CurrentView);
 
-		RunUntil(() => CurrentView == "MAIN_MENU");
-		Assert.Equal("Sandwich", RecipeManager.Instance.LastRecipeName);
+		RunUntil(() => CurrentView == "LUNCH_BOX_CUSTOMIZATION_STEP");
+		Assert.Equal(RecipeManager.LUNCH_BOX_SHAPE_STEP_NICK_NAME, RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
 	}
 
 	[Fact]

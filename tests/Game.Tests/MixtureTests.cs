@@ -687,6 +687,7 @@ public class MixtureTests
 
 		SqueezeDropper();
 		Assert.Equal(3f, batter.FoodColoringIngredients["FoodColoringBlue"]);
+		TestGame.RunFrames(60);
 		Assert.NotEqual("CUSTOM_FOOD_COLORING_STEP", RecipeStepTests.CurrentView);
 	}
 }
