@@ -297,10 +297,31 @@ public class AudioManager : SingletonComponent<AudioManager>
 	}
 
 	/// <summary>
-	/// Stops the sound effect that PlaySFX played.
+	/// Plays a sound effect that can be stopped, with the music at the ducked volume for the duration.
+	/// </summary>
+	public void PlaySFXWithMusicDucking(AudioClip clip, float musicVolume, float duration)
+	{
+		if (clip == null)
+		{
+			return;
+		}
+		AudioSource source = GetSource(AudioChannel.SFX);
+		source.clip = clip;
+		source.Play();
+		GetSource(AudioChannel.Music).volume = musicVolume;
+		m_MusicMutedUntil = Time.time + duration;
+	}
+
+	/// <summary>
+	/// Stops the sound effect when it is the one that plays; one that PlaySFX played no longer counts as playing.
 	/// </summary>
 	public void StopSFX(AudioClip clip)
 	{
+		AudioSource source = GetSource(AudioChannel.SFX);
+		if (clip != null && source.clip == clip)
+		{
+			source.Stop();
+		}
 		if (clip != null)
 		{
 			m_SFXEndTimes.Remove(clip);
