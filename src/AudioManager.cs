@@ -313,7 +313,7 @@ public class AudioManager : SingletonComponent<AudioManager>
 	}
 
 	/// <summary>
-	/// Stops the sound effect when it is the one that plays.
+	/// Stops the sound effect when it is the one that plays; one that PlaySFX played no longer counts as playing.
 	/// </summary>
 	public void StopSFX(AudioClip clip)
 	{
@@ -321,6 +321,10 @@ public class AudioManager : SingletonComponent<AudioManager>
 		if (clip != null && source.clip == clip)
 		{
 			source.Stop();
+		}
+		if (clip != null)
+		{
+			m_SFXEndTimes.Remove(clip);
 		}
 	}
 	#endregion

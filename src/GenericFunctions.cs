@@ -82,6 +82,24 @@ public static class GenericFunctions
 	}
 
 	/// <summary>
+	/// The parameters of the appliance of the key ("Oven", "Freezer"): the step default values of GameConstants, each
+	/// replaced by the configuration's, where the configuration holds an object of that key.
+	/// </summary>
+	public static System.Collections.Hashtable LoadValues(string key)
+	{
+		System.Collections.Hashtable values = new System.Collections.Hashtable((System.Collections.Hashtable)GameConstants.STEP_DEFAULT_VALUES[key]);
+		System.Collections.Hashtable configured = ConfigurationManager.Instance.GetObjectValue(key) as System.Collections.Hashtable;
+		if (configured != null)
+		{
+			foreach (System.Collections.DictionaryEntry value in configured)
+			{
+				values[value.Key] = value.Value;
+			}
+		}
+		return values;
+	}
+
+	/// <summary>
 	/// Whether the atlas holds a sprite of the name.
 	/// </summary>
 	public static bool SpriteExistsInAtlasData(LandanoSpriteAtlasData atlasData, string spriteName)

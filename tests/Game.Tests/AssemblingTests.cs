@@ -134,7 +134,7 @@ public class AssemblingTests
 		view.gameObject.SetActive(true);
 	}
 
-	private static void BuildThreadingScene()
+	internal static void BuildThreadingScene()
 	{
 		StepView<EmptyStepView>("ThreadingStepView").gameObject.SetActive(true);
 	}
@@ -143,7 +143,7 @@ public class AssemblingTests
 	/// A horizontal tray of the step's items 120 apart, from the tray's position rightwards, that can be dragged out
 	/// upwards; the kebab's threads what is dragged out of it.
 	/// </summary>
-	private static GameObject TrayPrefab(bool threading)
+	internal static GameObject TrayPrefab(bool threading)
 	{
 		GameObject tray = new GameObject("Tray");
 		tray.SetActive(false);
@@ -298,7 +298,7 @@ public class AssemblingTests
 	/// <summary>
 	/// Where the tray's item of the id is now.
 	/// </summary>
-	private static Vector3 TrayItem(string itemId)
+	internal static Vector3 TrayItem(string itemId)
 	{
 		BakingTrayController tray = Object.FindObjectOfType<BakingTrayController>();
 		return tray.TrayDataController.m_ScrollItemController.ItemContainers.Select(container => container.GetComponent<ItemContainer>()).Single(container => container.m_ItemId == itemId).transform.position;

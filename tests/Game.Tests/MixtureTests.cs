@@ -28,6 +28,7 @@ public class MixtureTests
 		TestGame.BuildViewScene("AddIngredientsStep", RecipeStepTests.BuildAddIngredientsStepScene);
 		TestGame.BuildViewScene("BlendStep", BuildBlendStepScene);
 		TestGame.BuildViewScene("CustomFoodColoringStep", BuildFoodColoringStepScene);
+		TestGame.BuildViewScene("BoilingStep", () => ApplianceTests.BuildStepScene<BoilingStepView>());
 		Resources.AddPrefab("Bowl/Blender", BlenderJugPrefab());
 		Resources.AddPrefab("Bowl/SoupBowl", SoupBowlPrefab());
 		Resources.AddPrefab("Bowl/MixingBowl", MixingBowlPrefab());
@@ -43,6 +44,7 @@ public class MixtureTests
 		Resources.AddPrefab("AutomaticBlender", AutomaticBlenderPrefab());
 		Resources.AddPrefab("ManualBlender", ManualBlenderPrefab());
 		Resources.AddPrefab("Tray/ColorTray", ColorTrayPrefab());
+		Resources.AddPrefab("Boiler", ApplianceTests.BoilerPrefab());
 		Resources.AddPrefab("FoodColoring", DropperPrefab());
 		GameObject checkmark = new GameObject("Checkmark");
 		checkmark.SetActive(false);
@@ -312,13 +314,13 @@ public class MixtureTests
 		Assert.Equal(expected.b, actual.b, 3);
 	}
 
-	private static void Touch(Vector3 world, TouchPhase phase)
+	internal static void Touch(Vector3 world, TouchPhase phase)
 	{
 		Vector2 screen = RecipeStepTests.Screen(world);
 		TestGame.Touch(screen.x, screen.y, phase);
 	}
 
-	private static void Tap(Vector3 world)
+	internal static void Tap(Vector3 world)
 	{
 		Touch(world, TouchPhase.Began);
 		Touch(world, TouchPhase.Ended);
@@ -374,14 +376,15 @@ public class MixtureTests
 	}
 
 	/// <summary>
-	/// Goes on from the vegetables to the blend step and picks the blender in the appliance menu; the jug is then
-	/// mounted on the blender and its lid put on.
+	/// Goes on from the vegetables past the boil to the blend step and picks the blender in the appliance menu; the jug
+	/// is then mounted on the blender and its lid put on.
 	/// </summary>
 	private static BlenderBase OpenBlendStep(string blenderName)
 	{
 		PourTheVegetables();
 		RecipeStepTests.TapNext();
 		TestGame.RunFrames(90);
+		RecipeStepTests.NavigateFromPausePopup("NEXT_STEP");
 		Assert.Equal("APPLIANCE_MENU", RecipeStepTests.CurrentView);
 		FlowManager.Instance.TriggerAction("CLOSE", new Dictionary<string, object> { { ApplianceMenu.SELECTED_APPLIANCE_KEY, blenderName } });
 		TestGame.RunFrames(90);
