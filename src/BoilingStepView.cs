@@ -232,8 +232,8 @@ public class BoilingStepView<T> : RecipeStepView<T> where T : BoilingRecipeStep
     protected override void OnHideCompleted()
     {
         base.OnHideCompleted();
-        // The bowl is detached to the scene root when the view finishes hiding.
-        m_BoilingItem.transform.parent = null;
+        // The bowl goes back to the recipe manager when the view finishes hiding.
+        m_BoilingItem.transform.parent = RecipeManager.Instance.transform;
     }
 
     #endregion

@@ -82,11 +82,46 @@ public static class GenericFunctions
 	}
 
 	/// <summary>
+	/// The parameters of the appliance of the key ("Oven", "Freezer"): the step default values of GameConstants, each
+	/// replaced by the configuration's, where the configuration holds an object of that key.
+	/// </summary>
+	public static System.Collections.Hashtable LoadValues(string key)
+	{
+		System.Collections.Hashtable values = new System.Collections.Hashtable((System.Collections.Hashtable)GameConstants.STEP_DEFAULT_VALUES[key]);
+		System.Collections.Hashtable configured = ConfigurationManager.Instance.GetObjectValue(key) as System.Collections.Hashtable;
+		if (configured != null)
+		{
+			foreach (System.Collections.DictionaryEntry value in configured)
+			{
+				values[value.Key] = value.Value;
+			}
+		}
+		return values;
+	}
+
+	/// <summary>
 	/// Whether the atlas holds a sprite of the name.
 	/// </summary>
 	public static bool SpriteExistsInAtlasData(LandanoSpriteAtlasData atlasData, string spriteName)
 	{
 		return atlasData != null && atlasData.SpriteDataList.Exists(sprite => sprite.name == spriteName);
+	}
+
+	/// <summary>
+	/// Whether the ID is the name of one of the game's recipes.
+	/// </summary>
+	public static bool IsRecipe(string itemId)
+	{
+		switch (itemId)
+		{
+			case GameConstants.SANDWICH_RECIPE_NAME:
+			case GameConstants.CUPCAKE_RECIPE_NAME:
+			case GameConstants.SOUP_RECIPE_NAME:
+			case GameConstants.KEBAB_RECIPE_NAME:
+				return true;
+			default:
+				return false;
+		}
 	}
 	#endregion
 }

@@ -134,7 +134,7 @@ public class AssemblingTests
 		view.gameObject.SetActive(true);
 	}
 
-	private static void BuildThreadingScene()
+	internal static void BuildThreadingScene()
 	{
 		StepView<EmptyStepView>("ThreadingStepView").gameObject.SetActive(true);
 	}
@@ -143,7 +143,7 @@ public class AssemblingTests
 	/// A horizontal tray of the step's items 120 apart, from the tray's position rightwards, that can be dragged out
 	/// upwards; the kebab's threads what is dragged out of it.
 	/// </summary>
-	private static GameObject TrayPrefab(bool threading)
+	internal static GameObject TrayPrefab(bool threading)
 	{
 		GameObject tray = new GameObject("Tray");
 		tray.SetActive(false);
@@ -298,7 +298,7 @@ public class AssemblingTests
 	/// <summary>
 	/// Where the tray's item of the id is now.
 	/// </summary>
-	private static Vector3 TrayItem(string itemId)
+	internal static Vector3 TrayItem(string itemId)
 	{
 		BakingTrayController tray = Object.FindObjectOfType<BakingTrayController>();
 		return tray.TrayDataController.m_ScrollItemController.ItemContainers.Select(container => container.GetComponent<ItemContainer>()).Single(container => container.m_ItemId == itemId).transform.position;
@@ -459,7 +459,7 @@ public class AssemblingTests
 	}
 
 	[Fact]
-	public void TheSplitTakesTheSandwichAwayCutsItIntoItsBottomQuarterAndBringsItBackWhichEndsTheRecipe()
+	public void TheSplitTakesTheSandwichAwayCutsItIntoItsBottomQuarterAndBringsItBackAndTheLunchBoxStepsFollow()
 	{
 		OpenSandwichAt("ADD_TO_ANCHORS_AND_ASSEMBLE_STEP");
 		SetHeartPicks();
@@ -480,8 +480,8 @@ public class AssemblingTests
 		Assert.Equal(15f, sandwich.CocktailPicks.CocktailPickBottom.transform.localEulerAngles.z, 3);
 		Assert.Equal("SANDWICH_SPLIT_STEP", CurrentView);
 
-		RunUntil(() => CurrentView == "MAIN_MENU");
-		Assert.Equal("Sandwich", RecipeManager.Instance.LastRecipeName);
+		RunUntil(() => CurrentView == "LUNCH_BOX_CUSTOMIZATION_STEP");
+		Assert.Equal(RecipeManager.LUNCH_BOX_SHAPE_STEP_NICK_NAME, RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
 	}
 
 	[Fact]

@@ -281,7 +281,7 @@ public class RecipeStepTests
 		Assert.NotNull(Object.FindObjectOfType<Checkmark>());
 		TestGame.RunFrames(90);
 		Assert.Null(Object.FindObjectOfType<Checkmark>());
-		Assert.Equal("BLEND_STEP", CurrentView);
+		Assert.Equal("BOILING_STEP", CurrentView);
 	}
 
 	[Fact]

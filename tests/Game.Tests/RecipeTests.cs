@@ -62,16 +62,19 @@ public class RecipeTests
 		Assert.Equal("ADD_INGREDIENTS_STEP", FlowManager.Instance.CurrentViewNode.Key);
 		RecipeManager.Instance.GoToNextStep();
 		TestGame.RunFrames(3);
+		Assert.Equal("BOILING_STEP", FlowManager.Instance.CurrentViewNode.Key);
+		RecipeManager.Instance.GoToNextStep();
+		TestGame.RunFrames(3);
 		Assert.Equal("BLEND_STEP", FlowManager.Instance.CurrentViewNode.Key);
 		RecipeManager.Instance.GoToNextStep();
 		TestGame.RunFrames(3);
 		Assert.Equal("ADD_INGREDIENTS_STEP", FlowManager.Instance.CurrentViewNode.Key);
-		RecipeManager.Instance.GoToNextStep();
-		TestGame.RunFrames(3);
-		Assert.Equal("THERMOS_SELECTION_BOWL_TRANSFER_STEP", FlowManager.Instance.CurrentViewNode.Key);
-		RecipeManager.Instance.GoToNextStep();
-		TestGame.RunFrames(3);
-		Assert.Equal("BOWL_COPY_STEP", FlowManager.Instance.CurrentViewNode.Key);
+		// The lunch box's steps follow, to the last.
+		while (RecipeManager.Instance.GetNextRecipeStep() != null)
+		{
+			RecipeManager.Instance.GoToNextStep();
+			TestGame.RunFrames(3);
+		}
 		RecipeManager.Instance.GoToNextStep();
 		TestGame.RunFrames(3);
 

@@ -7,7 +7,7 @@ using Xunit;
 /// <summary>
 /// The steps that top a dessert or move a bowl's content, with their scenes built as the editor saved them and the
 /// recipe's items stood in as their prefabs: dipping the kebab into the fruit bowl, sprinkles on the cupcake, greasing
-/// the cupcake pan, pouring the batter into it, choosing the soup's thermos, copying the soup into the lunch box's
+/// the muffin plate, pouring the soup into its bowl, choosing the soup's thermos, copying the soup into the lunch box's
 /// thermos, and pouring the slush into its cup.
 /// </summary>
 public class ToppingAndTransferTests
@@ -170,9 +170,9 @@ public class ToppingAndTransferTests
 	/// </summary>
 	private static void AddGreasePrefabs()
 	{
-		GameObject pan = BowlPrefab("CupcakePan");
+		GameObject pan = BowlPrefab("MuffinPlate");
 		Canvas<GreaseCanvas>(pan.transform);
-		Resources.AddPrefab("Bowl/CupcakePan", pan);
+		Resources.AddPrefab("Bowl/MuffinPlate", pan);
 		GameObject tool = new GameObject("GreaseTool");
 		tool.SetActive(false);
 		GreaseTool grease = tool.AddComponent<GreaseTool>();
@@ -372,12 +372,12 @@ public class ToppingAndTransferTests
 	}
 
 	[Fact]
-	public void RubbingThePanGreasesTheShareTheFingerCoveredAndPastTheThresholdGreasesItAllAndEndsTheStep()
+	public void RubbingThePlateGreasesTheShareTheFingerCoveredAndPastTheThresholdGreasesItAllAndEndsTheStep()
 	{
 		TestGame.BuildViewScene("GreaseStep", BuildGreaseStepScene);
 		AddGreasePrefabs();
 		OpenStep("Cupcake", "GreaseStep", "GREASE_STEP");
-		GreaseCanvas canvas = RecipeManager.Instance.BowlsInRecipe["CupcakePan"].GetComponentInChildren<GreaseCanvas>();
+		GreaseCanvas canvas = RecipeManager.Instance.BowlsInRecipe["MuffinPlate"].GetComponentInChildren<GreaseCanvas>();
 
 		RecipeStepTests.Drag(new Vector3(-45, -25, 0), new Vector3(45, -25, 0));
 		TestGame.RunFrames(2);
@@ -387,57 +387,53 @@ public class ToppingAndTransferTests
 		RecipeStepTests.Drag(new Vector3(-45, 25, 0), new Vector3(45, 25, 0));
 		TestGame.RunFrames(2);
 		Assert.All(canvas.CanvasTexture.GetPixels(), pixel => Assert.Equal(Color.white, pixel));
-		Assert.Equal("Pour", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+		Assert.Equal("Cups", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
 	}
 
 	[Fact]
-	public void TheBatterDraggedOverThePanPoursIntoItWithItsColourAndTheStepEndsOnceItIsAllIn()
+	public void TheSoupDraggedOverTheBowlPoursIntoItWithItsColourAsLongAsItIsTiltedAndTheStepEndsOnceItIsAllIn()
 	{
 		TestGame.BuildViewScene("BowlTransferStep", BuildBowlTransferStepScene<CustomBowlTransferStepView>);
-		Resources.AddPrefab("Bowl/MixingBowl", PouringJugPrefab());
-		Resources.AddPrefab("Bowl/CupcakePan", BowlPrefab("CupcakePan"));
-		Bowl batter = null;
-		OpenStep("Cupcake", "BowlTransferStep", "BOWL_TRANSFER_STEP", () =>
-		{
-			batter = Fill("MixingBowl", ("Flour", 2), ("Milk", 1));
-			batter.AddFoodColoring("FoodColoringRed", 3);
-		});
-		Color tint = batter.GetContentTint();
-		Bowl pan = RecipeBowl("CupcakePan");
+		Resources.AddPrefab("Bowl/Blender", PouringJugPrefab());
+		Resources.AddPrefab("Bowl/SoupBowl", BowlPrefab("SoupBowl"));
+		OpenStep("Soup", "BowlTransferStep", "BOWL_TRANSFER_STEP", () => Fill("Blender", ("Tomato", 3), ("Water", 2)));
+		Bowl blender = RecipeBowl("Blender");
+		Bowl soupBowl = RecipeBowl("SoupBowl");
+		Color tint = blender.GetContentTint();
 
 		RecipeStepTests.Drag(BOWL_FROM_POSITION, BOWL_TO_POSITION + new Vector3(0, 50, 0));
 		TestGame.RunFrames(30);
-		Assert.Equal(pan.TransferAnchor.position, batter.transform.position);
-		Assert.Empty(pan.CurrentIngredientsInBowl);
+		Assert.Equal(soupBowl.TransferAnchor.position, blender.transform.position);
+		Assert.Empty(soupBowl.CurrentIngredientsInBowl);
 
-		TiltJug(batter, 8);
-		Assert.InRange(pan.CurrentIngredientsInBowl["Milk"], 0.1f, 0.9f);
-		Assert.Equal(1f, pan.CurrentIngredientsInBowl["Milk"] + batter.CurrentIngredientsInBowl["Milk"], 3);
-		Assert.Equal(2 * pan.CurrentIngredientsInBowl["Milk"], pan.CurrentIngredientsInBowl["Flour"], 3);
+		TiltJug(blender, 15);
+		float water = soupBowl.CurrentIngredientsInBowl["Water"];
+		Assert.InRange(water, 0.1f, 1.9f);
+		Assert.Equal(2f, water + blender.CurrentIngredientsInBowl["Water"], 3);
+		Assert.Equal(1.5f * water, soupBowl.CurrentIngredientsInBowl["Tomato"], 3);
+		Assert.Equal("Pour", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
 
-		TiltJug(batter, 30);
-		AssertQuantities(new Dictionary<string, float> { { "Flour", 2 }, { "Milk", 1 } }, pan.CurrentIngredientsInBowl);
-		Assert.Equal(3f, pan.FoodColoringIngredients["FoodColoringRed"]);
-		Assert.Equal(tint, pan.GetContentTint());
-		Assert.Empty(batter.CurrentIngredientsInBowl.Where(ingredient => ingredient.Value > 0.001f));
-		TestGame.RunFrames(30);
-		Assert.Equal("Bake", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+		TiltJug(blender, 60);
+		AssertQuantities(new Dictionary<string, float> { { "Tomato", 3 }, { "Water", 2 } }, soupBowl.CurrentIngredientsInBowl);
+		Assert.Equal(tint, soupBowl.GetContentTint());
+		Assert.Empty(blender.CurrentIngredientsInBowl.Where(ingredient => ingredient.Value > 0.001f));
+		Assert.Equal("Thermos", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
 	}
 
 	[Fact]
 	public void TheSoupPoursIntoTheThermosOnlyOnceOneIsChosenAndTheChosenThermosIsKept()
 	{
 		TestGame.BuildViewScene("ThermosSelectionBowlTransferStep", BuildBowlTransferStepScene<ThermosSelectionBowlTransferStepView>);
-		Resources.AddPrefab("Bowl/Blender", PouringJugPrefab());
+		Resources.AddPrefab("Bowl/SoupBowl", PouringJugPrefab());
 		Resources.AddPrefab("Bowl/SideSoupCup", ThermosCupPrefab());
 		Resources.AddPrefab("Tray/ThermosTray", MixtureTests.ColorTrayPrefab());
-		OpenStep("Soup", "ThermosSelectionBowlTransferStep", "THERMOS_SELECTION_BOWL_TRANSFER_STEP", () => Fill("Blender", ("Water", 2)));
-		Bowl blender = RecipeBowl("Blender");
+		OpenStep("Soup", "ThermosSelectionBowlTransferStep", "THERMOS_SELECTION_BOWL_TRANSFER_STEP", () => Fill("SoupBowl", ("Water", 2)));
+		Bowl soupBowl = RecipeBowl("SoupBowl");
 		ThermosBowl thermos = (ThermosBowl)RecipeBowl("SideSoupCup");
 
 		RecipeStepTests.Drag(BOWL_FROM_POSITION, BOWL_TO_POSITION + new Vector3(0, 50, 0));
 		TestGame.RunFrames(30);
-		Assert.Equal(BOWL_FROM_POSITION, blender.transform.position);
+		Assert.Equal(BOWL_FROM_POSITION, soupBowl.transform.position);
 
 		TapTrayItem("Thermos2");
 		Assert.Equal("Thermos2", thermos.ThermosID);
@@ -447,9 +443,9 @@ public class ToppingAndTransferTests
 
 		RecipeStepTests.Drag(BOWL_FROM_POSITION, BOWL_TO_POSITION + new Vector3(0, 50, 0));
 		TestGame.RunFrames(30);
-		Assert.Equal(thermos.TransferAnchor.position, blender.transform.position);
+		Assert.Equal(thermos.TransferAnchor.position, soupBowl.transform.position);
 		Assert.Equal(BakingTrayController.eState.CLOSED, Object.FindObjectOfType<BakingTrayController>().TrayState);
-		TiltJug(blender, 60);
+		TiltJug(soupBowl, 60);
 		Assert.Equal(2f, thermos.CurrentIngredientsInBowl["Water"], 3);
 	}
 
