@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 public class RevealPayoffStepView : RevealPayoffStepView<RevealPayoffRecipeStep> {}
-public class RevealPayoffStepView<T> : RecipeStepView 
+public class RevealPayoffStepView<T> : RecipeStepView<T>
 where T : RevealPayoffRecipeStep
 {
 	#region Constants
