@@ -92,7 +92,7 @@ public class AssemblingTests
 		return item.AddComponent<T>();
 	}
 
-	private static T StepView<T>(string name) where T : Component
+	internal static T StepView<T>(string name) where T : Component
 	{
 		GameObject root = new GameObject(name);
 		root.SetActive(false);

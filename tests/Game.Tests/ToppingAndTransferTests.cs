@@ -30,28 +30,16 @@ public class ToppingAndTransferTests
 		return RecipeStepTests.Anchor(name, position, parent);
 	}
 
-	/// <summary>
-	/// The view's object, inactive, with its next button.
-	/// </summary>
-	private static T StepView<T>(string name) where T : Component
-	{
-		GameObject root = new GameObject(name);
-		root.SetActive(false);
-		T view = root.AddComponent<T>();
-		RecipeStepTests.SetField(view, "m_NextButton", RecipeStepTests.NextButton(root.transform));
-		return view;
-	}
-
 	private static T SceneSetup<T>(Component view) where T : SceneSetup
 	{
 		T setup = Anchor("SceneSetup", Vector3.zero, view.transform).gameObject.AddComponent<T>();
-		RecipeStepTests.SetField(view, "m_SceneSetups", new SceneSetup[] { setup });
+		TestGame.Set(view, "m_SceneSetups", new SceneSetup[] { setup });
 		return setup;
 	}
 
 	private static void BuildDippingStepScene()
 	{
-		DippingStepView view = StepView<DippingStepView>("DippingStepView");
+		DippingStepView view = AssemblingTests.StepView<DippingStepView>("DippingStepView");
 		DippingSceneSetup setup = SceneSetup<DippingSceneSetup>(view);
 		setup.m_DessertAnchor = Anchor("DessertAnchor", KEBAB_POSITION, setup.transform);
 		setup.m_BowlAnchor = Anchor("BowlAnchor", BOWL_TO_POSITION, setup.transform);
@@ -60,14 +48,14 @@ public class ToppingAndTransferTests
 
 	private static void BuildSprinklesStepScene()
 	{
-		SprinklesStepView view = StepView<SprinklesStepView>("SprinklesStepView");
+		SprinklesStepView view = AssemblingTests.StepView<SprinklesStepView>("SprinklesStepView");
 		SceneSetup<SprinklesSceneSetup>(view).m_DessertAnchor = Anchor("DessertAnchor", Vector3.zero, view.transform);
 		view.gameObject.SetActive(true);
 	}
 
 	private static void BuildGreaseStepScene()
 	{
-		GreaseStepView view = StepView<GreaseStepView>("GreaseStepView");
+		GreaseStepView view = AssemblingTests.StepView<GreaseStepView>("GreaseStepView");
 		GreaseSceneSetup setup = SceneSetup<GreaseSceneSetup>(view);
 		setup.m_ItemAnchor = Anchor("PanAnchor", Vector3.zero, setup.transform);
 		setup.m_ToolAnchor = Anchor("ToolAnchor", new Vector3(300, 0, 0), setup.transform);
@@ -79,15 +67,15 @@ public class ToppingAndTransferTests
 	/// </summary>
 	private static void BuildBowlTransferStepScene<T>() where T : Component
 	{
-		T view = StepView<T>(typeof(T).Name);
-		RecipeStepTests.SetField(view, "m_BowlFromAnchor", Anchor("BowlFromAnchor", BOWL_FROM_POSITION, view.transform));
-		RecipeStepTests.SetField(view, "m_BowlToAnchor", Anchor("BowlToAnchor", BOWL_TO_POSITION, view.transform));
+		T view = AssemblingTests.StepView<T>(typeof(T).Name);
+		TestGame.Set(view, "m_BowlFromAnchor", Anchor("BowlFromAnchor", BOWL_FROM_POSITION, view.transform));
+		TestGame.Set(view, "m_BowlToAnchor", Anchor("BowlToAnchor", BOWL_TO_POSITION, view.transform));
 		view.gameObject.SetActive(true);
 	}
 
 	private static void BuildSlushPouringStepScene()
 	{
-		SlushPouringStepView view = StepView<SlushPouringStepView>("SlushPouringStepView");
+		SlushPouringStepView view = AssemblingTests.StepView<SlushPouringStepView>("SlushPouringStepView");
 		SceneSetup<SlushPouringSceneSetup>(view).m_GlassAnchor = Anchor("GlassAnchor", BOWL_TO_POSITION, view.transform);
 		view.gameObject.SetActive(true);
 	}
@@ -101,8 +89,8 @@ public class ToppingAndTransferTests
 		bowlObject.name = name;
 		BowlContentController contentController = Anchor("Content", Vector3.zero, bowlObject.transform).gameObject.AddComponent<BowlContentController>();
 		BowlContent content = Anchor("Volume", new Vector3(0, -30, 0), contentController.transform).gameObject.AddComponent<BowlContent>();
-		RecipeStepTests.SetField(contentController, "m_BowlContents", new List<BowlContent> { content });
-		RecipeStepTests.SetField(bowlObject.GetComponent<Bowl>(), "m_TransferAnchor", Anchor("TransferAnchor", new Vector3(0, 150, 0), bowlObject.transform));
+		TestGame.Set(contentController, "m_BowlContents", new List<BowlContent> { content });
+		TestGame.Set(bowlObject.GetComponent<Bowl>(), "m_TransferAnchor", Anchor("TransferAnchor", new Vector3(0, 150, 0), bowlObject.transform));
 		return bowlObject;
 	}
 
@@ -176,8 +164,8 @@ public class ToppingAndTransferTests
 		GameObject tool = new GameObject("GreaseTool");
 		tool.SetActive(false);
 		GreaseTool grease = tool.AddComponent<GreaseTool>();
-		RecipeStepTests.SetField(grease, "m_BrushTexture", Texture2D.whiteTexture);
-		RecipeStepTests.SetField(grease, "m_BrushScale", 12.5f);
+		TestGame.Set(grease, "m_BrushTexture", Texture2D.whiteTexture);
+		TestGame.Set(grease, "m_BrushScale", 12.5f);
 		Resources.AddPrefab("ApplianceTool/GreaseTool", tool);
 	}
 
@@ -189,10 +177,10 @@ public class ToppingAndTransferTests
 		GameObject cup = BowlPrefab("SideSoupCup");
 		Object.DestroyImmediate(cup.GetComponent<Bowl>());
 		ThermosBowl thermos = cup.AddComponent<ThermosBowl>();
-		RecipeStepTests.SetField(thermos, "m_TransferAnchor", cup.transform.Find("TransferAnchor"));
+		TestGame.Set(thermos, "m_TransferAnchor", cup.transform.Find("TransferAnchor"));
 		thermos.m_DraggingZone = cup.transform.Find("DraggingZone").GetComponent<Collider>();
-		RecipeStepTests.SetField(thermos, "m_ThermosFrontSprite", MeshSprite("Front", cup.transform));
-		RecipeStepTests.SetField(thermos, "m_ThermosTopSprite", MeshSprite("Top", cup.transform));
+		TestGame.Set(thermos, "m_ThermosFrontSprite", MeshSprite("Front", cup.transform));
+		TestGame.Set(thermos, "m_ThermosTopSprite", MeshSprite("Top", cup.transform));
 		cup.AddComponent<BowlTransferController>();
 		return cup;
 	}
@@ -452,7 +440,7 @@ public class ToppingAndTransferTests
 	[Fact]
 	public void TheSoupInTheThermosCupIsCopiedIntoTheLunchBoxThermosAndTheCupIsGone()
 	{
-		TestGame.BuildViewScene("BowlCopyStep", () => StepView<BowlCopyStepView>("BowlCopyStepView").gameObject.SetActive(true));
+		TestGame.BuildViewScene("BowlCopyStep", () => AssemblingTests.StepView<BowlCopyStepView>("BowlCopyStepView").gameObject.SetActive(true));
 		Resources.AddPrefab("Bowl/SideSoupCup", ThermosCupPrefab());
 		Resources.AddPrefab("Bowl/SoupThermos", BowlPrefab("SoupThermos"));
 		Bowl cup = null;
