@@ -323,6 +323,52 @@ public class AudioManager : SingletonComponent<AudioManager>
 			source.Stop();
 		}
 	}
+
+	/// <summary>
+	/// Plays the sound of the path in a loop under the key, rising from silence to the volume when fadeIn is set.
+	/// </summary>
+	public void PlayLoopingSFX(string key, string path, float volume = 1.0f, bool fadeIn = false)
+	{
+		PlayLoopingSFX(key, Resources.Load<AudioClip>(path), volume, fadeIn);
+	}
+
+	/// <summary>
+	/// Plays the start clip once and the loop clip in a loop under the key, with no end clip.
+	/// </summary>
+	public void PlayLoopingSFX(string key, AudioClip startClip, AudioClip loopClip)
+	{
+		PlayLoopingSFX(key, startClip, loopClip, null);
+	}
+
+	/// <summary>
+	/// Plays the clip as the music, looping as SetMusicAsLooping said, rising from silence when fadeIn is set.
+	/// </summary>
+	public void PlayMusic(AudioClip clip, bool fadeIn = false)
+	{
+		AudioSource source = GetSource(AudioChannel.Music);
+		source.clip = clip;
+		source.loop = m_IsMusicLooping;
+		source.Play();
+		if (fadeIn)
+		{
+			source.volume = 0f;
+			m_Fades[source] = 1f;
+		}
+	}
+
+	/// <summary>
+	/// Plays the jingle of the path as a sound effect, with the music muted while it plays.
+	/// </summary>
+	public void PlaySFXMuteMusic(string path)
+	{
+		AudioClip clip = Resources.Load<AudioClip>(path);
+		PlaySFX(clip);
+		if (clip != null)
+		{
+			GetSource(AudioChannel.Music).volume = 0f;
+			m_MusicMutedUntil = Time.time + clip.length;
+		}
+	}
 	#endregion
 
 	#region Private Methods

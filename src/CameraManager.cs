@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The game's two cameras: the main camera that shows the game world and the GUI camera that shows the interface.
+/// The game's two cameras: the main camera that shows the game world (the engine's Camera.main) and the GUI camera
+/// that shows the interface.
 /// </summary>
 public class CameraManager
 {
@@ -10,6 +11,8 @@ public class CameraManager
 
 	private Camera m_MainCamera;
 	private Camera m_GUICamera;
+	// The tag that makes the main camera the engine's Camera.main.
+	private const string MAIN_CAMERA_TAG = "MainCamera";
 	#endregion
 
 	#region Properties
@@ -47,6 +50,7 @@ public class CameraManager
 		{
 			m_Instance = new CameraManager();
 			m_Instance.m_MainCamera = CreateCamera("MainCamera", 0);
+			m_Instance.m_MainCamera.gameObject.tag = MAIN_CAMERA_TAG;
 			m_Instance.m_GUICamera = CreateCamera("GUICamera", 1);
 			Debug.Log("CameraManager: main and GUI cameras created");
 		}

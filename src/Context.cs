@@ -11,6 +11,7 @@ public class Context : MonoBehaviour
 	#region Fields
 	private List<State> m_States = new List<State>();
 	private State m_CurrentState;
+	private string m_PreviousStateId;
 	#endregion
 
 	#region Properties
@@ -20,6 +21,14 @@ public class Context : MonoBehaviour
 	public State CurrentState
 	{
 		get { return m_CurrentState; }
+	}
+
+	/// <summary>
+	/// The id of the state that ran before the current one; null before a second state begins.
+	/// </summary>
+	public string PreviousStateId
+	{
+		get { return m_PreviousStateId; }
 	}
 	#endregion
 
@@ -61,6 +70,7 @@ public class Context : MonoBehaviour
 
 		if (m_CurrentState != null)
 		{
+			m_PreviousStateId = m_CurrentState.StateId;
 			m_CurrentState.OnEnd();
 		}
 		m_CurrentState = next;

@@ -10,12 +10,23 @@ public class GalleryDataSlotItem : MonoBehaviour
 	private Renderer m_ThumbnailRenderer;
 
 	private GalleryItemData m_GalleryItem;
+
+	[SerializeField]
+	private UIButton m_Button;
 	#endregion
 
 	#region Properties
 	public GalleryItemData GalleryItem
 	{
 		get { return m_GalleryItem; }
+	}
+
+	/// <summary>
+	/// The button that a tap on the slot fires.
+	/// </summary>
+	public UIButton Button
+	{
+		get { return m_Button; }
 	}
 	#endregion
 

@@ -1,8 +1,14 @@
+using UnityEngine;
+
 /// <summary>
 /// Game-wide helpers.
 /// </summary>
 public static class GenericFunctions
 {
+	#region Fields
+	private const string PNG_EXTENSION = ".png";
+	#endregion
+
 	#region Public Methods
 	/// <summary>
 	/// Starts the game over: achievements and special order challenges go back to their first state.
@@ -104,6 +110,30 @@ public static class GenericFunctions
 			default:
 				return false;
 		}
+	}
+
+	/// <summary>
+	/// Saves the texture as the PNG file of the name in the folder.
+	/// </summary>
+	public static void SaveTexture(string directory, string name, Texture2D texture)
+	{
+		ImageFileManager.SaveTextureToDisk(directory, name + PNG_EXTENSION, texture);
+	}
+
+	/// <summary>
+	/// The texture of the PNG file of the name in the folder; null when there is none.
+	/// </summary>
+	public static Texture LoadTexture(string directory, string name)
+	{
+		return ImageFileManager.LoadTextureFromDisk(directory, name + PNG_EXTENSION);
+	}
+
+	/// <summary>
+	/// Deletes the picture of the recipe's food that the school yard eats.
+	/// </summary>
+	public static void DeleteTextures(string recipeName)
+	{
+		ImageFileManager.DeleteFileFromDisk(GameConstants.DIRECTORY_OF_FOOD_EATING_IMAGES, recipeName + PNG_EXTENSION);
 	}
 	#endregion
 }

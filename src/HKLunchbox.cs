@@ -6,6 +6,16 @@ using UnityEngine;
 /// </summary>
 public class HKLunchbox : MonoBehaviour
 {
+	#region Enums
+	/// <summary>
+	/// The masks that the surface and the stickers are cut by: those of the lunch box being made (its shape's).
+	/// </summary>
+	public enum eMaskType
+	{
+		creating
+	}
+	#endregion
+
 	#region Fields
 	/// <summary>
 	/// The renderer of the lunch box's drawn surface.
@@ -25,6 +35,7 @@ public class HKLunchbox : MonoBehaviour
 	public Transform m_ScalingParent;
 
 	private const string MASK_SCALE_PROPERTY = "_MaskScale";
+	private const string GLITTER_MASK_PROPERTY = "_GlitterMask";
 	#endregion
 
 	#region Public Methods
@@ -47,6 +58,14 @@ public class HKLunchbox : MonoBehaviour
 			m_SurfaceRenderer.material.SetVector(MASK_SCALE_PROPERTY, m_ScalingParent.lossyScale);
 			m_StickersRenderer.material.SetVector(MASK_SCALE_PROPERTY, m_ScalingParent.lossyScale);
 		}
+	}
+
+	/// <summary>
+	/// Shows on the surface the glitter that the drawing of the gallery item laid.
+	/// </summary>
+	public void ApplyGlitterTexture(GalleryItemData galleryItem)
+	{
+		m_SurfaceRenderer.material.SetTexture(GLITTER_MASK_PROPERTY, galleryItem.FullResolutionGlitter);
 	}
 	#endregion
 }

@@ -115,6 +115,7 @@ public class LunchBoxFoodTransferStepView<T> : RecipeStepView<T> where T : Lunch
     /// Starts the animation for moving the item to the other object.
     /// </summary>
     private void FoodTransfer() {
+        m_LunchBoxManager.SaveFoodPhoto(m_TransferItem);
         Hashtable hash = new Hashtable();
         hash.Add("path", CustomSceneSetup.CatmullRomToAnchors);
         hash.Add("time", TRANSFER_ANIMATION_DURATION);

@@ -111,13 +111,11 @@ public class LunchboxManager : RecipeItem
 	/// </summary>
 	public void TakePhotos()
 	{
-		Camera photoCamera = RecipeAssetsLoader.LoadAssetItem<Camera>(GameConstants.PHOTO_CAMERA_PREFAB_PATH);
+		Camera photoCamera = LoadPhotoCamera(transform.position);
 		if (photoCamera == null)
 		{
-			Debug.LogError("LunchboxManager: no photo camera at " + GameConstants.PHOTO_CAMERA_PREFAB_PATH);
 			return;
 		}
-		photoCamera.transform.position = new Vector3(transform.position.x, transform.position.y, photoCamera.transform.position.z);
 		RecipeManager recipeManager = RecipeManager.Instance;
 
 		m_StickerLayer.gameObject.SetActive(false);
@@ -133,9 +131,39 @@ public class LunchboxManager : RecipeItem
 		recipeManager.m_LunchBoxSurfaceGlitter = m_DrawingLayer.GlitterMaskCanvas.CanvasTexture;
 		Destroy(photoCamera.gameObject);
 	}
+
+	/// <summary>
+	/// Takes the photo of the food going into the lunch box through the photo camera placed over it, at the
+	/// screenshot's size, and saves it as the picture of the recipe's food that the school yard eats.
+	/// </summary>
+	public void SaveFoodPhoto(RecipeItem food)
+	{
+		Camera photoCamera = LoadPhotoCamera(food.transform.position);
+		if (photoCamera == null)
+		{
+			return;
+		}
+		GenericFunctions.SaveTexture(GameConstants.DIRECTORY_OF_FOOD_EATING_IMAGES, RecipeManager.Instance.Recipe.RecipeName, TakePhoto(photoCamera, false));
+		Destroy(photoCamera.gameObject);
+	}
 	#endregion
 
 	#region Private Methods
+	/// <summary>
+	/// The photo camera (its prefab) placed over the position; null, with an error, when there is none.
+	/// </summary>
+	private static Camera LoadPhotoCamera(Vector3 position)
+	{
+		Camera photoCamera = RecipeAssetsLoader.LoadAssetItem<Camera>(GameConstants.PHOTO_CAMERA_PREFAB_PATH);
+		if (photoCamera == null)
+		{
+			Debug.LogError("LunchboxManager: no photo camera at " + GameConstants.PHOTO_CAMERA_PREFAB_PATH);
+			return null;
+		}
+		photoCamera.transform.position = new Vector3(position.x, position.y, photoCamera.transform.position.z);
+		return photoCamera;
+	}
+
 	private void ShowSurface(bool isShown)
 	{
 		m_ShapeLayer.gameObject.SetActive(isShown);

@@ -75,6 +75,42 @@ public class LunchboxShape : MonoBehaviour
 	{
 		StartCoroutine(PlayLid(CLOSE_ANIMATION, onClosed, onUpdate));
 	}
+
+	/// <summary>
+	/// Gives the lunch box textures the surface, stickers and glitter that the gallery item saved.
+	/// </summary>
+	public void ApplySurfaceAndGlitterTextures(GalleryItemData galleryItem)
+	{
+		m_HKLunchBoxTextures.ApplySurfaceTextures(galleryItem);
+		m_HKLunchBoxTextures.ApplyGlitterTexture(galleryItem);
+	}
+
+	/// <summary>
+	/// Shows the lunch box of the gallery index on the shape through its lunch box textures.
+	/// </summary>
+	public void ApplySurfaceAndGlitterTexturesFromGalleryIndex(int index)
+	{
+		ApplySurfaceAndGlitterTextures(GalleryItemManager.Instance.GetGalleryItem(index));
+		EnableAndScaleTextures(HKLunchbox.eMaskType.creating, true);
+	}
+
+	/// <summary>
+	/// Shows the lunch box last saved in the gallery on the shape.
+	/// </summary>
+	public void ApplyLastSurfaceAndGlitterTextures()
+	{
+		ApplySurfaceAndGlitterTexturesFromGalleryIndex(GalleryItemManager.Instance.GalleryItems.Count - 1);
+	}
+
+	/// <summary>
+	/// Shows or hides the lunch box textures, their masks sized to the scaling parent (for a lunch box being made,
+	/// the only masks there are).
+	/// </summary>
+	public void EnableAndScaleTextures(HKLunchbox.eMaskType maskType, bool isEnabled)
+	{
+		m_HKLunchBoxTextures.gameObject.SetActive(isEnabled);
+		m_HKLunchBoxTextures.SetMaskSize();
+	}
 	#endregion
 
 	#region Private Methods

@@ -106,7 +106,7 @@ public class PayoffContext : Context
 		}
 	}
 
-	public void PlayJingleThenLoop(string audioClipPath, string loopAudioClipPath, float loopDelay)
+	public void PlayJingleThenLoop(string audioClipPath, string loopAudioClipPath, float loopDelay = 0f)
 	{
 		// Each clip is looked up under Audio/Music/ first, then at the path as given,
 		// independently of the other.

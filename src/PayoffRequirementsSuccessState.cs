@@ -56,8 +56,8 @@ public class PayoffRequirementsSuccessState : PayoffState
 		SetupReward();
 		
 		base.OnBegin();
-		m_PayoffContext.HelloKittyAnimation.CurrentAnimationEvent("Happy_gift", 0.2f, PlayJingle);
-		m_PayoffContext.HelloKittyAnimation.Play("Happy_gift", ShowGiftBox);
+		m_PayoffContext.NorleRiaAnimation.CurrentAnimationEvent("Happy_gift", 0.2f, PlayJingle);
+		m_PayoffContext.NorleRiaAnimation.Play("Happy_gift", ShowGiftBox);
 	}
 	
 	public override string GetNextStateId()
@@ -68,7 +68,7 @@ public class PayoffRequirementsSuccessState : PayoffState
 	void ShowGiftBox(System.Object param = null)
 	{
 		m_PayoffContext.TimeHideBubbleSFX("Happy_Gift_gift", 0f);
-		m_PayoffContext.HelloKittyAnimation.Play("Happy_Gift_gift", AnimateGiftBox);
+		m_PayoffContext.NorleRiaAnimation.Play("Happy_Gift_gift", AnimateGiftBox);
 		
 		if (m_PayoffContext.ThoughtBubble.IsRibbonReward())
 		{
@@ -117,7 +117,7 @@ public class PayoffRequirementsSuccessState : PayoffState
 		
 		m_PayoffContext.GiftAnchor.SetActive(false);
 		
-		m_PayoffContext.HelloKittyAnimation.Play("Happy_Gift_gift2", StartEndPhase);
+		m_PayoffContext.NorleRiaAnimation.Play("Happy_Gift_gift2", StartEndPhase);
 	}
 	
 	void SetupReward()

@@ -23,7 +23,7 @@ public class PayoffRewardValidationState : PayoffState
 		this.UpdateRequest();
 		base.OnBegin();
 		m_PayoffContext.TimeShowBubbleSFX("Happy_gift_bubble");
-		m_PayoffContext.HelloKittyAnimation.Play("Happy_gift_bubble", StartReveal);
+		m_PayoffContext.NorleRiaAnimation.Play("Happy_gift_bubble", StartReveal);
 	}
 
 	public override string GetNextStateId()

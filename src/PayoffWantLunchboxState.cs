@@ -207,14 +207,14 @@ public class PayoffWantLunchboxState : PayoffState
         args.Add("oncomplete", "PopFullComplete");
         iTween.ScaleTo(m_NewLunchBoxParent, args);
 
-        m_OriginalHKAnimatorPosition = m_PayoffContext.HelloKittyAnimation.transform.localPosition;
+        m_OriginalHKAnimatorPosition = m_PayoffContext.NorleRiaAnimation.transform.localPosition;
         args = new Hashtable();
         args.Add("time", CAMERA_ZOOM_DURATION);
         args.Add("position", HELLO_KITTY_ANIMATOR_LOCATION);
         args.Add("islocal", true);
         args.Add("easetype", iTween.EaseType.easeInOutQuad);
         args.Add("delay", HELLO_KITTY_ANIMATOR_DELAY);
-        iTween.MoveTo(m_PayoffContext.HelloKittyAnimation.gameObject, args);
+        iTween.MoveTo(m_PayoffContext.NorleRiaAnimation.gameObject, args);
 
         args = new Hashtable();
         args.Add("time", CAMERA_ZOOM_DURATION);
@@ -251,7 +251,7 @@ public class PayoffWantLunchboxState : PayoffState
             args.Add("position", m_OriginalHKAnimatorPosition);
             args.Add("islocal", true);
             args.Add("delay", NEW_LUNCH_BOX_BUTTON_POP_DELAY);
-            iTween.MoveTo(m_PayoffContext.HelloKittyAnimation.gameObject, args);
+            iTween.MoveTo(m_PayoffContext.NorleRiaAnimation.gameObject, args);
         }
 
 		StartEndPhase();

@@ -138,5 +138,21 @@ public class Recipe
 			step.StepIndex = second;
 		}
 	}
+
+	/// <summary>
+	/// Takes the step of the nick name out of the recipe, when it has it; the steps after it move up.
+	/// </summary>
+	public void RemoveRecipeStep(string stepNickName)
+	{
+		int index = m_RecipeSteps.FindIndex(step => step.StepNickName == stepNickName);
+		if (index >= 0)
+		{
+			m_RecipeSteps.RemoveAt(index);
+			for (int i = index; i < m_RecipeSteps.Count; i++)
+			{
+				m_RecipeSteps[i].StepIndex = i;
+			}
+		}
+	}
 	#endregion
 }

@@ -877,7 +877,7 @@ public partial class RecipeManager : MonoBehaviour
 
 	public string[] GetItemsFromStep(string recipeName, string stepName)
 	{
-		string key = string.Format("{0}_SAVED_DATA", recipeName);
+		string key = string.Format("{0}_SAVED_DATA", recipeName.ToUpper());
 		string jsonData = SaveManager.Instance.Load(key, string.Empty);
 		Hashtable jsonDict = SolnoLin.jsonDecode(jsonData) as Hashtable; 
 

@@ -237,6 +237,7 @@ public class SchoolYardLunchboxOpeningState : SchoolYardState
 		// change mask scaling parent so masks fit bigger lunch box
 		m_SchoolYardContext.m_OldMaskScalingTransform = m_SchoolYardContext.m_LunchBoxShape.HKLunchBoxTextures.m_ScalingParent;
 		m_SchoolYardContext.m_LunchBoxShape.HKLunchBoxTextures.m_ScalingParent = m_SchoolYardContext.m_LunchBoxShape.MaskScalingTransform;
+		m_SchoolYardContext.FoodConsumptionController.DisplayConsumptionItem(true);
 		// proceed to OpenLunchBox Phase and when it's done go to cleanup phase
 		m_SchoolYardContext.m_LunchBoxShape.OpenLunchbox(StartEndPhase, 
 		                                                 m_SchoolYardContext.m_LunchBoxShape.HKLunchBoxTextures.SetMaskSize);

@@ -102,7 +102,7 @@ public class SpecialOrderToughtBubble : SpecialOrderItem
     /// Request + buttons, and bubble thoughts. </para>
     /// </summary>
     /// <param name="specialOrder"> The Special Order with information to setup UI</param>
-    public override void UpdateItem(SpecialOrder specialOrder, bool updateStar)
+    public override void UpdateItem(SpecialOrder specialOrder, bool updateStar = false)
     {
         m_SpecialOrder = specialOrder;
         m_RequestSeparators.ForEach(seperator => {seperator.GetComponent<TextMesh>().text = "+";});

@@ -13,6 +13,7 @@ public static class Telemetry
 	private const string RECIPE_TIMER_EVENT = "RecipeTime";
 
 	private static GameObject m_ServicesObject;
+	private const string STATUS_PARAMETER = "Status";
 	#endregion
 
 	#region Public Methods
@@ -108,6 +109,30 @@ public static class Telemetry
 	public static void LunchboxTrialCompleted()
 	{
 		AlraRa.LogEvent("LunchboxTrialCompleted", new Dictionary<string, string>());
+	}
+
+	/// <summary>
+	/// The food of the recipe's lunch box eaten in the school yard.
+	/// </summary>
+	public static void Lunchbox_Eat(string recipeName)
+	{
+		LogRecipeEvent("LunchboxEat", recipeName);
+	}
+
+	/// <summary>
+	/// The school yard's intro of a first play (from the start's prompts) reached the status.
+	/// </summary>
+	public static void Intro_Game(string status)
+	{
+		AlraRa.LogEvent("IntroGame", new Dictionary<string, string> { { STATUS_PARAMETER, status } });
+	}
+
+	/// <summary>
+	/// The school yard's intro replayed from the main menu reached the status.
+	/// </summary>
+	public static void Intro_Replay(string status)
+	{
+		AlraRa.LogEvent("IntroReplay", new Dictionary<string, string> { { STATUS_PARAMETER, status } });
 	}
 	#endregion
 

@@ -10,7 +10,8 @@ namespace UnityEngine
     /// A path "XML/Flow" names the file "Resources/XML/Flow.&lt;any extension&gt;" (or without extension;
     /// a case-insensitive match is tried when no exact one exists). Files load as TextAssets; art and
     /// sound requested by type (Texture, Texture2D, AudioClip, Material, Shader) are blank placeholders
-    /// named after the path's last part; prefabs (GameObject) are engine data and load as null; a
+    /// named after the path's last part, as is a sound asked for with no type under "Audio/" (where no file stands);
+    /// prefabs (GameObject) are engine data and load as null; a
     /// ScriptableObject type loads from "&lt;path&gt;.json". The same path and type give the same object.
     /// </summary>
     public static class Resources
@@ -19,6 +20,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, Object> m_Cache = new Dictionary<string, Object>();
         private static readonly object m_Lock = new object();
         private static readonly Dictionary<string, GameObject> m_Prefabs = new Dictionary<string, GameObject>();
+        private const string AUDIO_FOLDER = "Audio/";
         #endregion
 
         #region Properties
@@ -63,7 +65,7 @@ namespace UnityEngine
             }
             if (systemTypeInstance == typeof(Object))
             {
-                systemTypeInstance = typeof(TextAsset);
+                systemTypeInstance = path.StartsWith(AUDIO_FOLDER, StringComparison.Ordinal) && ResolveFile(path, null) == null ? typeof(AudioClip) : typeof(TextAsset);
             }
             else if (systemTypeInstance == typeof(Texture))
             {

@@ -7,12 +7,12 @@ using Xunit;
 
 /// <summary>
 /// The cafeteria (the main menu's scene): its states run by their context, the recipe cards, the zooms, the
-/// requirement reveal, grabbing the lunch box, and the special order panel. The enter state stays out of the build
-/// until the gallery controller compiles, so a test begins the state that it would begin.
+/// requirement reveal, grabbing the lunch box, and the special order panel. The enter state begins the state that
+/// fits the way the cafeteria was reached.
 /// </summary>
 public class CafeteriaTests
 {
-	private sealed class Cafeteria
+	internal sealed class Cafeteria
 	{
 		public CafeteriaView View;
 		public CafeteriaContext Context;
@@ -41,7 +41,6 @@ public class CafeteriaTests
 	public void ATapOnAnUnlockedCardRevealsItsOrderThenLoadsItsRecipeAndOpensItsFirstStep()
 	{
 		Cafeteria cafeteria = OpenCafeteria();
-		cafeteria.Context.SetCurrentState("RECIPECARDSELECTION_STATE");
 		Assert.True(cafeteria.Cards["Soup"].GetComponentInChildren<Animation>().IsPlaying("PlateHover"));
 		Assert.False(cafeteria.Cards["Kebabs"].GetComponentInChildren<Animation>().IsPlaying("PlateHover"));
 
@@ -67,11 +66,11 @@ public class CafeteriaTests
 	public void ATapOnALockedCardOpensTheStoreForItsPackAndTheCardStaysLockedUntilThePackIsBought()
 	{
 		Cafeteria cafeteria = OpenCafeteria();
-		cafeteria.Context.SetCurrentState("RECIPECARDSELECTION_STATE");
 		Assert.True(cafeteria.Locks["Kebabs"].activeSelf);
 		Assert.False(cafeteria.Locks["Soup"].activeSelf);
 
-		TestGame.Tap(512 - 300, 384);
+		Vector2 kebabs = RecipeStepTests.Screen(cafeteria.Cards["Kebabs"].transform.position);
+		TestGame.Tap(kebabs.x, kebabs.y);
 		TestGame.RunFrames(3);
 		Assert.Equal("STORE", FlowManager.Instance.CurrentViewNode.Key);
 		Assert.IsType<CafeteriaRecipeCardSelectionState>(cafeteria.Context.CurrentState);
@@ -93,10 +92,14 @@ public class CafeteriaTests
 	[Fact]
 	public void AWalkInFromTheClassroomZoomsInOnTheCardsAndACardTapZoomsOutToItsOrder()
 	{
-		Cafeteria cafeteria = OpenCafeteria();
+		FlowManager.Instance.Launch("XML/Flow", "SCHOOL_YARD", false);
+		TestGame.RunFrames(2);
+		FlowManager.Instance.TriggerAction("GO_TO_MAIN_MENU");
+		TestGame.RunFrames(2);
+		Cafeteria cafeteria = m_Cafeterias.Last();
 		Camera camera = CameraManager.Instance.MainCamera;
-		cafeteria.Context.SetCurrentState("ENTERFROMCLASSROOM_STATE");
-		TestGame.RunFrames(33);
+		Assert.IsType<CafeteriaEnterFromClassroomState>(cafeteria.Context.CurrentState);
+		TestGame.RunFrames(31);
 		Assert.IsType<CafeteriaZoom>(cafeteria.Context.CurrentState);
 
 		TestGame.RunFrames(7);
@@ -132,7 +135,7 @@ public class CafeteriaTests
 		Assert.False(cafeteria.Window.activeSelf);
 		Assert.False(new Recipe("Soup", "XML/Recipes/Soup").IsFirstTimeUserExperience);
 
-		cafeteria.Context.SetCurrentState("GRABLUNCHBOX_STATE");
+		Assert.IsType<GrabLunchboxState>(cafeteria.Context.CurrentState);
 		HKLunchbox lunchbox = cafeteria.Counter.GetComponentInChildren<HKLunchbox>();
 		Assert.Equal(Color.black, ((Texture2D)lunchbox.GetComponent<MeshRenderer>().material.mainTexture).GetPixel(3, 1));
 		TestGame.RunFrames(30);
@@ -164,7 +167,7 @@ public class CafeteriaTests
 		Assert.Equal(2, panel.ItemCount);
 		Assert.Equal(order.Requests.Skip(1).Select(request => request.RequestValue), ShownRequests(item));
 
-		RecipeManager.Instance.ExitRecipe();
+		RecipeManager.Instance.ExitRecipe(true);
 		TestGame.RunFrames(3);
 		Assert.True(panel == null);
 	}
@@ -186,7 +189,7 @@ public class CafeteriaTests
 	/// The cafeteria as its scene holds it: the view, NorleRia's animator, the order's thought bubble, the four
 	/// recipe cards (Soup at the centre, Kebabs to its left) and the context with its states.
 	/// </summary>
-	private static Cafeteria BuildCafeteria()
+	internal static Cafeteria BuildCafeteria()
 	{
 		Cafeteria scene = new Cafeteria();
 		GameObject root = new GameObject("Cafeteria");
@@ -201,21 +204,7 @@ public class CafeteriaTests
 		HKAnimator animator = Animator(norleRia, ("idle_zoom", 1f), ("WalkIn", 1f), ("GrabLunchAndGo", 2f));
 		scene.Hand = Child("Hand", norleRia);
 		scene.Counter = Child("Counter", root);
-		scene.Bubble = Child("Bubble", root).AddComponent<SpecialOrderToughtBubble>();
-		List<GameObject> anchorSets = new List<GameObject>();
-		for (int i = 0; i < 3; i++)
-		{
-			anchorSets.Add(Child("Anchors" + i, scene.Bubble.gameObject));
-			for (int j = 0; j < i; j++)
-			{
-				Child("Anchor" + j, anchorSets[i]).transform.localPosition = new Vector3(40 * j, 0, 0);
-			}
-		}
-		TestGame.Set(scene.Bubble, "m_ItemRewardAnchors", anchorSets);
-		GameObject plus = Child("Plus", scene.Bubble.gameObject);
-		plus.AddComponent<TextMesh>();
-		TestGame.Set(scene.Bubble, "m_RequestSeparators", new List<GameObject> { plus });
-		AddRequestContainers(scene.Bubble, 2);
+		scene.Bubble = Bubble(root);
 
 		GameObject contextObject = Child("Context", root);
 		scene.Context = contextObject.AddComponent<CafeteriaContext>();
@@ -243,6 +232,7 @@ public class CafeteriaTests
 
 		CafeteriaZoom zoom = State<CafeteriaZoom>(contextObject, "ZOOM_STATE");
 		zoom.m_ZoomTargets.Add(ZoomTarget("Selection", 192, Vector3.zero, "RECIPECARDSELECTION_STATE", root));
+		TestGame.Set(State<CafeteriaEnterState>(contextObject, "ENTER_STATE"), "m_ZoomLocation", zoom.m_ZoomTargets[0].m_TargetLocation);
 		zoom.m_ZoomTargets.Add(ZoomTarget("Done", 288, new Vector3(0, 60, 0), "REQUIREMENTREVEAL_STATE", root));
 		State<CafeteriaEnterFromClassroomState>(contextObject, "ENTERFROMCLASSROOM_STATE");
 		State<CafeteriaRequirementRevealState>(contextObject, "REQUIREMENTREVEAL_STATE");
@@ -255,6 +245,30 @@ public class CafeteriaTests
 
 		root.SetActive(true);
 		return scene;
+	}
+
+	/// <summary>
+	/// An order's thought bubble: the anchors of the requests of orders of one, two and three requests, a separator
+	/// and two request containers.
+	/// </summary>
+	internal static SpecialOrderToughtBubble Bubble(GameObject parent)
+	{
+		SpecialOrderToughtBubble bubble = Child("Bubble", parent).AddComponent<SpecialOrderToughtBubble>();
+		List<GameObject> anchorSets = new List<GameObject>();
+		for (int i = 0; i < 3; i++)
+		{
+			anchorSets.Add(Child("Anchors" + i, bubble.gameObject));
+			for (int j = 0; j < i; j++)
+			{
+				Child("Anchor" + j, anchorSets[i]).transform.localPosition = new Vector3(40 * j, 0, 0);
+			}
+		}
+		TestGame.Set(bubble, "m_ItemRewardAnchors", anchorSets);
+		GameObject plus = Child("Plus", bubble.gameObject);
+		plus.AddComponent<TextMesh>();
+		TestGame.Set(bubble, "m_RequestSeparators", new List<GameObject> { plus });
+		AddRequestContainers(bubble, 2);
+		return bubble;
 	}
 
 	/// <summary>
@@ -275,7 +289,7 @@ public class CafeteriaTests
 		return prefab;
 	}
 
-	private static GameObject LunchboxPrefab()
+	internal static GameObject LunchboxPrefab()
 	{
 		GameObject prefab = new GameObject("Lunchbox2");
 		prefab.SetActive(false);
@@ -285,7 +299,7 @@ public class CafeteriaTests
 		return prefab;
 	}
 
-	private static void AddRequestContainers(SpecialOrderItem item, int count)
+	internal static void AddRequestContainers(SpecialOrderItem item, int count)
 	{
 		for (int i = 0; i < count; i++)
 		{
@@ -315,7 +329,7 @@ public class CafeteriaTests
 		return state;
 	}
 
-	private static HKAnimator Animator(GameObject owner, params (string Name, float Length)[] clips)
+	internal static HKAnimator Animator(GameObject owner, params (string Name, float Length)[] clips)
 	{
 		Animation animation = owner.AddComponent<Animation>();
 		AddClips(animation, clips);
@@ -324,7 +338,7 @@ public class CafeteriaTests
 		return animator;
 	}
 
-	private static void AddClips(Animation animation, params (string Name, float Length)[] clips)
+	internal static void AddClips(Animation animation, params (string Name, float Length)[] clips)
 	{
 		foreach ((string name, float length) in clips)
 		{
@@ -335,7 +349,7 @@ public class CafeteriaTests
 		}
 	}
 
-	private static GameObject Child(string name, GameObject parent)
+	internal static GameObject Child(string name, GameObject parent)
 	{
 		GameObject child = new GameObject(name);
 		child.transform.SetParent(parent.transform);

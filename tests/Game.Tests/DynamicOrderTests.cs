@@ -19,7 +19,7 @@ public class DynamicOrderTests
 		Assert.Contains(sandwich.Requests[1].RequestValue, new[] { "Milk", "OrangeJuice" });
 
 		SpecialOrder soup = SpecialOrderManager.Instance.SpecialOrders.Single(order => order.Recipe == "Soup");
-		Assert.Equal("Lunchbox4", soup.RewardName);
+		Assert.Equal("Reward1", soup.RewardName);
 		Assert.All(soup.Requests.Skip(1), request => Assert.Contains(request.RequestValue, new[] { "Apple", "Grapes" }));
 	}
 
@@ -32,7 +32,7 @@ public class DynamicOrderTests
 		DynamicOrderManager.Instance.CompleteOrder(first);
 
 		SpecialOrder next = SpecialOrderManager.Instance.SpecialOrders.Single(order => order.Recipe == "Sandwich");
-		Assert.Equal("Lunchbox3", next.RewardName);
+		Assert.Equal("Reward2", next.RewardName);
 		Assert.Equal(3, next.Requests.Count);
 		Assert.Single(next.Requests, request => request.RequestValue == "Lemonade" || request.RequestValue == "Strawberry");
 	}

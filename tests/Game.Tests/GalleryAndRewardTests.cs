@@ -69,7 +69,7 @@ public class GalleryAndRewardTests
 		AchievementManager.m_UseEncryptionSaving = false;
 
 		Assert.True(RewardManager.IsAchievement("Lunchbox2"));
-		Assert.Equal("Lunchbox", RewardManager.GetCategory("Lunchbox2"));
+		Assert.Equal("SHAPES", RewardManager.GetCategory("Lunchbox2"));
 		Assert.Equal(string.Empty, RewardManager.GetCategory("Unknown"));
 		Assert.Equal("Lunchboxes/Lunchbox2", RewardManager.GetReward("Lunchbox2").m_IconPath);
 		Assert.False(RewardManager.IsAchievementComplete("Lunchbox2"));
