@@ -4,8 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The lunch box being made, a recipe item that goes from step to step: its layers (shape, background, drawing and
 /// stickers), which it initialises, the background drawn over the drawing when the recipe manager says so; its lid,
-/// opened and closed through its shape; its latch button, which calls back while it is enabled; and its photos for
-/// the gallery, which the recipe manager keeps.
+/// opened and closed through its shape; its latch button, which calls back while it is enabled; its photos for the
+/// gallery, which the recipe manager keeps; and the photo of the food put in it, which the school yard eats.
 /// </summary>
 public class LunchboxManager : RecipeItem
 {

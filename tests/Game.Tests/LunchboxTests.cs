@@ -82,7 +82,7 @@ public class LunchboxTests
 	/// <summary>
 	/// The lunch box with its four layers (stickers laid within the shape's outline) and its latch, 80 below it.
 	/// </summary>
-	private static GameObject LunchboxPrefab()
+	internal static GameObject LunchboxPrefab()
 	{
 		LunchboxManager lunchbox = Prefab<LunchboxManager>("LunchBoxManager");
 		Transform root = lunchbox.transform;
@@ -330,6 +330,7 @@ public class LunchboxTests
 	[Fact]
 	public void TheFoodTransferPutsTheFoodIntoTheLunchBoxAndClosingTheLatchEndsTheStep()
 	{
+		GenericFunctions.DeleteTextures("Sandwich");
 		OpenStep("LunchBoxFoodTransfer", "Lunchbox1");
 		GameObject food = RecipeManager.Instance.GetRecipeItem("Sandwich").gameObject;
 		UIButton latch = Lunchbox.GetComponentInChildren<UIButton>(true);
@@ -341,6 +342,8 @@ public class LunchboxTests
 		Assert.Equal(new Vector2(0, 50), (Vector2)food.transform.position);
 		Assert.True(food.activeSelf);
 		Assert.True(latch.gameObject.activeSelf);
+		// The food's photo, taken as it went in, is the picture that the school yard eats.
+		Assert.True(File.Exists(Path.Combine(GameConstants.DIRECTORY_OF_FOOD_EATING_IMAGES, "Sandwich.png")));
 
 		Tap(latch.transform.position);
 		TestGame.RunFrames(30);

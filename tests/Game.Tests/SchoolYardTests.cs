@@ -31,8 +31,9 @@ public class SchoolYardTests
 		TestGame.BuildViewScene("SchoolYard", () => m_SchoolYard = BuildSchoolYard());
 		Resources.AddPrefab("Prefabs/Cafeteria/Lunchbox1", CafeteriaTests.LunchboxPrefab());
 		Resources.AddPrefab("Prefabs/SchoolRoom/Lunchbox1", CafeteriaTests.LunchboxPrefab());
-		Resources.AddPrefab("Prefabs/LunchboxCustomization/LunchboxShapes/Lunchbox1", ShapePrefab());
+		Resources.AddPrefab("Prefabs/LunchboxCustomization/LunchboxShapes/Lunchbox1", ShapePrefab("Lunchbox1"));
 		Resources.AddPrefab("Prefabs/LunchboxCustomization/EatableFoodCanvas", EatableFoodPrefab());
+		Resources.AddPrefab("Prefabs/LunchboxCustomization/DrinkableItem", DrinkPrefab());
 		Resources.AddPrefab("Prefabs/Cafeteria/GiftBoxReward", GiftPrefab());
 		Resources.AddPrefab("Prefabs/Cafeteria/GiftBoxCard", GiftCardPrefab());
 	}
@@ -127,9 +128,9 @@ public class SchoolYardTests
 	/// <summary>
 	/// A lunch box shape whose lid opens and closes in half a second, with the textures of a gallery lunch box.
 	/// </summary>
-	private static GameObject ShapePrefab()
+	private static GameObject ShapePrefab(string name)
 	{
-		LunchboxShape shape = Inactive("Lunchbox1").AddComponent<LunchboxShape>();
+		LunchboxShape shape = Inactive(name).AddComponent<LunchboxShape>();
 		Animation lid = shape.gameObject.AddComponent<Animation>();
 		CafeteriaTests.AddClips(lid, ("Open", 0.5f));
 		AnimationClip close = new AnimationClip { name = "Close", length = 0.5f };
@@ -167,6 +168,21 @@ public class SchoolYardTests
 	}
 
 	/// <summary>
+	/// The soup to drink in four sips, 100 x 100 wide; its toppings' anchor, hidden; its thermos.
+	/// </summary>
+	private static GameObject DrinkPrefab()
+	{
+		LunchboxDrinkingItem drink = Inactive("DrinkableItem").AddComponent<LunchboxDrinkingItem>();
+		drink.gameObject.AddComponent<BoxCollider>().size = new Vector3(100, 100, 1);
+		TestGame.Set(drink, "m_LiquidRenderer", Child("Liquid", drink.gameObject).AddComponent<MeshRenderer>());
+		GameObject toppings = Child("Toppings", drink.gameObject);
+		toppings.SetActive(false);
+		TestGame.Set(drink, "m_ToppingsAnchor", toppings.transform);
+		TestGame.Set(drink, "m_SoupThermos", Sprite("Thermos", drink.gameObject));
+		return drink.gameObject;
+	}
+
+	/// <summary>
 	/// The gift: it idles and opens; its coloured sprites; the anchors where a reward of each category shows.
 	/// </summary>
 	private static GameObject GiftPrefab()
@@ -201,6 +217,18 @@ public class SchoolYardTests
 		card.m_Line1 = Sprite("Line1", prefab);
 		card.m_Line2 = Sprite("Line2", prefab);
 		return prefab;
+	}
+
+	/// <summary>
+	/// A slot of the shelf: a saved lunch box's thumbnail, a button 80 wide.
+	/// </summary>
+	private static GameObject SlotPrefab()
+	{
+		GalleryDataSlotItem slot = TestGame.Box("GallerySlot", Vector3.zero, new Vector3(80, 80, 1)).AddComponent<GalleryDataSlotItem>();
+		TestGame.Set(slot, "m_ThumbnailRenderer", slot.gameObject.AddComponent<MeshRenderer>());
+		TestGame.Set(slot, "m_Button", slot.gameObject.AddComponent<UIButton>());
+		Resources.AddPrefab("Prefabs/Cafeteria/GallerySlot", slot.gameObject);
+		return slot.gameObject;
 	}
 
 	private static LandanoSprite Sprite(string name, GameObject parent)
@@ -247,6 +275,7 @@ public class SchoolYardTests
 		LunchboxGalleryController gallery = Child("Shelf", root).AddComponent<LunchboxGalleryController>();
 		TestGame.Set(gallery, "m_SlotAnchors", Enumerable.Range(0, 3).Select(i => Child("Slot" + i, gallery.gameObject, new Vector3(100 * i, 0, 0)).transform).ToArray());
 		TestGame.Set(gallery, "m_LunchBoxChoosingState", wantLunchbox);
+		TestGame.Set(gallery, "m_SlotItemPrefab", SlotPrefab());
 		TestGame.Set(wantLunchbox, "m_LunchBoxGalleryController", gallery);
 		root.SetActive(true);
 		return context;
@@ -298,6 +327,20 @@ public class SchoolYardTests
 	}
 
 	/// <summary>
+	/// The lunch box steps of the recipe have saved its lunch box (its surface blue) to the gallery; the recipe ends
+	/// in the cafeteria.
+	/// </summary>
+	private static void FinishRecipe(string recipeName)
+	{
+		GalleryItemManager.Instance.SaveLunchboxPhotosToGallery("Lunchbox1", Picture(Color.white), Picture(BLUE), Picture(Color.white), Picture(Color.white), Picture(Color.white));
+		FlowManager.Instance.Launch("XML/Flow", "MAIN_MENU", false);
+		TestGame.RunFrames(2);
+		RecipeManager.Instance.LoadRecipe(recipeName);
+		TestGame.RunFrames(3);
+		RecipeManager.Instance.ExitRecipe();
+	}
+
+	/// <summary>
 	/// Starts the soup, whose order's requests are all met or not, then runs its payoff from the reward validation,
 	/// as the reveal step starts it, to its end.
 	/// </summary>
@@ -321,13 +364,8 @@ public class SchoolYardTests
 	[Fact]
 	public void AfterAFinishedRecipeTheLunchBoxLastMadeIsOpenedInTheSchoolYardItsFoodEatenBiteByBiteThenDayAndNightPassAndTheBellCallsBackToTheCafeteria()
 	{
-		GalleryItemManager.Instance.SaveLunchboxPhotosToGallery("Lunchbox1", Picture(Color.white), Picture(BLUE), Picture(Color.white), Picture(Color.white), Picture(Color.white));
 		GenericFunctions.SaveTexture(GameConstants.DIRECTORY_OF_FOOD_EATING_IMAGES, EATING_PICTURE_RECIPE, new Texture2D(64, 48));
-		FlowManager.Instance.Launch("XML/Flow", "MAIN_MENU", false);
-		TestGame.RunFrames(2);
-		RecipeManager.Instance.LoadRecipe(EATING_PICTURE_RECIPE);
-		TestGame.RunFrames(3);
-		RecipeManager.Instance.ExitRecipe();
+		FinishRecipe(EATING_PICTURE_RECIPE);
 		RunUntil(() => m_SchoolYard != null);
 		Assert.Equal("SCHOOL_YARD", RecipeStepTests.CurrentView);
 		TestGame.RunFrames(2);
@@ -361,6 +399,31 @@ public class SchoolYardTests
 		TestGame.RunFrames(2);
 		Assert.IsType<CafeteriaEnterFromClassroomState>(m_Cafeterias.Last().Context.CurrentState);
 		Assert.True(m_Cafeterias.Last().Context.FullCycle);
+	}
+
+	[Fact]
+	public void TheSoupIsDrunkFromItsThermosInItsColourSipBySip()
+	{
+		SaveManager.Instance.Save(GameConstants.SOUP_SAVED_COLOR_KEY, BLUE.ToString());
+		SaveManager.Instance.Save(GameConstants.SOUP_SAVED_THERMOS_KEY, "Thermos2");
+		FinishRecipe("Soup");
+		RunUntil(() => m_SchoolYard != null && m_SchoolYard.CurrentState is SchoolYardEatingState);
+		LunchboxDrinkingItem drink = m_SchoolYard.FoodConsumptionController.GetConsumptionItem().GetComponent<LunchboxDrinkingItem>();
+		Material liquid = drink.GetComponentInChildren<MeshRenderer>().material;
+		Assert.Equal(BLUE, liquid.color);
+		Assert.Equal("Thermos2", drink.SoupThermos.SpriteName);
+		Assert.True(drink.ToppingsAnchor.gameObject.activeSelf);
+
+		for (int sip = 0; sip < 3; sip++)
+		{
+			Tap(Vector3.zero);
+		}
+		Assert.Equal(0.25f, liquid.color.a, 3);
+		TestGame.RunFrames(30);
+		Assert.IsType<SchoolYardEatingState>(m_SchoolYard.CurrentState);
+		Tap(Vector3.zero);
+		Assert.False(SaveManager.Instance.ContainsKey(GameConstants.SOUP_SAVED_COLOR_KEY));
+		RunUntil(() => m_SchoolYard.CurrentState is SchoolYardDayNightCycleState);
 	}
 
 	[Fact]
@@ -398,6 +461,32 @@ public class SchoolYardTests
 		Assert.False(RewardManager.IsAchievementComplete("StickerHeart"));
 		Assert.False(DynamicOrderManager.Instance.IsRewardUnlocked("Reward1"));
 		Assert.Contains(order, SpecialOrderManager.Instance.SpecialOrders);
+	}
+
+	[Fact]
+	public void ALunchBoxOfTheGalleryPickedOnTheShelfAfterThePayoffIsTakenAgainAndItsMakingStepsAreLeftOut()
+	{
+		GalleryItemManager.Instance.SaveLunchboxPhotosToGallery("Lunchbox3", Picture(Color.white), Picture(BLUE), Picture(Color.white), Picture(Color.white), Picture(Color.white));
+		Resources.AddPrefab("RecipeItem/LunchBoxManager", LunchboxTests.LunchboxPrefab());
+		Resources.AddPrefab("Prefabs/LunchboxCustomization/LunchboxShapes/Lunchbox3", ShapePrefab("Lunchbox3"));
+		PayoffContext payoff = RunPayoff(true);
+		RunUntil(() => payoff.CurrentState is PayoffWantLunchboxState);
+		GalleryDataSlotItem slot = payoff.transform.parent.GetComponentInChildren<GalleryDataSlotItem>();
+		Assert.Equal("Lunchbox3", slot.GalleryItem.ShapeID);
+		TestGame.RunFrames(50);
+		Assert.Equal(170f, CameraManager.Instance.MainCamera.orthographicSize);
+
+		Tap(slot.transform.position);
+		TestGame.RunFrames(1);
+		Assert.Null(payoff.CurrentState);
+		Recipe recipe = RecipeManager.Instance.Recipe;
+		Assert.All(new[] { "LunchBoxShape", "LunchBoxDrawing", "LunchBoxBackground", "LunchBoxSticker" }, step => Assert.Null(recipe.GetRecipeStep(step)));
+		Assert.Equal(recipe.NbRecipeSteps - 1, recipe.GetRecipeStep("LunchBoxPayoff").StepIndex);
+		Assert.Equal(0, RecipeManager.m_GalleryItemIndex);
+		LunchboxShape shape = ((LunchboxManager)RecipeManager.Instance.GetRecipeItem("LunchBoxManager")).ShapeLayer.LunchboxShape;
+		Assert.Equal("Lunchbox3", RecipeManager.Instance.m_LunchBoxID);
+		Assert.True(shape.HKLunchBoxTextures.gameObject.activeSelf);
+		Assert.Equal(BLUE, ((Texture2D)shape.HKLunchBoxTextures.GetComponent<MeshRenderer>().material.mainTexture).GetPixel(1, 1));
 	}
 
 	[Fact]
