@@ -259,10 +259,7 @@ public class AudioManager : SingletonComponent<AudioManager>
 
 	public void PlayMusic(string path)
 	{
-		AudioSource source = GetSource(AudioChannel.Music);
-		source.clip = Resources.Load<AudioClip>(path);
-		source.loop = m_IsMusicLooping;
-		source.Play();
+		PlayMusic(Resources.Load<AudioClip>(path));
 	}
 
 	/// <summary>

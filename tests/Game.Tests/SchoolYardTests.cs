@@ -53,10 +53,13 @@ public class SchoolYardTests
 		return prefab;
 	}
 
-	private static T State<T>(GameObject context, string stateId) where T : SchoolYardState
+	/// <summary>
+	/// A state of the school yard's or the payoff's machine, under its id.
+	/// </summary>
+	private static T State<T>(GameObject context, string stateId) where T : State
 	{
 		T state = Child(stateId, context).AddComponent<T>();
-		state.m_SchoolYardStateId = stateId;
+		TestGame.Set(state, state is PayoffState ? "m_PayoffStateId" : "m_SchoolYardStateId", stateId);
 		return state;
 	}
 
@@ -260,10 +263,10 @@ public class SchoolYardTests
 		TestGame.Set(context, "m_ThoughtBubbleAnchor", Child("BubbleAnchor", root));
 		TestGame.Set(context, "m_GiftAnchor", Child("GiftAnchor", root));
 
-		Payoff<PayoffRewardValidationState>(contextObject, "REWARDVALIDATION_STATE");
-		TestGame.Set(Payoff<PayoffRequirementsSuccessState>(contextObject, "REQUIREMENTSSUCCESS_STATE"), "m_GiftDisappearanceParticleSystem", Child("GiftParticles", root).AddComponent<ParticleSystem>());
-		Payoff<PayoffRequirementsFailState>(contextObject, "REQUIREMENTSFAIL_STATE");
-		PayoffWantLunchboxState wantLunchbox = Payoff<PayoffWantLunchboxState>(contextObject, "WANTLUNCHBOX_STATE");
+		State<PayoffRewardValidationState>(contextObject, "REWARDVALIDATION_STATE");
+		TestGame.Set(State<PayoffRequirementsSuccessState>(contextObject, "REQUIREMENTSSUCCESS_STATE"), "m_GiftDisappearanceParticleSystem", Child("GiftParticles", root).AddComponent<ParticleSystem>());
+		State<PayoffRequirementsFailState>(contextObject, "REQUIREMENTSFAIL_STATE");
+		PayoffWantLunchboxState wantLunchbox = State<PayoffWantLunchboxState>(contextObject, "WANTLUNCHBOX_STATE");
 		TestGame.Set(wantLunchbox, "m_NewLunchBoxParent", Child("NewLunchBox", root));
 		TestGame.Set(wantLunchbox, "m_NewLunchBoxButton", Child("NewLunchBoxButton", root).AddComponent<UIButton>());
 		TestGame.Set(wantLunchbox, "m_ShelfTouchBlocker", Child("ShelfTouchBlocker", root));
@@ -279,13 +282,6 @@ public class SchoolYardTests
 		TestGame.Set(wantLunchbox, "m_LunchBoxGalleryController", gallery);
 		root.SetActive(true);
 		return context;
-	}
-
-	private static T Payoff<T>(GameObject context, string stateId) where T : PayoffState
-	{
-		T state = Child(stateId, context).AddComponent<T>();
-		state.m_PayoffStateId = stateId;
-		return state;
 	}
 	#endregion
 
