@@ -379,6 +379,7 @@ public class SchoolYardTests
 		{
 			Tap(quarter);
 		}
+		// A bite where one was taken eats nothing more.
 		Tap(quarters[0]);
 		TestGame.RunFrames(30);
 		Assert.IsType<SchoolYardEatingState>(m_SchoolYard.CurrentState);
