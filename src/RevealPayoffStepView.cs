@@ -81,7 +81,7 @@ where T : RevealPayoffRecipeStep
                 Telemetry.RecipeGiftRecived(recipe.CurrentSpecialOrder.RewardName);
 			}
 			
-			Telemetry.RecipeEndTimer(recipe.RecipeName);
+			Telemetry.LunchboxEndTimer(recipe.RecipeName);
 		}
 
 		Telemetry.RecipeCompleted(recipe.RecipeName);

@@ -8,7 +8,7 @@ using Xunit;
 /// The steps that top a dessert or move a bowl's content, with their scenes built as the editor saved them and the
 /// recipe's items stood in as their prefabs: dipping the kebab into the fruit bowl, sprinkles on the cupcake, greasing
 /// the muffin plate, pouring the soup into its bowl, choosing the soup's thermos, copying the soup into the lunch box's
-/// thermos, and pouring the slush into its cup.
+/// thermos, revealing it on the counter for the order's payoff, and pouring the slush into its cup.
 /// </summary>
 public class ToppingAndTransferTests
 {
@@ -77,6 +77,17 @@ public class ToppingAndTransferTests
 	{
 		SlushPouringStepView view = AssemblingTests.StepView<SlushPouringStepView>("SlushPouringStepView");
 		SceneSetup<SlushPouringSceneSetup>(view).m_GlassAnchor = Anchor("GlassAnchor", BOWL_TO_POSITION, view.transform);
+		view.gameObject.SetActive(true);
+	}
+
+	/// <summary>
+	/// The reveal payoff: the dish on the counter at its anchor, and the payoff of the order.
+	/// </summary>
+	private static void BuildRevealPayoffStepScene()
+	{
+		RevealPayoffStepView view = AssemblingTests.StepView<RevealPayoffStepView>("RevealPayoffStepView");
+		TestGame.Set(view, "m_Anchor", Anchor("CounterAnchor", new Vector3(0, -200, 0), view.transform).gameObject);
+		TestGame.Set(view, "m_Context", SchoolYardTests.BuildPayoff());
 		view.gameObject.SetActive(true);
 	}
 
@@ -455,6 +466,39 @@ public class ToppingAndTransferTests
 		Assert.False(thermos == null);
 		Assert.False(RecipeManager.Instance.BowlsInRecipe.ContainsKey("SideSoupCup"));
 		AssertQuantities(new Dictionary<string, float> { { "Tomato", 3 }, { "Water", 2 } }, thermos.CurrentIngredientsInBowl);
+	}
+
+	[Fact]
+	public void TheSoupRevealedOnTheCounterRunsThePayoffOfItsOrderAndTheRecipeGoesOnOnceItIsOver()
+	{
+		SchoolYardTests.Start();
+		TestGame.BuildViewScene("RevealPayoffStep", BuildRevealPayoffStepScene);
+		Resources.AddPrefab("Bowl/SoupThermos", BowlPrefab("SoupThermos"));
+		SpecialOrder order = null;
+		StartRecipe("Soup", "RevealPayoffStep", () =>
+		{
+			order = RecipeManager.Instance.Recipe.CurrentSpecialOrder;
+			order.Requests.ForEach(request => request.IsAccomplished = true);
+			order.Requests.Last().IsAccomplished = false;
+		});
+		TestGame.RunFrames(10);
+		PayoffContext payoff = Object.FindObjectOfType<PayoffContext>();
+		Assert.IsType<PayoffRewardValidationState>(payoff.CurrentState);
+		Assert.Equal("CounterAnchor", RecipeBowl("SoupThermos").transform.parent.name);
+
+		for (int i = 0; i < 900 && !(payoff.CurrentState is PayoffRequirementsFailState); i++)
+		{
+			TestGame.RunFrames(1);
+		}
+		Assert.Equal("RevealPayoff", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+		for (int i = 0; i < 900 && payoff.CurrentState != null; i++)
+		{
+			TestGame.RunFrames(1);
+		}
+		TestGame.RunFrames(60);
+		Assert.Equal("LunchBoxShape", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+		Assert.All(order.Requests, request => Assert.False(request.IsAccomplished));
+		Assert.True(RecipeManager.Instance.HideChallenge);
 	}
 
 	[Fact]
