@@ -13,7 +13,8 @@ using UnityEngine.SceneManagement;
 /// An action opens its view above the current one (Additive) or in place of all of them (Single); CLOSE closes the
 /// top view and gives the focus back to the view beneath, with the closed view's parameters and FROM set to its key.
 /// A view marked replace="true" (a screen, such as a recipe step) opens in place of the current view: that view
-/// closes first, and the new one opens once it has closed.
+/// closes first, and the new one opens once it has closed. A view marked closeBeneath="true" opens above the current
+/// view, then closes every view beneath it.
 /// </summary>
 public class FlowManager : SingletonComponent<FlowManager>
 {
@@ -28,6 +29,7 @@ public class FlowManager : SingletonComponent<FlowManager>
 	private const string SCENE_ATTRIBUTE = "scene";
 	private const string VIEW_ATTRIBUTE = "view";
 	private const string REPLACE_ATTRIBUTE = "replace";
+	private const string CLOSE_BENEATH_ATTRIBUTE = "closeBeneath";
 
 	private Dictionary<string, ViewNode> m_Nodes = new Dictionary<string, ViewNode>();
 	private Dictionary<string, string> m_GlobalActions = new Dictionary<string, string>();
@@ -163,6 +165,7 @@ public class FlowManager : SingletonComponent<FlowManager>
 			{
 				ViewNode node = new ViewNode(element.Attribute(KEY_ATTRIBUTE), element.Attribute(SCENE_ATTRIBUTE));
 				node.ReplacesCurrent = element.Attribute(REPLACE_ATTRIBUTE) == "true";
+				node.ClosesViewsBeneath = element.Attribute(CLOSE_BENEATH_ATTRIBUTE) == "true";
 				foreach (SecurityElement action in element.GetElementsByTagName(ACTION_TAG))
 				{
 					node.Actions[action.Attribute(KEY_ATTRIBUTE)] = action.Attribute(VIEW_ATTRIBUTE);
@@ -216,6 +219,7 @@ public class FlowManager : SingletonComponent<FlowManager>
 	private void PushView(ViewNode definition, Dictionary<string, object> viewParameters, LoadSceneMode mode)
 	{
 		ViewNode node = new ViewNode(definition.Key, definition.SceneName);
+		node.ClosesViewsBeneath = definition.ClosesViewsBeneath;
 		foreach (KeyValuePair<string, string> action in definition.Actions)
 		{
 			node.Actions[action.Key] = action.Value;
@@ -245,10 +249,12 @@ public class FlowManager : SingletonComponent<FlowManager>
 		{
 			node.View.OnViewLoaded(parameters);
 			node.View.Open();
+			CloseViewsBeneath(node);
 		}
 		else
 		{
 			EndChange();
+			CloseViewsBeneath(node);
 			// A scene with no view of its own, as the splash is, goes on by itself through its NEXT action.
 			if (node.Actions.ContainsKey(NEXT_ACTION))
 			{
@@ -280,12 +286,7 @@ public class FlowManager : SingletonComponent<FlowManager>
 	private void RemoveView(ViewNode node, Dictionary<string, object> parameters)
 	{
 		m_Stack.Remove(node);
-		if (node.View != null)
-		{
-			Destroy(node.View.transform.root.gameObject);
-		}
-		SceneManager.UnloadSceneAsync(node.SceneName);
-		Debug.Log("FlowManager: closed view " + node.Key);
+		DestroyView(node);
 		if (m_OpenAfterClosing != null)
 		{
 			Action open = m_OpenAfterClosing;
@@ -301,6 +302,39 @@ public class FlowManager : SingletonComponent<FlowManager>
 			Dictionary<string, object> focusParameters = parameters != null ? new Dictionary<string, object>(parameters) : new Dictionary<string, object>();
 			focusParameters[FROM_PARAMETER] = node.Key;
 			beneath.View.GainFocus(focusParameters);
+		}
+	}
+
+	/// <summary>
+	/// Destroys the view's objects and unloads its scene.
+	/// </summary>
+	private void DestroyView(ViewNode node)
+	{
+		if (node.View != null)
+		{
+			Destroy(node.View.transform.root.gameObject);
+		}
+		SceneManager.UnloadSceneAsync(node.SceneName);
+		Debug.Log("FlowManager: closed view " + node.Key);
+	}
+
+	/// <summary>
+	/// Closes and removes the views beneath the node, when it is a view that closes them.
+	/// </summary>
+	private void CloseViewsBeneath(ViewNode node)
+	{
+		if (!node.ClosesViewsBeneath)
+		{
+			return;
+		}
+		foreach (ViewNode beneath in m_Stack.GetRange(0, m_Stack.IndexOf(node)))
+		{
+			m_Stack.Remove(beneath);
+			if (beneath.View != null)
+			{
+				beneath.View.Close(null);
+			}
+			DestroyView(beneath);
 		}
 	}
 

@@ -49,5 +49,11 @@ public class ViewNode : TelemetryContext
 	/// Whether the view opens in place of the current one (a screen) rather than above it (a popup).
 	/// </summary>
 	public bool ReplacesCurrent { get; set; }
+
+	/// <summary>
+	/// Whether the view, once it has begun to open, closes every view beneath it (the main menu, where a recipe ends
+	/// with the recipe still loaded for the view to read).
+	/// </summary>
+	public bool ClosesViewsBeneath { get; set; }
 	#endregion
 }

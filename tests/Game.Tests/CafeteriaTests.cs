@@ -148,6 +148,27 @@ public class CafeteriaTests
 	}
 
 	[Fact]
+	public void ARecipeQuitFromItsStepReturnsToTheCardsWithItsOrdersRequestsResetAndTheRecipeUnloaded()
+	{
+		TestGame.BuildViewScene("EmptyStep", RecipeStepTests.BuildEmptyStepScene);
+		OpenCafeteria();
+		Resources.AddPrefab("SpecialOrders/SpecialOrderUI", SpecialOrderPanelPrefab());
+		RecipeManager.Instance.LoadRecipe("Soup");
+		TestGame.RunFrames(30);
+		SpecialOrder order = RecipeManager.Instance.Recipe.CurrentSpecialOrder;
+		order.Requests.ForEach(request => request.IsAccomplished = true);
+
+		RecipeStepTests.NavigateFromPausePopup("QUIT_STEP");
+
+		Cafeteria cafeteria = m_Cafeterias.Last();
+		Assert.Same(cafeteria.View, FlowManager.Instance.CurrentView);
+		Assert.IsType<CafeteriaRecipeCardSelectionState>(cafeteria.Context.CurrentState);
+		Assert.True(cafeteria.Context.InGameHomeButton);
+		Assert.All(order.Requests, request => Assert.False(request.IsAccomplished));
+		Assert.Null(RecipeManager.Instance.Recipe);
+	}
+
+	[Fact]
 	public void TheSpecialOrderPanelShowsTheOrderOfTheRecipeMadeAndTheCafeteriaUnloadsIt()
 	{
 		OpenCafeteria();
