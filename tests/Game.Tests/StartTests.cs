@@ -18,7 +18,7 @@ public class StartTests
 		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
 		Assert.Contains("MainMenu", SceneManager.LoadedSceneNames);
 		Assert.Equal("EN", LocalizationManager.Instance.Language);
-		Assert.Equal(2, SpecialOrderManager.Instance.SpecialOrders.Count);
+		Assert.Equal(4, SpecialOrderManager.Instance.SpecialOrders.Count);
 		Assert.NotNull(CameraManager.Instance.GUICamera);
 	}
 }
