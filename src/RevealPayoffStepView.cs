@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 public class RevealPayoffStepView : RevealPayoffStepView<RevealPayoffRecipeStep> {}
-public class RevealPayoffStepView<T> : RecipeStepView 
+public class RevealPayoffStepView<T> : RecipeStepView<T>
 where T : RevealPayoffRecipeStep
 {
 	#region Constants
@@ -81,7 +81,7 @@ where T : RevealPayoffRecipeStep
                 Telemetry.RecipeGiftRecived(recipe.CurrentSpecialOrder.RewardName);
 			}
 			
-			Telemetry.RecipeEndTimer(recipe.RecipeName);
+			Telemetry.LunchboxEndTimer(recipe.RecipeName);
 		}
 
 		Telemetry.RecipeCompleted(recipe.RecipeName);

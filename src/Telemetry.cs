@@ -134,6 +134,37 @@ public static class Telemetry
 	{
 		AlraRa.LogEvent("IntroReplay", new Dictionary<string, string> { { STATUS_PARAMETER, status } });
 	}
+
+	/// <summary>
+	/// A request of the special order of the recipe that was made, met.
+	/// </summary>
+	public static void RecipeRequestFulfilled(string requestValue)
+	{
+		AlraRa.LogEvent("RecipeRequestFulfilled", new Dictionary<string, string> { { "Request", requestValue } });
+	}
+
+	/// <summary>
+	/// The gift that the special order of the recipe rewards, received.
+	/// </summary>
+	public static void RecipeGiftRecived(string rewardName)
+	{
+		AlraRa.LogEvent("RecipeGiftReceived", new Dictionary<string, string> { { "Gift", rewardName } });
+	}
+
+	public static void RecipeCompleted(string recipeName)
+	{
+		LogRecipeEvent("RecipeCompleted", recipeName);
+	}
+
+	public static void RecipePaidCompleted()
+	{
+		AlraRa.LogEvent("RecipePaidCompleted", new Dictionary<string, string>());
+	}
+
+	public static void RecipeTrialCompleted()
+	{
+		AlraRa.LogEvent("RecipeTrialCompleted", new Dictionary<string, string>());
+	}
 	#endregion
 
 	#region Private Methods

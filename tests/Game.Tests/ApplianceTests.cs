@@ -256,7 +256,16 @@ public class ApplianceTests
 		TestGame.RunFrames(30);
 		for (int i = 0; i < stepsToPass; i++)
 		{
-			RecipeStepTests.NavigateFromPausePopup("NEXT_STEP");
+			if (FlowManager.Instance.CurrentViewNode.View == null)
+			{
+				// A step whose scene these tests do not build (the grease step) goes on through the recipe manager.
+				RecipeManager.Instance.GoToNextStep();
+				TestGame.RunFrames(60);
+			}
+			else
+			{
+				RecipeStepTests.NavigateFromPausePopup("NEXT_STEP");
+			}
 		}
 		TestGame.RunFrames(60);
 	}
@@ -266,7 +275,7 @@ public class ApplianceTests
 	/// </summary>
 	private static LunchboxOven OpenBakeStepWithTheBasicOven()
 	{
-		OpenRecipeStep("Cupcake", 3);
+		OpenRecipeStep("Cupcake", 4);
 		Assert.Equal("APPLIANCE_MENU", RecipeStepTests.CurrentView);
 		MixtureTests.Tap(FREE_APPLIANCE_POSITION);
 		TestGame.RunFrames(30);
@@ -407,7 +416,7 @@ public class ApplianceTests
 	[Fact]
 	public void TheTrayListsTheMuffinCupsAndThoseChosenDraggedOntoThePlateLandInItsHolesOneOnATakenHoleGoesBackAndTheStepEndsOnceAllAreIn()
 	{
-		OpenRecipeStep("Cupcake", 2);
+		OpenRecipeStep("Cupcake", 3);
 		Assert.Equal("ADD_ONE_TO_MANY_ANCHORS_STEP", RecipeStepTests.CurrentView);
 		BakingTrayController tray = Object.FindObjectOfType<BakingTrayController>();
 		Assert.Equal(new[] { "Pink", "Blue" }, tray.TrayDataController.m_ScrollItemController.ItemContainers.ConvertAll(container => container.GetComponent<ItemContainer>().m_ItemId));
@@ -476,7 +485,7 @@ public class ApplianceTests
 	public void TheKitchenToolsBoughtUnlockTheImprovedOvenWhoseFanSpinsAsItBakesFaster()
 	{
 		((HashSet<string>)typeof(InAppStore).GetField("m_PurchasedProducts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(InAppStore.Instance)).Add("UnlockAllKitchenTools");
-		OpenRecipeStep("Cupcake", 3);
+		OpenRecipeStep("Cupcake", 4);
 		Assert.False(Object.FindObjectOfType<ApplianceLockableButton>().transform.Find("Lock").gameObject.activeSelf);
 		MixtureTests.Tap(PAID_APPLIANCE_POSITION);
 		TestGame.RunFrames(30);

@@ -246,7 +246,7 @@ public class SchoolYardTests
 	/// (its request containers play their check marks), the anchors of the bubble and the gift, the particles of the
 	/// gift's going, the shelf of the gallery's lunch boxes; and the context with its states.
 	/// </summary>
-	private static PayoffContext BuildPayoff()
+	internal static PayoffContext BuildPayoff()
 	{
 		GameObject root = Inactive("Payoff");
 		GameObject contextObject = Child("Context", root);
@@ -289,7 +289,7 @@ public class SchoolYardTests
 	/// <summary>
 	/// What a start of the game sets up, with the configuration that the data server gives: the soup's rewards.
 	/// </summary>
-	private static void Start()
+	internal static void Start()
 	{
 		ConfigurationManager.Instance.Initialize();
 		ConfigurationManager.Instance.UpdateCustomFile("{\"Soup\": {\"Reward1\": \"StickerHeart\", \"Reward2\": \"Lunchbox2\"}}");
