@@ -219,7 +219,6 @@ public class FlowManager : SingletonComponent<FlowManager>
 	private void PushView(ViewNode definition, Dictionary<string, object> viewParameters, LoadSceneMode mode)
 	{
 		ViewNode node = new ViewNode(definition.Key, definition.SceneName);
-		node.ClosesViewsBeneath = definition.ClosesViewsBeneath;
 		foreach (KeyValuePair<string, string> action in definition.Actions)
 		{
 			node.Actions[action.Key] = action.Value;
@@ -323,7 +322,7 @@ public class FlowManager : SingletonComponent<FlowManager>
 	/// </summary>
 	private void CloseViewsBeneath(ViewNode node)
 	{
-		if (!node.ClosesViewsBeneath)
+		if (!m_Nodes[node.Key].ClosesViewsBeneath)
 		{
 			return;
 		}

@@ -56,11 +56,6 @@ public class MixtureTests
 	}
 
 	#region Scenes and prefabs
-	private static void SetField(object target, string name, object value)
-	{
-		RecipeStepTests.SetField(target, name, value);
-	}
-
 	private static Transform Anchor(string name, Vector3 position, Transform parent)
 	{
 		return RecipeStepTests.Anchor(name, position, parent);
@@ -85,7 +80,7 @@ public class MixtureTests
 		GameObject touchable = TestGame.Box(name, position, size, parent);
 		touchable.SetActive(true);
 		BakingTouchableObject touchableObject = touchable.AddComponent<BakingTouchableObject>();
-		SetField(touchableObject, "m_IsDraggable", false);
+		TestGame.Set(touchableObject, "m_IsDraggable", false);
 		return touchableObject;
 	}
 
@@ -98,9 +93,9 @@ public class MixtureTests
 		root.SetActive(false);
 		BlendStepView view = root.AddComponent<BlendStepView>();
 		view.m_NextButton = RecipeStepTests.NextButton(root.transform);
-		SetField(view, "m_BlenderBaseAnchor", Anchor("BaseAnchor", BLENDER_BASE_POSITION, root.transform));
+		TestGame.Set(view, "m_BlenderBaseAnchor", Anchor("BaseAnchor", BLENDER_BASE_POSITION, root.transform));
 		BlendSceneSetup setup = Anchor("SceneSetup", Vector3.zero, root.transform).gameObject.AddComponent<BlendSceneSetup>();
-		SetField(setup, "m_BowlAnchor", Anchor("JugAnchor", new Vector3(-300, 0, 0), root.transform));
+		TestGame.Set(setup, "m_BowlAnchor", Anchor("JugAnchor", new Vector3(-300, 0, 0), root.transform));
 		view.m_SceneSetups = new SceneSetup[] { setup };
 		root.SetActive(true);
 	}
@@ -131,11 +126,11 @@ public class MixtureTests
 		mixture.m_LiquidTopObject = Anchor("LiquidTop", Vector3.zero, content).gameObject;
 		mixture.m_LiquidTopAsset = Sprite("LiquidSurface", content);
 		mixture.m_LiquidAsset = Sprite("Liquid", content);
-		SetField(mixture, "m_SolidTopObject", Anchor("SolidTop", Vector3.zero, content).gameObject);
-		SetField(mixture, "m_SolidAsset", Sprite("Solid", content));
+		TestGame.Set(mixture, "m_SolidTopObject", Anchor("SolidTop", Vector3.zero, content).gameObject);
+		TestGame.Set(mixture, "m_SolidAsset", Sprite("Solid", content));
 		Transform solidSurface = Anchor("SolidSurfaceContainer", Vector3.zero, content);
-		SetField(mixture, "m_SolidTopAssetContainer", solidSurface.gameObject);
-		SetField(mixture, "m_SolidTopAsset", Sprite("SolidSurface", solidSurface));
+		TestGame.Set(mixture, "m_SolidTopAssetContainer", solidSurface.gameObject);
+		TestGame.Set(mixture, "m_SolidTopAsset", Sprite("SolidSurface", solidSurface));
 		mixture.m_PouringAnimation = content.gameObject.AddComponent<Animation>();
 		mixture.m_PouringAnimation.AddClip(new AnimationClip { name = "PourIn", length = 2f }, "PourIn");
 		mixture.m_PouringAnimation.AddClip(new AnimationClip { name = "PourOut", length = 2f }, "PourOut");
@@ -150,11 +145,11 @@ public class MixtureTests
 		blendedSoup.m_LayerSprites.Add(Sprite("Soup", blendedSoup.transform));
 		Animation swirl = Anchor("Swirl", Vector3.zero, content).gameObject.AddComponent<Animation>();
 		swirl.AddClip(new AnimationClip { name = "Blend", length = 1f }, "Blend");
-		SetField(controller, "m_BowlContents", new List<BowlContent> { mixture });
-		SetField(controller, "m_BlenderLayers", new List<BlenderLayer> { blendedSoup });
-		SetField(controller, "m_BlenderAnimation", swirl);
-		SetField(controller, "m_BlendingAnimationName", "Blend");
-		SetField(jug.GetComponent<Bowl>(), "m_BowlContentController", controller);
+		TestGame.Set(controller, "m_BowlContents", new List<BowlContent> { mixture });
+		TestGame.Set(controller, "m_BlenderLayers", new List<BlenderLayer> { blendedSoup });
+		TestGame.Set(controller, "m_BlenderAnimation", swirl);
+		TestGame.Set(controller, "m_BlendingAnimationName", "Blend");
+		TestGame.Set(jug.GetComponent<Bowl>(), "m_BowlContentController", controller);
 		return jug;
 	}
 
@@ -167,7 +162,7 @@ public class MixtureTests
 		soupBowl.name = "SoupBowl";
 		SoupContentController controller = soupBowl.AddComponent<SoupContentController>();
 		controller.m_SpecialIngredientAnchorPoint = Anchor("Toppings", new Vector3(0, -50, 0), soupBowl.transform);
-		SetField(soupBowl.GetComponent<Bowl>(), "m_BowlContentController", controller);
+		TestGame.Set(soupBowl.GetComponent<Bowl>(), "m_BowlContentController", controller);
 		return soupBowl;
 	}
 
@@ -184,17 +179,17 @@ public class MixtureTests
 		volume.m_Empty = Anchor("Empty", Vector3.zero, volume.transform);
 		volume.m_Full = Anchor("Full", Vector3.zero, volume.transform);
 		BowlContent batter = volume.gameObject.AddComponent<BowlContent>();
-		SetField(batter, "m_Volume", volume);
+		TestGame.Set(batter, "m_Volume", volume);
 		BowlContentController controller = mixingBowl.AddComponent<BowlContentController>();
-		SetField(controller, "m_BowlContents", new List<BowlContent> { batter });
-		SetField(mixingBowl.GetComponent<Bowl>(), "m_BowlContentController", controller);
+		TestGame.Set(controller, "m_BowlContents", new List<BowlContent> { batter });
+		TestGame.Set(mixingBowl.GetComponent<Bowl>(), "m_BowlContentController", controller);
 
 		IngredientLayerController layers = Anchor("Layers", Vector3.zero, mixingBowl.transform).gameObject.AddComponent<IngredientLayerController>();
-		SetField(layers, "m_MinLayer", Anchor("Bottom", new Vector3(0, -80, 0), layers.transform));
-		SetField(layers, "m_MaxLayer", Anchor("Top", new Vector3(0, 10, 0), layers.transform));
+		TestGame.Set(layers, "m_MinLayer", Anchor("Bottom", new Vector3(0, -80, 0), layers.transform));
+		TestGame.Set(layers, "m_MaxLayer", Anchor("Top", new Vector3(0, 10, 0), layers.transform));
 		CupcakeLayerController layerController = mixingBowl.AddComponent<CupcakeLayerController>();
-		SetField(layerController, "m_BowlContentController", controller);
-		SetField(layerController, "m_IngredientLayerController", layers);
+		TestGame.Set(layerController, "m_BowlContentController", controller);
+		TestGame.Set(layerController, "m_IngredientLayerController", layers);
 		return mixingBowl;
 	}
 
@@ -214,7 +209,7 @@ public class MixtureTests
 	{
 		GameObject layer = PiecePrefab<IngredientLayer>(name);
 		layer.AddComponent<BoxCollider>().size = new Vector3(100, 40, 1);
-		SetField(layer.GetComponent<IngredientLayer>(), "m_Content", layer.transform.GetChild(0).gameObject);
+		TestGame.Set(layer.GetComponent<IngredientLayer>(), "m_Content", layer.transform.GetChild(0).gameObject);
 		return layer;
 	}
 
@@ -274,8 +269,8 @@ public class MixtureTests
 		BakingTrayDataController data = Anchor("Data", Vector3.zero, root.transform).gameObject.AddComponent<BakingTrayDataController>();
 		data.m_ScrollItemController = Anchor("Scroll", TRAY_POSITION, data.transform).gameObject.AddComponent<ScrollItemController>();
 		GameObject container = TestGame.Box("Container", TRAY_POSITION, new Vector3(100, 100, 1), root.transform);
-		SetField(data.m_ScrollItemController, "m_ItemContainerTemplate", container.AddComponent<DraggableItemContainer>());
-		SetField(tray, "m_TrayDataController", data);
+		TestGame.Set(data.m_ScrollItemController, "m_ItemContainerTemplate", container.AddComponent<DraggableItemContainer>());
+		TestGame.Set(tray, "m_TrayDataController", data);
 		tray.m_SubjectsList.Add(data.m_ScrollItemController);
 		return root;
 	}
@@ -295,8 +290,8 @@ public class MixtureTests
 		dropper.m_SubjectsList.Add(dropper.m_TouchableObject);
 		Animation splash = root.AddComponent<Animation>();
 		splash.AddClip(new AnimationClip { name = "Splash", length = 0.5f }, "Splash");
-		SetField(dropper, "m_SplashAnimation", splash);
-		SetField(dropper, "m_SplashAnimationName", "Splash");
+		TestGame.Set(dropper, "m_SplashAnimation", splash);
+		TestGame.Set(dropper, "m_SplashAnimationName", "Splash");
 		return root;
 	}
 	#endregion
@@ -577,7 +572,7 @@ public class MixtureTests
 		CustomScalableMixture mixture = mixtureRoot.gameObject.AddComponent<CustomScalableMixture>();
 		Volume volume = mixtureRoot.gameObject.AddComponent<Volume>();
 		volume.m_Volume = Anchor("Volume", Vector3.zero, mixtureRoot);
-		SetField(mixture, "m_Volume", volume);
+		TestGame.Set(mixture, "m_Volume", volume);
 		mixture.m_VortexContainer = Anchor("Vortex", Vector3.zero, mixtureRoot);
 		mixture.m_VortexContainer.localScale = new Vector3(2, 1, 1);
 		List<MixtureLayer> layers = new List<MixtureLayer>();

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using TelraTia.Touches;
 using UnityEngine;
 using Xunit;
@@ -45,19 +44,6 @@ public class RecipeStepTests
 	}
 
 	#region Scenes and prefabs
-	internal static void SetField(object target, string name, object value)
-	{
-		for (System.Type type = target.GetType(); type != null; type = type.BaseType)
-		{
-			FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (field != null)
-			{
-				field.SetValue(target, value);
-				return;
-			}
-		}
-		throw new System.ArgumentException(name);
-	}
 
 	internal static Transform Anchor(string name, Vector3 position, Transform parent)
 	{
@@ -132,8 +118,8 @@ public class RecipeStepTests
 		Animation animation = new GameObject("HintAnimation").AddComponent<Animation>();
 		animation.transform.SetParent(hint.transform);
 		animation.clip = new AnimationClip { name = "Pulse", length = 10f };
-		SetField(hint.AddComponent<PulsingHintAnimation>(), "m_Animation", animation);
-		SetField(ingredientObject.AddComponent<InactivityObject>(), "m_InactivityTime", 5f);
+		TestGame.Set(hint.AddComponent<PulsingHintAnimation>(), "m_Animation", animation);
+		TestGame.Set(ingredientObject.AddComponent<InactivityObject>(), "m_InactivityTime", 5f);
 		return ingredientObject;
 	}
 
@@ -149,11 +135,11 @@ public class RecipeStepTests
 		animation.AddClip(new AnimationClip { name = "IN", length = 0.5f }, "IN");
 		HKAnimator norleRia = animation.gameObject.AddComponent<HKAnimator>();
 		norleRia.m_Animation = animation;
-		SetField(panel, "m_HelloKitty", norleRia);
-		SetField(panel, "m_AnchorForItems", Anchor("ItemAnchor", Vector3.zero, prefab.transform).gameObject);
+		TestGame.Set(panel, "m_HelloKitty", norleRia);
+		TestGame.Set(panel, "m_AnchorForItems", Anchor("ItemAnchor", Vector3.zero, prefab.transform).gameObject);
 		SpecialOrderItem reminder = Anchor("Reminder", Vector3.zero, prefab.transform).gameObject.AddComponent<SpecialOrderItem>();
 		reminder.m_RequestContainerSize = Anchor("Frame", Vector3.zero, reminder.transform);
-		SetField(panel, "m_SpecialOrderItem", reminder);
+		TestGame.Set(panel, "m_SpecialOrderItem", reminder);
 		return prefab;
 	}
 	#endregion
@@ -329,7 +315,7 @@ public class RecipeStepTests
 		LunchboxCheckmark checkmark = checkmarkObject.AddComponent<LunchboxCheckmark>();
 		Animation animation = checkmarkObject.AddComponent<Animation>();
 		animation.clip = new AnimationClip { name = "Heart", length = 1f };
-		SetField(checkmark, "m_Animation", animation);
+		TestGame.Set(checkmark, "m_Animation", animation);
 		checkmarkObject.SetActive(true);
 		bool disappeared = false;
 
