@@ -240,7 +240,9 @@ public class CafeteriaTests
 			GameObject card = TestGame.Box(recipe + "Card", new Vector3(x += 300, 0, 0), new Vector3(200, 300, 1), root.transform);
 			scene.Cards[recipe] = card.AddComponent<RecipeCardButton>();
 			scene.Cards[recipe].m_RecipeName = recipe;
-			AddClips(Child("Plate", card).AddComponent<Animation>(), ("Stop", 0.1f), ("PlateHover", 1f));
+			Animation plate = Child("Plate", card).AddComponent<Animation>();
+			plate.wrapMode = WrapMode.Loop;
+			AddClips(plate, ("Stop", 0.1f), ("PlateHover", 1f));
 			LockedMenuItems cardLock = card.AddComponent<LockedMenuItems>();
 			cardLock.m_RecipeName = recipe;
 			cardLock.m_LockIcon = scene.Locks[recipe] = Child("Lock", card);

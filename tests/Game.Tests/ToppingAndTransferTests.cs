@@ -415,7 +415,7 @@ public class ToppingAndTransferTests
 		TiltJug(blender, 60);
 		AssertQuantities(new Dictionary<string, float> { { "Tomato", 3 }, { "Water", 2 } }, soupBowl.CurrentIngredientsInBowl);
 		Assert.Equal(tint, soupBowl.GetContentTint());
-		Assert.Empty(blender.CurrentIngredientsInBowl.Where(ingredient => ingredient.Value > 0.001f));
+		Assert.DoesNotContain(blender.CurrentIngredientsInBowl, ingredient => ingredient.Value > 0.001f);
 		Assert.Equal("Thermos", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
 	}
 
