@@ -12,7 +12,8 @@ namespace UnityEngine
     /// sound requested by type (Texture, Texture2D, AudioClip, Material, Shader) are blank placeholders
     /// named after the path's last part, as is a sound asked for with no type under "Audio/" (where no file stands);
     /// prefabs (GameObject) are engine data and load as null; a
-    /// ScriptableObject type loads from "&lt;path&gt;.json". The same path and type give the same object.
+    /// ScriptableObject type loads from "&lt;path&gt;.json", as does a component type, on an inactive object of
+    /// its own. The same path and type give the same object.
     /// </summary>
     public static class Resources
     {
@@ -219,6 +220,20 @@ namespace UnityEngine
                 JsonFiller.Fill(asset, File.ReadAllText(file));
                 asset.Wake();
                 return asset;
+            }
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                string file = ResolveFile(path, ".json");
+                if (file == null)
+                {
+                    return null;
+                }
+                GameObject holder = new GameObject(lastPart);
+                holder.SetActive(false);
+                holder.MarkDontDestroyOnLoad();
+                Component component = holder.AddComponent(type);
+                JsonFiller.Fill(component, File.ReadAllText(file));
+                return component;
             }
             return null;
         }

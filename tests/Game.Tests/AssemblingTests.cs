@@ -40,6 +40,8 @@ public class AssemblingTests
 		Resources.AddPrefab("Dessert/Sandwich", SandwichPrefab());
 		Resources.AddPrefab("Tray/SandwichTray", TrayPrefab(false));
 		Resources.AddPrefab("Tray/KebabTray", TrayPrefab(true));
+		AddPrefab(global::BreadSlice.BREAD_ASSET_PATH + "WhiteBread/WhiteBreadData", AtlasData("WhiteBreadTop", "WhiteBreadBottom", "WhiteBreadLeft", "WhiteBreadRight"));
+		AddPrefab(global::BreadSlice.BREAD_ASSET_PATH + "WhiteBreadMasks/WhiteBreadMasksData", AtlasData("WhiteBreadMask0001"));
 		foreach (string item in new[] { "WhiteBread", "BrownBread", "CheeseBread", "Ham", "Cheese", "Lettuce", "HeartPick", "StarPick" })
 		{
 			AddItemPrefab(item);
@@ -199,6 +201,13 @@ public class AssemblingTests
 		return root;
 	}
 
+	private static GameObject AtlasData(params string[] sprites)
+	{
+		GameObject data = new GameObject("AtlasData");
+		data.AddComponent<LandanoSpriteAtlasData>().SpriteDataList.AddRange(sprites.Select(sprite => new SpriteData { name = sprite }));
+		return data;
+	}
+
 	private static BreadSlice BreadSlice(string name, Transform parent, Vector3 position)
 	{
 		BreadSlice slice = Child(name, parent, position).AddComponent<BreadSlice>();
@@ -211,7 +220,9 @@ public class AssemblingTests
 		LandanoSprite[] masks = new LandanoSprite[2];
 		for (int i = 0; i < masks.Length; i++)
 		{
-			masks[i] = Child("Mask" + (i + 1), slice.transform, position).AddComponent<LandanoSprite>();
+			GameObject mask = Child("Mask" + (i + 1), slice.transform, position);
+			mask.AddComponent<MeshRenderer>();
+			masks[i] = mask.AddComponent<LandanoSprite>();
 			masks[i].gameObject.SetActive(false);
 		}
 		TestGame.Set(slice, "m_Masks", masks);
@@ -393,6 +404,8 @@ public class AssemblingTests
 		Assert.Equal(DESSERT_POSITION, Sandwich.transform.position);
 		PlaceAndGoOn("WhiteBread");
 		Assert.StartsWith("WhiteBread", SandwichPart("BreadAnchor").GetChild(0).name);
+		Assert.Equal("WhiteBreadTop", Sandwich.TopBreadSlice.Top.SpriteName);
+		Assert.Equal("WhiteBreadMask0001", Sandwich.TopBreadSlice.GetBreadMask(1).GetComponent<LandanoSprite>().SpriteName);
 		BreadAddToAnchorRecipeStep filling = Step<BreadAddToAnchorRecipeStep>();
 		Assert.Equal("Filling", filling.StepNickName);
 
