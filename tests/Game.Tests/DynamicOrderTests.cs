@@ -15,12 +15,12 @@ public class DynamicOrderTests
 		DynamicOrderManager.Instance.Initialize();
 
 		SpecialOrder sandwich = SpecialOrderManager.Instance.SpecialOrders.Single(order => order.Recipe == "Sandwich");
-		Assert.Equal(new[] { "Recipe", "Drinks" }, sandwich.Requests.Select(request => request.RequestType));
-		Assert.Contains(sandwich.Requests[1].RequestValue, new[] { "Milk", "OrangeJuice" });
+		Assert.Equal(new[] { "Recipe", "Lunchbox" }, sandwich.Requests.Select(request => request.RequestType));
+		Assert.Contains(sandwich.Requests[1].RequestValue, new[] { "Lunchbox1", "Lunchbox3", "Lunchbox4", "Lunchbox5" });
 
 		SpecialOrder soup = SpecialOrderManager.Instance.SpecialOrders.Single(order => order.Recipe == "Soup");
 		Assert.Equal("Reward1", soup.RewardName);
-		Assert.All(soup.Requests.Skip(1), request => Assert.Contains(request.RequestValue, new[] { "Apple", "Grapes" }));
+		Assert.All(soup.Requests.Skip(1), request => Assert.Contains(request.RequestValue, new[] { "StickerStar", "StickerFlower" }));
 	}
 
 	[Fact]
@@ -34,6 +34,6 @@ public class DynamicOrderTests
 		SpecialOrder next = SpecialOrderManager.Instance.SpecialOrders.Single(order => order.Recipe == "Sandwich");
 		Assert.Equal("Reward2", next.RewardName);
 		Assert.Equal(3, next.Requests.Count);
-		Assert.Single(next.Requests, request => request.RequestValue == "Lemonade" || request.RequestValue == "Strawberry");
+		Assert.Single(next.Requests, request => request.RequestValue == "Lunchbox6");
 	}
 }

@@ -25,10 +25,14 @@ public class LunchboxTests
 		ConfigurationManager.Instance.Initialize();
 		ConfigurationManager.Instance.UpdateCustomFile("{\"DefaultRewardItems\": [\"Empty\", \"BlueLineBackgroundTile\"], \"LunchBoxBackgroundPatternBeforeDrawing\": true}");
 		ConfigurationManager.Instance.UseCustomConfigFile(true);
+		PackDefinition.Instance.Initialize();
+		DynamicOrderManager.Instance.Initialize();
 		Resources.AddPrefab("SpecialOrders/SpecialOrderUI", RecipeStepTests.SpecialOrderPanelPrefab());
 		Resources.AddPrefab("RecipeItem/LunchBoxManager", LunchboxPrefab());
-		Resources.AddPrefab("Prefabs/LunchboxCustomization/LunchboxShapes/Lunchbox1", ShapePrefab("Lunchbox1"));
-		Resources.AddPrefab("Prefabs/LunchboxCustomization/LunchboxShapes/Lunchbox3", ShapePrefab("Lunchbox3"));
+		foreach (string shape in new[] { "Lunchbox1", "Lunchbox3", "Lunchbox4", "Lunchbox5" })
+		{
+			Resources.AddPrefab("Prefabs/LunchboxCustomization/LunchboxShapes/" + shape, ShapePrefab(shape));
+		}
 		Resources.AddPrefab("Tray/LunchboxTray", TrayPrefab());
 		Resources.AddPrefab("Tray/ScrollData/LunchboxScrollData", Prefab<LunchboxScrollData>("LunchboxScrollData").gameObject);
 		Resources.AddPrefab("Tray/ScrollData/LunchboxCustomizationScrollData", Prefab<LunchboxCustomizationScrollData>("LunchboxCustomizationScrollData").gameObject);
@@ -248,14 +252,18 @@ public class LunchboxTests
 		Assert.Equal("LUNCH_BOX_CUSTOMIZATION_STEP", RecipeStepTests.CurrentView);
 		Assert.DoesNotContain(Object.FindObjectsOfType<ItemContainer>(), item => item.m_ItemId == "Lunchbox2");
 
-		Tap(TrayItem("Lunchbox3"));
-		Assert.Equal("Lunchbox3", Lunchbox.ShapeLayer.LunchboxName);
-		Assert.Equal("Lunchbox3", RecipeManager.Instance.m_LunchBoxID);
+		// The sandwich's first order asks for a lunch box shape: the one picked meets it.
+		SpecialOrderRequest request = RecipeManager.Instance.Recipe.CurrentSpecialOrder.Requests.Single(held => held.RequestType == "Lunchbox");
+		Assert.False(request.IsAccomplished);
+		Tap(TrayItem(request.RequestValue));
+		Assert.Equal(request.RequestValue, Lunchbox.ShapeLayer.LunchboxName);
+		Assert.Equal(request.RequestValue, RecipeManager.Instance.m_LunchBoxID);
 		Assert.Equal(Lunchbox.ShapeLayer.transform, Lunchbox.ShapeLayer.LunchboxShape.transform.parent);
 
 		RecipeStepTests.TapNext();
 		TestGame.RunFrames(90);
 		Assert.Equal("LUNCH_BOX_BACKGROUND_STEP", RecipeStepTests.CurrentView);
+		Assert.True(request.IsAccomplished);
 		BackgroundLayer background = Lunchbox.BackgroundLayer;
 		Tap(TrayItem("BlueLineBackgroundTile"));
 		Assert.Equal("BlueLineBackgroundTile", background.BackgroundName);
