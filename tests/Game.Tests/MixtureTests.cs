@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TelraTia.Touches;
 using UnityEngine;
 using Xunit;
@@ -622,8 +623,10 @@ public class MixtureTests
 	}
 
 	[Fact]
-	public void TheSoupsToppingsAreLaidOneOnAnotherInTheOrderTheyWereAdded()
+	public void TheSoupsToppingsAreLaidOneOnAnotherInTheOrderTheyWereAddedAndSavedForTheSchoolYard()
 	{
+		TestGame.BuildViewScene("BowlTransferStep", ToppingAndTransferTests.BuildBowlTransferStepScene<CustomBowlTransferStepView>);
+		Resources.AddPrefab("Bowl/Blender", ToppingAndTransferTests.PouringJugPrefab());
 		OpenBlendStep("AutomaticBlender");
 		HoldBlendButton(FRAMES_TO_BLEND);
 		TestGame.RunFrames(90);
@@ -638,6 +641,11 @@ public class MixtureTests
 			Assert.StartsWith(order[i], toppings.GetChild(i).name);
 			Assert.Equal(new Vector3(0, 0, -0.1f * i), toppings.GetChild(i).localPosition);
 		}
+
+		RecipeStepTests.TapNext();
+		TestGame.RunFrames(60);
+		Assert.Equal("Pour", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+		Assert.Equal(new[] { "Cheese", "Crouton" }, RecipeManager.Instance.GetItemsFromStep("Soup", "Toppings").OrderBy(item => item));
 	}
 
 	[Fact]

@@ -36,6 +36,7 @@ public class SchoolYardTests
 		Resources.AddPrefab("Prefabs/LunchboxCustomization/DrinkableItem", DrinkPrefab());
 		Resources.AddPrefab("Prefabs/Cafeteria/GiftBoxReward", GiftPrefab());
 		Resources.AddPrefab("Prefabs/Cafeteria/GiftBoxCard", GiftCardPrefab());
+		Resources.AddPrefab("Tray/Items/Crouton", Inactive("Crouton"));
 	}
 
 	#region Scenes and prefabs
@@ -108,7 +109,9 @@ public class SchoolYardTests
 		TestGame.Set(context, "m_Clock", clock);
 
 		FoodConsumptionController consumption = Child("Consumption", root).AddComponent<FoodConsumptionController>();
-		TestGame.Set(consumption, "m_EatingObjectLoader", consumption.gameObject.AddComponent<LunchBoxEatingObjectLoader>());
+		LunchBoxEatingObjectLoader loader = consumption.gameObject.AddComponent<LunchBoxEatingObjectLoader>();
+		loader.m_SoupAnchor = Child("SoupToppings", root).transform;
+		TestGame.Set(consumption, "m_EatingObjectLoader", loader);
 		CyclingAnimationHint hint = Child("EatingHint", root).AddComponent<CyclingAnimationHint>();
 		TestGame.Set(hint, "m_Hint", Child("Finger", hint.gameObject).AddComponent<Animation>());
 		TestGame.Set(hint, "m_HintInterval", 3f);
@@ -403,6 +406,8 @@ public class SchoolYardTests
 	{
 		SaveManager.Instance.Save(GameConstants.SOUP_SAVED_COLOR_KEY, BLUE.ToString());
 		SaveManager.Instance.Save(GameConstants.SOUP_SAVED_THERMOS_KEY, "Thermos2");
+		// As the soup's toppings step saved them: an item's count under its name and the step's nick name.
+		SaveManager.Instance.Save("SOUP_SAVED_DATA", "{\"CroutonToppings\": 2}");
 		FinishRecipe("Soup");
 		RunUntil(() => m_SchoolYard != null && m_SchoolYard.CurrentState is SchoolYardEatingState);
 		LunchboxDrinkingItem drink = m_SchoolYard.FoodConsumptionController.GetConsumptionItem().GetComponent<LunchboxDrinkingItem>();
@@ -410,6 +415,9 @@ public class SchoolYardTests
 		Assert.Equal(BLUE, liquid.color);
 		Assert.Equal("Thermos2", drink.SoupThermos.SpriteName);
 		Assert.True(drink.ToppingsAnchor.gameObject.activeSelf);
+		Transform toppings = m_SchoolYard.FoodConsumptionController.GetComponent<LunchBoxEatingObjectLoader>().m_SoupAnchor;
+		Assert.Equal(2, toppings.childCount);
+		Assert.All(toppings.Cast<Transform>(), topping => Assert.True(topping.name.StartsWith("Crouton") && topping.gameObject.activeSelf));
 
 		for (int sip = 0; sip < 3; sip++)
 		{

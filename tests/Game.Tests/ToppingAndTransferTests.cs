@@ -65,7 +65,7 @@ public class ToppingAndTransferTests
 	/// <summary>
 	/// A bowl transfer view: the source bowl on the left, the destination on the right.
 	/// </summary>
-	private static void BuildBowlTransferStepScene<T>() where T : Component
+	internal static void BuildBowlTransferStepScene<T>() where T : Component
 	{
 		T view = AssemblingTests.StepView<T>(typeof(T).Name);
 		TestGame.Set(view, "m_BowlFromAnchor", Anchor("BowlFromAnchor", BOWL_FROM_POSITION, view.transform));
@@ -108,7 +108,7 @@ public class ToppingAndTransferTests
 	/// <summary>
 	/// The blender jug, dragged by its body (200 wide) to pour into another bowl, with the particles of its pour.
 	/// </summary>
-	private static GameObject PouringJugPrefab()
+	internal static GameObject PouringJugPrefab()
 	{
 		GameObject jug = MixtureTests.BlenderJugPrefab();
 		jug.AddComponent<BoxCollider>().size = new Vector3(200, 200, 1);
