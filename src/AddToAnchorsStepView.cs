@@ -6,7 +6,8 @@ using UnityEngine;
 /// dessert stands at the dessert anchor, and its anchors of the step's type take the items: an item of the tray
 /// dropped over a free anchor goes onto it (LoadAndPlaceItem), where a copy of the item moves and stays, and the step
 /// counts the item as added; one dropped away from every free anchor goes back to the tray; a tapped one goes onto the
-/// first free anchor. The next button shows once each anchor holds an item.
+/// first free anchor. The next button shows once each anchor holds an item. Going back to the previous step frees the
+/// anchors of the step left and of the step reopened.
 /// </summary>
 public class AddToAnchorsStepView<T> : RecipeStepView<T>, IBakingTrayListener where T : AddToAnchorsRecipeStep
 {
@@ -31,13 +32,7 @@ public class AddToAnchorsStepView<T> : RecipeStepView<T>, IBakingTrayListener wh
 		if (dessert != null)
 		{
 			RegisterRecipeItem(dessert, m_DessertAnchor.position, m_DessertAnchor.localScale);
-			foreach (RecipeItemAnchor anchor in dessert.GetComponentsInChildren<RecipeItemAnchor>(true))
-			{
-				if (anchor.AnchorType == m_RecipeStep.AnchorType)
-				{
-					m_Anchors.Add(anchor);
-				}
-			}
+			m_Anchors.AddRange(StepAnchors(dessert));
 		}
 	}
 	#endregion
@@ -71,6 +66,30 @@ public class AddToAnchorsStepView<T> : RecipeStepView<T>, IBakingTrayListener wh
 	#endregion
 
 	#region Protected Methods
+	/// <summary>
+	/// Going back to the previous step resets the step left and the step reopened: each frees its anchors, which held
+	/// what it had put on them.
+	/// </summary>
+	protected override void Reset()
+	{
+		base.Reset();
+
+		RecipeItem dessert = RecipeManager.Instance.GetRecipeItem(m_RecipeStep.RecipeStepDessert());
+		if (dessert != null)
+		{
+			StepAnchors(dessert).ForEach(anchor => anchor.FreeItem());
+		}
+	}
+
+	/// <summary>
+	/// The dessert's anchors of the step's type.
+	/// </summary>
+	protected List<RecipeItemAnchor> StepAnchors(RecipeItem dessert)
+	{
+		List<RecipeItemAnchor> anchors = new List<RecipeItemAnchor>(dessert.GetComponentsInChildren<RecipeItemAnchor>(true));
+		return anchors.FindAll(anchor => anchor.AnchorType == m_RecipeStep.AnchorType);
+	}
+
 	protected override void LoadTray()
 	{
 		base.LoadTray();

@@ -1,5 +1,6 @@
 /// <summary>
-/// On open, if a recipe manager exists, shows special orders only when challenges are not hidden.
+/// On open, if a recipe manager exists, shows special orders only when challenges are not hidden: the current
+/// recipe's.
 /// </summary>
 public class LunchboxPausePanel : PausePanel
 {
@@ -9,6 +10,11 @@ public class LunchboxPausePanel : PausePanel
 		if (!RecipeManager.IsInstanceNull)
 		{
 			m_SpecialOrderParent.gameObject.SetActive(!RecipeManager.Instance.HideChallenge);
+			SpecialOrderItemPause order = m_SpecialOrderParent.GetComponentInChildren<SpecialOrderItemPause>(true);
+			if (order != null && !RecipeManager.Instance.HideChallenge)
+			{
+				order.LoadCorrectFood(RecipeManager.Instance.Recipe.RecipeName);
+			}
 		}
 	}
 }

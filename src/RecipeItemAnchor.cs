@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// A point on a recipe item (a dessert) that takes one item dragged onto it: an item dropped within the bounds of its
-/// collider moves onto it, and once there is placed among its children (PlaceItem), where it stays. Its type tells
+/// collider moves onto it, and once there is placed among its children (PlaceItem), where it stays until the anchor is
+/// freed. Its type tells
 /// the steps that fill it (the anchorType of AddToAnchorsRecipeStep).
 /// </summary>
 public class RecipeItemAnchor : MonoBehaviour
@@ -53,6 +54,18 @@ public class RecipeItemAnchor : MonoBehaviour
 		m_Item = item;
 		iTween.MoveTo(item, iTween.Hash("position", transform.position, "speed", m_PlacingSpeed, "easetype", iTween.EaseType.easeOutQuad,
 			"oncomplete", "PlaceItem", "oncompletetarget", gameObject, "oncompleteparams", item));
+	}
+
+	/// <summary>
+	/// Drops the item the anchor holds, which frees it.
+	/// </summary>
+	public void FreeItem()
+	{
+		if (m_Item != null)
+		{
+			Destroy(m_Item);
+			m_Item = null;
+		}
 	}
 	#endregion
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The root component of a view's scene. The FlowManager loads it with its parameters, opens it, takes its focus
@@ -114,6 +115,21 @@ public class View : Observer
 	public void LoseFocus()
 	{
 		StartFocusLosingSequence();
+	}
+	#endregion
+
+	#region IObserver
+	/// <summary>
+	/// A fired button of the view that names a flow action (its action key) runs that action above the view; a recipe
+	/// card's key names its recipe, which it loads itself.
+	/// </summary>
+	public override void OnNotify(ISubject subject, object args)
+	{
+		UIButton button = subject as UIButton;
+		if (button != null && !(button is RecipeUIButtonActivation) && !string.IsNullOrEmpty(button.m_ActionKey) && button.IsFired(subject, args))
+		{
+			FlowManager.Instance.TriggerAction(button.m_ActionKey, null, null, LoadSceneMode.Additive);
+		}
 	}
 	#endregion
 

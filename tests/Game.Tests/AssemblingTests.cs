@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// The sandwich's steps (bread and fillings put on its anchors, the top bread slice pressed on, the cocktail picks set
-/// and pushed in, the split) and the kebab's threading, with their scenes built as the editor saved them and the
+/// and pushed in, the split), their pause button and popup, and the kebab's threading, with their scenes built as the editor saved them and the
 /// recipes' items, trays and threading lace stood in as their prefabs.
 /// </summary>
 public class AssemblingTests
@@ -24,6 +24,9 @@ public class AssemblingTests
 	private const float PICK_SEPARATED_Y = 200;
 	private const float PICK_ASSEMBLED_Y = 130;
 	private const float THREAD_Y = 100;
+	private static readonly Vector3 PAUSE_BUTTON = new Vector3(-450, 330, 0);
+	private static readonly Vector3 RESUME_BUTTON = new Vector3(200, 300, 0);
+	private static readonly Vector3 PREVIOUS_BUTTON = new Vector3(300, 300, 0);
 
 	public AssemblingTests()
 	{
@@ -36,6 +39,7 @@ public class AssemblingTests
 		TestGame.BuildViewScene("BreadAssemblingStep", BuildBreadAssemblingScene);
 		TestGame.BuildViewScene("SandwichSplitStep", BuildSandwichSplitScene);
 		TestGame.BuildViewScene("ThreadingStep", BuildThreadingScene);
+		TestGame.BuildViewScene("PausePopup", BuildPausePopupScene);
 		Resources.AddPrefab("SpecialOrders/SpecialOrderUI", RecipeStepTests.SpecialOrderPanelPrefab());
 		Resources.AddPrefab("Dessert/Sandwich", SandwichPrefab());
 		Resources.AddPrefab("Tray/SandwichTray", TrayPrefab(false));
@@ -108,7 +112,54 @@ public class AssemblingTests
 		TView view = StepView<TView>("AddToAnchorsStepView");
 		TestGame.Set(view, "m_DessertAnchor", RecipeStepTests.Anchor("DessertAnchor", DESSERT_POSITION, view.transform));
 		TestGame.Set(view, "m_RecipeStepListener", view.gameObject.AddComponent<TListener>());
+		BakingPausePanelController pause = Child("PausePanelController", view.transform, Vector3.zero).AddComponent<BakingPausePanelController>();
+		pause.m_PausePanel = Child("PausePanel", pause.transform, Vector3.zero).AddComponent<UIPanel>();
+		GameObject pauseButton = TestGame.Box("PauseButton", PAUSE_BUTTON, new Vector3(80, 80, 1), pause.m_PausePanel.transform);
+		pauseButton.SetActive(true);
+		UIButton button = pauseButton.AddComponent<UIButton>();
+		button.m_ActionKey = "GO_TO_PAUSE_POPUP";
+		((Observer)(object)view).m_SubjectsList.Add(button);
 		view.gameObject.SetActive(true);
+	}
+
+	/// <summary>
+	/// The pause popup: its panel slides down onto the screen with its resume, previous step and home buttons, and
+	/// the special order of the recipe.
+	/// </summary>
+	private static void BuildPausePopupScene()
+	{
+		GameObject root = new GameObject("PausePopup");
+		root.SetActive(false);
+		PausePopupView view = root.AddComponent<PausePopupView>();
+		LunchboxPausePanel panel = Child("PausePanel", root.transform, new Vector3(0, 800, 0)).AddComponent<LunchboxPausePanel>();
+		panel.m_ClosedPosition = new Vector2(0, 800);
+		UIButton PanelButton(string name, Vector3 position)
+		{
+			GameObject buttonObject = TestGame.Box(name, position + new Vector3(0, 800, 0), new Vector3(80, 80, 1), panel.transform);
+			buttonObject.SetActive(true);
+			UIButton button = buttonObject.AddComponent<UIButton>();
+			panel.m_SubjectsList.Add(button);
+			return button;
+		}
+		panel.m_ResumeButton = PanelButton("Resume", RESUME_BUTTON);
+		panel.m_PreviousButton = PanelButton("Previous", PREVIOUS_BUTTON);
+		panel.m_SpecialOrderParent = Child("SpecialOrder", panel.transform, Vector3.zero).transform;
+		SpecialOrderItemPause order = Child("Order", panel.m_SpecialOrderParent, Vector3.zero).AddComponent<SpecialOrderItemPause>();
+		TestGame.Set(order, "m_RequestName", Child("Title", order.transform, Vector3.zero).AddComponent<TextMesh>());
+		CafeteriaTests.AddRequestContainers(order, 2);
+		List<GameObject> anchors = new List<GameObject>();
+		for (int count = 1; count <= 3; count++)
+		{
+			anchors.Add(Child("Anchors" + count, order.transform, Vector3.zero));
+			for (int i = 1; i < count && i <= 2; i++)
+			{
+				Child("Anchor" + i, anchors[count - 1].transform, Vector3.zero);
+			}
+		}
+		TestGame.Set(order, "m_ItemRewardAnchors", anchors);
+		view.m_PausePanel = panel;
+		view.m_SubjectsList.Add(panel);
+		root.SetActive(true);
 	}
 
 	/// <summary>
@@ -369,6 +420,13 @@ public class AssemblingTests
 		Assert.Equal(view, CurrentView);
 	}
 
+	private static void Tap(Vector3 world)
+	{
+		Vector2 screen = RecipeStepTests.Screen(world);
+		TestGame.Tap(screen.x, screen.y);
+		TestGame.RunFrames(30);
+	}
+
 	private static void RunUntil(Func<bool> condition)
 	{
 		for (int frame = 0; frame < 300 && !condition(); frame++)
@@ -518,5 +576,46 @@ public class AssemblingTests
 		DragFromTray("Grapes", new Vector3(0, -100, 0));
 		Assert.Equal(2, lace.NumThreadableObjects);
 		Assert.Single(Object.FindObjectsOfType<ThreadableObject>(), threadable => threadable.ItemId == "Grapes");
+	}
+
+	[Fact]
+	public void APauseButtonTapOpensThePausePopupOverTheStepWithTheRecipesOrderAndResumeGoesBack()
+	{
+		PackDefinition.Instance.Initialize();
+		DynamicOrderManager.Instance.Initialize();
+		OpenSandwichAt("BREAD_ADD_TO_ANCHOR_STEP");
+		Tap(PAUSE_BUTTON);
+		Assert.Equal("PAUSE_POPUP", CurrentView);
+		Assert.True(FlowManager.Instance.IsViewOnTheStack("BREAD_ADD_TO_ANCHOR_STEP"));
+		SpecialOrderItemPause order = Object.FindObjectOfType<SpecialOrderItemPause>();
+		SpecialOrder sandwichOrder = SpecialOrderManager.Instance.SpecialOrders.Last(held => held.Recipe == "Sandwich");
+		Assert.Same(sandwichOrder.Requests[1], order.m_RequestContainers[0].Request);
+
+		Tap(RESUME_BUTTON);
+		Assert.Equal("BREAD_ADD_TO_ANCHOR_STEP", CurrentView);
+		Assert.False(PauseManager.Instance.IsPaused);
+	}
+
+	[Fact]
+	public void BackFromTheFillingsThroughThePausePopupFreesTheAnchorsSoAnotherBreadCanBePlaced()
+	{
+		OpenSandwichAt("BREAD_ADD_TO_ANCHOR_STEP");
+		PlaceAndGoOn("WhiteBread");
+		Vector2 ham = RecipeStepTests.Screen(TrayItem("Ham"));
+		TestGame.Tap(ham.x, ham.y);
+		TestGame.RunFrames(20);
+		Tap(PAUSE_BUTTON);
+		Tap(PREVIOUS_BUTTON);
+		TestGame.RunFrames(60);
+		Assert.Equal("Bread", Step<BreadAddToAnchorRecipeStep>().StepNickName);
+
+		Vector2 bread = RecipeStepTests.Screen(TrayItem("BrownBread"));
+		TestGame.Tap(bread.x, bread.y);
+		TestGame.RunFrames(20);
+		Assert.True(Object.FindObjectOfType<BreadAddToAnchorStepView>().m_NextButton.gameObject.activeSelf);
+		Assert.Equal(new[] { "BrownBread" }, Step<BreadAddToAnchorRecipeStep>().AddedItems.Keys);
+		Assert.StartsWith("BrownBread", SandwichPart("BreadAnchor").GetChild(0).name);
+		Assert.Equal(1, SandwichPart("BreadAnchor").childCount);
+		Assert.Equal(0, SandwichPart("FillingLeft").childCount);
 	}
 }

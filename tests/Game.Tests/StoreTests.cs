@@ -35,6 +35,7 @@ public class StoreTests
 	}
 
 	private static readonly Vector3 BuyButtonPosition = new Vector3(-300, 200, 0);
+	private static readonly Vector3 CloseButtonPosition = new Vector3(400, 300, 0);
 
 	private TextMesh m_Question;
 	private List<UIButton> m_Answers = new List<UIButton>();
@@ -57,8 +58,11 @@ public class StoreTests
 		TestGame.BuildViewScene("Store", () =>
 		{
 			GameObject storeObject = new GameObject("StoreView");
-			storeObject.AddComponent<StoreView>();
+			StoreView store = storeObject.AddComponent<StoreView>();
 			SceneButton<StoreBuyButton>("BuyButton", BuyButtonPosition, storeObject.transform).m_ProductId = "YogurtFruitKebabs";
+			UIButton close = SceneButton<UIButton>("CloseButton", CloseButtonPosition, storeObject.transform);
+			close.m_ActionKey = "CLOSE";
+			store.m_SubjectsList.Add(close);
 		});
 		TestGame.BuildViewScene("MainMenu", () => new GameObject("MainMenuView").AddComponent<View>());
 		TestGame.BuildViewScene("AgeGate", () =>
@@ -127,6 +131,17 @@ public class StoreTests
 		Assert.Contains(Debug.History, line => line.Contains("[Event StoreEntry] FromView=MAIN_MENU"));
 
 		FailTheAgeGate();
+
+		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.False(FlowManager.Instance.IsViewOnTheStack("STORE"));
+	}
+
+	[Fact]
+	public void TheStoresCloseButtonNamingCloseReturnsToTheViewBeneath()
+	{
+		OpenStoreFromMainMenu(LoadSceneMode.Additive);
+
+		Tap(CloseButtonPosition);
 
 		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
 		Assert.False(FlowManager.Instance.IsViewOnTheStack("STORE"));

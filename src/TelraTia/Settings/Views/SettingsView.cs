@@ -16,6 +16,7 @@ namespace TelraTia.Settings.Views
 		#region IObserver
 		public override void OnNotify(ISubject subject, object args)
 		{
+			base.OnNotify(subject, args);
 			if (m_ResetButton.IsFired(subject, args))
 			{
 				SettingsConfiguration.ResetHandler.Reset();
