@@ -228,7 +228,7 @@ public class SchoolYardTests
 	/// <summary>
 	/// A slot of the shelf: a saved lunch box's thumbnail, a button 80 wide.
 	/// </summary>
-	private static GameObject SlotPrefab()
+	internal static GameObject SlotPrefab()
 	{
 		GalleryDataSlotItem slot = TestGame.Box("GallerySlot", Vector3.zero, new Vector3(80, 80, 1)).AddComponent<GalleryDataSlotItem>();
 		TestGame.Set(slot, "m_ThumbnailRenderer", slot.gameObject.AddComponent<MeshRenderer>());
