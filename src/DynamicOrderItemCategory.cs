@@ -150,7 +150,7 @@ public class DynamicOrderItemCategory
 	public DynamicOrderItem GetLockedItem()
 	{
 		// Create a list of locked time
-		List<DynamicOrderItem> possibleItems = m_Items.Where(dynamicOrderItem => dynamicOrderItem.IsItemLocked).ToList();
+		List<DynamicOrderItem> possibleItems = m_UsableItems.Where(dynamicOrderItem => dynamicOrderItem.IsItemLocked).ToList();
 		
 		// Make sure there are locked items
 		if (possibleItems.Count > 0)
@@ -166,7 +166,7 @@ public class DynamicOrderItemCategory
 	public DynamicOrderItem GetUnlockedItem()
 	{
 		// Create a list of unlocked items
-		List<DynamicOrderItem> possibleItems = m_Items.Where(dynamicOrderItem => !dynamicOrderItem.IsItemLocked).ToList();
+		List<DynamicOrderItem> possibleItems = m_UsableItems.Where(dynamicOrderItem => !dynamicOrderItem.IsItemLocked).ToList();
 		
 		// Make sure there are unlocked items
 		if (possibleItems.Count > 0)

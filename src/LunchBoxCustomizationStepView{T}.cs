@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The view of a customisation step of the lunch box: the step's lunch box (its LunchBox component, a
@@ -7,7 +9,8 @@ using UnityEngine;
 /// tapped, the colour tapped to draw with (the drawing's canvases take touches during the drawing step alone), or the
 /// sticker tapped or dragged onto it; each is added to the step's items (the shape in place of the one before), and
 /// the next button then shows. A locked item plays the gift sequence: its sound, then the tray scrolls to the nearest
-/// unlocked item. A step that takes screenshots at its end has the lunch box take its photos.
+/// unlocked item; a shape of a pack not bought is refused, and the store popup offers its pack. A step that takes
+/// screenshots at its end has the lunch box take its photos.
 /// </summary>
 public class LunchBoxCustomizationStepView<T> : RecipeStepView<T>, IBakingTrayListener where T : LunchBoxCustomizationRecipeStep
 {
@@ -80,6 +83,11 @@ public class LunchBoxCustomizationStepView<T> : RecipeStepView<T>, IBakingTrayLi
 		switch (m_RecipeStep.StepNickName)
 		{
 			case RecipeManager.LUNCH_BOX_SHAPE_STEP_NICK_NAME:
+				if (!LockableItem.IsItemUnlocked(itemContainer.m_ItemId))
+				{
+					OfferPackOfItem(itemContainer.m_ItemId);
+					break;
+				}
 				m_LunchboxManager.ShapeLayer.SwitchLunchboxShape(itemContainer.m_ItemId);
 				ClearAddedItems();
 				ItemPicked(itemContainer.m_ItemId);
@@ -159,6 +167,16 @@ public class LunchBoxCustomizationStepView<T> : RecipeStepView<T>, IBakingTrayLi
 	{
 		AddItem(itemId);
 		ShowNextButton();
+	}
+
+	/// <summary>
+	/// The player picked an item of a pack not bought: the store popup offers the pack.
+	/// </summary>
+	private void OfferPackOfItem(string itemId)
+	{
+		Dictionary<string, object> parameters = new Dictionary<string, object>();
+		parameters.Add(GameConstants.STORE_PRODUCT_KEY, PackDefinition.Instance.GetPackForItem(itemId));
+		FlowManager.Instance.TriggerAction(GameConstants.GO_TO_STORE_POPUP_ACTION, parameters, null, LoadSceneMode.Additive);
 	}
 	#endregion
 }

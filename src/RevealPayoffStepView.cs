@@ -45,6 +45,7 @@ where T : RevealPayoffRecipeStep
 			m_FoodItem.gameObject.transform.parent = m_Anchor.transform;
 			m_FoodItem.gameObject.transform.localScale = Vector3.one;
 			m_FoodItem.gameObject.transform.localPosition = Vector3.zero;
+			m_FoodItem.gameObject.SetActive(true);
 			m_Anchor = RecipeManager.Instance.gameObject;
             
 		}
@@ -99,6 +100,7 @@ where T : RevealPayoffRecipeStep
 	protected override void OnStepFinish()
 	{
 		m_FoodItem.gameObject.transform.parent = m_Anchor.transform;
+		m_FoodItem.gameObject.SetActive(false);
 		base.OnStepFinish();
 		
 		//Reset special order request

@@ -1,6 +1,6 @@
 // Stand-in for the data server client: the server is never reachable here. Every request fails at once with
-// NO_CONNECTION through its callback; files come only from the on-device cache (what an earlier download left
-// under persistentDataPath/DataServer), else empty.
+// NO_CONNECTION through its callback; files come from the on-device cache (what an earlier download left
+// under persistentDataPath/DataServer), else from the copy that ships with the game (Resources/DataServer), else empty.
 using System;
 using System.IO;
 using TelraTia.JsonUtilities;
@@ -45,11 +45,12 @@ public class DataServerClient
 	}
 
 	/// <summary>
-	/// The cached file for the key, or an empty one; asks the server for a new copy, whose answer reaches the callback.
+	/// The cached file for the key, else the one shipped with the game, else an empty one; asks the server for a new
+	/// copy, whose answer reaches the callback.
 	/// </summary>
 	public JSONFile GetJSONFileForKey(string key, DataServerRequest.DataServerRequestCallback callback)
 	{
-		JSONFile file = CachedJSONFileForKey(key) ?? ScriptableObject.CreateInstance<JSONFile>();
+		JSONFile file = CachedJSONFileForKey(key) ?? ShippedJSONFileForKey(key) ?? ScriptableObject.CreateInstance<JSONFile>();
 		DataServerRequest request = new DataServerRequest();
 		request.Key = key;
 		request.Name = m_AppName;
@@ -70,6 +71,21 @@ public class DataServerClient
 		}
 		JSONFile file = ScriptableObject.CreateInstance<JSONFile>();
 		file.ParseFromString(File.ReadAllText(path));
+		return file;
+	}
+
+	/// <summary>
+	/// The file for the key that ships with the game; null when none does.
+	/// </summary>
+	private JSONFile ShippedJSONFileForKey(string key)
+	{
+		TextAsset shipped = Resources.Load(CACHE_FOLDER + "/" + key) as TextAsset;
+		if (shipped == null)
+		{
+			return null;
+		}
+		JSONFile file = ScriptableObject.CreateInstance<JSONFile>();
+		file.ParseFromString(shipped.text);
 		return file;
 	}
 

@@ -472,7 +472,7 @@ public class AssemblingTests
 	}
 
 	[Fact]
-	public void TheSplitTakesTheSandwichAwayCutsItIntoItsBottomQuarterAndBringsItBackAndTheLunchBoxStepsFollow()
+	public void TheSplitTakesTheSandwichAwayCutsItIntoItsBottomQuarterAndBringsItBackAndItsPayoffFollows()
 	{
 		OpenSandwichAt("ADD_TO_ANCHORS_AND_ASSEMBLE_STEP");
 		SetHeartPicks();
@@ -493,8 +493,8 @@ public class AssemblingTests
 		Assert.Equal(15f, sandwich.CocktailPicks.CocktailPickBottom.transform.localEulerAngles.z, 3);
 		Assert.Equal("SANDWICH_SPLIT_STEP", CurrentView);
 
-		RunUntil(() => CurrentView == "LUNCH_BOX_CUSTOMIZATION_STEP");
-		Assert.Equal(RecipeManager.LUNCH_BOX_SHAPE_STEP_NICK_NAME, RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+		RunUntil(() => CurrentView == "REVEAL_PAYOFF_STEP");
+		Assert.Equal("RevealPayoff", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
 	}
 
 	[Fact]

@@ -35,12 +35,16 @@ public class CafeteriaTests
 		PackDefinition.Instance.Initialize();
 		DynamicOrderManager.Instance.Initialize();
 		TestGame.BuildViewScene("MainMenu", () => m_Cafeterias.Add(BuildCafeteria()));
+		Resources.AddPrefab("Prefabs/Cafeteria/GiftBoxCard", SchoolYardTests.GiftCardPrefab());
 	}
 
 	[Fact]
 	public void ATapOnAnUnlockedCardRevealsItsOrderThenLoadsItsRecipeAndOpensItsFirstStep()
 	{
+		// A first start: the configuration that ships with the game gives the free soup's card its reward's gift.
 		Cafeteria cafeteria = OpenCafeteria();
+		Assert.NotNull(cafeteria.Cards["Soup"].GetComponentInChildren<HKGiftBox>());
+		Assert.Null(cafeteria.Cards["Kebabs"].GetComponentInChildren<HKGiftBox>());
 		Assert.True(cafeteria.Cards["Soup"].GetComponentInChildren<Animation>().IsPlaying("PlateHover"));
 		Assert.False(cafeteria.Cards["Kebabs"].GetComponentInChildren<Animation>().IsPlaying("PlateHover"));
 
@@ -185,7 +189,7 @@ public class CafeteriaTests
 		SpecialOrder order = SpecialOrderManager.Instance.SpecialOrders.Single(held => held.Recipe == "Soup");
 		Assert.True(item.m_RequestContainerSize.gameObject.activeSelf);
 		Assert.True(order.Requests[0].IsAccomplished);
-		Assert.Equal(2, panel.ItemCount);
+		Assert.Equal(1, panel.ItemCount);
 		Assert.Equal(order.Requests.Skip(1).Select(request => request.RequestValue), ShownRequests(item));
 
 		RecipeManager.Instance.ExitRecipe(true);
@@ -208,7 +212,7 @@ public class CafeteriaTests
 
 	/// <summary>
 	/// The cafeteria as its scene holds it: the view, NorleRia's animator, the order's thought bubble, the four
-	/// recipe cards (Soup at the centre, Kebabs to its left) and the context with its states.
+	/// recipe cards (Soup at the centre, Kebabs to its left) with their gift boxes and the context with its states.
 	/// </summary>
 	internal static Cafeteria BuildCafeteria()
 	{
@@ -246,6 +250,9 @@ public class CafeteriaTests
 			LockedMenuItems cardLock = card.AddComponent<LockedMenuItems>();
 			cardLock.m_RecipeName = recipe;
 			cardLock.m_LockIcon = scene.Locks[recipe] = Child("Lock", card);
+			GiftSetter gift = card.AddComponent<GiftSetter>();
+			TestGame.Set(gift, "m_FoodName", recipe);
+			TestGame.Set(gift, "m_GiftBoxAnchor", Child("GiftAnchor", card));
 			scene.View.m_LockedMenuItems.Add(cardLock);
 			selection.m_SubjectsList.Add(scene.Cards[recipe]);
 			TestGame.Set(selection, "m_" + recipe + "Button", scene.Cards[recipe]);

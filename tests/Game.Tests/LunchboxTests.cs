@@ -22,11 +22,16 @@ public class LunchboxTests
 	{
 		TestGame.Reset();
 		CameraManager.Init();
-		ConfigurationManager.Instance.Initialize();
-		ConfigurationManager.Instance.UpdateCustomFile("{\"DefaultRewardItems\": [\"Empty\", \"BlueLineBackgroundTile\"], \"LunchBoxBackgroundPatternBeforeDrawing\": true}");
-		ConfigurationManager.Instance.UseCustomConfigFile(true);
-		PackDefinition.Instance.Initialize();
-		DynamicOrderManager.Instance.Initialize();
+		SchoolYardTests.Start();
+		AddPrefabs();
+	}
+
+	#region Scenes and prefabs
+	/// <summary>
+	/// The prefabs of the lunch box steps: the lunch box, its shapes, trays, tray items, stickers and photo camera.
+	/// </summary>
+	internal static void AddPrefabs()
+	{
 		Resources.AddPrefab("SpecialOrders/SpecialOrderUI", RecipeStepTests.SpecialOrderPanelPrefab());
 		Resources.AddPrefab("RecipeItem/LunchBoxManager", LunchboxPrefab());
 		foreach (string shape in new[] { "Lunchbox1", "Lunchbox3", "Lunchbox4", "Lunchbox5" })
@@ -43,13 +48,12 @@ public class LunchboxTests
 		Resources.AddPrefab("Dessert/Sandwich", Prefab<Dessert>("Sandwich").gameObject);
 		Resources.AddPrefab("Confetti/ConfettiMaker", Prefab<ConfettiMaker>("ConfettiMaker").gameObject);
 		Resources.AddPrefab("Prefabs/GameScene/Tray/ScrollDataItem/GiftBoxContainer", Prefab<HKGiftBox>("GiftBoxContainer").gameObject);
-		foreach (string item in new[] { "Empty", "BlueLineBackgroundTile", "PatternStars", "StickerStar", "StickerFlower" })
+		foreach (string item in new[] { "Empty", "BlueLineBackgroundTile", "PatternStars", "StickerStar", "StickerHeart", "StickerFlower" })
 		{
 			Resources.AddPrefab("Tray/Items/" + item, Blank(item));
 		}
 	}
 
-	#region Scenes and prefabs
 	private static GameObject Blank(string name)
 	{
 		GameObject prefab = new GameObject(name);
@@ -188,7 +192,7 @@ public class LunchboxTests
 		root.SetActive(true);
 	}
 
-	private static void BuildScenes()
+	internal static void BuildScenes()
 	{
 		TestGame.BuildViewScene("LunchBoxCustomizationStep", BuildCustomizationScene<LunchBoxCustomizationStepView>);
 		TestGame.BuildViewScene("LunchBoxBackgroundStep", BuildCustomizationScene<LunchBoxBackgroundStepView>);
@@ -218,6 +222,15 @@ public class LunchboxTests
 			// As a lunch box of the gallery is taken again: its shape is put on before its steps.
 			Lunchbox.ShapeLayer.SwitchLunchboxShape(shape);
 		}
+		GoOnToStep(nickName);
+	}
+
+	/// <summary>
+	/// Goes on through the recipe's steps before the one of the nick name (their scenes are not built), then opens it
+	/// with the lunch box steps' scenes.
+	/// </summary>
+	internal static void GoOnToStep(string nickName)
+	{
 		while (RecipeManager.Instance.GetNextRecipeStep().StepNickName != nickName)
 		{
 			RecipeManager.Instance.GoToNextStep();
@@ -246,24 +259,32 @@ public class LunchboxTests
 	#endregion
 
 	[Fact]
-	public void AShapeAndAnUnlockedBackgroundPickedInTheTraysGoOnTheLunchBoxAndALockedBackgroundStaysLocked()
+	public void AShapePickedInTheTrayGoesOnTheLunchBoxAndALockedShapeLeadsToTheStoreLeavingItAsItWas()
 	{
 		OpenStep("LunchBoxShape");
 		Assert.Equal("LUNCH_BOX_CUSTOMIZATION_STEP", RecipeStepTests.CurrentView);
 		Assert.DoesNotContain(Object.FindObjectsOfType<ItemContainer>(), item => item.m_ItemId == "Lunchbox2");
-
-		// The sandwich's first order asks for a lunch box shape: the one picked meets it.
-		SpecialOrderRequest request = RecipeManager.Instance.Recipe.CurrentSpecialOrder.Requests.Single(held => held.RequestType == "Lunchbox");
-		Assert.False(request.IsAccomplished);
-		Tap(TrayItem(request.RequestValue));
-		Assert.Equal(request.RequestValue, Lunchbox.ShapeLayer.LunchboxName);
-		Assert.Equal(request.RequestValue, RecipeManager.Instance.m_LunchBoxID);
+		Tap(TrayItem("Lunchbox3"));
+		Assert.Equal("Lunchbox3", Lunchbox.ShapeLayer.LunchboxName);
+		Assert.Equal("Lunchbox3", RecipeManager.Instance.m_LunchBoxID);
 		Assert.Equal(Lunchbox.ShapeLayer.transform, Lunchbox.ShapeLayer.LunchboxShape.transform.parent);
 
-		RecipeStepTests.TapNext();
-		TestGame.RunFrames(90);
+		// The kebabs' pack, whose shape this is, is not bought: the store popup offers it.
+		Tap(TrayItem("Lunchbox6"));
+		TestGame.RunFrames(2);
+		Assert.Equal("STORE_POPUP", RecipeStepTests.CurrentView);
+		Assert.Equal("Lunchbox3", Lunchbox.ShapeLayer.LunchboxName);
+		Assert.Equal("Lunchbox3", RecipeManager.Instance.m_LunchBoxID);
+		Assert.Equal(new[] { "Lunchbox3" }, RecipeManager.Instance.GetCurrentRecipeStep().AddedItems.Keys);
+		Assert.False(InAppStoreController.Instance.HasUserPurchasedProducts());
+	}
+
+	[Fact]
+	public void TheBackgroundsOfTheShippedConfigurationAreOfferedUnlockedAndOneTappedGoesOnTheLunchBoxWhileALockedOneStaysLocked()
+	{
+		OpenStep("LunchBoxBackground");
 		Assert.Equal("LUNCH_BOX_BACKGROUND_STEP", RecipeStepTests.CurrentView);
-		Assert.True(request.IsAccomplished);
+		Assert.All(new[] { "Empty", "BlueLineBackgroundTile" }, background => Assert.Null(Object.FindObjectsOfType<ItemContainer>().First(item => item.m_ItemId == background).Item.GetComponent<HKGiftBox>()));
 		BackgroundLayer background = Lunchbox.BackgroundLayer;
 		Tap(TrayItem("BlueLineBackgroundTile"));
 		Assert.Equal("BlueLineBackgroundTile", background.BackgroundName);

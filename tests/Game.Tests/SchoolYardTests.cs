@@ -16,6 +16,7 @@ public class SchoolYardTests
 {
 	private const string EATING_PICTURE_RECIPE = "Sandwich";
 	private static readonly Color BLUE = new Color(0, 0, 1, 1);
+	private static readonly Vector3 NEW_LUNCH_BOX_BUTTON_POSITION = new Vector3(-200, 0, 0);
 
 	private readonly List<CafeteriaTests.Cafeteria> m_Cafeterias = new List<CafeteriaTests.Cafeteria>();
 	private SchoolYardContext m_SchoolYard;
@@ -191,7 +192,7 @@ public class SchoolYardTests
 	/// <summary>
 	/// The gift: it idles and opens; its coloured sprites; the anchors where a reward of each category shows.
 	/// </summary>
-	private static GameObject GiftPrefab()
+	internal static GameObject GiftPrefab()
 	{
 		GameObject prefab = Inactive("GiftBoxReward");
 		Animation animation = prefab.AddComponent<Animation>();
@@ -214,7 +215,7 @@ public class SchoolYardTests
 	/// <summary>
 	/// The cafeteria's gift box card.
 	/// </summary>
-	private static GameObject GiftCardPrefab()
+	internal static GameObject GiftCardPrefab()
 	{
 		GameObject prefab = Inactive("GiftBoxCard");
 		HKGiftBox card = prefab.AddComponent<HKGiftBox>();
@@ -247,7 +248,7 @@ public class SchoolYardTests
 	/// <summary>
 	/// The payoff as the reveal step's scene holds it: NorleRia with her payoff animations, the order's thought bubble
 	/// (its request containers play their check marks), the anchors of the bubble and the gift, the particles of the
-	/// gift's going, the shelf of the gallery's lunch boxes; and the context with its states.
+	/// gift's going, the shelf of the gallery's lunch boxes with the button of a new one; and the context with its states.
 	/// </summary>
 	internal static PayoffContext BuildPayoff()
 	{
@@ -270,8 +271,12 @@ public class SchoolYardTests
 		TestGame.Set(State<PayoffRequirementsSuccessState>(contextObject, "REQUIREMENTSSUCCESS_STATE"), "m_GiftDisappearanceParticleSystem", Child("GiftParticles", root).AddComponent<ParticleSystem>());
 		State<PayoffRequirementsFailState>(contextObject, "REQUIREMENTSFAIL_STATE");
 		PayoffWantLunchboxState wantLunchbox = State<PayoffWantLunchboxState>(contextObject, "WANTLUNCHBOX_STATE");
-		TestGame.Set(wantLunchbox, "m_NewLunchBoxParent", Child("NewLunchBox", root));
-		TestGame.Set(wantLunchbox, "m_NewLunchBoxButton", Child("NewLunchBoxButton", root).AddComponent<UIButton>());
+		GameObject newLunchBox = Child("NewLunchBox", root);
+		TestGame.Set(wantLunchbox, "m_NewLunchBoxParent", newLunchBox);
+		UIButton newLunchBoxButton = TestGame.Box("NewLunchBoxButton", NEW_LUNCH_BOX_BUTTON_POSITION, new Vector3(80, 80, 1), newLunchBox.transform).AddComponent<UIButton>();
+		newLunchBoxButton.gameObject.SetActive(true);
+		TestGame.Set(wantLunchbox, "m_NewLunchBoxButton", newLunchBoxButton);
+		wantLunchbox.m_SubjectsList.Add(newLunchBoxButton);
 		TestGame.Set(wantLunchbox, "m_ShelfTouchBlocker", Child("ShelfTouchBlocker", root));
 		TestGame.Set(wantLunchbox, "m_ThoughtBubbleOutside", Child("BubbleOutside", root));
 		GameObject shelf = Child("ShelfCloseUp", root);
@@ -290,13 +295,12 @@ public class SchoolYardTests
 
 	#region Helpers
 	/// <summary>
-	/// What a start of the game sets up, with the configuration that the data server gives: the soup's rewards.
+	/// What a first start of the game sets up: the configuration that ships with it (the recipes' rewards, the default
+	/// backgrounds), the store's packs and the orders.
 	/// </summary>
 	internal static void Start()
 	{
 		ConfigurationManager.Instance.Initialize();
-		ConfigurationManager.Instance.UpdateCustomFile("{\"Soup\": {\"Reward1\": \"StickerHeart\", \"Reward2\": \"Lunchbox2\"}}");
-		ConfigurationManager.Instance.UseCustomConfigFile(true);
 		PackDefinition.Instance.Initialize();
 		DynamicOrderManager.Instance.Initialize();
 	}
@@ -495,6 +499,24 @@ public class SchoolYardTests
 	}
 
 	[Fact]
+	public void ANewLunchBoxChosenOnTheShelfAfterThePayoffIsTheOneTheSchoolYardOpensNotTheFirstOneMade()
+	{
+		// The first lunch box made is on the shelf; the index of a lunch box taken from it is still the one it starts at.
+		GalleryItemManager.Instance.SaveLunchboxPhotosToGallery("Lunchbox1", Picture(Color.white), Picture(Color.white), Picture(Color.white), Picture(Color.white), Picture(Color.white));
+		RecipeManager.m_GalleryItemIndex = 0;
+		PayoffContext payoff = RunPayoff(false);
+		RunUntil(() => payoff.CurrentState is PayoffWantLunchboxState);
+		TestGame.RunFrames(60);
+
+		Tap(NEW_LUNCH_BOX_BUTTON_POSITION);
+		RunUntil(() => payoff.CurrentState == null);
+		FinishRecipe("Soup");
+		RunUntil(() => m_SchoolYard != null);
+		TestGame.RunFrames(2);
+		Assert.Equal(BLUE, ((Texture2D)m_SchoolYard.m_SmallHKLunchbox.GetComponent<MeshRenderer>().material.mainTexture).GetPixel(1, 1));
+	}
+
+	[Fact]
 	public void TheCafeteriasGiftBoxOffersTheFirstRewardOfTheRecipeNotYetEarnedSoAGivenRewardIsNotOfferedAgain()
 	{
 		GiftSetter gifts = GiftBox();
@@ -506,8 +528,8 @@ public class SchoolYardTests
 		TestGame.ForgetSingletons();
 		Start();
 
-		Hashtable second = (Hashtable)GiftSetter.GIFT_BOX_COLORS["GiftBoxCard2"];
-		Assert.Equal((Color)second["Lines"], GiftBox().GetComponentInChildren<HKGiftBox>().m_Line1.color);
+		// The soup has no other reward.
+		Assert.Null(GiftBox().GetComponentInChildren<HKGiftBox>());
 	}
 
 	/// <summary>

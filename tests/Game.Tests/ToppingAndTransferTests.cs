@@ -281,11 +281,28 @@ public class ToppingAndTransferTests
 		{
 			fill();
 		}
+		GoOnTo(scene);
+	}
+
+	/// <summary>
+	/// Goes on through the recipe's steps to the first one of the scene.
+	/// </summary>
+	private static void GoOnTo(string scene)
+	{
 		while (RecipeManager.Instance.GetCurrentRecipeStep().StepSceneName != scene)
 		{
 			TestGame.RunFrames(2);
 			RecipeManager.Instance.GoToNextStep();
 		}
+	}
+
+	private static void RunUntil(System.Func<bool> condition)
+	{
+		for (int i = 0; i < 900 && !condition(); i++)
+		{
+			TestGame.RunFrames(1);
+		}
+		Assert.True(condition());
 	}
 
 	/// <summary>
@@ -469,36 +486,70 @@ public class ToppingAndTransferTests
 	}
 
 	[Fact]
-	public void TheSoupRevealedOnTheCounterRunsThePayoffOfItsOrderAndTheRecipeGoesOnOnceItIsOver()
+	public void TheSandwichIsRevealedOnTheCounterForThePayoffBeforeItsLunchBoxStepsAndAnOrderNotMetInItsFoodStepsFails()
 	{
 		SchoolYardTests.Start();
 		TestGame.BuildViewScene("RevealPayoffStep", BuildRevealPayoffStepScene);
-		Resources.AddPrefab("Bowl/SoupThermos", BowlPrefab("SoupThermos"));
-		SpecialOrder order = null;
-		StartRecipe("Soup", "RevealPayoffStep", () =>
-		{
-			order = RecipeManager.Instance.Recipe.CurrentSpecialOrder;
-			order.Requests.ForEach(request => request.IsAccomplished = true);
-			order.Requests.Last().IsAccomplished = false;
-		});
+		GameObject sandwichPrefab = new GameObject("Sandwich");
+		sandwichPrefab.SetActive(false);
+		sandwichPrefab.AddComponent<Dessert>();
+		Resources.AddPrefab("Dessert/Sandwich", sandwichPrefab);
+		// The sandwich, behind its lock as tests may begin, goes on past its food steps, whose trays were not used.
+		StartRecipe("Sandwich", "RevealPayoffStep");
+		SpecialOrder order = RecipeManager.Instance.Recipe.CurrentSpecialOrder;
 		TestGame.RunFrames(10);
 		PayoffContext payoff = Object.FindObjectOfType<PayoffContext>();
 		Assert.IsType<PayoffRewardValidationState>(payoff.CurrentState);
-		Assert.Equal("CounterAnchor", RecipeBowl("SoupThermos").transform.parent.name);
+		GameObject sandwich = RecipeManager.Instance.GetRecipeItem("Sandwich").gameObject;
+		Assert.Equal("CounterAnchor", sandwich.transform.parent.name);
+		Assert.True(sandwich.activeInHierarchy);
 
-		for (int i = 0; i < 900 && !(payoff.CurrentState is PayoffRequirementsFailState); i++)
-		{
-			TestGame.RunFrames(1);
-		}
+		RunUntil(() => payoff.CurrentState is PayoffRequirementsFailState);
 		Assert.Equal("RevealPayoff", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
-		for (int i = 0; i < 900 && payoff.CurrentState != null; i++)
-		{
-			TestGame.RunFrames(1);
-		}
+		RunUntil(() => payoff.CurrentState == null);
 		TestGame.RunFrames(60);
 		Assert.Equal("LunchBoxShape", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+		Assert.False(sandwich.activeSelf);
+		Assert.Contains(order, SpecialOrderManager.Instance.SpecialOrders);
 		Assert.All(order.Requests, request => Assert.False(request.IsAccomplished));
 		Assert.True(RecipeManager.Instance.HideChallenge);
+	}
+
+	[Fact]
+	public void AThermosChosenAsTheOrderAsksWinsItsGiftWhoseStickerTheLunchBoxStepsThenOfferAndANewOrderReplacesIt()
+	{
+		SchoolYardTests.Start();
+		LunchboxTests.AddPrefabs();
+		TestGame.BuildViewScene("ThermosSelectionBowlTransferStep", BuildBowlTransferStepScene<ThermosSelectionBowlTransferStepView>);
+		TestGame.BuildViewScene("RevealPayoffStep", BuildRevealPayoffStepScene);
+		Resources.AddPrefab("Bowl/SoupBowl", PouringJugPrefab());
+		Resources.AddPrefab("Bowl/SideSoupCup", ThermosCupPrefab());
+		Resources.AddPrefab("Tray/ThermosTray", MixtureTests.ColorTrayPrefab());
+		Resources.AddPrefab("Bowl/SoupThermos", BowlPrefab("SoupThermos"));
+		Resources.AddPrefab("Prefabs/Cafeteria/GiftBoxReward", SchoolYardTests.GiftPrefab());
+		OpenStep("Soup", "ThermosSelectionBowlTransferStep", "THERMOS_SELECTION_BOWL_TRANSFER_STEP", () => Fill("SoupBowl", ("Water", 2)));
+		SpecialOrder order = RecipeManager.Instance.Recipe.CurrentSpecialOrder;
+
+		TapTrayItem(order.Requests.Single(request => request.RequestType == "Thermos").RequestValue);
+		RecipeStepTests.Drag(BOWL_FROM_POSITION, BOWL_TO_POSITION + new Vector3(0, 50, 0));
+		TestGame.RunFrames(30);
+		TiltJug(RecipeBowl("SoupBowl"), 60);
+		GoOnTo("RevealPayoffStep");
+		TestGame.RunFrames(10);
+		PayoffContext payoff = Object.FindObjectOfType<PayoffContext>();
+		RunUntil(() => payoff.CurrentState is PayoffRequirementsSuccessState);
+		Assert.Equal("StickerHeart", payoff.GiftAnchor.GetComponentInChildren<GiftAnimator>().m_InstantiateAnchors.Single(anchor => anchor.activeSelf).GetComponent<LandanoSprite>().SpriteName);
+		RunUntil(() => payoff.CurrentState == null);
+		Assert.True(RewardManager.IsAchievementComplete("StickerHeart"));
+		Assert.True(DynamicOrderManager.Instance.IsRewardUnlocked("Reward1"));
+		Assert.Equal("Reward1", RecipeManager.m_LastRewardEarned);
+		Assert.DoesNotContain(order, SpecialOrderManager.Instance.SpecialOrders);
+		Assert.Single(SpecialOrderManager.Instance.SpecialOrders, held => held.Recipe == "Soup");
+
+		TestGame.RunFrames(60);
+		LunchboxTests.GoOnToStep("LunchBoxSticker");
+		Assert.Equal("LUNCH_BOX_CUSTOMIZATION_STEP", CurrentView);
+		Assert.Contains(Object.FindObjectsOfType<ItemContainer>(), item => item.m_ItemId == "StickerHeart");
 	}
 
 	[Fact]
