@@ -166,7 +166,7 @@ public class ApplianceTests
 	/// The muffin plate: seen from above, with three holes 100 apart for the cups, until it goes in the oven, then from
 	/// the side with the cups chosen; the batter in its mold rises.
 	/// </summary>
-	private static GameObject MuffinPlatePrefab()
+	internal static GameObject MuffinPlatePrefab()
 	{
 		GameObject plateObject = new GameObject("MuffinPlate");
 		plateObject.SetActive(false);
@@ -248,12 +248,16 @@ public class ApplianceTests
 	}
 
 	/// <summary>
-	/// Loads the recipe and goes through its first steps with the pause popup's next step.
+	/// Loads the recipe, lets the test fill its bowls, and goes through its first steps with the pause popup's next step.
 	/// </summary>
-	private static void OpenRecipeStep(string recipe, int stepsToPass)
+	private static void OpenRecipeStep(string recipe, int stepsToPass, System.Action fill = null)
 	{
 		RecipeManager.Instance.LoadRecipe(recipe);
 		TestGame.RunFrames(30);
+		if (fill != null)
+		{
+			fill();
+		}
 		for (int i = 0; i < stepsToPass; i++)
 		{
 			if (FlowManager.Instance.CurrentViewNode.View == null)
@@ -273,9 +277,9 @@ public class ApplianceTests
 	/// <summary>
 	/// Opens the cupcakes' bake step, whose menu opens over it, and chooses the basic oven.
 	/// </summary>
-	private static LunchboxOven OpenBakeStepWithTheBasicOven()
+	private static LunchboxOven OpenBakeStepWithTheBasicOven(System.Action fill = null)
 	{
-		OpenRecipeStep("Cupcake", 4);
+		OpenRecipeStep("Cupcake", 4, fill);
 		Assert.Equal("APPLIANCE_MENU", RecipeStepTests.CurrentView);
 		MixtureTests.Tap(FREE_APPLIANCE_POSITION);
 		TestGame.RunFrames(30);
@@ -384,6 +388,13 @@ public class ApplianceTests
 		Assert.Equal(PushButtonApplianceTool.eState.NORMAL, StateOf(oven));
 		Assert.Equal(Color.white, MuffinColor(oven));
 		Assert.Equal("BAKE_STEP", RecipeStepTests.CurrentView);
+	}
+
+	[Fact]
+	public void BlueDropsInTheBatterGiveBlueMuffinsInTheOven()
+	{
+		LunchboxOven oven = OpenBakeStepWithTheBasicOven(() => ((Bowl)RecipeManager.Instance.GetRecipeItem("MixingBowl")).AddFoodColoring("FoodColoringBlue", 3));
+		Assert.Equal(ColorExtensions.FromHex("0079C2"), MuffinColor(oven));
 	}
 
 	[Fact]

@@ -201,7 +201,7 @@ public class AssemblingTests
 		return root;
 	}
 
-	private static GameObject AtlasData(params string[] sprites)
+	internal static GameObject AtlasData(params string[] sprites)
 	{
 		GameObject data = new GameObject("AtlasData");
 		data.AddComponent<LandanoSpriteAtlasData>().SpriteDataList.AddRange(sprites.Select(sprite => new SpriteData { name = sprite }));

@@ -204,14 +204,14 @@ public class LunchboxTests
 	}
 
 	/// <summary>
-	/// Starts the sandwich, goes on through the steps before the one of the nick name (their scenes are not built),
-	/// then opens it with the lunch box steps' scenes.
+	/// Starts the recipe (the sandwich), goes on through the steps before the one of the nick name (their scenes are not
+	/// built), then opens it with the lunch box steps' scenes.
 	/// </summary>
-	private static void OpenStep(string nickName, string shape = null)
+	private static void OpenStep(string nickName, string shape = null, string recipe = "Sandwich")
 	{
 		FlowManager.Instance.Launch("XML/Flow", "MAIN_MENU", false);
 		TestGame.RunFrames(2);
-		RecipeManager.Instance.LoadRecipe("Sandwich");
+		RecipeManager.Instance.LoadRecipe(recipe);
 		TestGame.RunFrames(3);
 		if (shape != null)
 		{
@@ -335,12 +335,16 @@ public class LunchboxTests
 		Assert.True(Lunchbox.StickerLayer.gameObject.activeSelf && Lunchbox.DrawingLayer.gameObject.activeSelf);
 	}
 
-	[Fact]
-	public void TheFoodTransferPutsTheFoodIntoTheLunchBoxAndClosingTheLatchEndsTheStep()
+	[Theory]
+	[InlineData("Sandwich", "Sandwich")]
+	[InlineData("Cupcake", "Cupcake")]
+	[InlineData("Kebabs", "Kebab")]
+	public void TheFoodTransferPutsTheFoodIntoTheLunchBoxAndClosingTheLatchEndsTheStep(string recipe, string dessert)
 	{
-		GenericFunctions.DeleteTextures("Sandwich");
-		OpenStep("LunchBoxFoodTransfer", "Lunchbox1");
-		GameObject food = RecipeManager.Instance.GetRecipeItem("Sandwich").gameObject;
+		Resources.AddPrefab("Dessert/" + dessert, Prefab<Dessert>(dessert).gameObject);
+		GenericFunctions.DeleteTextures(recipe);
+		OpenStep("LunchBoxFoodTransfer", "Lunchbox1", recipe);
+		GameObject food = RecipeManager.Instance.GetRecipeItem(dessert).gameObject;
 		UIButton latch = Lunchbox.GetComponentInChildren<UIButton>(true);
 		Assert.False(latch.gameObject.activeSelf);
 
@@ -351,7 +355,7 @@ public class LunchboxTests
 		Assert.True(food.activeSelf);
 		Assert.True(latch.gameObject.activeSelf);
 		// The food's photo, taken as it went in, is the picture that the school yard eats.
-		Assert.True(File.Exists(Path.Combine(GameConstants.DIRECTORY_OF_FOOD_EATING_IMAGES, "Sandwich.png")));
+		Assert.True(File.Exists(Path.Combine(GameConstants.DIRECTORY_OF_FOOD_EATING_IMAGES, recipe + ".png")));
 
 		Tap(latch.transform.position);
 		TestGame.RunFrames(30);

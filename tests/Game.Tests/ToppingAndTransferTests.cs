@@ -147,14 +147,23 @@ public class ToppingAndTransferTests
 	}
 
 	/// <summary>
-	/// A cupcake whose top, 100 wide, is its sprinkles canvas, with the sprinkles' hint over it.
+	/// A cupcake whose top, 100 wide, is its sprinkles canvas, with the sprinkles' hint over it, under its icing; its
+	/// cups, front and back.
 	/// </summary>
 	private static GameObject CupcakePrefab()
 	{
 		GameObject cupcake = new GameObject("Cupcake");
 		cupcake.SetActive(false);
-		cupcake.AddComponent<Dessert>();
-		GameObject hint = Anchor("Hint", Vector3.zero, Canvas<SprinklesCanvas>(Anchor("Top", Vector3.zero, cupcake.transform)).transform).gameObject;
+		Cupcake dessert = cupcake.AddComponent<Cupcake>();
+		SprinklesCanvas sprinkles = Canvas<SprinklesCanvas>(Anchor("Top", Vector3.zero, cupcake.transform));
+		IcingCanvas icing = Anchor("Icing", Vector3.zero, cupcake.transform).gameObject.AddComponent<IcingCanvas>();
+		icing.m_Renderer = icing.gameObject.AddComponent<MeshRenderer>();
+		TestGame.Set(dessert, "m_Sprinkles", sprinkles);
+		TestGame.Set(dessert, "m_Icing", icing);
+		TestGame.Set(dessert, "m_CupcakeSprites", Anchor("Sprites", Vector3.zero, cupcake.transform).gameObject);
+		TestGame.Set(dessert, "m_CupsFront", MeshSprite("CupsFront", cupcake.transform));
+		TestGame.Set(dessert, "m_CupsBack", MeshSprite("CupsBack", cupcake.transform));
+		GameObject hint = Anchor("Hint", Vector3.zero, sprinkles.transform).gameObject;
 		hint.AddComponent<MeshRenderer>();
 		hint.AddComponent<SprinklesHint>();
 		GameObject particles = new GameObject("SprinklesHint");
@@ -368,6 +377,27 @@ public class ToppingAndTransferTests
 		Assert.Equal(70 * 10, painted.Length);
 		Assert.All(painted, i => Assert.InRange(i % 100, 15, 84));
 		Assert.All(painted, i => Assert.InRange(i / 100, 45, 54));
+	}
+
+	[Fact]
+	public void TheCupsChosenForTheMuffinsAreTheCupcakesCupsInTheSprinklesStep()
+	{
+		TestGame.BuildViewScene("SprinklesStep", BuildSprinklesStepScene);
+		Resources.AddPrefab("Dessert/Cupcake", CupcakePrefab());
+		Resources.AddPrefab("Tray/SprinklesTray", MixtureTests.ColorTrayPrefab());
+		Resources.AddPrefab("Bowl/MuffinPlate", ApplianceTests.MuffinPlatePrefab());
+		GameObject blueCups = AssemblingTests.AtlasData("BlueFront", "BlueBack");
+		Resources.AddPrefab("SpriteCollections/Dessert/Cupcake/MuffinCups/Blue/BlueData", blueCups);
+		// The cups step put the blue cups on the muffin plate.
+		OpenStep("Cupcake", "SprinklesStep", "SPRINKLES_STEP", () => ((MuffinPlate)RecipeBowl("MuffinPlate")).UpdateCups("Blue"));
+		Transform cupcake = RecipeManager.Instance.DessertsInRecipe["Cupcake"].transform;
+
+		foreach (string side in new[] { "Front", "Back" })
+		{
+			LandanoSprite cups = cupcake.Find("Cups" + side).GetComponent<LandanoSprite>();
+			Assert.Equal("Blue" + side, cups.SpriteName);
+			Assert.Same(blueCups.GetComponent<LandanoSpriteAtlasData>(), cups.AtlasData);
+		}
 	}
 
 	[Fact]
