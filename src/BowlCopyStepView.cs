@@ -61,6 +61,8 @@ public class BowlCopyStepView<T> : RecipeStepView<T> where T : BowlCopyRecipeSte
             if (newBowl != null && transferItem != null)
             {
                 newBowl.CopyContentFrom(transferItem);
+                // The school yard serves the soup in the colour it has as it goes into the lunch box's thermos.
+                SaveManager.Instance.Save(GameConstants.SOUP_SAVED_COLOR_KEY, newBowl.GetContentTint().ToString());
                 // The destination's special ingredients are shown only after its contents have
                 // been replaced by the copy.
                 newBowl.ShowSpecialIngredients();

@@ -329,13 +329,17 @@ public class SchoolYardTests
 	/// The lunch box steps of the recipe have saved its lunch box (its surface blue) to the gallery; the recipe ends
 	/// in the cafeteria.
 	/// </summary>
-	private static void FinishRecipe(string recipeName)
+	private static void FinishRecipe(string recipeName, System.Action make = null)
 	{
 		GalleryItemManager.Instance.SaveLunchboxPhotosToGallery("Lunchbox1", Picture(Color.white), Picture(BLUE), Picture(Color.white), Picture(Color.white), Picture(Color.white));
 		FlowManager.Instance.Launch("XML/Flow", "MAIN_MENU", false);
 		TestGame.RunFrames(2);
 		RecipeManager.Instance.LoadRecipe(recipeName);
 		TestGame.RunFrames(3);
+		if (make != null)
+		{
+			make();
+		}
 		RecipeManager.Instance.ExitRecipe();
 	}
 
@@ -404,15 +408,32 @@ public class SchoolYardTests
 	[Fact]
 	public void TheSoupIsDrunkFromItsThermosInItsColourSipBySip()
 	{
-		SaveManager.Instance.Save(GameConstants.SOUP_SAVED_COLOR_KEY, BLUE.ToString());
 		SaveManager.Instance.Save(GameConstants.SOUP_SAVED_THERMOS_KEY, "Thermos2");
 		// As the soup's toppings step saved them: an item's count under its name and the step's nick name.
 		SaveManager.Instance.Save("SOUP_SAVED_DATA", "{\"CroutonToppings\": 2}");
-		FinishRecipe("Soup");
+		TestGame.BuildViewScene("BowlCopyStep", () => AssemblingTests.StepView<BowlCopyStepView>("BowlCopyStepView").gameObject.SetActive(true));
+		Resources.AddPrefab("SpecialOrders/SpecialOrderUI", RecipeStepTests.SpecialOrderPanelPrefab());
+		Resources.AddPrefab("Bowl/SideSoupCup", RecipeStepTests.BowlPrefab());
+		Resources.AddPrefab("Bowl/SoupThermos", RecipeStepTests.BowlPrefab());
+		Color soup = Color.black;
+		FinishRecipe("Soup", () =>
+		{
+			// The soup in its cup is copied into the lunch box's thermos.
+			((Bowl)RecipeManager.Instance.GetRecipeItem("SideSoupCup")).AddIngredient("Tomato", 3);
+			while (RecipeManager.Instance.GetNextRecipeStep().StepNickName != "Serve")
+			{
+				RecipeManager.Instance.GoToNextStep();
+				TestGame.RunFrames(2);
+			}
+			RecipeManager.Instance.GoToNextStep();
+			TestGame.RunFrames(30);
+			soup = ((Bowl)RecipeManager.Instance.GetRecipeItem("SoupThermos")).GetContentTint();
+		});
 		RunUntil(() => m_SchoolYard != null && m_SchoolYard.CurrentState is SchoolYardEatingState);
 		LunchboxDrinkingItem drink = m_SchoolYard.FoodConsumptionController.GetConsumptionItem().GetComponent<LunchboxDrinkingItem>();
 		Material liquid = drink.GetComponentInChildren<MeshRenderer>().material;
-		Assert.Equal(BLUE, liquid.color);
+		Assert.NotEqual(Color.white, soup);
+		Assert.Equal(soup.ToString(), liquid.color.ToString());
 		Assert.Equal("Thermos2", drink.SoupThermos.SpriteName);
 		Assert.True(drink.ToppingsAnchor.gameObject.activeSelf);
 		Transform toppings = m_SchoolYard.FoodConsumptionController.GetComponent<LunchBoxEatingObjectLoader>().m_SoupAnchor;
