@@ -1,6 +1,8 @@
 /*
  * Reads an optional text attribute from the step's element; when the view loads, it puts that text
- * on the text mesh and shows the next button at once, so this step asks nothing of the player.
+ * on the text mesh and shows the next button at once, so this step asks nothing of the player;
+ * unless its tray threads: the pieces then go onto the lace of the step's item, and Next shows once
+ * one is on.
  */
 using System;
 using UnityEngine;
@@ -40,6 +42,8 @@ public class EmptyStepView<T> : RecipeStepView<T> where T : EmptyRecipeStep
 {
     public TextMesh		m_TextMesh;
 
+	protected ThreadingController	m_ThreadingController;
+
 	#region Initialization
 
 	public override void LoadStep() {
@@ -50,7 +54,30 @@ public class EmptyStepView<T> : RecipeStepView<T> where T : EmptyRecipeStep
             m_TextMesh.text = m_RecipeStep.SceneText;
 		}
 
+		// The tray threads onto the lace of the step's item (the kebab), which keeps the pieces for the steps after.
+		m_ThreadingController = null != m_TrayController ? m_TrayController.GetComponent<ThreadingController>() : null;
+		if (null != m_ThreadingController) {
+			RecipeItem item = RecipeManager.Instance.GetRecipeItem(m_RecipeStep.RetrieveComponentIDByTag("TargetItem"));
+			RegisterRecipeItem(item, item.transform.position, item.transform.localScale);
+			ThreadController thread = item.GetComponentInChildren<ThreadController>(true);
+			thread.m_OnThreadableObjectAdded = piece => { AddItem(piece.ItemId); ShowNextButton(); };
+			thread.m_OnThreadableObjectRemoved = piece => RemoveItem(piece.ItemId);
+			m_ThreadingController.m_SubjectsList.Add(thread);
+			m_ThreadingController.ThreadController = thread;
+			return;
+		}
+
         ShowNextButton();
 	}
 	#endregion
+
+	protected override void OnStepChanged() {
+		base.OnStepChanged();
+
+		// The tray lets go of the item's lace, whose pieces stay on it as they are.
+		if (null != m_ThreadingController) {
+			m_ThreadingController.ThreadController.DisableAllThreadableObjects();
+			m_ThreadingController.ThreadController = null;
+		}
+	}
 }

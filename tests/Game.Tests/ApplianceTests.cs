@@ -26,6 +26,7 @@ public class ApplianceTests
 		TestGame.BuildViewScene("BoilingStep", () => BuildStepScene<BoilingStepView>());
 		TestGame.BuildViewScene("ThreadingStep", AssemblingTests.BuildThreadingScene);
 		Resources.AddPrefab("Tray/KebabTray", AssemblingTests.TrayPrefab(true));
+		Resources.AddPrefab("Dessert/Kebab", AssemblingTests.KebabPrefab());
 		TestGame.BuildViewScene("AddOneToManyAnchorsStep", BuildMuffinCupsStepScene);
 		Resources.AddPrefab("Tray/MuffinCupsTray", AssemblingTests.TrayPrefab(false));
 		Resources.AddPrefab("AnchorItems/MuffinCups/Pink", MuffinCupsPrefab("Pink"));

@@ -51,7 +51,7 @@ public class AssemblingTests
 			TestGame.Set(Threadable<KebabThreadableObject>(AddItemPrefab(fruit)), "m_ItemId", fruit);
 		}
 		Threadable<ThreadableObject>(AddPrefab("Prefabs/EmptyThreadableObject", new GameObject("EmptyThreadableObject")));
-		AddPrefab("Prefabs/ThreadingLace", ThreadingLacePrefab());
+		Resources.AddPrefab("Dessert/Kebab", KebabPrefab());
 		FlowManager.Instance.Launch("XML/Flow", "MAIN_MENU", false);
 		TestGame.RunFrames(2);
 	}
@@ -199,6 +199,18 @@ public class AssemblingTests
 		TestGame.Set(controller, "m_ThreadingLaces", new List<ThreadingLace> { lace });
 		controller.m_SubjectsList.Add(lace);
 		return root;
+	}
+
+	/// <summary>
+	/// The kebab, whose skewer is its threading lace.
+	/// </summary>
+	internal static GameObject KebabPrefab()
+	{
+		GameObject kebab = ToppingAndTransferTests.KebabPrefab();
+		GameObject lace = ThreadingLacePrefab();
+		lace.transform.SetParent(kebab.transform);
+		lace.SetActive(true);
+		return kebab;
 	}
 
 	internal static GameObject AtlasData(params string[] sprites)
@@ -518,5 +530,33 @@ public class AssemblingTests
 		DragFromTray("Grapes", new Vector3(0, -100, 0));
 		Assert.Equal(2, lace.NumThreadableObjects);
 		Assert.Single(Object.FindObjectsOfType<ThreadableObject>(), threadable => threadable.ItemId == "Grapes");
+	}
+
+	[Fact]
+	public void TheFruitsThreadedAreOnTheKebabThatIsDippedInTheirOrderAndSavedForTheSchoolYard()
+	{
+		TestGame.BuildViewScene("DippingStep", ToppingAndTransferTests.BuildDippingStepScene);
+		Resources.AddPrefab("Bowl/FruitBowl", ToppingAndTransferTests.BowlPrefab("FruitBowl"));
+		((HashSet<string>)typeof(InAppStore).GetField("m_PurchasedProducts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(InAppStore.Instance)).Add("YogurtFruitKebabs");
+		RecipeManager.Instance.LoadRecipe("Kebabs");
+		TestGame.RunFrames(60);
+		GameObject next = Object.FindObjectOfType<EmptyStepView>().m_NextButton.gameObject;
+		Assert.False(next.activeSelf);
+
+		DragFromTray("Banana", new Vector3(-100, THREAD_Y, 0));
+		Assert.True(next.activeSelf);
+		DragFromTray("Strawberry", new Vector3(100, THREAD_Y, 0));
+		RecipeStepTests.TapNext();
+		// The fruit bowl's and freezer's steps, whose scenes are not built, go on through the recipe manager.
+		for (TestGame.RunFrames(60); CurrentView != "DIPPING_STEP"; TestGame.RunFrames(60))
+		{
+			RecipeManager.Instance.GoToNextStep();
+		}
+		Dessert kebab = RecipeManager.Instance.DessertsInRecipe["Kebab"] as Dessert;
+		RecipeStepTests.Drag(kebab.transform.position, RecipeManager.Instance.BowlsInRecipe["FruitBowl"].transform.position + new Vector3(0, 50, 0));
+		TestGame.RunFrames(60);
+		Assert.True(kebab.IsDipped());
+		Assert.Equal(new[] { "Banana", "Strawberry" }, kebab.GetComponentInChildren<ThreadingLace>(true).ThreadableObjectsList.Select(piece => piece.ItemId));
+		Assert.Equal(new[] { "Banana", "Strawberry" }, RecipeManager.Instance.GetItemsFromStep("Kebabs", "Threading").OrderBy(item => item));
 	}
 }

@@ -37,7 +37,7 @@ public class ToppingAndTransferTests
 		return setup;
 	}
 
-	private static void BuildDippingStepScene()
+	internal static void BuildDippingStepScene()
 	{
 		DippingStepView view = AssemblingTests.StepView<DippingStepView>("DippingStepView");
 		DippingSceneSetup setup = SceneSetup<DippingSceneSetup>(view);
@@ -94,7 +94,7 @@ public class ToppingAndTransferTests
 	/// <summary>
 	/// A bowl whose content lies 30 below it, with the anchor 150 above it where another bowl pours into it.
 	/// </summary>
-	private static GameObject BowlPrefab(string name)
+	internal static GameObject BowlPrefab(string name)
 	{
 		GameObject bowlObject = RecipeStepTests.BowlPrefab();
 		bowlObject.name = name;
@@ -121,7 +121,7 @@ public class ToppingAndTransferTests
 	/// <summary>
 	/// A kebab that is dragged by itself to be dipped, with its coat.
 	/// </summary>
-	private static GameObject KebabPrefab()
+	internal static GameObject KebabPrefab()
 	{
 		GameObject kebab = TestGame.Box("Kebab", Vector3.zero, new Vector3(60, 200, 1));
 		kebab.AddComponent<BakingTouchableObject>();
