@@ -392,9 +392,12 @@ public class ApplianceTests
 	}
 
 	[Fact]
-	public void BlueDropsInTheBatterGiveBlueMuffinsInTheOven()
+	public void BlueDropsInTheBatterGiveBlueMuffinsAfterBaking()
 	{
 		LunchboxOven oven = OpenBakeStepWithTheBasicOven(() => ((Bowl)RecipeManager.Instance.GetRecipeItem("MixingBowl")).AddFoodColoring("FoodColoringBlue", 3));
+		HoldApplianceButton(2.7f);
+		TestGame.RunFrames(2);
+		Assert.Equal(PushButtonApplianceTool.eState.SUCCESS, StateOf(oven));
 		Assert.Equal(ColorExtensions.FromHex("0079C2"), MuffinColor(oven));
 	}
 
