@@ -207,7 +207,10 @@ public class FlowManager : SingletonComponent<FlowManager>
 		}
 		if (mode == LoadSceneMode.Single)
 		{
+			// The views left behind close, as the change of scene ends them.
+			List<ViewNode> left = new List<ViewNode>(m_Stack);
 			m_Stack.Clear();
+			left.FindAll(node => node.View != null).ForEach(node => node.View.Close(null));
 		}
 		else if (current != null && current.View != null)
 		{

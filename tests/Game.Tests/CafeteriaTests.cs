@@ -94,8 +94,6 @@ public class CafeteriaTests
 	{
 		FlowManager.Instance.Launch("XML/Flow", "SCHOOL_YARD", false);
 		TestGame.RunFrames(2);
-		FlowManager.Instance.TriggerAction("GO_TO_MAIN_MENU");
-		TestGame.RunFrames(2);
 		Cafeteria cafeteria = m_Cafeterias.Last();
 		Camera camera = CameraManager.Instance.MainCamera;
 		Assert.IsType<CafeteriaEnterFromClassroomState>(cafeteria.Context.CurrentState);
@@ -144,7 +142,7 @@ public class CafeteriaTests
 		Assert.False(lunchbox.gameObject.activeSelf);
 
 		TestGame.RunFrames(25);
-		Assert.Equal("SCHOOL_YARD", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Equal("SCHOOL_YARD", FlowManager.Instance.LastActiveViewKey);
 	}
 
 	[Fact]

@@ -28,7 +28,7 @@ public class RateThisAppTests
 	{
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		FlowManager.Instance.Launch("XML/Flow", "SPLASH", false);
-		TestGame.RunFrames(2);
+		TestGame.RunFrames(4);
 		RateThisAppManager.Instance.InitializeAppId("app.id");
 
 		Assert.False(RateThisAppManager.Instance.TriggerPopup());
@@ -83,7 +83,7 @@ public class RateThisAppTests
 			viewObject.SetActive(true);
 		});
 		FlowManager.Instance.Launch("XML/Flow", "SPLASH", false);
-		TestGame.RunFrames(2);
+		TestGame.RunFrames(4);
 		RateThisAppManager.Instance.InitializeAppId("app.id");
 
 		RateThisAppManager.Instance.TriggerPopup();

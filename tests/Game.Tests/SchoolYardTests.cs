@@ -8,9 +8,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The school yard after a finished recipe, its scene built as the editor saved it (the lunch boxes, the food to eat
-/// and the cafeteria's lunch box stood in as their prefabs), its states run by their context; and the payoff that
-/// judges the special order of the recipe made and gives its reward in a gift.
+/// The school yard after a finished recipe or at launch, its scene built as the editor saved it (the lunch boxes, the
+/// food to eat and the cafeteria's lunch box stood in as their prefabs), its states run by their context; and the payoff
+/// that judges the special order of the recipe made and gives its reward in a gift.
 /// </summary>
 public class SchoolYardTests
 {
@@ -399,6 +399,32 @@ public class SchoolYardTests
 		TestGame.RunFrames(2);
 		Assert.IsType<CafeteriaEnterFromClassroomState>(m_Cafeterias.Last().Context.CurrentState);
 		Assert.True(m_Cafeterias.Last().Context.FullCycle);
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void AtLaunchTheAdWarningGoesOnToTheSchoolYardsIntroWhoseBellOpensTheCafeteriaWithTheSaleOrTheLaunchAd(bool isSaleOn)
+	{
+		TestGame.BuildViewScene("AdvertisementWarning", () =>
+		{
+			GameObject warning = Inactive("AdvertisementWarning");
+			TestGame.Set(warning.AddComponent<CustomAdvertisementWarningView>(), "m_Background", Child("Background", warning));
+			warning.SetActive(true);
+		});
+		SaveManager.Instance.CompletedGameLoop = true;
+		new GameObject("AppLauncher").AddComponent<AppLauncher>();
+		ConfigurationManager.Instance.UpdateCustomFile("{\"ShowSalePopup\": " + (isSaleOn ? "true" : "false") + "}");
+		ConfigurationManager.Instance.UseCustomConfigFile(true);
+		RunUntil(() => m_SchoolYard != null && m_SchoolYard.CurrentState is SchoolYardIntroState);
+		// The launch intro starts in the sky.
+		Assert.Equal(800f, Camera.main.transform.position.y);
+
+		RunUntil(() => m_Cafeterias.Count == 1 && m_Cafeterias[0].Context.CurrentState is CafeteriaRecipeCardSelectionState);
+		TestGame.RunFrames(3);
+		Assert.Equal(isSaleOn ? "SALE_POPUP" : "MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Equal(!isSaleOn, UnityEngine.Debug.History.Contains("AdvertisementHelper (stand-in): no interstitial ready for Launch"));
+		Assert.Contains("[Event IntroGame] Status=Completed", UnityEngine.Debug.History);
 	}
 
 	[Fact]

@@ -41,7 +41,7 @@ public class SettingsTests
 			settingsObject.SetActive(true);
 		});
 		new GameObject("AppLauncher").AddComponent<AppLauncher>();
-		TestGame.RunFrames(3);
+		TestGame.RunFrames(5);
 		AchievementManager.Instance.GetAchievements()["FirstRecipe"].IsCompleted = true;
 
 		TestGame.Tap(312, 384);

@@ -13,9 +13,10 @@ public class StartTests
 	public void TheLauncherRunsEveryStepAndTheSplashGoesOnToTheMainMenuWithNoInput()
 	{
 		new GameObject("AppLauncher").AddComponent<AppLauncher>();
-		TestGame.RunFrames(2);
+		TestGame.RunFrames(4);
 
 		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Equal("SCHOOL_YARD", FlowManager.Instance.LastActiveViewKey);
 		Assert.Contains("MainMenu", SceneManager.LoadedSceneNames);
 		Assert.Equal("EN", LocalizationManager.Instance.Language);
 		Assert.Equal(4, SpecialOrderManager.Instance.SpecialOrders.Count);

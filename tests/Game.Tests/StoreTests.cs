@@ -199,7 +199,7 @@ public class StoreTests
 			popupObject.SetActive(true);
 		});
 		FlowManager.Instance.Launch("XML/Flow", "SPLASH", false);
-		TestGame.RunFrames(2);
+		TestGame.RunFrames(4);
 
 		FlowManager.Instance.TriggerAction("GO_TO_SALE_POPUP", null, null, LoadSceneMode.Additive);
 		TestGame.RunFrames(3);
