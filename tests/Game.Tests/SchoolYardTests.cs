@@ -422,7 +422,9 @@ public class SchoolYardTests
 		});
 		SaveManager.Instance.CompletedGameLoop = true;
 		new GameObject("AppLauncher").AddComponent<AppLauncher>();
-		ConfigurationManager.Instance.UpdateCustomFile("{\"ShowSalePopup\": " + (isSaleOn ? "true" : "false") + "}");
+		// The shipped configuration, with the sale on or off.
+		string configuration = ((TextAsset)Resources.Load("DataServer/Configurations")).text;
+		ConfigurationManager.Instance.UpdateCustomFile(configuration.Insert(configuration.IndexOf('{') + 1, "\"ShowSalePopup\": " + (isSaleOn ? "true" : "false") + ","));
 		ConfigurationManager.Instance.UseCustomConfigFile(true);
 		RunUntil(() => m_SchoolYard != null && m_SchoolYard.CurrentState is SchoolYardIntroState);
 		// The launch intro starts in the sky.
