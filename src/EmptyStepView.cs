@@ -61,7 +61,7 @@ public class EmptyStepView<T> : RecipeStepView<T> where T : EmptyRecipeStep
 			RegisterRecipeItem(item, item.transform.position, item.transform.localScale);
 			ThreadController thread = item.GetComponentInChildren<ThreadController>(true);
 			thread.m_OnThreadableObjectAdded = piece => { AddItem(piece.ItemId); ShowNextButton(); };
-			thread.m_OnThreadableObjectRemoved = piece => RemoveItem(piece.ItemId);
+			thread.m_OnThreadableObjectRemoved = piece => { if (!piece.IsNewThreadableObject) RemoveItem(piece.ItemId); };
 			m_ThreadingController.m_SubjectsList.Add(thread);
 			m_ThreadingController.ThreadController = thread;
 			return;

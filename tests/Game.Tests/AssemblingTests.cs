@@ -591,6 +591,28 @@ public class AssemblingTests
 	}
 
 	[Fact]
+	public void ANewFruitDroppedOffTheSkewerLeavesTheThreadedFruitOfItsKindInTheStepsItemsAndAThreadedOneDraggedOffLeavesThem()
+	{
+		((HashSet<string>)typeof(InAppStore).GetField("m_PurchasedProducts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(InAppStore.Instance)).Add("YogurtFruitKebabs");
+		RecipeManager.Instance.LoadRecipe("Kebabs");
+		TestGame.RunFrames(60);
+		ThreadingLace lace = Object.FindObjectOfType<ThreadingLace>();
+		DragFromTray("Strawberry", new Vector3(-100, THREAD_Y, 0));
+		DragFromTray("Banana", new Vector3(100, THREAD_Y, 0));
+
+		DragFromTray("Banana", new Vector3(0, -100, 0));
+		Assert.Equal(new[] { "Strawberry", "Banana" }, lace.ThreadableObjectsList.Select(piece => piece.ItemId));
+		Assert.Equal(new[] { "Banana", "Strawberry" }, Step<EmptyRecipeStep>().AddedItems.Keys.OrderBy(item => item));
+		// What the dip step writes to disk.
+		RecipeManager.Instance.SaveItemsToDisk();
+		Assert.Equal(new[] { "Banana", "Strawberry" }, RecipeManager.Instance.GetItemsFromStep("Kebabs", "Threading").OrderBy(item => item));
+
+		RecipeStepTests.Drag(lace.ThreadableObjectsList[1].transform.position, new Vector3(0, -100, 0));
+		TestGame.RunFrames(30);
+		Assert.Equal(new[] { "Strawberry" }, Step<EmptyRecipeStep>().AddedItems.Keys);
+	}
+
+	[Fact]
 	public void APauseButtonTapOpensThePausePopupOverTheStepWithTheRecipesOrderAndResumeGoesBack()
 	{
 		PackDefinition.Instance.Initialize();
