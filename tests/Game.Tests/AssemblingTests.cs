@@ -432,6 +432,16 @@ public class AssemblingTests
 		Assert.Equal(view, CurrentView);
 	}
 
+	/// <summary>
+	/// Buys the kebabs' pack (tests only) and opens the recipe at its threading step.
+	/// </summary>
+	private static void OpenKebabs()
+	{
+		((HashSet<string>)typeof(InAppStore).GetField("m_PurchasedProducts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(InAppStore.Instance)).Add("YogurtFruitKebabs");
+		RecipeManager.Instance.LoadRecipe("Kebabs");
+		TestGame.RunFrames(60);
+	}
+
 	private static void Tap(Vector3 world)
 	{
 		Vector2 screen = RecipeStepTests.Screen(world);
@@ -570,10 +580,7 @@ public class AssemblingTests
 	[Fact]
 	public void FruitsDraggedOntoTheThreadPathAreThreadedInTheOrderTheyLieAndOneDroppedOffItIsNot()
 	{
-		// The kebabs' pack is bought (tests only).
-		((HashSet<string>)typeof(InAppStore).GetField("m_PurchasedProducts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(InAppStore.Instance)).Add("YogurtFruitKebabs");
-		RecipeManager.Instance.LoadRecipe("Kebabs");
-		TestGame.RunFrames(60);
+		OpenKebabs();
 		Assert.Equal("THREADING_STEP", CurrentView);
 		ThreadingLace lace = Object.FindObjectOfType<ThreadingLace>();
 
@@ -593,9 +600,7 @@ public class AssemblingTests
 	[Fact]
 	public void ANewFruitDroppedOffTheSkewerLeavesTheThreadedFruitOfItsKindInTheStepsItemsAndAThreadedOneDraggedOffLeavesThem()
 	{
-		((HashSet<string>)typeof(InAppStore).GetField("m_PurchasedProducts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(InAppStore.Instance)).Add("YogurtFruitKebabs");
-		RecipeManager.Instance.LoadRecipe("Kebabs");
-		TestGame.RunFrames(60);
+		OpenKebabs();
 		ThreadingLace lace = Object.FindObjectOfType<ThreadingLace>();
 		DragFromTray("Strawberry", new Vector3(-100, THREAD_Y, 0));
 		DragFromTray("Banana", new Vector3(100, THREAD_Y, 0));
@@ -658,9 +663,7 @@ public class AssemblingTests
 	{
 		TestGame.BuildViewScene("DippingStep", ToppingAndTransferTests.BuildDippingStepScene);
 		Resources.AddPrefab("Bowl/FruitBowl", ToppingAndTransferTests.BowlPrefab("FruitBowl"));
-		((HashSet<string>)typeof(InAppStore).GetField("m_PurchasedProducts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(InAppStore.Instance)).Add("YogurtFruitKebabs");
-		RecipeManager.Instance.LoadRecipe("Kebabs");
-		TestGame.RunFrames(60);
+		OpenKebabs();
 		GameObject next = Object.FindObjectOfType<EmptyStepView>().m_NextButton.gameObject;
 		Assert.False(next.activeSelf);
 
