@@ -1,7 +1,7 @@
 /*
  * Reads an optional text attribute from the step's element; when the view loads, it puts that text
  * on the text mesh and shows the next button at once, so this step asks nothing of the player;
- * unless its tray threads: the pieces then go onto the lace of the step's item, and Next shows once
+ * unless its tray threads: the pieces then go onto the lace of the step's item, and Next shows while
  * one is on.
  */
 using System;
@@ -61,7 +61,7 @@ public class EmptyStepView<T> : RecipeStepView<T> where T : EmptyRecipeStep
 			RegisterRecipeItem(item, item.transform.position, item.transform.localScale);
 			ThreadController thread = item.GetComponentInChildren<ThreadController>(true);
 			thread.m_OnThreadableObjectAdded = piece => { AddItem(piece.ItemId); ShowNextButton(); };
-			thread.m_OnThreadableObjectRemoved = piece => { if (!piece.IsNewThreadableObject) RemoveItem(piece.ItemId); };
+			thread.m_OnThreadableObjectRemoved = piece => { if (!piece.IsNewThreadableObject) RemoveItem(piece.ItemId); if (thread.AreAllThreadingLacesEmpty()) HideNextButton(); };
 			m_ThreadingController.m_SubjectsList.Add(thread);
 			m_ThreadingController.ThreadController = thread;
 			return;
@@ -70,6 +70,18 @@ public class EmptyStepView<T> : RecipeStepView<T> where T : EmptyRecipeStep
         ShowNextButton();
 	}
 	#endregion
+
+	/// <summary>
+	/// Going back into the step starts it anew: its item (the kebab) is loaded again, at its first place with an empty lace.
+	/// </summary>
+	protected override void Reset() {
+		base.Reset();
+
+		string itemID = m_RecipeStep.RetrieveComponentIDByTag("TargetItem");
+		if (null != itemID) {
+			RecipeManager.Instance.DestroyItem(RecipeManager.Instance.GetRecipeItem(itemID));
+		}
+	}
 
 	protected override void OnStepChanged() {
 		base.OnStepChanged();

@@ -618,6 +618,37 @@ public class AssemblingTests
 	}
 
 	[Fact]
+	public void BackIntoTheThreadingStepTheKebabIsAtItsFirstPlaceWithAnEmptyLaceAndNextShowsOnlyWhileAFruitIsOn()
+	{
+		TestGame.BuildViewScene("AddIngredientsStep", RecipeStepTests.BuildAddIngredientsStepScene);
+		Resources.AddPrefab("Bowl/FruitBowl", ToppingAndTransferTests.BowlPrefab("FruitBowl"));
+		OpenKebabs();
+		Vector3 place = RecipeManager.Instance.DessertsInRecipe["Kebab"].transform.position;
+		DragFromTray("Banana", new Vector3(0, THREAD_Y, 0));
+		RecipeStepTests.TapNext();
+		TestGame.RunFrames(60);
+		Assert.Equal("ADD_INGREDIENTS_STEP", CurrentView);
+
+		RecipeStepTests.NavigateFromPausePopup("PREVIOUS_STEP");
+		Assert.Equal("THREADING_STEP", CurrentView);
+		RecipeItem kebab = RecipeManager.Instance.DessertsInRecipe["Kebab"];
+		Assert.Equal(place, kebab.transform.position);
+		ThreadingLace lace = kebab.GetComponentInChildren<ThreadingLace>();
+		Assert.Empty(lace.ThreadableObjectsList);
+		Assert.Empty(Step<EmptyRecipeStep>().AddedItems);
+		GameObject next = Object.FindObjectOfType<EmptyStepView>().m_NextButton.gameObject;
+		Assert.False(next.activeSelf);
+
+		DragFromTray("Strawberry", new Vector3(0, THREAD_Y, 0));
+		Assert.True(next.activeSelf);
+		Assert.Equal(new[] { "Strawberry" }, Step<EmptyRecipeStep>().AddedItems.Keys);
+		RecipeStepTests.Drag(lace.ThreadableObjectsList[0].transform.position, new Vector3(0, -100, 0));
+		TestGame.RunFrames(30);
+		Assert.Empty(lace.ThreadableObjectsList);
+		Assert.False(next.activeSelf);
+	}
+
+	[Fact]
 	public void APauseButtonTapOpensThePausePopupOverTheStepWithTheRecipesOrderAndResumeGoesBack()
 	{
 		PackDefinition.Instance.Initialize();
