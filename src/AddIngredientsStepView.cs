@@ -7,7 +7,7 @@ using UnityEngine;
 /// next ingredient anchor; once they are shown the ingredients can be dragged and hint at themselves when the player
 /// idles. An ingredient dropped over the bowl is poured into it: its quantity goes into the bowl and into the step's
 /// added ingredients, the step counts it as added, and the other ingredients wait meanwhile. The next button shows
-/// once every ingredient is in.
+/// once every ingredient is in. Going back to the previous step empties the bowl.
 /// </summary>
 public class AddIngredientsStepView : RecipeStepView<AddIngredientsRecipeStep>
 {
@@ -90,6 +90,21 @@ public class AddIngredientsStepView : RecipeStepView<AddIngredientsRecipeStep>
 	#endregion
 
 	#region Protected Methods
+	/// <summary>
+	/// Going back to the previous step resets the step left and the step reopened: each empties its bowl, which held
+	/// what it had poured in.
+	/// </summary>
+	protected override void Reset()
+	{
+		base.Reset();
+
+		Bowl bowl = RecipeManager.Instance.GetRecipeItem(m_RecipeStep.RecipeStepBowl()) as Bowl;
+		if (bowl != null)
+		{
+			bowl.Reset();
+		}
+	}
+
 	/// <summary>
 	/// Once the items are shown, the ingredients can be dragged and their idle hints count down.
 	/// </summary>

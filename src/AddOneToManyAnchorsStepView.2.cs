@@ -80,6 +80,25 @@ public class AddOneToManyAnchorsStepView<T> : RecipeStepView<AddOneToManyAnchors
 	}
 	
 	/// <summary>
+	/// Going back to the step takes its cups off the plate, whose holes take cups again, and puts the plate back empty.
+	/// </summary>
+	protected override void Reset()
+	{
+		base.Reset();
+
+		MuffinPlate plate = RecipeManager.Instance.GetRecipeItem<MuffinPlate>( m_RecipeStep.RecipeStepBowl(string.Empty), BakingEnums.eComponentTypes.BOWL );
+		if (plate != null)
+		{
+			foreach (MuffinCupDraggableItem cup in plate.GetComponentsInChildren<MuffinCupDraggableItem>(true))
+			{
+				cup.CupHole.enabled = true;
+				Destroy(cup.gameObject);
+			}
+			plate.Reset();
+		}
+	}
+
+	/// <summary>
 	/// Occurs when our recipe step starts. 
 	/// </summary>
 	protected override void OnStepStarted()

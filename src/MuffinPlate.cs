@@ -1,5 +1,5 @@
 /*
- * Plate that walks three states. EMPTY_PLATE hides the side view, CUP moves the bowl content
+ * Plate that walks three states. EMPTY_PLATE shows the top view and hides the side view, CUP moves the bowl content
  * controller to its next sub container, and OVEN shows the side view and hides the top view. Awake
  * and Reset set EMPTY_PLATE, and each accepted UpdateState call moves one step forward, stopping
  * at OVEN. UpdateCups stores the chosen cup id and swaps the front and back side-view cup sprites
@@ -29,7 +29,7 @@ public class MuffinPlate : Bowl
 	/// </summary>
 	[SerializeField] GameObject m_SideView = null;
 	/// <summary>
-	/// Hidden on entering OVEN; no state here shows it again.
+	/// Hidden on entering OVEN, shown again in EMPTY_PLATE.
 	/// </summary>
 	[SerializeField] GameObject m_TopView = null;
 
@@ -147,6 +147,7 @@ public class MuffinPlate : Bowl
 		{
 		case eState.EMPTY_PLATE:
 			m_SideView.SetActive(false);			
+			m_TopView.SetActive(true);
 			break;
 		case eState.OVEN:
 			m_SideView.SetActive(true);

@@ -1197,6 +1197,17 @@ public class RecipeStepView<T> : View where T : RecipeStep
     {
         if (m_RecipeStep != null)
         {
+            if (m_RecipeStep.SaveItems)
+            {
+                // The items cleared leave the recipe's saved items too, as RemoveItem takes them off.
+                foreach (KeyValuePair<string, float> _Item in m_RecipeStep.AddedItems)
+                {
+                    for (float _Quantity = _Item.Value; _Quantity > 0.0f; _Quantity--)
+                    {
+                        RecipeManager.Instance.RemoveFromSaveItemList(_Item.Key, m_RecipeStep.StepNickName);
+                    }
+                }
+            }
             m_RecipeStep.ClearAddedItems();
         }
     }

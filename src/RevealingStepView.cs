@@ -5,7 +5,7 @@ using UnityEngine;
 /// The view of a revealing step. The step's component of the item tag stands at the scene setup's item anchor and its
 /// revealing tool (tag RevealingTool), if any, at the tool anchor; the item's canvases are revealed where the finger
 /// rubs them. Once the share of them revealed reaches the step's threshold, they are revealed whole and the step
-/// ends; they take no touch once the step changes.
+/// ends; they take no touch once the step changes, until it opens again, when they are cleared.
 /// </summary>
 public class RevealingStepView<T> : RecipeStepView<T> where T : RevealingRecipeStep
 {
@@ -75,6 +75,12 @@ public class RevealingStepView<T> : RecipeStepView<T> where T : RevealingRecipeS
 			RegisterRecipeItem(m_RevealingTool, sceneSetup.m_ToolAnchor.position, sceneSetup.m_ToolAnchor.localScale);
 		}
 		m_Canvas.AddRange(m_RevealingItem.GetComponentsInChildren<RevealingCanvas>(true));
+		// The step starts anew each time it opens: the canvases, turned off as it last changed, are cleared and take touches.
+		foreach (RevealingCanvas canvas in m_Canvas)
+		{
+			canvas.Clear();
+			canvas.IsEnabled = true;
+		}
 
 		LoadAndPlaceButtons();
 	}

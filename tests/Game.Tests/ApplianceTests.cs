@@ -472,6 +472,43 @@ public class ApplianceTests
 	}
 
 	[Fact]
+	public void TheCupsStepReopenedFromTheBakeStepHasAnEmptyPlateSeenFromAboveWhoseHolesTakeTheCupsAgainAndThenTheBakeStepOpens()
+	{
+		OpenRecipeStep("Cupcake", 3);
+		MuffinPlate plate = (MuffinPlate)RecipeManager.Instance.BowlsInRecipe["MuffinPlate"];
+		BoxCollider2D[] holes = plate.GetComponentsInChildren<BoxCollider2D>();
+		void PlaceTheCups()
+		{
+			Vector2 pink = RecipeStepTests.Screen(AssemblingTests.TrayItem("Pink"));
+			TestGame.Tap(pink.x, pink.y);
+			TestGame.RunFrames(60);
+			MuffinCupDraggableItem[] cups = Object.FindObjectOfType<MuffinCupDraggableItemManager>().GetComponentsInChildren<MuffinCupDraggableItem>();
+			for (int i = 0; i < 3; i++)
+			{
+				RecipeStepTests.Drag(cups[i].transform.position, holes[i].transform.position);
+			}
+			TestGame.RunFrames(90);
+			Assert.Equal("APPLIANCE_MENU", RecipeStepTests.CurrentView);
+			MixtureTests.Tap(FREE_APPLIANCE_POSITION);
+			TestGame.RunFrames(60);
+			Assert.Equal("BAKE_STEP", RecipeStepTests.CurrentView);
+		}
+		PlaceTheCups();
+
+		RecipeStepTests.NavigateFromPausePopup("PREVIOUS_STEP");
+		Assert.Equal("ADD_ONE_TO_MANY_ANCHORS_STEP", RecipeStepTests.CurrentView);
+		Assert.Empty(RecipeManager.Instance.GetCurrentRecipeStep().AddedItems);
+		Assert.Empty(plate.GetComponentsInChildren<MuffinCupDraggableItem>());
+		Assert.All(holes, hole => Assert.True(hole.enabled));
+		Assert.True(plate.transform.Find("TopView").gameObject.activeSelf);
+		Assert.False(plate.transform.Find("SideView").gameObject.activeSelf);
+
+		PlaceTheCups();
+		Assert.Equal(3, plate.GetComponentsInChildren<MuffinCupDraggableItem>().Length);
+		Assert.True(plate.transform.Find("SideView").gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void TheKnifesSlicingSoundPlaysWhileItIsDraggedAndStopsOnceItStandsStillOrIsLetGo()
 	{
 		GameObject knifeObject = TestGame.Box("RegularKnife", Vector3.zero, new Vector3(100, 100, 1));

@@ -623,7 +623,7 @@ public class MixtureTests
 	}
 
 	[Fact]
-	public void TheSoupsToppingsAreLaidOneOnAnotherInTheOrderTheyWereAddedAndSavedForTheSchoolYard()
+	public void TheSoupsToppingsAreLaidOneOnAnotherInTheOrderTheyWereAddedAndSavedForTheSchoolYardOnceThoughAddedAgainAfterPrevious()
 	{
 		TestGame.BuildViewScene("BowlTransferStep", ToppingAndTransferTests.BuildBowlTransferStepScene<CustomBowlTransferStepView>);
 		Resources.AddPrefab("Bowl/Blender", ToppingAndTransferTests.PouringJugPrefab());
@@ -646,6 +646,38 @@ public class MixtureTests
 		TestGame.RunFrames(60);
 		Assert.Equal("Pour", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
 		Assert.Equal(new[] { "Cheese", "Crouton" }, RecipeManager.Instance.GetItemsFromStep("Soup", "Toppings").OrderBy(item => item));
+
+		RecipeStepTests.NavigateFromPausePopup("PREVIOUS_STEP");
+		Assert.Equal("Toppings", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+		Assert.Empty(RecipeBowl("SoupBowl").CurrentIngredientsInBowl);
+		Assert.Equal(0, toppings.childCount);
+		DragBothIngredientsIn();
+		RecipeStepTests.TapNext();
+		TestGame.RunFrames(60);
+		Assert.Equal(3, toppings.childCount);
+		Assert.Equal(new[] { "Cheese", "Crouton" }, RecipeManager.Instance.GetItemsFromStep("Soup", "Toppings").OrderBy(item => item));
+	}
+
+	[Fact]
+	public void TheBatterReopenedFromTheFoodColoringStepHasAnEmptyBowlAndPouredAgainGoesOnWithItsIngredientsOnce()
+	{
+		PourTheBatter();
+		RecipeStepTests.TapNext();
+		TestGame.RunFrames(90);
+		Assert.Equal("CUSTOM_FOOD_COLORING_STEP", RecipeStepTests.CurrentView);
+
+		RecipeStepTests.NavigateFromPausePopup("PREVIOUS_STEP");
+		Assert.Equal("Batter", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+		Bowl batter = RecipeBowl("MixingBowl");
+		Assert.Empty(RecipeManager.Instance.GetCurrentRecipeStep().AddedItems);
+		Assert.Empty(batter.CurrentIngredientsInBowl);
+		Assert.Empty(batter.BowlContentController.SpecialIngredients);
+
+		DragBothIngredientsIn();
+		RecipeStepTests.TapNext();
+		TestGame.RunFrames(90);
+		Assert.Equal("CUSTOM_FOOD_COLORING_STEP", RecipeStepTests.CurrentView);
+		Assert.Equal(new Dictionary<string, float> { { "Flour", 2f }, { "Milk", 1f } }, batter.CurrentIngredientsInBowl);
 	}
 
 	[Fact]

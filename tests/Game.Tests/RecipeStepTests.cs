@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>
 /// The recipe step views of the soup, with their scenes built as the editor saved them and the recipe's items stood
 /// in as their prefabs: the intro step, the add-ingredients step with its bowl and ingredients, moving through the
-/// steps, the step's actions and idle hints; and the lunch box's check mark.
+/// steps and back, and the idle hints; and the lunch box's check mark.
 /// </summary>
 public class RecipeStepTests
 {
@@ -271,7 +271,7 @@ public class RecipeStepTests
 	}
 
 	[Fact]
-	public void TheStepsStartActionEmptiesTheBowlWhenThePlayerComesBackToIt()
+	public void TheStepLeftWithPreviousEmptiesItsBowlWhichIsEmptyWhenThePlayerComesBackToIt()
 	{
 		LaunchInTheMainMenu();
 		OpenVegetablesStep();
@@ -280,7 +280,7 @@ public class RecipeStepTests
 		Assert.True(Blender.CurrentIngredientsInBowl.ContainsKey("Tomato"));
 
 		NavigateFromPausePopup("PREVIOUS_STEP");
-		Assert.True(Blender.CurrentIngredientsInBowl.ContainsKey("Tomato"));
+		Assert.Empty(Blender.CurrentIngredientsInBowl);
 		TapNext();
 		TestGame.RunFrames(60);
 
