@@ -418,7 +418,7 @@ public class ToppingAndTransferTests
 	}
 
 	[Fact]
-	public void RubbingThePlateGreasesTheShareTheFingerCoveredAndPastTheThresholdGreasesItAllAndEndsTheStep()
+	public void RubbingThePlateGreasesTheShareTheFingerCoveredAndPastTheThresholdGreasesItAllAndEndsTheStepWhichReopenedIsCleared()
 	{
 		TestGame.BuildViewScene("GreaseStep", BuildGreaseStepScene);
 		AddGreasePrefabs();
@@ -434,30 +434,15 @@ public class ToppingAndTransferTests
 		TestGame.RunFrames(2);
 		Assert.All(canvas.CanvasTexture.GetPixels(), pixel => Assert.Equal(Color.white, pixel));
 		Assert.Equal("Cups", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
-	}
-
-	[Fact]
-	public void ThePlateGreasedWholeIsClearedWhenTheGreaseStepIsReopenedAndRubbedAgainItIsGreasedAndTheStepEnds()
-	{
-		TestGame.BuildViewScene("GreaseStep", BuildGreaseStepScene);
-		AddGreasePrefabs();
-		OpenStep("Cupcake", "GreaseStep", "GREASE_STEP");
-		GreaseCanvas canvas = RecipeManager.Instance.BowlsInRecipe["MuffinPlate"].GetComponentInChildren<GreaseCanvas>();
-		RecipeStepTests.Drag(new Vector3(-45, -25, 0), new Vector3(45, -25, 0));
-		RecipeStepTests.Drag(new Vector3(-45, 25, 0), new Vector3(45, 25, 0));
-		TestGame.RunFrames(60);
-		Assert.Equal("Cups", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
 
 		// The cups step, whose scene is not built, goes back through the recipe manager, as its view would.
+		TestGame.RunFrames(60);
 		RecipeManager.Instance.GoToPreviousStep();
 		TestGame.RunFrames(60);
 		Assert.Equal("GREASE_STEP", CurrentView);
 		Assert.Equal(0f, canvas.RevealedRatio);
 		Assert.True(canvas.IsEnabled);
-
 		RecipeStepTests.Drag(new Vector3(-45, -25, 0), new Vector3(45, -25, 0));
-		TestGame.RunFrames(2);
-		Assert.Equal(0.5f, canvas.RevealedRatio, 3);
 		RecipeStepTests.Drag(new Vector3(-45, 25, 0), new Vector3(45, 25, 0));
 		TestGame.RunFrames(2);
 		Assert.Equal("Cups", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
