@@ -3,10 +3,12 @@
  * type matches the step, and observes them. The opening sequence places the dessert at the scene
  * anchor. Once display completes, the controllers are enabled and the hint runs. ASSEMBLING hides
  * the hint, and each ASSEMBLED is counted; when all have reported, the step sends its complete
- * event, disables the controllers and advances. Going back resets every controller.
+ * event, disables the controllers and advances. Going back resets every controller, in the view left
+ * and, once it has found them, in the view reopened; a destroyed view stops observing them.
  */
 using UnityEngine;
 using System.Collections.Generic;
+using TelraTia.Extensions;
 
 public class AssemblingStepView : AssemblingStepView<AssemblingRecipeStep>
 {
@@ -41,6 +43,13 @@ public class AssemblingStepView<T> : RecipeStepView<T> where T : AssemblingRecip
 	protected override void OnDestroy()
 	{
 		base.OnDestroy();
+		if(m_AssembleControllers != null)
+		{
+			foreach(AssembleController controller in m_AssembleControllers)
+			{
+				controller.UnregisterObserver(this);
+			}
+		}
 		m_Dessert = null;
 	}
 	
@@ -60,6 +69,12 @@ public class AssemblingStepView<T> : RecipeStepView<T> where T : AssemblingRecip
 				// Registering makes each controller's ASSEMBLING and ASSEMBLED events reach
 				// OnNotify below.
 				controller.RegisterObserver(this);
+			}
+			
+			// A view reopened from the next step resets the controllers that the step had assembled.
+			if(m_Parameters.ValueEquals("STEP_NAVIGATION_KEY", "PREVIOUS_STEP"))
+			{
+				ResetAssembling();
 			}
 		}
 	}

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -64,6 +65,24 @@ public class BowlTransferStepView<T> : RecipeStepView<T> where T : BowlTransferR
 	#endregion
 
 	#region Protected Methods
+	/// <summary>
+	/// Going back to the previous step resets the step left and the step reopened: what its transfer poured goes out
+	/// of the destination bowl and back into the source bowl, which is ready to pour again.
+	/// </summary>
+	protected override void Reset()
+	{
+		base.Reset();
+
+		Bowl bowlFrom = RecipeManager.Instance.GetRecipeItem(m_RecipeStep.RetrieveComponentIDByTag(BOWL_FROM_TAG)) as Bowl;
+		Bowl bowlTo = RecipeManager.Instance.GetRecipeItem(m_RecipeStep.RetrieveComponentIDByTag(BOWL_TO_TAG)) as Bowl;
+		foreach (KeyValuePair<string, float> ingredient in m_RecipeStep.AddedIngredientsToBowl)
+		{
+			bowlTo.AddIngredient(ingredient.Key, -ingredient.Value, true);
+		}
+		m_RecipeStep.AddedIngredientsToBowl.Clear();
+		bowlFrom.BowlTransferController.ResetBowl(m_BowlFromAnchor, m_RecipeStep.RemovedIngredientsFromBowl, null);
+	}
+
 	/// <summary>
 	/// Once the bowls are shown, the source can be dragged to the destination.
 	/// </summary>

@@ -25,6 +25,14 @@ public class BreadAssemblingStepView<T> : AssemblingStepView<T> where T : BreadA
 		    (m_Dessert as Sandwich).StopBreadAssemblingInactivityAnimation();	
 	}
 
+	// The top bread slice, shown as the step opened, is hidden again with the controllers reset.
+	protected override void ResetAssembling()
+	{
+		base.ResetAssembling();
+		if( RecipeManager.Instance.LastRecipeName == "Sandwich" )
+		    (m_Dessert as Sandwich).TopBreadSlice.gameObject.SetActive(false);
+	}
+
 	// Callback for when the top bread slice has been placed onto the sandwich.
 	void PostOnDisplayCompleted(GameObject animatedObject)
 	{

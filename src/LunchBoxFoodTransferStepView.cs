@@ -95,6 +95,17 @@ public class LunchBoxFoodTransferStepView<T> : RecipeStepView<T> where T : Lunch
 			Telemetry.LunchboxTrialCompleted();
 	}
 
+    /// <summary>
+    /// Going back to the previous step stops the lunch box's tweens, so that the step reopened shows it at its place, and
+    /// gives its mask back the scaling parent it had before the food transfer.
+    /// </summary>
+    protected override void OnPreviousStep() {
+        iTween.Stop(m_ReceiverItem.gameObject);
+        m_LunchBoxManager.ShapeLayer.LunchboxShape.HKLunchBoxTextures.m_ScalingParent = m_OldMaskScalingTransform;
+
+        base.OnPreviousStep();
+    }
+
     protected override void OnViewOpened() {
         base.OnViewOpened();
 

@@ -530,6 +530,23 @@ public class AssemblingTests
 	}
 
 	[Fact]
+	public void TheTopBreadSliceIsSwipedOnAgainAfterGoingBackToTheFillingsAndBackFromTheCocktailPicks()
+	{
+		OpenSandwichAt("BREAD_ASSEMBLING_STEP");
+		RecipeStepTests.NavigateFromPausePopup("PREVIOUS_STEP");
+		Assert.False(Sandwich.TopBreadSlice.gameObject.activeSelf);
+		PlaceAndGoOn("Ham", "Cheese");
+		Swipe(DESSERT_POSITION + TOP_BREAD_SEPARATED, DESSERT_POSITION);
+		TestGame.RunFrames(60);
+		Assert.Equal("ADD_TO_ANCHORS_AND_ASSEMBLE_STEP", CurrentView);
+
+		RecipeStepTests.NavigateFromPausePopup("PREVIOUS_STEP");
+		Swipe(DESSERT_POSITION + TOP_BREAD_SEPARATED, DESSERT_POSITION);
+		TestGame.RunFrames(60);
+		Assert.Equal("ADD_TO_ANCHORS_AND_ASSEMBLE_STEP", CurrentView);
+	}
+
+	[Fact]
 	public void CocktailPicksSetOnEveryAnchorArePushedDownOneAfterTheOtherAndTheLastEndsTheStep()
 	{
 		OpenSandwichAt("ADD_TO_ANCHORS_AND_ASSEMBLE_STEP");

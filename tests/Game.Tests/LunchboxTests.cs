@@ -386,6 +386,21 @@ public class LunchboxTests
 		Assert.Equal("LUNCH_BOX_PAYOFF_STEP", RecipeStepTests.CurrentView);
 	}
 
+	[Fact]
+	public void BackFromTheFoodTransferTheStickerStepShowsTheLunchBoxAtItsPlace()
+	{
+		OpenStep("LunchBoxFoodTransfer", "Lunchbox1");
+		// The food is in; the lunch box moves to its centre.
+		TestGame.RunFrames(45);
+		Assert.InRange(Lunchbox.transform.position.x, 1f, 99f);
+
+		RecipeStepTests.NavigateFromPausePopup("PREVIOUS_STEP");
+		TestGame.RunFrames(60);
+		Assert.Equal("LunchBoxSticker", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
+		Assert.Equal(LUNCH_BOX_POSITION, Lunchbox.transform.position);
+		Assert.Null(Lunchbox.ShapeLayer.LunchboxShape.HKLunchBoxTextures.m_ScalingParent);
+	}
+
 	private static Texture2D Picture(Color color)
 	{
 		Texture2D picture = new Texture2D(8, 6);

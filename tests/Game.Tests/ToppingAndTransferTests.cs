@@ -467,6 +467,34 @@ public class ToppingAndTransferTests
 	}
 
 	[Fact]
+	public void BackFromTheThermosTheSoupPouredIsInTheJugAgainAndPoursIntoTheBowlAgain()
+	{
+		TestGame.BuildViewScene("BowlTransferStep", BuildBowlTransferStepScene<CustomBowlTransferStepView>);
+		TestGame.BuildViewScene("ThermosSelectionBowlTransferStep", BuildBowlTransferStepScene<ThermosSelectionBowlTransferStepView>);
+		Resources.AddPrefab("Bowl/Blender", PouringJugPrefab());
+		GameObject soupBowlPrefab = BowlPrefab("SoupBowl");
+		soupBowlPrefab.AddComponent<BowlTransferController>();
+		Resources.AddPrefab("Bowl/SoupBowl", soupBowlPrefab);
+		Resources.AddPrefab("Bowl/SideSoupCup", ThermosCupPrefab());
+		Resources.AddPrefab("Tray/ThermosTray", MixtureTests.ColorTrayPrefab());
+		OpenStep("Soup", "BowlTransferStep", "BOWL_TRANSFER_STEP", () => { Fill("Blender", ("Tomato", 3), ("Water", 2)); Fill("SoupBowl", ("Crouton", 2)); });
+		Bowl blender = RecipeBowl("Blender");
+		Bowl soupBowl = RecipeBowl("SoupBowl");
+		for (int visit = 0; visit < 2; visit++)
+		{
+			RecipeStepTests.Drag(BOWL_FROM_POSITION, BOWL_TO_POSITION + new Vector3(0, 50, 0));
+			TestGame.RunFrames(30);
+			TiltJug(blender, 60);
+			RunUntil(() => CurrentView == "THERMOS_SELECTION_BOWL_TRANSFER_STEP");
+			AssertQuantities(new Dictionary<string, float> { { "Crouton", 2 }, { "Tomato", 3 }, { "Water", 2 } }, soupBowl.CurrentIngredientsInBowl);
+			RecipeStepTests.NavigateFromPausePopup("PREVIOUS_STEP");
+			Assert.Equal("BOWL_TRANSFER_STEP", CurrentView);
+			AssertQuantities(new Dictionary<string, float> { { "Crouton", 2 } }, soupBowl.CurrentIngredientsInBowl);
+			AssertQuantities(new Dictionary<string, float> { { "Tomato", 3 }, { "Water", 2 } }, blender.CurrentIngredientsInBowl);
+		}
+	}
+
+	[Fact]
 	public void TheSoupPoursIntoTheThermosOnlyOnceOneIsChosenAndTheChosenThermosIsKept()
 	{
 		TestGame.BuildViewScene("ThermosSelectionBowlTransferStep", BuildBowlTransferStepScene<ThermosSelectionBowlTransferStepView>);
