@@ -96,11 +96,15 @@ public class LunchBoxFoodTransferStepView<T> : RecipeStepView<T> where T : Lunch
 	}
 
     /// <summary>
-    /// Going back to the previous step stops the lunch box's tweens, so that the step reopened shows it at its place, and
-    /// gives its mask back the scaling parent it had before the food transfer.
+    /// Going back to the previous step stops the lunch box's tweens, so that the step reopened shows it at its place,
+    /// gives the food that went into it back its parent, and gives its mask back the scaling parent it had before the
+    /// food transfer.
     /// </summary>
     protected override void OnPreviousStep() {
         iTween.Stop(m_ReceiverItem.gameObject);
+        if (null != m_OriginalTransferParent) {
+            m_TransferItem.transform.parent = m_OriginalTransferParent;
+        }
         m_LunchBoxManager.ShapeLayer.LunchboxShape.HKLunchBoxTextures.m_ScalingParent = m_OldMaskScalingTransform;
 
         base.OnPreviousStep();

@@ -387,18 +387,22 @@ public class LunchboxTests
 	}
 
 	[Fact]
-	public void BackFromTheFoodTransferTheStickerStepShowsTheLunchBoxAtItsPlace()
+	public void BackFromTheFoodTransferTheStickerStepShowsTheLunchBoxAtItsPlaceWithTheFoodOutOfIt()
 	{
 		OpenStep("LunchBoxFoodTransfer", "Lunchbox1");
-		// The food is in; the lunch box moves to its centre.
+		Transform food = RecipeManager.Instance.GetRecipeItem("Sandwich").transform;
+		Transform foodParent = food.parent;
+		// The food is in; the lunch box moves to its centre, the food with it.
 		TestGame.RunFrames(45);
 		Assert.InRange(Lunchbox.transform.position.x, 1f, 99f);
+		Assert.Same(Lunchbox.transform, food.parent);
 
 		RecipeStepTests.NavigateFromPausePopup("PREVIOUS_STEP");
 		TestGame.RunFrames(60);
 		Assert.Equal("LunchBoxSticker", RecipeManager.Instance.GetCurrentRecipeStep().StepNickName);
 		Assert.Equal(LUNCH_BOX_POSITION, Lunchbox.transform.position);
 		Assert.Null(Lunchbox.ShapeLayer.LunchboxShape.HKLunchBoxTextures.m_ScalingParent);
+		Assert.Same(foodParent, food.parent);
 	}
 
 	private static Texture2D Picture(Color color)
