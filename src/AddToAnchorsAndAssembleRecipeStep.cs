@@ -68,7 +68,7 @@ public class AddToAnchorsAndAssembleRecipeStep : AddToAnchorsRecipeStep
             return SetTextToBold(kvp.Key);
         }
 
-        return base.GetIngredientText();
+        return base.GetInstruction();
     }
 
     /// <summary>
