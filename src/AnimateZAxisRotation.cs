@@ -19,7 +19,7 @@ public class AnimateZAxisRotation : MonoBehaviour
         set
         {
             m_RotationAngle = value;
-            m_AnimationSpeed = 1.0f;
+            m_AnimationSpeed = Mathf.Abs( m_AnimationSpeed );
             transform.localEulerAngles = m_StartingEulerAngle;
             SetRotatingAngle();
         }
@@ -64,7 +64,6 @@ public class AnimateZAxisRotation : MonoBehaviour
 				if( m_CurrentRotationAngle <= 0.0f )
 				{
 					m_IsAnimating = false;
-                    RotationObjectEnd( gameObject );
 
                     if( rotationDelta >= 0.0f )
                         rotationDelta += m_CurrentRotationAngle;
@@ -75,12 +74,17 @@ public class AnimateZAxisRotation : MonoBehaviour
 
             current.z += rotationDelta;
             transform.localEulerAngles = current;
+
+            if( !m_IsAnimating )
+                RotationObjectEnd( gameObject );
         }
     }
 
     public void Animate( RotationCompleteDelegate completeDelegate )
 	{
         ShowAnimationStart();
+        m_AnimationSpeed = Mathf.Abs( m_AnimationSpeed );
+        SetRotatingAngle();
 		m_IsAnimating = true;
         m_RotationCompleteDelegate = completeDelegate;
 	}
