@@ -137,6 +137,7 @@ public class AssemblingStepView<T> : RecipeStepView<T> where T : AssemblingRecip
 	///</summary>
 	protected virtual void ResetAssembling()
 	{
+		m_AssembledCount = 0;
 		if(m_Dessert != null)
 		{
 			foreach(AssembleController controller in m_AssembleControllers)
