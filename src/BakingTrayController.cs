@@ -243,7 +243,7 @@ public class BakingTrayController : ItemManager
 			m_TrayDataController.InitTrayData();
 			// Hides with the same arguments CloseTray uses; Awake has already set the state to
 			// CLOSED.
-			if (m_UIPanel.m_HideOnStart == true)
+			if (m_UIPanel != null && m_UIPanel.m_HideOnStart == true)
 			{
 				m_UIPanel.Hide(true, true);
 			}
@@ -370,7 +370,7 @@ public class BakingTrayController : ItemManager
 			m_ShouldRandomPulse = false;
 		}
 
-		if (m_ShouldPulseTray == true)
+		if (m_ShouldPulseTray == true && m_TrayPulse != null)
 		{
 			m_TrayPulse.StopPulsing(true, false, null);
         }
@@ -431,9 +431,14 @@ public class BakingTrayController : ItemManager
 
 	protected virtual void ScrollToIndexFromOffset(int itemIndex, int offset)
 	{
-		// Adding the count before the modulo and then taking Abs wraps a negative offset: with
-		// count 8 and offset -5, (8 - 5) % 8 = 3.
-		int beginIndex = Mathf.Abs((m_TrayDataController.m_ScrollItemController.ScrollData.m_ComponentList.Count + offset) % m_TrayDataController.m_ScrollItemController.ScrollData.m_ComponentList.Count);
+		// Wrapping the offset into the list range turns a negative offset into a start index:
+		// with count 8 and offset -5, the start index is 3.
+		int itemCount = m_TrayDataController.m_ScrollItemController.ScrollData.m_ComponentList.Count;
+		if (itemCount == 0)
+		{
+			return;
+		}
+		int beginIndex = ((offset % itemCount) + itemCount) % itemCount;
 		// The list jumps to the start index first, and ScrollTo then animates from there to the
 		// target.
 		m_TrayDataController.m_ScrollItemController.SnapToItem(beginIndex);
