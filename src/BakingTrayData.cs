@@ -68,7 +68,7 @@ public class BakingTrayData
 			}
 		}
 
-		ArrayList scrollDatasList = trayElement.GetElementsByTagName(ELEMENT_SCROLLDATA);
+		ArrayList scrollDatasList = trayElement != null ? trayElement.GetElementsByTagName(ELEMENT_SCROLLDATA) : null;
         if (scrollDatasList != null)
 		{
 			foreach (SecurityElement scrollDataElement in scrollDatasList)
