@@ -104,13 +104,13 @@ public class BlendStepView<T> : RecipeStepView<T>
         {
             // Uses the scene's jug anchor when one is set, otherwise the jug's own transform, so
             // the jug stays where it already is.
-            Transform blenderTransform = (this.SceneSetup as BlendSceneSetup).BowlAnchor != null ? 
+            Transform blenderTransform = (this.SceneSetup as BlendSceneSetup) != null && (this.SceneSetup as BlendSceneSetup).BowlAnchor != null ? 
                                             (this.SceneSetup as BlendSceneSetup).BowlAnchor : 
                                                 m_Blender.transform;
             // Receives the opposite of the base's flag: with MoveBlenderBaseFromLeftSide true, the
             // jug gets false and the base gets true.
             RegisterRecipeItem(m_Blender, blenderTransform.position, blenderTransform.localScale, 
-                                    this.SceneSetup != null ? !(this.SceneSetup as BlendSceneSetup).MoveBlenderBaseFromLeftSide : false, true);
+                                    (this.SceneSetup as BlendSceneSetup) != null ? !(this.SceneSetup as BlendSceneSetup).MoveBlenderBaseFromLeftSide : false, true);
             m_Blender.RegisterObserver(this);
         }
 
