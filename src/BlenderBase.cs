@@ -93,7 +93,7 @@ if(m_CurrentState == eState.BLENDING_ENOUGH && m_BlendTimer >= m_BlendTimeOut)
 	OnBlendFailed();
 
 // Explosion animation ended
-if(m_CurrentState == eState.FAILED && !m_ExplosionAnimation.IsPlaying(m_ExplosionAnimationName))
+if(m_CurrentState == eState.FAILED && (m_ExplosionAnimation == null || !m_ExplosionAnimation.IsPlaying(m_ExplosionAnimationName)))
 	OnExplosionEnded();
 
 // Update the blender rotation
@@ -232,6 +232,7 @@ EnableAppliance(false);
 Reset();
 m_CurrentState = eState.FAILED;
 PlayBlendingExplosionAnimation();
+if (m_BlenderController != null)
 m_BlenderController.PlayEndBlenderAnimation();
 OnBlendingFailed();
 
@@ -257,11 +258,11 @@ StopInactivityHint();
 if(m_ExplosionAnimation != null)
 {
 m_ExplosionAnimation.gameObject.SetActive(true);
-if (m_BlenderController.ForceExplosionColor)
+if (m_BlenderController != null && m_BlenderController.ForceExplosionColor)
 {
 SetForcedExplosionColor(m_BlenderController.ExplosionColor);
 }
-if (m_BlenderController.UseContentExplosionColor)
+if (m_BlenderController != null && m_BlenderController.UseContentExplosionColor)
 {
 Bowl bowl = m_BlenderController.GetComponent<Bowl>();
 if (bowl != null)
@@ -303,7 +304,7 @@ protected void Shake()
 {
 Vector3 pos = transform.position;
 float amplitue = ((m_BlendTimer - m_BlendDuration) / (m_BlendTimeOut - m_BlendDuration)) * SHAKE_AMPLITUDE_MODIFIER;
-pos.x = Mathf.Sin(m_BlendTimer * SHAKE_SPEED_MODIFIER) * amplitue;
+pos.x = m_InitialPosition.x + Mathf.Sin(m_BlendTimer * SHAKE_SPEED_MODIFIER) * amplitue;
 transform.position = pos;
 }
 
