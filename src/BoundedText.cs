@@ -148,7 +148,8 @@ public class BoundedText : MonoBehaviour
 					parent = parent.transform.parent;
 				}
 				
-				boxBounds = new Bounds(this.transform.parent.InverseTransformPoint(box.transform.localPosition + box.center), fullScale);
+				Vector3 boxCenter = box.transform.localPosition + box.center;
+				boxBounds = new Bounds((this.transform.parent != null) ? this.transform.parent.InverseTransformPoint(boxCenter) : boxCenter, fullScale);
 			}
 			Vector3 prevEulerAngles = m_TextMesh.transform.eulerAngles;
 			// Rotation is cleared while measuring so the sizes are taken unrotated; it is restored
@@ -253,6 +254,7 @@ public class BoundedText : MonoBehaviour
 						finalStr += curLine + "\n";
 					}
 					curLine = testWord;
+					testLine = testWord;
 					if(testWords.Length > 1 )
 						if(i != testWords.Length - 1)
 							curLine += "-";
