@@ -670,7 +670,7 @@ public class BowlTransferController : SubjectObserver {
 
         // Move ingredient back to its start position
         if (m_Bowl != null) {
-            m_CurrentAnimation = InterpolationAnimation.InterpolateObject(m_Bowl.gameObject, m_BowlAnchor.position, m_BowlAnchor.eulerAngles, transform.localScale,
+            m_CurrentAnimation = InterpolationAnimation.InterpolateObject(m_Bowl.gameObject, m_BowlAnchor.position, m_BowlAnchor.eulerAngles, m_BowlAnchor.localScale,
                                 0.5f, InterpolationAnimation.EaseInOutType.Quad, OnTransitionFinished, true);
             m_CurrentAnimation._IsLocal = false;
             m_CurrentAnimation.StartAnimation();
