@@ -234,7 +234,7 @@ public class CafeteriaZoom : CafeteriaState
     /// <param name="ratio">Ratio</param>
     private float CalculateSize(float ratio)
     {
-        float size = DEFAULT_SIZE;
+        float size = m_CurrentZoom.Size;
         if (m_DifferenceInSize > 0.0f)
         {
             size = Mathf.Abs(m_DifferenceInSize) * (1.0f - ratio) + m_CurrentZoom.Size;
