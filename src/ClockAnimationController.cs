@@ -24,6 +24,7 @@ public class ClockAnimationController : MonoBehaviour
     public void Play(AnimationCompleteDelegate animationCompleteDelegate)
     {
 		m_AnimationCompleteDelegate = animationCompleteDelegate;
+		m_CompletedAnimations = 0;
 
 		if(m_TickingSFX != null && !AudioManager.Instance.IsLoopingSFXPlaying(TICKING_SFX_TAG))
 		{
