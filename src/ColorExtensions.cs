@@ -23,7 +23,7 @@ public static class ColorExtensions
         this Color color)
     {
         float result = ((0.21f * color.r)
-            + (0.71f * color.g)
+            + (0.72f * color.g)
             + (0.07f * color.b));
 
         return new Color(result,
@@ -157,10 +157,10 @@ public static class ColorExtensions
         var a = 0f;
 
         if (rgba.Length == 4
-            && Single.TryParse(rgba[0], out r)
-            && Single.TryParse(rgba[1], out g)
-            && Single.TryParse(rgba[2], out b)
-            && Single.TryParse(rgba[3], out a))
+            && Single.TryParse(rgba[0], NumberStyles.Float, CultureInfo.InvariantCulture, out r)
+            && Single.TryParse(rgba[1], NumberStyles.Float, CultureInfo.InvariantCulture, out g)
+            && Single.TryParse(rgba[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b)
+            && Single.TryParse(rgba[3], NumberStyles.Float, CultureInfo.InvariantCulture, out a))
         {
             return new Color(r, g, b, a);
         }
