@@ -115,8 +115,8 @@ public class CubicBezierCurve : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the index of the nearest sample divided by the point count. For example, index 50 of
-    /// 101 points gives about 0.495. Because the test is strict, a tie keeps the earlier sample.
+    /// Returns the index of the nearest sample divided by the segment count. For example, index 50 of
+    /// 101 points gives 0.5. Because the test is strict, a tie keeps the earlier sample.
     /// </summary>
     public virtual float ClosestRatioOnBezier(Vector2 point)
     {
@@ -131,7 +131,7 @@ public class CubicBezierCurve : MonoBehaviour
             }
         }
 
-        return (float)m_Points.IndexOf(closestPoint) / (float)m_Points.Count;
+        return (float)m_Points.IndexOf(closestPoint) / (float)(m_Points.Count - 1);
     }
 
     /// <summary>
