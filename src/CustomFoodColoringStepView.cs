@@ -21,13 +21,16 @@ public class CustomFoodColoringStepView<T> : AddFoodColoringStepView<AddFoodColo
 
     private int m_NumberOfDropsAdded = 0;
 
+    private bool m_StepFinished = false;
+
 
     protected override void Update()
     {
         base.Update();
 
-        if (this.m_NumberOfDropsAdded >= 3)
+        if (!this.m_StepFinished && this.m_RecipeStep != null && this.m_NumberOfDropsAdded >= this.m_RecipeStep.NumberOfRequiredDrops)
         {
+            this.m_StepFinished = true;
             this.OnStepFinish();
         }
     }
