@@ -105,6 +105,10 @@ public class DynamicLiquidSolidMixture : DynamicLiquidMixture {
 		float currAngle = m_RotationComponent.localEulerAngles.z;
 		Line line = FindSegment(m_UpdatedSegmentsFacingPath, m_SolidTopObject.transform.position.y);
 		if(line != null) {
+			m_SolidTopAsset.GetComponent<Renderer>().enabled = true;
+			if(m_BackSolidTopAsset != null) {
+				m_BackSolidTopAsset.GetComponent<Renderer>().enabled = true;
+			}
 			
 			//move in line
 			float xFromLiquidRatio = line.GetX(m_SolidTopObject.transform.position.y);
