@@ -488,8 +488,8 @@ public class DynamicMixture : BowlContent, IPouring
     /// </summary>
     protected virtual void UpdatePouring()
     {
-        // Calls set mixture ratio so the lines get updated
-        SetMixtureRatio(m_CurrentMixRatio);
+        // Calls set mixture ratio so the lines get updated, with the ratio before its multiplier
+        SetMixtureRatio(m_CurrentMixRatio / m_RatioMultiplier);
 
         if (m_IsContentPouringOut)
         {
@@ -503,7 +503,7 @@ public class DynamicMixture : BowlContent, IPouring
         if (m_PouringState == ePouringState.POURING_IN)
         {
             // Check if container is completed playing its animation
-            if (m_PouringAnimation.IsPlaying(m_PouringInAnimation) == false)
+            if (m_PouringAnimation != null && m_PouringAnimation.IsPlaying(m_PouringInAnimation) == false)
             {
                 m_CurrentMixRatio = m_MinimumMixtureRatio;
                 PausePouring();
@@ -512,11 +512,11 @@ public class DynamicMixture : BowlContent, IPouring
         else if (m_PouringState == ePouringState.POURING_OUT)
         {
             // Check if container is completed playing its animation
-            if (m_PouringAnimation.IsPlaying(m_PouringOutAnimation) == false)
+            if (m_PouringAnimation == null || m_PouringAnimation.IsPlaying(m_PouringOutAnimation) == false)
             {
                 m_PouringState = ePouringState.IDLE;
                 
-                if (m_CurrentMixRatio == m_MinimumMixtureRatio)
+                if (m_CurrentMixRatio == m_MinimumMixtureRatio && m_PouringTilt != null)
                 {
                     m_PouringTilt.IsActive = false;
                 }
