@@ -129,6 +129,9 @@ public class DynamicOrderRecipe
             specialOrder.AddRequest(GetNewRequest(false));
         }
 
+        // A request for which no category had an item is left out.
+        specialOrder.Requests.RemoveAll(request => string.IsNullOrEmpty(request.RequestType));
+
         // Sort requests to order items by category.
         specialOrder.SortRequests();
     }
@@ -182,6 +185,14 @@ public class DynamicOrderRecipe
                 m_UsableItemCategories.Remove(category);
             }
         }        
+
+        if (category == null)
+        {
+            requestType = string.Empty;
+            requestValue = string.Empty;
+            iconPath = string.Empty;
+            return;
+        }
 
         DynamicOrderItem item = category.GetRandomItem(lockedItem);
         requestType = category.Name;
