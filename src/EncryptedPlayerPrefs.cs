@@ -57,7 +57,7 @@ public static class EncryptedPlayerPrefs
         MemoryStream resultStream = new MemoryStream();
         CryptoStream cryptoStream = new CryptoStream(resultStream, ct, CryptoStreamMode.Write);
 
-        byte[] plainTextBytes = System.Text.Encoding.ASCII.GetBytes(input);
+        byte[] plainTextBytes = System.Text.Encoding.UTF8.GetBytes(input);
 
         cryptoStream.Write(plainTextBytes, 0, plainTextBytes.Length);
         cryptoStream.FlushFinalBlock();
@@ -79,7 +79,7 @@ public static class EncryptedPlayerPrefs
         MemoryStream resultStream = new MemoryStream(input);
         CryptoStream cryptoStream = new CryptoStream(resultStream, ct, CryptoStreamMode.Read);
 
-        StringBuilder dataString = new StringBuilder();
+        MemoryStream dataString = new MemoryStream();
 
         int decryptedByte = 0;
         do
@@ -88,13 +88,13 @@ public static class EncryptedPlayerPrefs
 
             if(decryptedByte != -1)
             {
-                dataString.Append((char)decryptedByte);
+                dataString.WriteByte((byte)decryptedByte);
             }            
             
         }
         while (decryptedByte != -1);
 
-        return dataString.ToString();
+        return Encoding.UTF8.GetString(dataString.ToArray());
     }
 
     private static byte[] GetHash(string input)
