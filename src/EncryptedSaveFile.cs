@@ -102,7 +102,10 @@ public class EncryptedSaveFile
 
         if (m_Hashtable.ContainsKey(key))
         {
-            int.TryParse(m_Hashtable[key].ToString(), out retVal);
+            if (!int.TryParse(m_Hashtable[key].ToString(), out retVal))
+            {
+                retVal = defaultValue;
+            }
         }
 
         return retVal;
@@ -114,7 +117,10 @@ public class EncryptedSaveFile
 
         if (m_Hashtable.ContainsKey(key))
         {
-            float.TryParse(m_Hashtable[key].ToString(), out retVal);
+            if (!float.TryParse(m_Hashtable[key].ToString(), out retVal))
+            {
+                retVal = defaultValue;
+            }
         }
 
         return retVal;
@@ -136,7 +142,7 @@ public class EncryptedSaveFile
     {
         bool success = true;
         
-        if(string.IsNullOrEmpty(m_Filename) || m_Hashtable == null || m_Hashtable.Count == 0)
+        if(string.IsNullOrEmpty(m_Filename) || m_Hashtable == null)
         {
             return false;
         }

@@ -27,6 +27,18 @@ public class SaveTests
 	}
 
 	[Fact]
+	public void TheLastValueRemovedStaysRemovedAfterANewLoad()
+	{
+		SaveManager.Instance.Save("Score", 12);
+		SaveManager.Instance.Remove("Score");
+
+		TestGame.ForgetSingletons();
+		SaveManager.Instance.Load();
+
+		Assert.False(SaveManager.Instance.ContainsKey("Score"));
+	}
+
+	[Fact]
 	public void ASaveFileThatNoLongerMatchesItsCopyIsRefusedAndDeleted()
 	{
 		SaveManager.Instance.Save("Score", 12);
