@@ -222,7 +222,7 @@ public class FreezeStepView<T> : RecipeStepView<T> where T : FreezeRecipeStep
 
     /// <summary>
     /// Fits the dessert's DraggingZone collider inside the freezer's DessertSpace, checking width
-    /// first and height only when the width fits. For example, with a space 10 wide and a dessert
+    /// first and then the height left after that, keeping the smaller factor. For example, with a space 10 wide and a dessert
     /// 12 wide, the limit is 9 and the scale becomes 9/12 = 0.75. The dessert is then shifted down
     /// by the gap between its collider's bottom and the space's bottom. Without a DraggingZone
     /// child, nothing changes.
@@ -234,7 +234,8 @@ public class FreezeStepView<T> : RecipeStepView<T> where T : FreezeRecipeStep
             float scaleFactor = 0;
             if (dessertZone.GetComponent<Collider>().bounds.size.x > m_SelectedAppliance.DessertSpace.bounds.size.x * DESSERT_RESCALING_THRESHOLD) {
                 scaleFactor = (m_SelectedAppliance.DessertSpace.bounds.size.x * DESSERT_RESCALING_THRESHOLD) / dessertZone.GetComponent<Collider>().bounds.size.x;
-            } else if (dessertZone.GetComponent<Collider>().bounds.size.y > m_SelectedAppliance.DessertSpace.bounds.size.y * DESSERT_RESCALING_THRESHOLD) {
+            }
+            if (dessertZone.GetComponent<Collider>().bounds.size.y * (0 != scaleFactor ? scaleFactor : 1f) > m_SelectedAppliance.DessertSpace.bounds.size.y * DESSERT_RESCALING_THRESHOLD) {
                 scaleFactor = (m_SelectedAppliance.DessertSpace.bounds.size.y * DESSERT_RESCALING_THRESHOLD) / dessertZone.GetComponent<Collider>().bounds.size.y;
             }
 
