@@ -255,8 +255,8 @@ public class GiftSetter : MonoBehaviour
 
         var g = giftBox.GetComponent<HKGiftBox>();
         Hashtable colors = GIFT_BOX_COLORS[GIFTBOX_PATH + index] as Hashtable;
-        ApplyColor(g.m_BowAnchor.GetComponent<LandanoSprite>(), (Color)colors["Box"]);
-        ApplyColor(g.m_BoxAnchor.GetComponent<LandanoSprite>(), (Color)colors["Bow"]);
+        ApplyColor(g.m_BowAnchor.GetComponent<LandanoSprite>(), (Color)colors["Bow"]);
+        ApplyColor(g.m_BoxAnchor.GetComponent<LandanoSprite>(), (Color)colors["Box"]);
         ApplyColor(g.m_Line1.GetComponent<LandanoSprite>(), (Color)colors["Lines"]);
         ApplyColor(g.m_Line2.GetComponent<LandanoSprite>(), (Color)colors["Lines"]);
     }

@@ -571,6 +571,7 @@ public class SchoolYardTests
 		GiftSetter gifts = GiftBox();
 		Hashtable first = (Hashtable)GiftSetter.GIFT_BOX_COLORS["GiftBoxCard1"];
 		Assert.Equal((Color)first["Lines"], gifts.GetComponentInChildren<HKGiftBox>().m_Line1.color);
+		Assert.Equal((Color)first["Bow"], gifts.GetComponentInChildren<HKGiftBox>().m_BowAnchor.color);
 
 		PayoffContext payoff = RunPayoff(true);
 		RunUntil(() => payoff.CurrentState == null);
