@@ -63,6 +63,7 @@ public class HKAnimator : SingleAnimationWrapper
         }
 
         AnimationClip clip = m_Animation.GetClip(animationName);
+        clip.events = System.Array.FindAll(clip.events, e => e.functionName != "AnimationEventFired");
 
         AnimationEvent eventSkin = new AnimationEvent();
         eventSkin.functionName = "AnimationEventFired";

@@ -25,11 +25,22 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The events, sorted by time (a copy).
+        /// The events, sorted by time (a copy); set replaces them all.
         /// </summary>
-        internal AnimationEvent[] Events
+        public AnimationEvent[] events
         {
             get { return m_Events.ToArray(); }
+            set
+            {
+                m_Events.Clear();
+                if (value != null)
+                {
+                    foreach (AnimationEvent evt in value)
+                    {
+                        AddEvent(evt);
+                    }
+                }
+            }
         }
         #endregion
 

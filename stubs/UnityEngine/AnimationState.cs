@@ -166,7 +166,7 @@ namespace UnityEngine
             {
                 return;
             }
-            AnimationEvent[] events = m_Clip.Events;
+            AnimationEvent[] events = m_Clip.events;
             if (events.Length == 0)
             {
                 return;
