@@ -40,6 +40,7 @@ public static class HSLUtility
         float resultA;
 
         CalulateHSLA(end_hue < result_hue, color1, color2, t, out resultH, out resultS, out resultL, out resultA);
+        resultH = CalulateValue(end_hue < result_hue, end_hue, result_hue, t) % 360;
 
         return new HSLColor(resultH, resultS, resultL, resultA);
     }
