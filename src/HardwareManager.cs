@@ -467,15 +467,20 @@ public class HardwareManager
     
     private void SetHardwareLocale()
     {
-        // Defaults come first; the language keeps EN, while the locale is replaced by the Java
-        // call's result below.
+        // Defaults come first; the language keeps EN, while on Android the locale is replaced by
+        // the Java call's result below.
         m_HardwareLocale = DEFAULT_LOCALE;
         m_HardwareLanguage = DEFAULT_LANGUAGE;
 
 		// Calls a static Java method through Unity's Android bridge, and its string result becomes
 		// the stored locale.
-		AndroidJavaClass jclass = new AndroidJavaClass("com.HardwareManager.LandanoHardwareManager");
-		m_HardwareLocale = jclass.CallStatic<string>("GetHardwareLocale");
+		if (Application.platform == RuntimePlatform.Android)
+		{
+			using (AndroidJavaClass jclass = new AndroidJavaClass("com.HardwareManager.LandanoHardwareManager"))
+			{
+				m_HardwareLocale = jclass.CallStatic<string>("GetHardwareLocale");
+			}
+		}
     }
     
     /// <summary>
