@@ -189,7 +189,7 @@ public class IngredientLayerController : MonoBehaviour
 	private void PositionLastLayer()
 	{
 		Vector3 newLayerPos = m_MinLayer.position;
-		IngredientLayer lastLayer = GetLastLayerContainingCollider();
+		IngredientLayer lastLayer = m_Layers.Count > 0 ? m_Layers[m_Layers.Count - 1] : null;
 		// A lone layer rests on m_MinLayer's y; in z, each layer steps back m_LayerDepthOffset for
 		// every layer listed before it.
 		if (!m_IsTopReached && lastLayer != null)
@@ -197,11 +197,11 @@ public class IngredientLayerController : MonoBehaviour
 			BoxCollider lastCollider = lastLayer.GetComponent<BoxCollider>();
 			// Height of the pivot above the collider bottom, so adding it to a surface height
 			// rests the collider on that surface.
-			float relativeDepthOffset = lastCollider.size.y / 2f - lastCollider.center.y;
+			float relativeDepthOffset = lastCollider != null ? lastCollider.size.y / 2f - lastCollider.center.y : 0f;
+			IngredientLayer underlyingLayer = m_Layers.Count > 1 ? GetLastLayerContainingCollider(m_Layers.Count - 2) : null;
 			// Check if there is an existing layer beneath
-			if (m_Layers.Count > 1)
+			if (underlyingLayer != null)
 			{
-				IngredientLayer underlyingLayer = GetLastLayerContainingCollider(m_Layers.IndexOf(lastLayer) - 1);
 				BoxCollider underlyingCollider = underlyingLayer.GetComponent<BoxCollider>();
 				float ingredienType1Final = underlyingLayer.transform.position.y + underlyingCollider.size.y / 2f + underlyingCollider.center.y;
 				
@@ -214,7 +214,7 @@ public class IngredientLayerController : MonoBehaviour
 				// height, unless that depth is at least the new layer's height; e.g. lower height
 				// 1 and factor 0.2 put a height-2 layer with centre 0 on a top of 2.5 at 2.5 + 1 -
 				// 0.2 = 3.3.
-				if (offsetDepth < lastCollider.size.y)
+				if (lastCollider != null && offsetDepth < lastCollider.size.y)
 				{
 					relativeDepthOffset -= offsetDepth;
 				}
