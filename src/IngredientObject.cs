@@ -285,7 +285,6 @@ public class IngredientObject : RecipeItem
         {
             m_TargetPosition = new Vector3(anchor.position.x, anchor.position.y, m_TouchableObject.transform.position.z);
             if(m_CenterAssetInBowl == true)m_TargetPosition.x = m_Bowl.BowlContentController.CurrentBowlContent.transform.position.x;
-            m_TargetPosition += m_AnchorPositionOffset;
         }
         IsActive = false;
         UpdateToNextState(eIngredientObjectState.MOVE_TO_CONTAINER_ANCHOR);
