@@ -73,7 +73,7 @@ public class LocalizationManager
         { "FR-CA", new LanguageDialectOverride("FR", "CA") },
         { "FR-FR", new LanguageDialectOverride("FR", "FR") },
         { "PT-BR", new LanguageDialectOverride("PT", "BR") },
-        { "ZH-CN", new LanguageDialectOverride("ZH-HANT", "CN") },
+        { "ZH-CN", new LanguageDialectOverride("ZH", "CN") },
         { "ZH-HANT-CN", new LanguageDialectOverride("ZH-HANT", "CN") },
         { "ZH-HANT-HK", new LanguageDialectOverride("ZH-HANT", "HK") },
         { "ZH-HANT-MO", new LanguageDialectOverride("ZH-HANT", "MO") },
