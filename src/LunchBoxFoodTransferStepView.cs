@@ -253,7 +253,9 @@ public class LunchBoxFoodTransferStepView<T> : RecipeStepView<T> where T : Lunch
         }
 
         // add center offset for current lunchbox
-        CustomSceneSetup.ToAnchor.position += GameConstants.m_LunchBoxCenterOffsets[m_LunchBoxManager.ShapeLayer.LunchboxName];
+        if(null != m_LunchBoxManager) {
+            CustomSceneSetup.ToAnchor.position += GameConstants.m_LunchBoxCenterOffsets[m_LunchBoxManager.ShapeLayer.LunchboxName];
+        }
     }
 }
 
