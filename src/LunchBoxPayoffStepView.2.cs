@@ -75,7 +75,10 @@ public class LunchBoxPayoffStepView<T> : PayoffStepView<T> where T : LunchBoxPay
 	protected override void OnTimerEnded()
 	{
 		base.OnTimerEnded();
-		m_ConfettiMaker.End();
+		if (null != m_ConfettiMaker)
+		{
+			m_ConfettiMaker.End();
+		}
 		m_ConfettiFallTimer.Start();
 	}
 
