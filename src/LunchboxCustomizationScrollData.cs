@@ -75,8 +75,8 @@ public class LunchboxCustomizationScrollData : LockedScrollData
 				// Colour sets are keyed "GiftBoxCard" plus the index, each a Hashtable with "Box",
 				// "Bow" and "Lines" colours.
 				Hashtable setGiftColor = GiftSetter.GIFT_BOX_COLORS["GiftBoxCard" + giftNumberIndex] as Hashtable;
-				GiftSetter.ApplyColor(giftBoxScript.m_BowAnchor, (Color)setGiftColor["Box"]);
-				GiftSetter.ApplyColor(giftBoxScript.m_BoxAnchor, (Color)setGiftColor["Bow"]);
+				GiftSetter.ApplyColor(giftBoxScript.m_BowAnchor, (Color)setGiftColor["Bow"]);
+				GiftSetter.ApplyColor(giftBoxScript.m_BoxAnchor, (Color)setGiftColor["Box"]);
 				GiftSetter.ApplyColor(giftBoxScript.m_Line1, (Color)setGiftColor["Lines"]);
 				GiftSetter.ApplyColor(giftBoxScript.m_Line2, (Color)setGiftColor["Lines"]);
 				
