@@ -248,10 +248,6 @@ public class LunchboxGalleryController : SubjectObserver
     private void ReorderSlots()
     {
         int index = 0;
-        if (this.m_ReverseOrder)
-        {
-            index = this.m_Slots.Count - 1;
-        }
 
         for (int i = 0; i < this.m_SlotAnchors.Length; ++i)
         {
@@ -265,14 +261,7 @@ public class LunchboxGalleryController : SubjectObserver
                 break;
             }
 
-            if (this.m_ReverseOrder)
-            {
-                index--;
-            }
-            else
-            {
-                index++;
-            }
+            index++;
         }
     }
 
@@ -316,6 +305,7 @@ public class LunchboxGalleryController : SubjectObserver
                     return true;
                 }
             }
+            Destroy(slotItem);
         }
         return false;
     }
