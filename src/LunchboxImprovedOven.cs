@@ -73,7 +73,8 @@ public class LunchboxImprovedOven : LunchboxOven
 		m_FanSpeed = 0;										// Start the fan at rest.
 		// Assigns world rotation, so the fan lines up with world axes whatever its parent's
 		// rotation.
-		m_Fan.rotation = Quaternion.Euler(Vector3.zero);	// Sets the fan pointing straight up.
+		if(m_Fan != null)
+			m_Fan.rotation = Quaternion.Euler(Vector3.zero);	// Sets the fan pointing straight up.
 	} // end Reset().
     //=================================================================================================================================
 	/// <summary>
