@@ -145,6 +145,7 @@ public class LunchboxOven : Oven
 		Bowl item			       = (Bowl) dessert.GetComponent<Bowl>();
 		m_InitialTint		       = item.GetAverageTint();
 		
+		m_InactivityTimer.m_OnDone -= StartInactivity;
 		m_InactivityTimer.m_OnDone += StartInactivity;
 		// The tint is read first so the muffins are painted with the new dessert's color.
 		ResetMuffinColor();
