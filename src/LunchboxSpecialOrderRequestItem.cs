@@ -56,7 +56,7 @@ public class LunchboxSpecialOrderRequestItem : SpecialOrderRequestItem
                 m_Animation.Play(PLAY_GOOD_ANIMATION);
                 ForceUseCheckmark = false;
             }
-            else if(m_AlreadyGood)
+            else if(m_AlreadyGood && m_IsAccomplished)
             {
                 m_Animation.Play(PLAY_GOOD_IDLE);
             }
