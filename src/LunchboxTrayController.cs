@@ -143,7 +143,7 @@ public class LunchboxTrayController : BakingTrayController
             {
                 itemIndex = count - 1;
             }
-            else if (itemIndex > count)
+            else if (itemIndex >= count)
             {
                 itemIndex = 0;
             }
@@ -433,7 +433,7 @@ public class LunchboxTrayController : BakingTrayController
         ScrollDataItem selectedComponent = m_TrayDataController.m_ScrollItemController.GetSelectedComponent();
         int nearestDataIndex = m_TrayDataController.m_ScrollItemController.GetSelectedComponentIndex();
         string itemIdRight = selectedComponent.m_ItemId;
-        string itemIdLeft = string.Empty;
+        string itemIdLeft = selectedComponent.m_ItemId;
         bool nearestItemIsLocked =
             !(RewardManager.IsAchievementComplete(itemIdRight) || RewardManager.IsDefaultItem(itemIdRight));
         ScrollDataItem[] componentList = m_TrayDataController.m_ScrollItemController.ScrollData.ComponentList.ToArray();
