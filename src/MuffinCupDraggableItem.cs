@@ -63,7 +63,8 @@ public class MuffinCupDraggableItem : DraggableItem
 	/// </param>
 	public override void OnTouchEnded(TouchEvent evt)
 	{
-		m_NumberofTouches--;
+		if (m_NumberofTouches > 0)
+			m_NumberofTouches--;
 
 		if (m_NumberofTouches == 0) 
 		{
