@@ -163,7 +163,7 @@ public class PayoffRequirementsSuccessState : PayoffState
 					{
 						Hashtable rewards = ConfigurationManager.Instance.GetObjectValue(RecipeManager.Instance.Recipe.RecipeName) as Hashtable;
 						
-						if (rewards.ContainsKey(order.RewardName))
+						if (rewards != null && rewards.ContainsKey(order.RewardName))
 						{
 							m_PayoffContext.GiftAnchor.transform.position = new Vector3(m_PayoffContext.GiftAnchor.transform.position.x, m_PayoffContext.GiftAnchor.transform.position.y, -10f);
 							m_RewardEarned = GiftSetter.UpdateReward(m_GiftBoxAnimation.m_InstantiateAnchors, rewards[order.RewardName].ToString(), false);
