@@ -244,6 +244,9 @@ public class PayoffWantLunchboxState : PayoffState
 
         m_ShelfTouchBlocker.SetActive(true);
 
+        m_ZoomIn = false;
+        m_ZoomActive = true;
+
         if (!m_ZoomIn)
         {
             Hashtable args = new Hashtable();
