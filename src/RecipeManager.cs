@@ -254,6 +254,11 @@ public partial class RecipeManager : MonoBehaviour
 
     protected void OnDestroy()
     {
+        if (m_Instance != this)
+        {
+            return;
+        }
+
         Dispose();
         UnloadIngredients();
     }
@@ -520,12 +525,13 @@ public partial class RecipeManager : MonoBehaviour
         List<RecipeItem> recipeItems = new List<RecipeItem>();
 
         string toRemoveItem = string.Empty;
+        List<string> missingIDs = new List<string>(itemIDs);
 
         foreach (Dictionary<string, RecipeItem> itemsDict in m_PersistentItems.Values)
         {
             foreach (KeyValuePair<string, RecipeItem> item in itemsDict)
             {
-                foreach (string itemId in itemIDs)
+                foreach (string itemId in missingIDs)
                 {
                     if (itemId.Equals(item.Key))
                     {
@@ -533,17 +539,17 @@ public partial class RecipeManager : MonoBehaviour
                         recipeItems.Add(item.Value);
                     }
                 }
-                itemIDs.Remove(toRemoveItem);
+                missingIDs.Remove(toRemoveItem);
             }
         }
         
 
-        if (recipeItems.Count > 0)
+        if (missingIDs.Count == 0)
         {
             return recipeItems;
         }
 
-        foreach (string id in itemIDs)
+        foreach (string id in missingIDs)
         {
             recipeItems.Add(LoadStepPersistantObject(id));
         }
