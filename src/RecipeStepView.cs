@@ -129,6 +129,12 @@ public class RecipeStepView<T> : View where T : RecipeStep
         m_ItemPositionner.UnregisterObserver(this);
         m_ItemPositionner = null;
 
+        if (m_PlayingOutroVOs)
+        {
+            BakingVOController.Instance.m_OnQueuedVOsEnded -= OnOutroVOsEnded;
+            m_PlayingOutroVOs = false;
+        }
+
         if (m_RecipeStep != null && m_RecipeStep.Actions != null)
         {
             ExecuteActions(RecipeAction.eActionTime.DESTROY);
@@ -1453,7 +1459,7 @@ public class RecipeStepView<T> : View where T : RecipeStep
             bool _IsToolSwappingEnabled = ConfigurationManager.Instance.GetBoolValue(APPLIANCE_TOOL_SWAPPING_KEY, false);
             if (!_IsToolSwappingEnabled)
             {
-                Destroy(m_ApplianceToolSelectionButton);
+                Destroy(m_ApplianceToolSelectionButton.gameObject);
                 m_ApplianceToolSelectionButton = null;
             }
         }
