@@ -50,26 +50,26 @@ public class RepositionCollider : MonoBehaviour
 
         Vector3 lossyScale = transform.lossyScale;
         m_Collider.size = new Vector3(m_InitialSize.x / lossyScale.x, m_InitialSize.y / lossyScale.y, 1f);
-        Vector3 center = m_Collider.center;
+        Vector3 center = transform.TransformPoint(m_Collider.center);
         Vector3 repositionTo = m_RepositionToWorldPoint;
         if (m_RepositionToTransform && m_TransformAnchor != null)
         {
             repositionTo = m_TransformAnchor.position;
         }
 
-        // The centre becomes the offset from the object to the target; e.g. an object at x 3 with
-        // a target at x 0 gives centre x -3.
+        // The world centre is moved onto the target and stored back in local space; e.g. an unscaled,
+        // unrotated object at x 3 with a target at x 0 gives centre x -3.
         if (m_Horizontally)
         {
-            center.x = repositionTo.x - transform.position.x;
+            center.x = repositionTo.x;
         }
 
         if (m_Vertically)
         {
-            center.y = repositionTo.y - transform.position.y;
+            center.y = repositionTo.y;
         }
 
-        m_Collider.center = center;
+        m_Collider.center = transform.InverseTransformPoint(center);
     }
 
     /// <summary>
@@ -84,7 +84,7 @@ public class RepositionCollider : MonoBehaviour
         }
 
         bool result = true;
-        Vector3 vector = transform.position + m_Collider.center;
+        Vector3 vector = transform.TransformPoint(m_Collider.center);
         Vector3 vector2 = m_RepositionToWorldPoint;
         if (m_RepositionToTransform && m_TransformAnchor != null)
         {
