@@ -99,12 +99,18 @@ where T : RevealPayoffRecipeStep
 
 	protected override void OnStepFinish()
 	{
-		m_FoodItem.gameObject.transform.parent = m_Anchor.transform;
-		m_FoodItem.gameObject.SetActive(false);
+		if (m_FoodItem != null)
+		{
+			m_FoodItem.gameObject.transform.parent = m_Anchor.transform;
+			m_FoodItem.gameObject.SetActive(false);
+		}
 		base.OnStepFinish();
 		
 		//Reset special order request
-		RecipeManager.Instance.Recipe.CurrentSpecialOrder.ResetRequests();
+		if (RecipeManager.Instance.Recipe.CurrentSpecialOrder != null)
+		{
+			RecipeManager.Instance.Recipe.CurrentSpecialOrder.ResetRequests();
+		}
 		RecipeManager.Instance.HideChallenge = true;
 	}
 
