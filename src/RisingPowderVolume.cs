@@ -66,6 +66,7 @@ public class RisingPowderVolume : Volume
     public virtual void SetColor(Color newColor, float changeTime)
     {
         m_ColorChangeTime = changeTime;
+        m_CurrentLerpT = 0.0f;
         m_CurrentColor = m_Volume.GetComponent<Renderer>().material.color;
         m_NewColor = newColor;
         m_UpdateColor = true;
@@ -80,13 +81,13 @@ public class RisingPowderVolume : Volume
     {
         if (m_UpdateColor)
         {
+            m_CurrentLerpT += Time.deltaTime / m_ColorChangeTime;
             Color oldCache = m_Volume.GetComponent<Renderer>().material.color;
             m_Volume.GetComponent<Renderer>().material.color = new Color(Mathf.Lerp(m_CurrentColor.r, m_NewColor.r, m_CurrentLerpT),
                 Mathf.Lerp(m_CurrentColor.g, m_NewColor.g, m_CurrentLerpT),
                 Mathf.Lerp(m_CurrentColor.b, m_NewColor.b, m_CurrentLerpT),
                 oldCache.a);
 
-            m_CurrentLerpT += Time.deltaTime / m_ColorChangeTime;
             if (m_CurrentLerpT >= 1.0f)
             {
                 m_UpdateColor = false;
