@@ -22,6 +22,7 @@ public class SchoolYardIntroState : SchoolYardState
 	AudioClip m_LoopAudio;
 	float m_PayoffMusicTimer;
 	bool m_IsPLayingPayoffMusic;
+	bool m_HasBusPassed;
 
 	protected override void OnDestroy() {
 		base.OnDestroy();
@@ -38,6 +39,7 @@ public class SchoolYardIntroState : SchoolYardState
 	public override void OnBegin()
 	{
 		base.OnBegin();
+		m_HasBusPassed = false;
 		
 		if(m_SchoolYardContext != null)
 		{
@@ -156,6 +158,11 @@ public class SchoolYardIntroState : SchoolYardState
 
 	private void OnBusPassed(object param = null)
 	{
+		if (m_HasBusPassed)
+		{
+			return;
+		}
+		m_HasBusPassed = true;
 		if(m_SchoolYardContext.Clock != null)
 		{
 			// Start the clock at about 11am
