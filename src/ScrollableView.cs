@@ -244,7 +244,8 @@ public class ScrollableView : MonoBehaviour, ITouchable
 			
 			//adjust size
 			Vector3 newSize = m_BoxCollider.size;
-			newSize += ammountToTranslate;
+			newSize.x -= Mathf.Abs(ammountToTranslate.x);
+			newSize.y -= Mathf.Abs(ammountToTranslate.y);
 			m_BoxCollider.size = newSize;
 		}
 	}
@@ -301,7 +302,7 @@ public class ScrollableView : MonoBehaviour, ITouchable
 		Vector3 newPosition = m_ScrollingObject.transform.position;
 		// On the axis that does not scroll, the content's pivot is lined up with this view's
 		// position.
-		newPosition.x = transform.position.x + (m_IsVertical ? 0 : m_BoxCollider.center.x - m_BoxCollider.bounds.extents.x + m_ScrollingObjectHalfSize.x + m_ScrollingObjectBoundCenter.x);
+		newPosition.x = transform.position.x + (m_IsVertical ? 0 : m_BoxCollider.center.x - m_BoxCollider.bounds.extents.x + m_ScrollingObjectHalfSize.x - m_ScrollingObjectBoundCenter.x);
 		// Puts the content's top on the view's top. Example: view y 0, collider centre 0, extents
 		// 5, content half-height 10, offset 0 gives content y −5, whose top is −5 + 10 = 5.
 		newPosition.y = transform.position.y + (m_IsVertical ? m_BoxCollider.center.y + m_BoxCollider.bounds.extents.y - m_ScrollingObjectBoundCenter.y - m_ScrollingObjectHalfSize.y : 0);
@@ -318,7 +319,7 @@ public class ScrollableView : MonoBehaviour, ITouchable
 		m_IsAutoMoving = false;
 		
 		Vector3 newPosition = m_ScrollingObject.transform.position;
-		newPosition.x = transform.position.x + (m_IsVertical ? 0 : m_BoxCollider.center.x + m_BoxCollider.bounds.extents.x - m_ScrollingObjectHalfSize.x + m_ScrollingObjectBoundCenter.x);
+		newPosition.x = transform.position.x + (m_IsVertical ? 0 : m_BoxCollider.center.x + m_BoxCollider.bounds.extents.x - m_ScrollingObjectHalfSize.x - m_ScrollingObjectBoundCenter.x);
 		// Puts the content's bottom on the view's bottom. With the same numbers, content y is 0 −
 		// 5 + 10 = 5, whose bottom is 5 − 10 = −5.
 		newPosition.y = transform.position.y + (m_IsVertical ? m_BoxCollider.center.y - m_BoxCollider.bounds.extents.y + m_ScrollingObjectHalfSize.y - m_ScrollingObjectBoundCenter.y : 0);
@@ -336,7 +337,7 @@ public class ScrollableView : MonoBehaviour, ITouchable
 		}
 		else
 		{
-			result = m_ScrollingObject.transform.position.x - m_ScrollingObjectHalfSize.x - m_ScrollingObjectBoundCenter.x;
+			result = m_ScrollingObject.transform.position.x - m_ScrollingObjectHalfSize.x + m_ScrollingObjectBoundCenter.x;
 		}
 		
 		return result;
@@ -351,7 +352,7 @@ public class ScrollableView : MonoBehaviour, ITouchable
 		}
 		else
 		{
-			result = m_ScrollingObject.transform.position.x + m_ScrollingObjectHalfSize.x - m_ScrollingObjectBoundCenter.x;
+			result = m_ScrollingObject.transform.position.x + m_ScrollingObjectHalfSize.x + m_ScrollingObjectBoundCenter.x;
 		}
 		
 		return result;
@@ -400,9 +401,9 @@ public class ScrollableView : MonoBehaviour, ITouchable
 		}
 		m_ScrollingObject.transform.position = newPosition;
 		
-		// The top/left check runs first, so content shorter than the view, which fails both
-		// checks, always ends aligned to the top or left.
-		if(m_IsVertical && GetScrollingObjectTopOrLeft() < GetScrollViewTopOrLeft() || !m_IsVertical && GetScrollingObjectTopOrLeft() > GetScrollViewTopOrLeft())
+		// The top/left check runs first and also catches content shorter than the view, so such
+		// content always ends aligned to the top or left.
+		if((m_IsVertical ? m_ScrollingObjectHalfSize.y <= m_BoxCollider.bounds.extents.y : m_ScrollingObjectHalfSize.x <= m_BoxCollider.bounds.extents.x) || m_IsVertical && GetScrollingObjectTopOrLeft() < GetScrollViewTopOrLeft() || !m_IsVertical && GetScrollingObjectTopOrLeft() > GetScrollViewTopOrLeft())
 		{
 			SnapTopOrLeft();
 		}
