@@ -41,8 +41,8 @@ public class SnapToAnchorAssembleController : AssembleController
 			}
 			
 			float topAssembledYPos = m_TopLayerAssembledAnchor.transform.position.y;
-            // The object moves by the absolute drag, downward in y.
-            float posYAfterDragging = this.transform.position.y - Mathf.Abs( dragDistance );
+            // The object moves by the signed drag, along m_MoveDirection in y.
+            float posYAfterDragging = this.transform.position.y + dragDistance;
 			
             // && binds tighter than ||, so each direction gets its own test; e.g. moving DOWN from
             // y 5 with a 0.3 drag gives 4.7, and with the anchor at 4.6 and threshold 0.2 the test
