@@ -54,8 +54,9 @@ public class SpecialOrderScenePopup : ViewComponent
         }
         else
         {
-            // With no current order, observers are told Closed, yet the panel still opens below.
+            // With no current order, observers are told Closed and the panel stays shut.
             NotifyObservers(ePanelAction.Closed);
+            return;
         }
 
         // Show the order panel.
