@@ -49,6 +49,6 @@ public class VideoTests
 
 		Assert.Equal("https://www.youtube.com/watch?v=abc", video.URL);
 		Hashtable parameters = (Hashtable)TelraTia.JsonUtilities.LandanoJson.jsonDecode(video.Parameters);
-		Assert.Equal(new[] { "autohide", "autoplay", "controls", "iv_load_policy", "modestbranding", "rel", "showinfo" }, parameters.Keys.Cast<string>().OrderBy(key => key));
+		Assert.Equal(new[] { "autohide", "autoplay", "controls", "disablekb", "fs", "iv_load_policy", "modestbranding", "rel", "showinfo" }, parameters.Keys.Cast<string>().OrderBy(key => key));
 	}
 }

@@ -175,9 +175,9 @@ namespace TelraTia.VideoResources
 				hashtable.Add("controls", (int)m_ControlsBehaviour);
 			}
 			
-			if( m_EnableKeyboardControls )
+			if( !m_EnableKeyboardControls )
 			{
-				hashtable.Add("disablekb", m_EnableKeyboardControls ? 1 : 0);
+				hashtable.Add("disablekb", m_EnableKeyboardControls ? 0 : 1);
 			}
 			
 			if( m_EnableJavascriptAPI )
@@ -195,7 +195,7 @@ namespace TelraTia.VideoResources
 				hashtable.Add("hl", m_Language);
 			}
 			
-			if( m_ShowFullscreenButton )
+			if( !m_ShowFullscreenButton )
 			{
 				hashtable.Add("fs", m_ShowFullscreenButton ? 1 : 0);
 			}
