@@ -42,6 +42,7 @@ public class ThreadingLace : Subject
 
     protected float m_MaxThreadableObjectWidth = BIGGEST_THREADABLE_OBJECT_WIDTH;
     protected int m_LastEmptyThreadableObjectIndex = -1;
+    private ThreadableObject m_LastThreadableObjectAdded = null;
 
     public ThreadPath ThreadPath
     {
@@ -208,6 +209,7 @@ public class ThreadingLace : Subject
                 return;
             }
 
+            m_LastThreadableObjectAdded = threadableObject;
             threadableObject.SlideInitiated = true;
             threadableObject.transform.localScale = Vector3.one * m_ThreadableObjectScaleMultiplier;
 
@@ -232,6 +234,7 @@ public class ThreadingLace : Subject
         if (m_EmptySpaceThreadableObject != null && m_ThreadableObjects.Contains(m_EmptySpaceThreadableObject))
         {
             m_ThreadableObjects.Find(m_EmptySpaceThreadableObject).Value = threadableObject;
+            m_LastThreadableObjectAdded = threadableObject;
 
             DestroyEmptyThreadableObject();
             m_LastEmptyThreadableObjectIndex = -1;
@@ -280,7 +283,14 @@ public class ThreadingLace : Subject
 
     public virtual void RemoveLastThreadableObjectAdded()
     {
-        ThreadableObject lLastThreadableObjectAdded = m_ThreadableObjects.Last.Value;
+        // Once the last added object is gone, the tail goes, so each call frees room while any is left.
+        ThreadableObject lLastThreadableObjectAdded = m_ThreadableObjects.Contains(m_LastThreadableObjectAdded) ? m_LastThreadableObjectAdded
+            : (m_ThreadableObjects.Count > 0 ? m_ThreadableObjects.Last.Value : null);
+        if (lLastThreadableObjectAdded == null)
+        {
+            return;
+        }
+        m_LastThreadableObjectAdded = null;
         RemoveThreadableObject(lLastThreadableObjectAdded);
         Destroy(lLastThreadableObjectAdded.gameObject);
     }
