@@ -193,7 +193,7 @@ public class LunchboxTrayController : BakingTrayController
     protected bool IsRequestedItem(ItemContainer itemContainer)
     {
         var specialOrder = SpecialOrderManager.Instance.FindFirstIncompleteSpecialOrder();
-        if (!(itemContainer != null) || specialOrder == null)
+        if (itemContainer == null || specialOrder == null)
         {
             return false;
         }

@@ -43,7 +43,7 @@ public class RepositionCollider : MonoBehaviour
 
     private void Update()
     {
-        if (!(m_Collider != null) || !gameObject.activeInHierarchy || IsCentered())
+        if (m_Collider == null || !gameObject.activeInHierarchy || IsCentered())
         {
             return;
         }
@@ -84,19 +84,19 @@ public class RepositionCollider : MonoBehaviour
         }
 
         bool result = true;
-        Vector3 vector = transform.TransformPoint(m_Collider.center);
-        Vector3 vector2 = m_RepositionToWorldPoint;
+        Vector3 center = transform.TransformPoint(m_Collider.center);
+        Vector3 repositionTo = m_RepositionToWorldPoint;
         if (m_RepositionToTransform && m_TransformAnchor != null)
         {
-            vector2 = m_TransformAnchor.position;
+            repositionTo = m_TransformAnchor.position;
         }
 
-        if (m_Horizontally && vector.x != vector2.x)
+        if (m_Horizontally && center.x != repositionTo.x)
         {
             result = false;
         }
 
-        if (m_Vertically && vector.y != vector2.y)
+        if (m_Vertically && center.y != repositionTo.y)
         {
             result = false;
         }

@@ -79,7 +79,7 @@ public class WorldSpaceMask : MonoBehaviour
 	{
 		Material material = GetComponent<Renderer>().material;
 		// Nothing is sent until SetMask has given both an anchor and a texture.
-		if (!(material != null) || !(m_MaskAnchor != null) || !(m_MaskTexture != null))
+		if (material == null || m_MaskAnchor == null || m_MaskTexture == null)
 		{
 			return;
 		}
@@ -88,12 +88,10 @@ public class WorldSpaceMask : MonoBehaviour
 		// Z is negated when exactly one of the X and Y world scales is negative. Scale (-1, 1)
 		// turns z into -z, while (-1, -1) leaves it unchanged. Only a sign flips, so the
 		// quaternion stays unit length.
-		Quaternion rotation = new Quaternion(m_MaskAnchor.rotation.x, m_MaskAnchor.rotation.y, m_MaskAnchor.rotation.z * (float)((!(worldScale.x >= 0f)) ? (-1) : 1) * (float)((!(worldScale.y >= 0f)) ? (-1) : 1), m_MaskAnchor.rotation.w);
+		Quaternion rotation = new Quaternion(m_MaskAnchor.rotation.x, m_MaskAnchor.rotation.y, m_MaskAnchor.rotation.z * (worldScale.x >= 0f ? 1f : -1f) * (worldScale.y >= 0f ? 1f : -1f), m_MaskAnchor.rotation.w);
 		Matrix4x4 value = Matrix4x4.TRS(Vector3.zero, rotation, Vector3.one);
 		material.SetMatrix("_MaskRotationMatrix", value);
-		Vector4 value2 = Vector4.zero;
-		value2 = m_RawMaskTextureSize;
-		material.SetVector("_MaskSize", value2);
+		material.SetVector("_MaskSize", m_RawMaskTextureSize);
 	}
 
 	public void SetMask(Transform maskAnchor, Texture2D maskTexture, Vector2 rawMaskTextureSize)
