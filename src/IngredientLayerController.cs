@@ -58,9 +58,9 @@ public class IngredientLayerController : MonoBehaviour
 	{
 		// Adds layerHeight to the current collider top, e.g. a top of 3.5 plus 1.0 against a limit
 		// of 4.0 gives true; once the top is reached this returns true for any height.
-		bool flag1 = GetLayersHeight() + layerHeight > m_MaxLayer.transform.position.y;
+		bool isExceedingMaxLayer = GetLayersHeight() + layerHeight > m_MaxLayer.transform.position.y;
 		
-		return m_IsTopReached || flag1;
+		return m_IsTopReached || isExceedingMaxLayer;
 	}
 	
 	private float GetLayersHeight()

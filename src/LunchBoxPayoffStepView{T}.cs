@@ -64,9 +64,7 @@ public class LunchBoxPayoffStepView<T> : PayoffStepView<T> where T : LunchBoxPay
 		{
 			m_HKHeartAnimation.Show(HeartAnimationCompleted);
 		}
-		float num = 0.25f;
-		float num2 = 1.5f;
-		AudioManager.Instance.PlaySFXWithMusicDucking(m_ConfettiSFX, num, num2);
+		AudioManager.Instance.PlaySFXWithMusicDucking(m_ConfettiSFX, 0.25f, 1.5f);
 		// OnDestroy stops this polling coroutine, so OnStepFinish cannot run after the view is
 		// gone.
 		m_PayoffEndingCoroutine = this.StartStoppableCoroutine(WaitForPayoffEnd(), true);

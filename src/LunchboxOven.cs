@@ -142,7 +142,7 @@ public class LunchboxOven : Oven
 	{
 		
 		// The dessert must carry a Bowl component; its average tint becomes the muffin color.
-		Bowl item			       = (Bowl) dessert.GetComponent<Bowl>();
+		Bowl item			       = dessert.GetComponent<Bowl>();
 		m_InitialTint		       = item.GetAverageTint();
 		
 		m_InactivityTimer.m_OnDone -= StartInactivity;

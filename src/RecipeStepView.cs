@@ -98,7 +98,7 @@ public class RecipeStepView<T> : View where T : RecipeStep
 
     protected float m_CurrentTimeRemainingToPlayVOPrompt = 0.0f;
 
-    protected float kk = 0.0f;
+    protected float m_ConfettiTimer = 0.0f;
 
     protected string m_FromView = null;
 
@@ -203,8 +203,8 @@ public class RecipeStepView<T> : View where T : RecipeStep
 
         if (m_IsPlayingConfetti)
         {
-            kk += Time.deltaTime;
-            if (kk >= CONFETTI_DURATION && !m_PlayingOutroVOs)
+            m_ConfettiTimer += Time.deltaTime;
+            if (m_ConfettiTimer >= CONFETTI_DURATION && !m_PlayingOutroVOs)
             {
                 OnPayoffEnded();
             }
@@ -1134,7 +1134,7 @@ public class RecipeStepView<T> : View where T : RecipeStep
             m_Confetti.transform.parent = transform;
             m_Confetti.Begin();
             AudioManager.Instance.PlayShortPayoffSFX(m_RecipeStep.MuteMusicForConfetti);
-            kk = 0.0f;
+            m_ConfettiTimer = 0.0f;
 
             m_IsPlayingConfetti = true;
             m_HasPlayedConfetti = true;
@@ -1252,8 +1252,8 @@ public class RecipeStepView<T> : View where T : RecipeStep
                 if (m_RecipeStep.Appliances[i] == appliance.ItemID)
                 {
                     int nextIndex = (i + 1) % m_RecipeStep.Appliances.Count;
-                    string somethingName = m_RecipeStep.Appliances[nextIndex];
-                    m_ApplianceToolSelectionButton.SetVisual(somethingName);
+                    string nextApplianceName = m_RecipeStep.Appliances[nextIndex];
+                    m_ApplianceToolSelectionButton.SetVisual(nextApplianceName);
                 }
             }
         }
