@@ -212,10 +212,10 @@ public class Boiler : PushButtonApplianceTool
     {
         base.Reset();
 
-        m_FailAnimation.gameObject.SetActive(true);
-
         if (m_FailAnimation != null)
         {
+            m_FailAnimation.gameObject.SetActive(true);
+
             // The clip is stopped, then the hint is replayed and the meter is refreshed for the
             // new attempt.
             m_FailAnimation.Stop();

@@ -429,6 +429,21 @@ public class ApplianceTests
 	}
 
 	[Fact]
+	public void ABoilerWithoutItsFailAnimationStillStartsAgainAfterTheSoupBoilsOver()
+	{
+		GameObject boilerObject = BoilerPrefab();
+		TestGame.Set(boilerObject.GetComponent<Boiler>(), "m_FailAnimation", null);
+		Resources.AddPrefab("Boiler", boilerObject);
+		OpenRecipeStep("Soup", 2);
+		Boiler boiler = Object.FindObjectOfType<BoilingStepView>().Boiler;
+
+		HoldApplianceButton(4.5f);
+		Assert.Equal(PushButtonApplianceTool.eState.FAIL, StateOf(boiler));
+		TestGame.RunFrames(35);
+		Assert.Equal(PushButtonApplianceTool.eState.NORMAL, StateOf(boiler));
+	}
+
+	[Fact]
 	public void TheTrayListsTheMuffinCupsAndThoseChosenDraggedOntoThePlateLandInItsHolesOneOnATakenHoleGoesBackAndTheStepEndsOnceAllAreIn()
 	{
 		OpenRecipeStep("Cupcake", 3);
