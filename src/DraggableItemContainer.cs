@@ -36,7 +36,7 @@ public class DraggableItemContainer : ItemContainer {
 	/// <summary>
 	/// Read by Update to put the item back when position x becomes NaN.
 	/// </summary>
-	private Transform mLastValidTransform;
+	private Vector3? mLastValidPosition;
 
 	private GameObject m_OriginalContainer;
 	
@@ -70,15 +70,15 @@ public class DraggableItemContainer : ItemContainer {
 
 		//force position, temporary for Android devices
 		if (float.IsNaN(transform.position.x)) {
-			// Reached only when x is NaN, so mLastValidTransform must have been set on an earlier
+			// Reached only when x is NaN, so mLastValidPosition must have been set on an earlier
 			// frame.
-			transform.position = mLastValidTransform.position;
+			transform.position = mLastValidPosition.Value;
 		}
 		//check if position changes, to avoid setting it in weird default position in Android devices
-		else if (mLastValidTransform == null || 
-		         (transform.position.x != mLastValidTransform.position.x || 
-		 	transform.position.y != mLastValidTransform.position.y)) {
-			mLastValidTransform = transform;
+		else if (mLastValidPosition == null || 
+		         (transform.position.x != mLastValidPosition.Value.x || 
+		 	transform.position.y != mLastValidPosition.Value.y)) {
+			mLastValidPosition = transform.position;
 		}
 
 	}

@@ -493,6 +493,10 @@ public class AssemblingTests
 		Vector3 cheese = TrayItem("Cheese");
 		DragFromTray("Cheese", AWAY);
 		Assert.Equal(cheese, TrayItem("Cheese"));
+		// A tray item whose position turns NaN on a frame is put back where it last stood.
+		Object.FindObjectsOfType<DraggableItemContainer>().Single(container => container.m_ItemId == "Cheese").transform.position = new Vector3(float.NaN, float.NaN, 0);
+		TestGame.RunFrames(1);
+		Assert.Equal(cheese, TrayItem("Cheese"));
 		Assert.Equal(new[] { "Ham" }, filling.AddedItems.Keys);
 		Assert.Equal(0, SandwichPart("FillingRight").childCount);
 		AddToAnchorsStepView<BreadAddToAnchorRecipeStep> view = Object.FindObjectOfType<BreadAddToAnchorStepView>();
