@@ -77,14 +77,23 @@ public class CubicBezierCurve : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears the line's vertices, then BuildBezier samples the points again from the four
-    /// transforms.
+    /// Moves the curve by the offset: the samples, and the four transforms when they are all set,
+    /// since BuildBezier then samples the points again from them once the line's vertices are
+    /// cleared.
     /// </summary>
     public virtual void SetPosition(Vector3 position)
     {
         for(int i = 0; i < m_Points.Count; ++i)
         {
             m_Points[i] += (Vector2)position;
+        }
+
+        if(m_StartPoint != null && m_StartControlPoint != null && m_EndPoint != null && m_EndControlPoint != null)
+        {
+            m_StartPoint.position += position;
+            m_StartControlPoint.position += position;
+            m_EndControlPoint.position += position;
+            m_EndPoint.position += position;
         }
 
         m_LineRenderer.SetVertexCount(0);

@@ -616,6 +616,12 @@ public class AssemblingTests
 		DragFromTray("Grapes", new Vector3(0, -100, 0));
 		Assert.Equal(2, lace.NumThreadableObjects);
 		Assert.Single(Object.FindObjectsOfType<ThreadableObject>(), threadable => threadable.ItemId == "Grapes");
+
+		// The thread path moved by an offset is sampled at its new place.
+		CubicBezierCurve bezier = Object.FindObjectOfType<ThreadPath>().Bezier;
+		Vector3 start = bezier.PositionOnBezier(0f);
+		bezier.SetPosition(new Vector3(0, 50, 0));
+		Assert.Equal(start + new Vector3(0, 50, 0), bezier.PositionOnBezier(0f));
 	}
 
 	[Fact]
