@@ -467,8 +467,8 @@ public class HardwareManager
     
     private void SetHardwareLocale()
     {
-        // Defaults come first; the language keeps EN, while on Android the locale is replaced by
-        // the Java call's result below.
+        // Defaults come first; on Android the locale is replaced by the Java call's result below,
+        // and the language, language-country ("fr_CA" gives "fr-CA"), is taken from it.
         m_HardwareLocale = DEFAULT_LOCALE;
         m_HardwareLanguage = DEFAULT_LANGUAGE;
 
@@ -479,6 +479,7 @@ public class HardwareManager
 			using (AndroidJavaClass jclass = new AndroidJavaClass("com.HardwareManager.LandanoHardwareManager"))
 			{
 				m_HardwareLocale = jclass.CallStatic<string>("GetHardwareLocale");
+				m_HardwareLanguage = m_HardwareLocale.Replace('_', '-');
 			}
 		}
     }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -18,6 +19,24 @@ public class LocalizationTests
 		Assert.Equal("Tu aimes le jeu ?\nDonne-nous une note !", LocalizationManager.Instance.GetLocalizedString("RATE_THIS_APP_MSG"));
 		Assert.Equal("NO_SUCH_KEY", LocalizationManager.Instance.GetLocalizedString("NO_SUCH_KEY"));
 		Assert.Equal((int)SystemLanguage.French, SaveManager.Instance.Load("LOCALIZATION_LANGUAGE", 0));
+	}
+
+	[Fact]
+	public void ACanadianFrenchDeviceGetsTheLocaleAndDialectOfCanadianFrench()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("fr-CA");
+		try
+		{
+			LocalizationManager.Instance.ChangeLanguageTo(SystemLanguage.French);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+
+		Assert.Equal("FR_CA", LocalizationManager.Instance.CustomLocale);
+		Assert.Equal("FR", LocalizationManager.Instance.CustomLocaleDialect);
 	}
 
 	[Fact]
